@@ -1,0 +1,9 @@
+public class CashAction
+{
+	public int Cash;
+
+	public CashAction(int cash)
+	{
+		Cash = cash;
+	}
+}

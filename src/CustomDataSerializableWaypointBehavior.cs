@@ -1,0 +1,6 @@
+/// <summary>
+/// An empty subclass of CustomDataSerializableBehavior with no members of its own.
+/// </summary>
+public class CustomDataSerializableWaypointBehavior : CustomDataSerializableBehavior
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using GooglePlayGames;
+
+public class DailyOfferEvaluator : PriorityEvaluator
+{
+    public override int Evaluate(Incentive incentive)
+    {
+        return -1;
+    }
+}

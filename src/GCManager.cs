@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GCManager : MonoBehaviour {
+	public int FrameFreq = 30;	
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+
+public class GarvaRoDataStore : iDataStore 
+{
+    private BackendRes cb;
+
+	public GarvaRoDataStore () { }
+
+    public void OnEnable() { }
+    public void OnDisable() { }
+
+    public void Update()
+    {
+        if (WebDataStore.Instance != null)
+            WebDataStore.Instance.Update();
+    }
+	
+    public void ReadData(string username, BackendRes ber)
+    {
+        if (username == null)
+        {
+            Debug.Log("The userName of GarvaRoDataStore is not set");
+            if(ber!=null)
+                ber(false, "The userName of GarvaRoDataStore is not set");
+            return;
+        }
+
+        cb = ber;
+        WebDataStore.Instance.ReadData(username, onReadDataDone);
+	}
+
+    public void WriteData(string username, string data, BackendRes ber)
+    {
+        if (username == null)
+        {
+            Debug.Log("The userName of GarvaRoDataStore is not set");
+            if (ber != null)
+                ber(false, "The userName of GarvaRoDataStore is not set");
+            return;
+        }
+
+        cb = ber;
+        WebDataStore.Instance.WriteData(username, data, onWriteDataDone);
+    }
+
+	public void RemoveData(string username, BackendRes ber)
+    {
+        Debug.LogError("RemoveData is NOT yet supported");
+        WebDataStore.Instance.RemoveData(username, onRemoveData);
+        if (ber != null)
+            ber(false, string.Empty);
+	}
+
+    public bool IsAvailable()
+    {
+        return Application.internetReachability != NetworkReachability.NotReachable;
+    }
+
+    public bool IsUserAuthenticated()
+    {
+        return true;
+    }
+
+    public void SetTestUserName(string un) { }
+
+    private void onReadDataDone(bool res, string str)
+    {
+        if (cb != null)
+            cb(res, str);
+    }
+
+    private void onWriteDataDone(bool res, string str)
+    {
+        if (cb != null)
+            cb(res, str);
+    }
+
+    private void onRemoveData(bool res, string str)
+    {
+        if (cb != null)
+            cb(res, str);
+    }
+}

@@ -1,0 +1,2 @@
+public class ItemReferenceFactory : DefaultDataSerializableFactory<ItemReference> {
+}

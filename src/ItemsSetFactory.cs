@@ -1,0 +1,2 @@
+public class ItemsSetFactory : DefaultDataSerializableFactory<ItemsSet> {
+}

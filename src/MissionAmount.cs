@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class MissionAmount
+{
+    public int amount;
+    public int progressAmount;
+}

@@ -1,0 +1,10 @@
+/* 
+  ReflectionUtils
+*/
+
+using UnityEngine;
+
+public class ReflectionUtils
+{
+	
+}

@@ -1,0 +1,2 @@
+public class SegmentItemReferenceRailPointFactory : DefaultDataSerializableFactory<SegmentItemReferenceRailPoint> {
+}

@@ -1,0 +1,2 @@
+public class SegmentItemsSetFactory : DefaultDataSerializableFactory<SegmentItemsSet> {
+}

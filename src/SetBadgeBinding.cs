@@ -1,0 +1,8 @@
+public class SetBadgeBinding
+{
+	public SetBadgeBinding()
+	{
+	}
+	
+	public static void SetApplicationIconBadgeNumber( int num ) {}
+}

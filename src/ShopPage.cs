@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShopPage : GUI3DPooledPage<ItemInfo, ShopPage>
+{
+	
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+using GooglePlayGames;
+
+public class TagMissionEvaluator : PriorityEvaluator
+{
+	
+	public override int Evaluate(Incentive incentive)
+	{
+        List<Mission> activeMissions = MissionsManager.Instance.GetActiveMissions();
+
+        foreach (var mission in activeMissions)
+        {
+            if (!mission.completed && mission is MissionShop && ((MissionShop)mission).HasTag())
+            {
+                return incentive.Priority;
+            }
+        }
+
+		return -1;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VersusMultiplayerData : VersusData
+{
+	public DifficultyType difficulty;
+	public VersusMultiplayerMatchData matchData;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class VersusMultiplayerSelectFriendPage : GUI3DPooledPage<VersusFriendData, VersusMultiplayerSelectFriendPage>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VersusSinglePlayerData : VersusData
+{
+	public int stageNumber;
+	public GhostAvatarDescription[] ghosts;
+}

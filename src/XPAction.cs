@@ -1,0 +1,10 @@
+public class XPAction
+{
+	public int XP;
+	public int LastXP;
+
+	public XPAction(int xp)
+	{
+		XP = xp;
+	}
+}
