@@ -17,7 +17,7 @@ public class AvatarBigPicture : MonoBehaviour
 			if (avatar != null)
 			{
 				obj.ObjectSize = Vector2.zero;
-				GUI3DSkinType skinType = GUI3DGlobalParameters.Instance.GetSkinType(avatar.HdPictureGroup, avatar.HdPictureGroup);
+				GUI3DSkinType skinType = GUI3DGlobalParameters.Instance.GetSkinType(avatar.HdPictureGroup, avatar.HdPictureName);
 				obj.RefreshMaterial(skinType);
 				obj.RefreshUV();
 			}

@@ -1,4 +1,3 @@
-using GooglePlayGames;
 using UnityEngine;
 
 public class EnableCloudEvaluator : PriorityEvaluator

@@ -27,7 +27,7 @@ public class EvnDeadFall : IEvent {
 						(	!trackChunkHit.chunk.sidewallMeshGenerator.hasLeftWall &&
 							 trackChunkHit.pathTangetDistance < -trackChunkHit.waypoint.halfWidth) ||
 						(	trackChunkHit.chunk.sidewallMeshGenerator.hasLeftWall &&
-							 trackChunkHit.pathTangetDistance < -trackChunkHit.waypoint.halfWidth + 2f) ||
+							 trackChunkHit.pathTangetDistance < -(trackChunkHit.waypoint.halfWidth + 2f)) ||
 						 	 !trackChunkHit.chunk.trackMeshGenerator.hasFloor) {
 						if (MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetChunkAheadAndBelowInfo(trackChunkHit.chunk, avatar.trans.position, -avatar.trans.up, 1f, 400f, 100f).chunk == null) {
 							return true;

@@ -3,7 +3,6 @@
  * for a Yes popup result.
  */
 using UnityEngine;
-using World;
 
 public class ExitGame : MonoBehaviour {
     #region Unity events

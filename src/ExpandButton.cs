@@ -39,7 +39,7 @@ public class ExpandButton : MonoBehaviour
                 else
                 {
                     button.InvertHorizontalUV = true;
-                    button.RefreshUVs();
+                    button.RefreshUV();
                 }
             }
             else
@@ -52,7 +52,7 @@ public class ExpandButton : MonoBehaviour
                 else
                 {
                     button.InvertHorizontalUV = false;
-                    button.RefreshUVs();
+                    button.RefreshUV();
                 }
             }
         }
@@ -113,7 +113,7 @@ public class ExpandButton : MonoBehaviour
                 else
                 {
                     button.InvertHorizontalUV = true;
-                    button.RefreshUVs();
+                    button.RefreshUV();
                 }
             }
             else
@@ -126,7 +126,7 @@ public class ExpandButton : MonoBehaviour
                 else
                 {
                     button.InvertHorizontalUV = false;
-                    button.RefreshUVs();
+                    button.RefreshUV();
                 }
             }
         }

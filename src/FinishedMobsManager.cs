@@ -5,6 +5,7 @@
  * once for each instance of this component.
  */
 using UnityEngine;
+using Fredante;
 
 public class FinishedMobsManager : MonoBehaviour
 {

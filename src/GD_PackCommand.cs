@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using ICSharpCode.SharpZipLib.GZip;
 
 public class GD_PackCommand : GD_Command<GameData>
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using ICSharpCode.SharpZipLib.GZip;
 
 public class GD_UnpackCommand : GD_Command<GameData>
 {

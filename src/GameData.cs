@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Playnomics;
 
 /// <summary>
 /// GameData purpose is to store our game data (shared between all our game scripts)
@@ -599,6 +598,11 @@ public class GameData : GameDataBase<GameData>
 	public void ForceWriteToServer()
 	{
 		onWebDataStoreRes = null;
+		lastConsumableActions = new Dictionary<int, int>();
+		foreach(ConsumableAction action in ConsumableActions.Values)
+		{
+			lastConsumableActions[action.Id] = action.Count;
+		}
 		new GD_SerializeCommand(this, OnSerializeFinalVersionSuccess, OnMergeError).Execute();
 	}
 	
@@ -632,17 +636,18 @@ public class GameData : GameDataBase<GameData>
 	{
 		if(res)
 		{
+			// What is written now includes the pending consumable actions, so they are cleared once written
+			lastConsumableActions = new Dictionary<int, int>();
+			foreach(ConsumableAction action in ConsumableActions.Values)
+			{
+				lastConsumableActions[action.Id] = action.Count;
+			}
 			if(base64 == null || base64 == string.Empty)
 			{
 				new GD_SerializeCommand(this, OnSerializeFinalVersionSuccess, OnMergeError).Execute();
 			}
 			else
 			{
-				lastConsumableActions = new Dictionary<int, int>();
-				foreach(ConsumableAction action in ConsumableActions.Values)
-				{
-					lastConsumableActions[action.Id] = action.Count;
-				}
 				new GD_DecodeCommand(this, base64, OnDecodeServerSuccess, OnMergeError).Execute();
 			}
 		}

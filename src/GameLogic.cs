@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using gameDataBase;
-using src.Gameplay.Skullies;
-using src.Gameplay.Missions.MobMissions;
 using UnityEngine;
 
 /// <summary>
@@ -332,12 +329,12 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic>
     /// </summary>
     public void EndGameNoResurrect()
     {
-        if (gameDataBase.GameDataBase<gameDataBase.GameData>.Instance != null)
+        if (GameDataBase<GameData>.Instance != null)
         {
             AvatarFlags flags = CharHelper.GetAvatarFlags();
 
-            gameDataBase.GameDataBase<gameDataBase.GameData>.Instance.PlayerSoftCash += flags.collectedCoins;
-            gameDataBase.GameDataBase<gameDataBase.GameData>.Instance.PlayerHardCash += flags.collectedBucks;
+            GameDataBase<GameData>.Instance.PlayerSoftCash += flags.collectedCoins;
+            GameDataBase<GameData>.Instance.PlayerHardCash += flags.collectedBucks;
         }
 
         if (CharHelper.GetAvatarFlags().collectedMysteryBoxes > 0)
@@ -359,9 +356,9 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic>
     /// </summary>
     public void OnDisable()
     {
-        if (gameDataBase.GameDataBase<GameData>.Instance != null)
+        if (GameDataBase<GameData>.Instance != null)
         {
-            gameDataBase.GameDataBase<GameData>.Instance.Save();
+            GameDataBase<GameData>.Instance.Save();
         }
     }
 

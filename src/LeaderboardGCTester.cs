@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using FredMob.Achievements;
-using FredMob.Leaderboards;
 
 [ExecuteInEditMode]
 public class LeaderboardGCTester : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using GooglePlayGames;
 using System.Xml.Serialization;
 
 public class LeaderboardGUI : MonoBehaviorSingletonGUI3D<LeaderboardGUI>

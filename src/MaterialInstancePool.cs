@@ -3,7 +3,6 @@
  * caller, so a change to the copy affects all its users. Destroy frees every copy. A null material
  * logs an error and returns null. MaterialIsInstance searches the cached copies, not the sources.
  */
-using Holoville.HOTween;
 
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LinqTools;
 using Metagame;
 
 public class MissionActiveGUI: MissionGUI

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LinqTools;
 using System.Collections.Generic;
 using Metagame;
 

@@ -4,6 +4,7 @@
  * the mob from the completed list.
  */
 using UnityEngine;
+using Fredante;
 
 public class MobFinishedPopup : MonoBehaviour {
     public RewardGUI mobReward;

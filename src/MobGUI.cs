@@ -6,6 +6,7 @@
  */
 using System;
 using UnityEngine;
+using Fredante;
 
 public class MobGUI : MonoBehaviour {
 	/// <summary>

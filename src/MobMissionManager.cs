@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fredante;
 
 public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>, IMissionProgressReceiver
 {

@@ -74,7 +74,7 @@ public class MysteryBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The reward is added to the inventory before display. For Becarios, matching entries are
+	/// The reward is added to the inventory before display. For Skullies, matching entries are
 	/// switched on in order until one has Count of at least the reward count, or Count 0. For
 	/// example, entries with Count 1, 5, 0 and a reward of 3 light the first two. For other types,
 	/// only the first match is shown.
@@ -87,7 +87,7 @@ public class MysteryBox : MonoBehaviour {
 
 				for(int i=0; i<Items.Length; i++) {
 					if(Items[i].Type == reward.Type) {
-						if(reward.Type == RewardsManager.RewardType.Becarios) {
+						if(reward.Type == RewardsManager.RewardType.Skullies) {
 							Items[i].Item.SetActive(true);
 							if(reward.Count <= Items[i].Count || Items[i].Count == 0) {
 								break;

@@ -4,6 +4,7 @@
  * a 180-unit box.
  */
 using UnityEngine;
+using Fredante;
 
 public class NewMobAvailablePopup : MonoBehaviour {
     private const float MAX_MOB_ICON_SIZE = 180f;

@@ -29,7 +29,7 @@ public partial class PopulatePageSlider : MonoBehaviour, IGUI3DInit
 		if(transition != null)
 		{
 			transition.TransitionStartEvent += delegate(GUI3DOnTransitionStartEvent evt) {
-				if(transition.CurrentState == GUI3DTransition.TransitionState.Open)
+				if(transition.CurrentState == GUI3DTransition.States.Intro)
 				{
 					if(gameObject.activeSelf)
 					{
@@ -117,7 +117,9 @@ public partial class PopulatePageSlider : MonoBehaviour, IGUI3DInit
 
     protected GUI3DObject CreateShopItem(ItemInfo itemInfo)
     {
-        return CreatePageSliderItem<PageSliderItem>(itemInfo, ShopItemPrefab, pageSlider);
+        PageSliderItem item = GUI3DFactory.CreatePageSliderItem<PageSliderItem>(ShopItemPrefab, pageSlider);
+        item.Create(itemInfo, pageSlider);
+        return item;
     }
 
 	void OnPurchase (ItemInfo item, bool isPurchase)

@@ -46,7 +46,7 @@ public class PowerUpManager : MonoBehaviorSingleton<PowerUpManager>
 		if(TrackManager.Instance.CurrentPath.GetLastChunkBehavior() == null) return;
 		if(TrackManager.Instance.InsidePortal) return;
 		
-		if(GameModeManager.GetMode() == GameMode.Mob && MobMissionManager.Instance.CurrentMob.Requirements.Vehicle != VehicleType.None) return;
+		if(GameModeManager.GetMode() == GameMode.Mob && MobMissionManager.Instance.CurrentMob.Requirements.Vehicle != FredMobVehicleType.NONE) return;
 		
 		//Don't power in the tutorials, in order not to mess the tut's spawning system
 		if(TrackManager.Instance.TutorialActive) 

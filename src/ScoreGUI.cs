@@ -1,5 +1,4 @@
 using UnityEngine;
-using LinqTools;
 
 public class ScoreGUI : MonoBehaviorSingletonGUI3D<ScoreGUI>
 {

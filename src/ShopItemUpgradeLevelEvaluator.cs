@@ -1,5 +1,4 @@
 using UnityEngine;
-using GooglePlayGames;
 
 public class ShopItemUpgradeLevelEvaluator : PriorityEvaluator
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FredMob.Leaderboards;
 
 [ExecuteInEditMode]
 public class SolnoLioAddScoreTester : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using FredMob;
-using FredMob.Stats;
 
 /// <summary>
 /// Manages the Player/Dev generic information.

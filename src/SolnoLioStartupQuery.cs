@@ -1,6 +1,5 @@
 using UnityEngine;
 using FredMob;
-using FredMob.Stats;
 
 public class SolnoLioStartupQuery : MonoBehaviour
 {

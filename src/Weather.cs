@@ -58,7 +58,7 @@ public class Weather : MonoBehaviour
             }
             this.level = Mathf.Clamp(level, 0, 4);
             this.weatherManager = weatherManager;
-            if (GameModeManager.GetMode() == GameMode.Mob && MonoBehaviorSingleton<MobMissionManager>.Instance.CurrentMob.Requirements.WeatherId != MobWeatherId.None
+            if (GameModeManager.GetMode() == GameMode.Mob && MonoBehaviorSingleton<MobMissionManager>.Instance.CurrentMob.Requirements.WeatherId != FredMobWeatherType.NONE
                 || GameModeManager.IsAnyVersusMode())
             {
                 duration = 9999.0f;

@@ -1,0 +1,82 @@
+// The start's session: configures the engine stand-in, starts the backend stand-in, loads the
+// first scene and carries out typed commands (frames, tap, key, axis, tilt, gui, screen, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+	public class Session
+	{
+		readonly TextWriter output;
+
+		public Session(string dataFolder, RuntimePlatform platform = RuntimePlatform.Android, int seed = 0, TextWriter output = null)
+		{
+			this.output = output ?? Console.Out;
+			Engine.Reset();
+			Application.Configure(dataFolder, platform, NetworkReachability.ReachableViaLocalAreaNetwork);
+			UnityEngine.Random.seed = seed;
+			Server.BackendServer.Start();
+			Engine.LoadNow(Engine.SceneNames.First());
+		}
+
+		public bool Ended { get { return Engine.QuitRequested; } }
+
+		/// <summary>Runs n frames, letting each web request in flight finish before the next frame.</summary>
+		public void Frames(int n)
+		{
+			for (int i = 0; i < n && !Ended; i++)
+			{
+				WWW.WaitAll(10000);
+				Engine.Frame();
+			}
+		}
+
+		/// <summary>Carries out one typed command; returns false when the session has ended.</summary>
+		public bool Run(string line)
+		{
+			int hash = line.IndexOf('#');
+			if (hash >= 0) line = line.Substring(0, hash);
+			string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) return !Ended;
+			string rest = line.Trim().Substring(words[0].Length).Trim();
+			switch (words[0])
+			{
+				case "frames": Frames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
+				case "tap": Tap(rest); break;
+				case "key":
+					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+					UnityEngine.Input.SetKey(key, words.Length < 3 || words[2] == "down");
+					break;
+				case "axis": UnityEngine.Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+				case "tilt":
+					UnityEngine.Input.SetAcceleration(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), -1f, 0f));
+					break;
+				case "gui": GUI.Press(rest); Frames(1); break;
+				case "screen": output.Write(Screen()); break;
+				case "quit": Application.Quit(); break;
+				default: output.WriteLine("unknown command: " + words[0]); break;
+			}
+			return !Ended;
+		}
+
+		/// <summary>Presses and releases the visible control named name, as a touch would.</summary>
+		public void Tap(string name)
+		{
+			output.WriteLine("no control named " + name);
+		}
+
+		/// <summary>What a player would see: the scene, the GUI state, the open popup, the visible controls and texts.</summary>
+		public string Screen()
+		{
+			var sb = new StringBuilder();
+			sb.AppendLine("scene: " + Application.loadedLevelName);
+			foreach (string drawn in GUI.Drawn) sb.AppendLine("  " + drawn);
+			return sb.ToString();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/* x */
+using UnityEngine;
+
+public class AvatarPhysics
+{
+}

@@ -1,0 +1,7 @@
+/*
+ * The consumable shop items, by their shop item id.
+ */
+public enum ConsumableType
+{
+	LifeBonus = 201,
+}

@@ -1,0 +1,8 @@
+/*
+ * DecorationManager (in progress).
+ */
+using UnityEngine;
+
+public class DecorationManager : MonoBehaviorSingleton<DecorationManager>
+{
+}

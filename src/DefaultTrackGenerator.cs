@@ -1,0 +1,8 @@
+/*
+ * DefaultTrackGenerator (in progress).
+ */
+using UnityEngine;
+
+public class DefaultTrackGenerator
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * DifficultyByDistance (in progress).
+ */
+using UnityEngine;
+
+public class DifficultyByDistance
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * DifficultyParameters (in progress).
+ */
+using UnityEngine;
+
+public class DifficultyParameters : MonoBehaviorSingleton<DifficultyParameters>
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ExtraSidewallMeshGenerator (in progress).
+ */
+using UnityEngine;
+
+public class ExtraSidewallMeshGenerator
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * FogShaderManager (in progress).
+ */
+using UnityEngine;
+
+public class FogShaderManager : MonoBehaviorSingleton<FogShaderManager>
+{
+}

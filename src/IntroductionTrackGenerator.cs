@@ -1,0 +1,8 @@
+/*
+ * IntroductionTrackGenerator (in progress).
+ */
+using UnityEngine;
+
+public class IntroductionTrackGenerator
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ItemFactory (in progress).
+ */
+using UnityEngine;
+
+public class ItemFactory : MonoBehaviorSingleton<ItemFactory>
+{
+}

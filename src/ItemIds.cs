@@ -1,0 +1,8 @@
+/*
+ * ItemIds (in progress).
+ */
+using UnityEngine;
+
+public class ItemIds
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ItemPlacerManager (in progress).
+ */
+using UnityEngine;
+
+public class ItemPlacerManager : MonoBehaviorSingleton<ItemPlacerManager>
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ItemPlacerQueue (in progress).
+ */
+using UnityEngine;
+
+public class ItemPlacerQueue
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ItemPlacerRandomOnTrack (in progress).
+ */
+using UnityEngine;
+
+public class ItemPlacerRandomOnTrack : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ItemPlacerSequenceOnSidewall (in progress).
+ */
+using UnityEngine;
+
+public class ItemPlacerSequenceOnSidewall : MonoBehaviour
+{
+}

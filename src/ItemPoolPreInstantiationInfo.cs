@@ -1,0 +1,8 @@
+/*
+ * ItemPoolPreInstantiationInfo (in progress).
+ */
+using UnityEngine;
+
+public class ItemPoolPreInstantiationInfo
+{
+}

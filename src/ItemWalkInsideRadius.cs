@@ -1,0 +1,8 @@
+/*
+ * ItemWalkInsideRadius (in progress).
+ */
+using UnityEngine;
+
+public class ItemWalkInsideRadius : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ItemWeapon (in progress).
+ */
+using UnityEngine;
+
+public class ItemWeapon : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * ItemWeaponShoot (in progress).
+ */
+using UnityEngine;
+
+public class ItemWeaponShoot : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * LayerUtils (in progress).
+ */
+using UnityEngine;
+
+public class LayerUtils
+{
+}

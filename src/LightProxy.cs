@@ -1,0 +1,8 @@
+/*
+ * LightProxy (in progress).
+ */
+using UnityEngine;
+
+public class LightProxy : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * MathUtils (in progress).
+ */
+using UnityEngine;
+
+public class MathUtils
+{
+}

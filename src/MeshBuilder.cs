@@ -1,0 +1,8 @@
+/*
+ * MeshBuilder (in progress).
+ */
+using UnityEngine;
+
+public class MeshBuilder
+{
+}

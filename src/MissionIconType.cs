@@ -1,0 +1,46 @@
+/*
+ * The icon of a mission, of a mob's mission and of the versus requirements (vehicle, weather);
+ * MissionIconFactory turns it into the skin of the "Mission_Icons" group. None shows no icon.
+ */
+public enum MissionIconType
+{
+	None,
+	Distance,
+	Sprint,
+	NoAccidents,
+	Grind,
+	Warp,
+	Reaper,
+	Time,
+	AirTime,
+	Adrenaline,
+	Points,
+	Skullies,
+	SkulliesCombo,
+	SkulliesOnAir,
+	Treasure,
+	NearMiss,
+	Trap,
+	Shield,
+	SafetySpring,
+	Resurrect,
+	LuckyBreak,
+	Jump,
+	DoubleJump,
+	Slalom,
+	Stomp,
+	Item,
+	Penguin,
+	Eskimo,
+	Jetpack,
+	Snowball,
+	Snowmobile,
+	Bird,
+	Sun,
+	Blizzard,
+	Lightning,
+	Meteor,
+	Shop,
+	Upgrade,
+	Cash
+}

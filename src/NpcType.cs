@@ -1,0 +1,9 @@
+/* The kinds of NPC riders. */
+public enum NpcType
+{
+	None,
+	Eskimo,
+	EskimoDouble,
+	EskimoCarrier,
+	Penguin
+}

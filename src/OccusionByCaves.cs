@@ -1,0 +1,8 @@
+/*
+ * OccusionByCaves (in progress).
+ */
+using UnityEngine;
+
+public class OccusionByCaves : MonoBehaviour
+{
+}

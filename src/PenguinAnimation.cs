@@ -1,0 +1,8 @@
+/*
+ * PenguinAnimation (in progress).
+ */
+using UnityEngine;
+
+public class PenguinAnimation : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * Where a pickup was collected: on the floor, in the air or inside a treasure cave.
+ */
+public enum PickupLocationType
+{
+	Floor,
+	Air,
+	TreasureCave
+}

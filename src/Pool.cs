@@ -1,0 +1,8 @@
+/*
+ * Pool (in progress).
+ */
+using UnityEngine;
+
+public class Pool
+{
+}

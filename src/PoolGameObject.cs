@@ -1,0 +1,8 @@
+/*
+ * PoolGameObject (in progress).
+ */
+using UnityEngine;
+
+public class PoolGameObject : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * PoolManager (in progress).
+ */
+using UnityEngine;
+
+public class PoolManager : MonoBehaviorSingleton<PoolManager>
+{
+}

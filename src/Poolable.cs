@@ -1,0 +1,8 @@
+/*
+ * Poolable (in progress).
+ */
+using UnityEngine;
+
+public class Poolable
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * Segment (in progress).
+ */
+using UnityEngine;
+
+public class Segment
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * SegmentItemReference (in progress).
+ */
+using UnityEngine;
+
+public class SegmentItemReference
+{
+}

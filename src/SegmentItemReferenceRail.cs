@@ -1,0 +1,8 @@
+/*
+ * SegmentItemReferenceRail (in progress).
+ */
+using UnityEngine;
+
+public class SegmentItemReferenceRail
+{
+}

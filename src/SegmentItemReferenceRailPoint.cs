@@ -1,0 +1,8 @@
+/*
+ * SegmentItemReferenceRailPoint (in progress).
+ */
+using UnityEngine;
+
+public class SegmentItemReferenceRailPoint
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * SegmentItemReferenceSelector (in progress).
+ */
+using UnityEngine;
+
+public class SegmentItemReferenceSelector
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * SegmentItemStats (in progress).
+ */
+using UnityEngine;
+
+public class SegmentItemStats
+{
+}

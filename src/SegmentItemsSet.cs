@@ -1,0 +1,8 @@
+/*
+ * SegmentItemsSet (in progress).
+ */
+using UnityEngine;
+
+public class SegmentItemsSet
+{
+}

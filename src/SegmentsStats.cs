@@ -1,0 +1,8 @@
+/*
+ * SegmentsStats (in progress).
+ */
+using UnityEngine;
+
+public class SegmentsStats
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * SidewallMeshGenerator (in progress).
+ */
+using UnityEngine;
+
+public class SidewallMeshGenerator
+{
+}

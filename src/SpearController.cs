@@ -1,0 +1,8 @@
+/*
+ * SpearController (in progress).
+ */
+using UnityEngine;
+
+public class SpearController : MonoBehaviour
+{
+}

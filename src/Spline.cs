@@ -1,0 +1,8 @@
+/*
+ * Spline (in progress).
+ */
+using UnityEngine;
+
+public class Spline
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * SunCycleManager (in progress).
+ */
+using UnityEngine;
+
+public class SunCycleManager : MonoBehaviorSingleton<SunCycleManager>
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackChunk (in progress).
+ */
+using UnityEngine;
+
+public class TrackChunk
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackChunkEditorBehavior (in progress).
+ */
+using UnityEngine;
+
+public class TrackChunkEditorBehavior : MonoBehaviour
+{
+}

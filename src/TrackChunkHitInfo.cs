@@ -1,0 +1,8 @@
+/*
+ * x
+ */
+using UnityEngine;
+
+public struct TrackChunkHitInfo
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackChunkStartPosition (in progress).
+ */
+using UnityEngine;
+
+public class TrackChunkStartPosition
+{
+}

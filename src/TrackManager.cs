@@ -1,0 +1,8 @@
+/*
+ * TrackManager (in progress).
+ */
+using UnityEngine;
+
+public class TrackManager : MonoBehaviorSingleton<TrackManager>
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackMaterial (in progress).
+ */
+using UnityEngine;
+
+public class TrackMaterial
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackMaterialFactory (in progress).
+ */
+using UnityEngine;
+
+public class TrackMaterialFactory
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackMeshGenerator (in progress).
+ */
+using UnityEngine;
+
+public class TrackMeshGenerator
+{
+}

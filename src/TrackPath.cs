@@ -1,0 +1,8 @@
+/*
+ * TrackPath (in progress).
+ */
+using UnityEngine;
+
+public class TrackPath
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackPoint (in progress).
+ */
+using UnityEngine;
+
+public class TrackPoint
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TrackPointGenerator (in progress).
+ */
+using UnityEngine;
+
+public class TrackPointGenerator
+{
+}

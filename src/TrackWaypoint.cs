@@ -1,0 +1,8 @@
+/*
+ * TrackWaypoint (in progress).
+ */
+using UnityEngine;
+
+public class TrackWaypoint
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * TutorialTrackGenerator (in progress).
+ */
+using UnityEngine;
+
+public class TutorialTrackGenerator
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * WaypointInterpolator (in progress).
+ */
+using UnityEngine;
+
+public class WaypointInterpolator
+{
+}

@@ -1,0 +1,56 @@
+// Stand-in for Prime31's Google Play In-App Billing plug-in (GoogleIAB): no store can be reached
+// here, so it answers as an unpaid store does. Billing is supported, the inventory holds nothing,
+// every purchase is cancelled and nothing can be consumed. The answers come at once, on the
+// caller's thread, through the events of GoogleIABManager.
+using System.Collections.Generic;
+
+public static class GoogleIAB
+{
+	static bool bound;
+
+	/// <summary>Binds the billing service with the application's public key.</summary>
+	public static void init(string publicKey)
+	{
+		bound = true;
+		GoogleIABManager.RaiseBillingSupported();
+	}
+
+	public static void unbindService()
+	{
+		bound = false;
+	}
+
+	/// <summary>Asks for the products owned and the details of the products named: none owned.</summary>
+	public static void queryInventory(string[] skus)
+	{
+		if (!bound)
+		{
+			GoogleIABManager.RaiseQueryInventoryFailed("Billing service is not bound");
+			return;
+		}
+		List<GoogleSkuInfo> details = new List<GoogleSkuInfo>();
+		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), details);
+	}
+
+	/// <summary>Starts buying a product: the player never pays here, so it is cancelled.</summary>
+	public static void purchaseProduct(string sku)
+	{
+		purchaseProduct(sku, string.Empty);
+	}
+
+	public static void purchaseProduct(string sku, string developerPayload)
+	{
+		if (!bound)
+		{
+			GoogleIABManager.RaisePurchaseFailed("Billing service is not bound");
+			return;
+		}
+		GoogleIABManager.RaisePurchaseFailed("User canceled");
+	}
+
+	/// <summary>Consumes a bought product: none is ever owned.</summary>
+	public static void consumeProduct(string sku)
+	{
+		GoogleIABManager.RaiseConsumePurchaseFailed("Item not owned: " + sku);
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in for the events of Prime31's Google Play In-App Billing plug-in (GoogleIABManager): the
+// plug-in stand-in (GoogleIAB) raises them at once, on the caller's thread, when a call finishes.
+using System;
+using System.Collections.Generic;
+
+public static class GoogleIABManager
+{
+	public static event Action billingSupportedEvent;
+	/// <summary>Billing can't be used: the reason.</summary>
+	public static event Action<string> billingNotSupportedEvent;
+	/// <summary>The products owned and the details of the products asked for.</summary>
+	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+	public static event Action<string> queryInventoryFailedEvent;
+	public static event Action<GooglePurchase> purchaseSucceededEvent;
+	/// <summary>The purchase failed or was cancelled: the reason.</summary>
+	public static event Action<string> purchaseFailedEvent;
+	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+	public static event Action<string> consumePurchaseFailedEvent;
+
+	internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
+	internal static void RaiseBillingNotSupported(string error) { if (billingNotSupportedEvent != null) billingNotSupportedEvent(error); }
+	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }
+	internal static void RaiseQueryInventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
+	internal static void RaisePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
+	internal static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
+	internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
+	internal static void RaiseConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
+}

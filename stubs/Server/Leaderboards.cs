@@ -1,0 +1,348 @@
+// Stand-in for the game's backend leaderboards: keeps the leaderboard definitions (types) and each
+// player's score on each leaderboard, answers a player's score, the scores of a list of players
+// (the friends) and the time left until the weekly reset (Monday 00:00 UTC), when every score is
+// cleared. Requests, by "action", with "dt" = fields joined by dots and a check value (base64 of the
+// game's Hasher output over the fields before it; verified), texts in base64:
+//   lbtadd     token.id.name.lowToHigh(1|0).minScore.maxScore  -> [res]id[/res]
+//   lbtlist    (no data)                                       -> [res][{"id","name","lowToHigh","minScore","maxScore","scorePrefix","scoreSufix"}...][/res]
+//   lbsadd     token.playerId.alias.lbId.score.level.override  -> [res]the score kept[/res] (BIGGEST_SCORE keeps the bigger)
+//   lbsget     playerId.lbId                                   -> [res]score[/res], [err] when the player has none
+//   lbsfriends lbId.time(ALL_TIME).ids (each base64, joined with commas)
+//              -> [res][{"playerId","playerAlias","score","rank","playerLevel"}...][/res], best first, rank = place on the whole board from 0
+//   lbreset    (no data)                                       -> [res]seconds left to the reset[/res]
+// Errors are "[err]REASON[/err]". The leaderboard "score" exists from the start. The data live in
+// memory and, when the environment variable BACKEND_DATA names a folder, also in its file
+// leaderboards.json, read at start.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.Json;
+
+namespace Server
+{
+	public static class Leaderboards
+	{
+		class BoardType
+		{
+			public string id;
+			public string name;
+			public bool lowToHigh;
+			public int minScore = int.MinValue;
+			public int maxScore = int.MaxValue;
+			public string scorePrefix = "";
+			public string scoreSufix = "";
+		}
+
+		class Entry
+		{
+			public string playerId;
+			public string alias = "";
+			public int score;
+			public int level = 1;
+			public long seq;
+		}
+
+		class Store
+		{
+			public List<BoardType> types = new List<BoardType>();
+			public Dictionary<string, List<Entry>> scores = new Dictionary<string, List<Entry>>();
+			public DateTime nextReset;
+			public long seq;
+		}
+
+		static readonly object gate = new object();
+		static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
+		static Store store;
+
+		public static void Register()
+		{
+			lock (gate)
+			{
+				if (store == null) Load();
+			}
+			lock (BackendServer.Handlers)
+			{
+				BackendServer.Handlers["lbtadd"] = AddType;
+				BackendServer.Handlers["lbtlist"] = ListTypes;
+				BackendServer.Handlers["lbsadd"] = AddScore;
+				BackendServer.Handlers["lbsget"] = GetScore;
+				BackendServer.Handlers["lbsfriends"] = GetScoresOf;
+				BackendServer.Handlers["lbreset"] = TimeLeftToReset;
+			}
+		}
+
+		/// <summary>When the leaderboards are next reset, UTC (for other parts of the server, e.g. the startup query).</summary>
+		public static DateTime NextReset()
+		{
+			lock (gate)
+			{
+				if (store == null) Load();
+				RollOver();
+				return store.nextReset;
+			}
+		}
+
+		/// <summary>The player's score on the leaderboard, or null when there is none (for the tests).</summary>
+		public static int? Score(string lbId, string playerId)
+		{
+			lock (gate)
+			{
+				if (store == null) Load();
+				RollOver();
+				Entry e = Find(lbId, playerId);
+				return e != null ? e.score : (int?)null;
+			}
+		}
+
+		static string AddType(Dictionary<string, string> form)
+		{
+			string[] f = Fields(form, 5, true, out string error);
+			if (f == null) return Error(error);
+			string id = Decode(f[0]), name = Decode(f[1]);
+			if (id == null || name == null) return Error("The id or the name is not base64");
+			if (id.Length == 0) return Error("The leaderboard has no id");
+			if (f[2] != "0" && f[2] != "1") return Error("lowToHigh is not 0 or 1");
+			if (!Int(f[3], out int min) || !Int(f[4], out int max)) return Error("The score range is not a number");
+			if (min == -1) min = int.MinValue;
+			if (max == -1) max = int.MaxValue;
+			if (min > max) return Error("The minimum score is above the maximum");
+			lock (gate)
+			{
+				if (store.types.Any(t => t.id == id)) return Error("The leaderboard " + id + " exists already");
+				store.types.Add(new BoardType { id = id, name = name, lowToHigh = f[2] == "1", minScore = min, maxScore = max });
+				Persist();
+			}
+			return Result(id);
+		}
+
+		static string ListTypes(Dictionary<string, string> form)
+		{
+			var list = new List<Dictionary<string, object>>();
+			lock (gate)
+			{
+				foreach (BoardType t in store.types)
+					list.Add(new Dictionary<string, object>
+					{
+						["id"] = t.id, ["name"] = t.name, ["lowToHigh"] = t.lowToHigh, ["minScore"] = t.minScore,
+						["maxScore"] = t.maxScore, ["scorePrefix"] = t.scorePrefix, ["scoreSufix"] = t.scoreSufix,
+					});
+			}
+			return Result(JsonSerializer.Serialize(list));
+		}
+
+		static string AddScore(Dictionary<string, string> form)
+		{
+			string[] f = Fields(form, 6, true, out string error);
+			if (f == null) return Error(error);
+			string playerId = Decode(f[0]), alias = Decode(f[1]), lbId = Decode(f[2]);
+			if (playerId == null || alias == null || lbId == null) return Error("A text field is not base64");
+			if (playerId.Length == 0) return Error("The player has no id");
+			if (!Int(f[3], out int score) || !Int(f[4], out int level)) return Error("The score or the level is not a number");
+			if (f[5] != "BIGGEST_SCORE") return Error("Unknown score override " + f[5]);
+			lock (gate)
+			{
+				RollOver();
+				BoardType type = store.types.FirstOrDefault(t => t.id == lbId);
+				if (type == null) return Error("Unknown leaderboard " + lbId);
+				if (score < type.minScore || score > type.maxScore) return Error("The score is out of the leaderboard's range");
+				if (!store.scores.TryGetValue(lbId, out List<Entry> entries)) store.scores[lbId] = entries = new List<Entry>();
+				Entry e = entries.FirstOrDefault(x => x.playerId == playerId);
+				if (e == null)
+				{
+					e = new Entry { playerId = playerId, score = score, seq = ++store.seq };
+					entries.Add(e);
+				}
+				else if (score > e.score)
+				{
+					e.score = score;
+					e.seq = ++store.seq;
+				}
+				if (alias.Length > 0) e.alias = alias;
+				if (level > 0) e.level = level;
+				Persist();
+				return Result(e.score.ToString(CultureInfo.InvariantCulture));
+			}
+		}
+
+		static string GetScore(Dictionary<string, string> form)
+		{
+			string[] f = Fields(form, 2, false, out string error);
+			if (f == null) return Error(error);
+			string playerId = Decode(f[0]), lbId = Decode(f[1]);
+			if (playerId == null || lbId == null) return Error("A text field is not base64");
+			lock (gate)
+			{
+				RollOver();
+				if (!store.types.Any(t => t.id == lbId)) return Error("Unknown leaderboard " + lbId);
+				Entry e = Find(lbId, playerId);
+				if (e == null) return Error("The player has no score on " + lbId);
+				return Result(e.score.ToString(CultureInfo.InvariantCulture));
+			}
+		}
+
+		static string GetScoresOf(Dictionary<string, string> form)
+		{
+			string[] f = Fields(form, 3, false, out string error);
+			if (f == null) return Error(error);
+			string lbId = Decode(f[0]);
+			if (lbId == null) return Error("The leaderboard id is not base64");
+			if (f[1] != "ALL_TIME") return Error("Unknown leaderboard time " + f[1]);
+			var ids = new HashSet<string>();
+			foreach (string idE in f[2].Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string id = Decode(idE);
+				if (id == null) return Error("A player id is not base64");
+				ids.Add(id);
+			}
+			var list = new List<Dictionary<string, object>>();
+			lock (gate)
+			{
+				RollOver();
+				BoardType type = store.types.FirstOrDefault(t => t.id == lbId);
+				if (type == null) return Error("Unknown leaderboard " + lbId);
+				List<Entry> ranked = Ranked(type);
+				for (int rank = 0; rank < ranked.Count; rank++)
+				{
+					Entry e = ranked[rank];
+					if (!ids.Contains(e.playerId)) continue;
+					list.Add(new Dictionary<string, object>
+					{
+						["playerId"] = e.playerId, ["playerAlias"] = e.alias, ["score"] = e.score, ["rank"] = rank, ["playerLevel"] = e.level,
+					});
+				}
+			}
+			return Result(JsonSerializer.Serialize(list));
+		}
+
+		static string TimeLeftToReset(Dictionary<string, string> form)
+		{
+			lock (gate)
+			{
+				RollOver();
+				long seconds = (long)Math.Ceiling((store.nextReset - DateTime.UtcNow).TotalSeconds);
+				return Result(Math.Max(0, seconds).ToString(CultureInfo.InvariantCulture));
+			}
+		}
+
+		static List<Entry> Ranked(BoardType type)
+		{
+			if (!store.scores.TryGetValue(type.id, out List<Entry> entries)) return new List<Entry>();
+			IOrderedEnumerable<Entry> sorted = type.lowToHigh ? entries.OrderBy(e => e.score) : entries.OrderByDescending(e => e.score);
+			return sorted.ThenBy(e => e.seq).ToList();
+		}
+
+		static Entry Find(string lbId, string playerId)
+		{
+			return lbId != null && store.scores.TryGetValue(lbId, out List<Entry> entries) ? entries.FirstOrDefault(e => e.playerId == playerId) : null;
+		}
+
+		/// <summary>Clears the scores when the reset time has come and sets the next one a week later.</summary>
+		static void RollOver()
+		{
+			DateTime now = DateTime.UtcNow;
+			if (now < store.nextReset) return;
+			while (store.nextReset <= now) store.nextReset = store.nextReset.AddDays(7);
+			store.scores.Clear();
+			Persist();
+		}
+
+		static DateTime NextMonday(DateTime now)
+		{
+			DateTime day = now.Date;
+			int days = ((int)DayOfWeek.Monday - (int)day.DayOfWeek + 7) % 7;
+			if (days == 0) days = 7;
+			return DateTime.SpecifyKind(day.AddDays(days), DateTimeKind.Utc);
+		}
+
+		/// <summary>
+		/// The fields of "dt" after the token (when there is one), count of them, once the check value
+		/// that ends "dt" is found right; null with the reason otherwise.
+		/// </summary>
+		static string[] Fields(Dictionary<string, string> form, int count, bool token, out string error)
+		{
+			error = null;
+			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) { error = "No data"; return null; }
+			string[] parts = dt.Split('.');
+			int least = count + 1 + (token ? 1 : 0);
+			if (parts.Length < least || (!token && parts.Length != least)) { error = "Wrong number of fields"; return null; }
+			if (!CheckValueOk(parts)) { error = "Wrong check value"; return null; }
+			if (token && string.Join(".", parts, 0, parts.Length - 1 - count).Length == 0) { error = "No token"; return null; }
+			string[] fields = new string[count];
+			Array.Copy(parts, parts.Length - 1 - count, fields, 0, count);
+			return fields;
+		}
+
+		/// <summary>The game's Hasher: 3 random digits, the XOR of the even bytes, 3 random digits, the XOR of the odd bytes.</summary>
+		static bool CheckValueOk(string[] parts)
+		{
+			string data = string.Join(".", parts, 0, parts.Length - 1);
+			string check = Decode(parts[parts.Length - 1]);
+			if (check == null || check.Length != 12) return false;
+			byte[] bytes = Encoding.UTF8.GetBytes(data);
+			byte sum1 = 0, sum2 = 0;
+			for (int i = 0; i < bytes.Length / 2; i++)
+			{
+				sum1 ^= bytes[i * 2];
+				sum2 ^= bytes[i * 2 + 1];
+			}
+			return check.Substring(3, 3) == sum1.ToString("000", CultureInfo.InvariantCulture)
+				&& check.Substring(9, 3) == sum2.ToString("000", CultureInfo.InvariantCulture);
+		}
+
+		static bool Int(string s, out int value)
+		{
+			return int.TryParse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out value);
+		}
+
+		static string Decode(string s)
+		{
+			try { return Encoding.UTF8.GetString(Convert.FromBase64String(s)); }
+			catch (FormatException) { return null; }
+		}
+
+		static string Result(string text) { return "[res]" + text + "[/res]"; }
+		static string Error(string reason) { return "[err]" + reason + "[/err]"; }
+
+		static string FilePath
+		{
+			get
+			{
+				string folder = Environment.GetEnvironmentVariable("BACKEND_DATA");
+				return string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "leaderboards.json");
+			}
+		}
+
+		static void Load()
+		{
+			string path = FilePath;
+			if (path != null && File.Exists(path))
+			{
+				try { store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path, Encoding.UTF8), json); }
+				catch (Exception e) { Console.Error.WriteLine("[backend] leaderboards not read: " + e.Message); }
+			}
+			if (store == null) store = new Store();
+			if (store.types == null) store.types = new List<BoardType>();
+			if (store.scores == null) store.scores = new Dictionary<string, List<Entry>>();
+			if (!store.types.Any(t => t.id == "score")) store.types.Add(new BoardType { id = "score", name = "Score" });
+			if (store.nextReset == default(DateTime)) store.nextReset = NextMonday(DateTime.UtcNow);
+			store.nextReset = DateTime.SpecifyKind(store.nextReset, DateTimeKind.Utc);
+		}
+
+		static void Persist()
+		{
+			string path = FilePath;
+			if (path == null) return;
+			try
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(path));
+				string temp = path + ".tmp";
+				File.WriteAllText(temp, JsonSerializer.Serialize(store, json), Encoding.UTF8);
+				File.Move(temp, path, true);
+			}
+			catch (Exception e) { Console.Error.WriteLine("[backend] leaderboards not written: " + e.Message); }
+		}
+	}
+}

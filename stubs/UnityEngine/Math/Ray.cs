@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine's Ray: an origin and a normalized direction.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Ray : IFormattable
+	{
+		Vector3 m_Origin;
+		Vector3 m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			m_Origin = origin;
+			m_Direction = direction.normalized;
+		}
+
+		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+
+		public override string ToString() { return ToString(null, null); }
+		public string ToString(string format) { return ToString(format, null); }
+		public string ToString(string format, IFormatProvider formatProvider)
+		{
+			if (string.IsNullOrEmpty(format)) format = "F2";
+			if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;
+			return string.Format("Origin: {0}, Dir: {1}", m_Origin.ToString(format, formatProvider), m_Direction.ToString(format, formatProvider));
+		}
+	}
+}

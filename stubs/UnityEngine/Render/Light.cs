@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine's Light: lights nothing, keeps its settings.
+namespace UnityEngine
+{
+	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+	public enum LightRenderMode { Auto = 0, ForcePixel = 1, ForceVertex = 2 }
+
+	public sealed class Light : Behaviour
+	{
+		public LightType type { get; set; } = LightType.Point;
+		public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
+		public float intensity { get; set; } = 1f;
+		public float range { get; set; } = 10f;
+		public float spotAngle { get; set; } = 30f;
+		public LightShadows shadows { get; set; } = LightShadows.None;
+		public LightRenderMode renderMode { get; set; } = LightRenderMode.Auto;
+		public int cullingMask { get; set; } = -1;
+	}
+}
