@@ -67,7 +67,14 @@ namespace Host
 		/// <summary>Presses and releases the visible control named name, as a touch would.</summary>
 		public void Tap(string name)
 		{
-			output.WriteLine("no control named " + name);
+			if (!GuiDriver.Tap(name))
+			{
+				output.WriteLine("no control named " + name);
+				return;
+			}
+			Frames(1);
+			GuiDriver.Release(name);
+			Frames(1);
 		}
 
 		/// <summary>What a player would see: the scene, the GUI state, the open popup, the visible controls and texts.</summary>
@@ -75,6 +82,7 @@ namespace Host
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine("scene: " + Application.loadedLevelName);
+			sb.Append(GuiDriver.Describe());
 			foreach (string drawn in GUI.Drawn) sb.AppendLine("  " + drawn);
 			return sb.ToString();
 		}

@@ -1,9 +1,10 @@
-/* The states of an avatar's state machine, one per action (Act*). */
+/* The states of an avatar's state machine, one per action (Act*). RUNNING is the name the
+ * animation and the stomp use for the on-foot ground state, SLIDING. */
 public enum ActionCode
 {
 	NONE,
-	RUNNING,
 	SLIDING,
+	RUNNING = SLIDING,
 	JUMPING,
 	DOUBLE_JUMPING,
 	ON_AIR,

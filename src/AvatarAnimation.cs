@@ -1,6 +1,4 @@
 using UnityEngine;
-using Vallaria.Framework;
-using Vallaria.Fsm;
 
 public class AvatarAnimation : MonoBehaviour {
     protected Avatar                            avatar = null;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Vallaria.Framework;
-using Vallaria.Fsm;
 
 public class AvatarAttributes : MonoBehaviour {
 

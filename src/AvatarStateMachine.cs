@@ -1,7 +1,8 @@
 /* The avatar's state machine: one IAction per ActionCode and, for each state, the ordered list of
  * events (IEvent) that switch it to another state. Subclasses register their actions in
  * InitActions and their transitions in InitEventMatrix; the first event that fires, in
- * registration order, wins. Instant actions pass on within the same step. */
+ * registration order, wins. A transition added from all states skips its own target; one added
+ * from a state to itself re-enters that state. Instant actions pass on within the same step. */
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -141,7 +142,22 @@ public abstract class AvatarStateMachine
 	}
 
 	/// <summary>
-	/// Puts the machine in its start state without leaving the previous action's effects.
+	/// Leaves the current action and stays in no state until the next Reset or SwitchTo.
+	/// </summary>
+	public void Stop()
+	{
+		if (currentAction != null)
+		{
+			currentAction.GetOut();
+		}
+		currentAction = null;
+		currentState = ActionCode.NONE;
+		prevState = ActionCode.NONE;
+		nextState = ActionCode.NONE;
+	}
+
+	/// <summary>
+	/// Leaves the current action, if any, and starts again in startState.
 	/// </summary>
 	public void Reset(ActionCode startState)
 	{
@@ -194,10 +210,6 @@ public abstract class AvatarStateMachine
 		for (int i = 0; i < list.Count; i++)
 		{
 			Transition t = list[i];
-			if (t.target == currentState)
-			{
-				continue;
-			}
 			IAction target;
 			if (!actions.TryGetValue(t.target, out target))
 			{
@@ -215,11 +227,6 @@ public abstract class AvatarStateMachine
 	public ActionCode GetCurrentState()
 	{
 		return currentState;
-	}
-
-	public IAction GetCurrentAction()
-	{
-		return currentAction;
 	}
 
 	public float GetCurrentActionTime()

@@ -1,8 +1,8 @@
 /*
  * A GUI3D panel: one screen of the menus or HUD, laid out in pixels of a reference screen and
  * seen through its camera. GUI3DManager activates and deactivates panels by their object name.
- * GUI3DInit runs GUI3DInit on every IGUI3DInit component under the panel, inactive ones too, and
- * GUI3DDestroy runs GUI3DDestroy on the same components. Objects made at run time (pooled
+ * GUI3DInit runs GUI3DInit on every IGUI3DInit component under the panel (not under a panel
+ * inside it), inactive ones too, and GUI3DDestroy runs GUI3DDestroy on the same components. Objects made at run time (pooled
  * items, pages) are registered with AddGUI3DObject.
  */
 using System;
@@ -50,7 +50,17 @@ public class GUI3D : MonoBehaviour
 			return;
 		}
 		FindCamera();
-		initialized = GetComponentsInChildren<IGUI3DInit>(true);
+		List<IGUI3DInit> own = new List<IGUI3DInit>();
+		foreach (IGUI3DInit init in GetComponentsInChildren<IGUI3DInit>(true))
+		{
+			// Components of a panel inside this one belong to that panel.
+			Component component = init as Component;
+			if (component == null || FindPanel(component.transform) == this)
+			{
+				own.Add(init);
+			}
+		}
+		initialized = own.ToArray();
 		foreach (IGUI3DInit init in initialized)
 		{
 			init.GUI3DInit();

@@ -1,8 +1,9 @@
 /*
- * The GUI3D skin table shared by every panel: the skins a scene lists, found by group and name
- * or by id, plus skins registered on first request, which are volatile: their texture is loaded
- * from Resources (TexturesPath/Group/Name) when an object shows them and unloaded when cleared or
- * when their reference count drops to zero. Instance finds the scene's component or makes one.
+ * The GUI3D skin table, shared by every panel and scene: the skins scenes list on this component
+ * (added when it wakes), found by group and name or by id, plus skins registered on first
+ * request, which are volatile: their texture is loaded from Resources (TexturesPath/Group/Name)
+ * when an object shows them and unloaded when cleared or when their reference count drops to
+ * zero. Instance finds the scene's component or makes one.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,7 +11,8 @@ using UnityEngine;
 public class GUI3DGlobalParameters : MonoBehaviour
 {
 	/// <summary>
-	/// Skins set by the scene. An id of zero or less is given the next free id.
+	/// Skins set by the scene, added to the table when the component wakes. An id of zero or less,
+	/// or one another skin has, is replaced by the next free id.
 	/// </summary>
 	public GUI3DSkin[] Skins;
 	/// <summary>
@@ -24,9 +26,13 @@ public class GUI3DGlobalParameters : MonoBehaviour
 
 	private static GUI3DGlobalParameters instance;
 
-	private Dictionary<int, GUI3DSkin> byId;
-	private Dictionary<string, GUI3DSkin> byName;
-	private int nextId;
+	/// <summary>
+	/// The table is shared by every scene, so a skin keeps its id however many components list
+	/// it, and components made while a scene unloads lose nothing.
+	/// </summary>
+	private static Dictionary<int, GUI3DSkin> byId = new Dictionary<int, GUI3DSkin>();
+	private static Dictionary<string, GUI3DSkin> byName = new Dictionary<string, GUI3DSkin>();
+	private static int nextId = (int)GUI3DSkinType.Loading3 + 1;
 
 	public static GUI3DGlobalParameters Instance
 	{
@@ -47,9 +53,20 @@ public class GUI3DGlobalParameters : MonoBehaviour
 
 	private void Awake()
 	{
-		if (instance == null)
+		if (instance == null || instance.Skins == null || instance.Skins.Length == 0)
 		{
 			instance = this;
+		}
+		if (Skins == null)
+		{
+			return;
+		}
+		foreach (GUI3DSkin skin in Skins)
+		{
+			if (skin != null)
+			{
+				Register(skin);
+			}
 		}
 	}
 
@@ -57,47 +74,33 @@ public class GUI3DGlobalParameters : MonoBehaviour
 	{
 		if (instance == this)
 		{
-			ClearAllVolatileTextures();
 			instance = null;
 		}
 	}
 
-	private void BuildTables()
+	/// <summary>
+	/// Adds a skin listed by a scene. A group and name already in the table keep their id and
+	/// take the new picture.
+	/// </summary>
+	private static void Register(GUI3DSkin skin)
 	{
-		if (byId != null)
+		GUI3DSkin known;
+		if (byName.TryGetValue(Key(skin.Group, skin.Name), out known))
 		{
-			return;
+			skin.id = known.id;
 		}
-		byId = new Dictionary<int, GUI3DSkin>();
-		byName = new Dictionary<string, GUI3DSkin>();
-		nextId = (int)GUI3DSkinType.Loading3 + 1;
-
-		if (Skins != null)
+		else
 		{
-			foreach (GUI3DSkin skin in Skins)
+			GUI3DSkin other;
+			if (skin.id <= 0 || (byId.TryGetValue(skin.id, out other) && other.Group + "/" + other.Name != Key(skin.Group, skin.Name)))
 			{
-				if (skin != null && skin.id >= nextId)
-				{
-					nextId = skin.id + 1;
-				}
+				skin.id = nextId++;
 			}
-			foreach (GUI3DSkin skin in Skins)
+			if (skin.id >= nextId)
 			{
-				if (skin == null)
-				{
-					continue;
-				}
-				if (skin.id <= 0)
-				{
-					skin.id = nextId++;
-				}
-				Register(skin);
+				nextId = skin.id + 1;
 			}
 		}
-	}
-
-	private void Register(GUI3DSkin skin)
-	{
 		byId[skin.id] = skin;
 		byName[Key(skin.Group, skin.Name)] = skin;
 	}
@@ -117,8 +120,6 @@ public class GUI3DGlobalParameters : MonoBehaviour
 		{
 			return null;
 		}
-		BuildTables();
-
 		GUI3DSkin skin;
 		if (!byName.TryGetValue(Key(group, name), out skin))
 		{
@@ -128,7 +129,8 @@ public class GUI3DGlobalParameters : MonoBehaviour
 			skin.Name = name;
 			skin.IsVolatile = true;
 			skin.TexturePath = TexturesPath + "/" + group + "/" + name;
-			Register(skin);
+			byId[skin.id] = skin;
+			byName[Key(group, name)] = skin;
 		}
 		return skin;
 	}
@@ -142,8 +144,6 @@ public class GUI3DGlobalParameters : MonoBehaviour
 		{
 			return null;
 		}
-		BuildTables();
-
 		GUI3DSkin skin;
 		if (byId.TryGetValue((int)type, out skin))
 		{
@@ -243,21 +243,8 @@ public class GUI3DGlobalParameters : MonoBehaviour
 		}
 	}
 
-	private void ClearAllVolatileTextures()
-	{
-		if (byId == null)
-		{
-			return;
-		}
-		foreach (GUI3DSkin skin in byId.Values)
-		{
-			ClearVolatileTexture(skin);
-		}
-	}
-
 	public void LogVolatileTexturesRefCount()
 	{
-		BuildTables();
 		foreach (GUI3DSkin skin in byId.Values)
 		{
 			if (skin.IsVolatile && skin.LoadedTexture != null)

@@ -18,7 +18,7 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 	/// <summary>
 	/// Pixels a finger must move before a press turns into a drag.
 	/// </summary>
-	public const float DragThreshold = 10f;
+	private const float DragThreshold = 10f;
 
 	/// <summary>
 	/// When false the object ignores presses, but stays drawn.
@@ -86,11 +86,17 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 	}
 
 	/// <summary>
-	/// Presses the object as a finger would at its centre.
+	/// Presses the object as a finger would at its centre; false when it cannot be pressed now
+	/// (hidden, disabled, not checking events or on a panel that takes no input).
 	/// </summary>
-	public void Press()
+	public bool Press()
 	{
+		if (!CanInteract())
+		{
+			return false;
+		}
 		PressAt(ScreenCenter());
+		return pressed;
 	}
 
 	/// <summary>

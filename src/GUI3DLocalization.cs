@@ -10,8 +10,8 @@ using UnityEngine;
 
 public class GUI3DLocalization
 {
-	public const string Folder = "GUI3D/Localization/";
-	public const string DefaultLanguage = "English";
+	private const string Folder = "GUI3D/Localization/";
+	private const string DefaultLanguage = "English";
 
 	private static GUI3DLocalization instance;
 

@@ -1,11 +1,12 @@
 /*
  * Holds the GUI3D panels under its object and switches between them by name. On initialization it
  * registers every panel with the GUI3DTransitionManager on the same object, leaves only the
- * transition manager's ActiveGUI active, runs each panel's GUI3DInit, then lets the transition
- * manager load its transitions and activates ActiveGUI. Panels activated without changing the
- * state (side panels, popups' panels) are left alone when another GUI hides or disables the
- * others. A call stack of saved states lets Back transitions return to the previous screen.
- * DeltaTime is real time per frame, so menus keep moving while Time.timeScale is 0.
+ * transition manager's ActiveGUI active, runs each panel's GUI3DInit (and GUI3DInit of the
+ * IGUI3DInit components under it outside any panel), then lets the transition manager load its
+ * transitions and activates ActiveGUI. Panels activated without changing the state (side panels,
+ * popups' panels) are left alone when another GUI hides or disables the others. A call stack of
+ * saved states lets Back transitions return to the previous screen. DeltaTime is real time per
+ * frame, so menus keep moving while Time.timeScale is 0.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +16,7 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager>
 	/// <summary>
 	/// Longest step DeltaTime gives, so a stall does not make transitions jump.
 	/// </summary>
-	public const float MaxDeltaTime = 0.1f;
+	private const float MaxDeltaTime = 0.1f;
 
 	private class SavedState
 	{
@@ -31,6 +32,10 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager>
 	/// </summary>
 	private HashSet<string> sidePanels = new HashSet<string>();
 	private Stack<SavedState> callStack = new Stack<SavedState>();
+	/// <summary>
+	/// IGUI3DInit components under the manager but in no panel, such as the pad controller.
+	/// </summary>
+	private List<IGUI3DInit> outsidePanels = new List<IGUI3DInit>();
 
 	private static int deltaFrame = -1;
 	private static float lastRealtime;
@@ -91,6 +96,7 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager>
 		guiByName.Clear();
 		sidePanels.Clear();
 		callStack.Clear();
+		outsidePanels.Clear();
 		foreach (GUI3D gui in GetComponentsInChildren<GUI3D>(true))
 		{
 			guis.Add(gui);
@@ -110,6 +116,15 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager>
 		{
 			gui.GUI3DInit();
 		}
+		foreach (IGUI3DInit init in GetComponentsInChildren<IGUI3DInit>(true))
+		{
+			Component component = init as Component;
+			if (component != null && GUI3D.FindPanel(component.transform) == null)
+			{
+				outsidePanels.Add(init);
+				init.GUI3DInit();
+			}
+		}
 
 		manager.Init();
 
@@ -128,6 +143,11 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager>
 				gui.GUI3DDestroy();
 			}
 		}
+		foreach (IGUI3DInit init in outsidePanels)
+		{
+			init.GUI3DDestroy();
+		}
+		outsidePanels.Clear();
 	}
 
 	private void Update()

@@ -36,6 +36,7 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 	private bool scaleAdjusted;
 	private Material ownMaterial;
 	private Material ownSource;
+	private Mesh ownMesh;
 	protected bool meshBuilt;
 
 	protected virtual void Awake()
@@ -141,10 +142,9 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 		set
 		{
 			objectColor = value;
-			MeshFilter filter = GetComponent<MeshFilter>();
-			if (filter != null && filter.sharedMesh != null)
+			if (ownMesh != null)
 			{
-				Mesh mesh = filter.sharedMesh;
+				Mesh mesh = ownMesh;
 				Color[] colors = new Color[mesh.vertexCount];
 				for (int i = 0; i < colors.Length; i++)
 				{
@@ -204,6 +204,14 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 	public void RefreshMaterial(GUI3DSkinType skin)
 	{
 		RefreshMaterial(skin, false);
+	}
+
+	/// <summary>
+	/// Shows the skin of that group and name.
+	/// </summary>
+	public void RefreshMaterial(string skinGroup, string skinName)
+	{
+		RefreshMaterial(GUI3DGlobalParameters.Instance.GetSkinType(skinGroup, skinName), false);
 	}
 
 	/// <summary>
@@ -337,13 +345,14 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 	{
 		EnsureRenderer();
 		MeshFilter filter = GetComponent<MeshFilter>();
-		Mesh mesh = filter.sharedMesh;
-		if (mesh == null)
+		// A copy of a prefab starts out sharing the prefab's mesh, so each object makes its own.
+		if (ownMesh == null)
 		{
-			mesh = new Mesh();
-			mesh.name = name;
-			filter.sharedMesh = mesh;
+			ownMesh = new Mesh();
+			ownMesh.name = name;
 		}
+		Mesh mesh = ownMesh;
+		filter.sharedMesh = mesh;
 		mesh.Clear();
 		mesh.vertices = vertices;
 		mesh.uv = uv;

@@ -3,7 +3,7 @@
  * nearest visible control in that direction (the first one when nothing is selected), which is
  * drawn a little larger; the fire button presses and releases the selected control. A touch or
  * the mouse ends pad mode until the stick moves again. When a popup shows, the selection moves
- * into it and OnPadRefreshedPopupEvent is raised.
+ * into it (in pad mode) and OnPadRefreshedPopupEvent is raised.
  */
 using System;
 using UnityEngine;
@@ -13,7 +13,7 @@ public class GUI3DPadController : MonoBehaviorSingletonGUI3D<GUI3DPadController>
 	/// <summary>
 	/// How far the stick must be pushed to count as a move.
 	/// </summary>
-	public const float StickThreshold = 0.5f;
+	private const float StickThreshold = 0.5f;
 	/// <summary>
 	/// Scale of the selected control relative to its own.
 	/// </summary>
@@ -80,12 +80,8 @@ public class GUI3DPadController : MonoBehaviorSingletonGUI3D<GUI3DPadController>
 
 	private void OnShowPopup()
 	{
-		if (!movedStick)
-		{
-			return;
-		}
 		GUI3DPopup popup = GUI3DPopupManager.Instance.CurrentPopup;
-		if (popup != null && (selected == null || !selected.transform.IsChildOf(popup.transform)))
+		if (movedStick && popup != null && (selected == null || !selected.transform.IsChildOf(popup.transform)))
 		{
 			Select(FindNext(Vector2.zero, popup.transform));
 		}

@@ -13,7 +13,7 @@ public class GUI3DPageSlider : GUI3DInteractiveObject
 	/// <summary>
 	/// Easing speed factor: the slider moves this many units a second per page of distance left.
 	/// </summary>
-	public const float EaseSpeed = 7000f;
+	private const float EaseSpeed = 7000f;
 
 	public float SpaceBetweenPages = 1024f;
 	public float DragUntilTurnPage = 60f;

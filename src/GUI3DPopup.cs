@@ -99,6 +99,11 @@ public class GUI3DPopup : GUI3DObject
 	internal void Open()
 	{
 		showing = true;
+		if (gameObject.activeSelf)
+		{
+			// Shown again while active: its scripts still get OnEnable to read the new Params.
+			gameObject.SetActive(false);
+		}
 		SetVisible(true);
 	}
 

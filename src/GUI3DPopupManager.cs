@@ -307,6 +307,20 @@ public class GUI3DPopupManager : MonoBehaviorSingleton<GUI3DPopupManager>
 		}
 	}
 
+	/// <summary>
+	/// Hides the popups under this object until they are shown.
+	/// </summary>
+	protected override void Initialize()
+	{
+		foreach (GUI3DPopup popup in GetComponentsInChildren<GUI3DPopup>(true))
+		{
+			if (popup != currentPopup && popup.gameObject.activeSelf)
+			{
+				popup.gameObject.SetActive(false);
+			}
+		}
+	}
+
 	protected override void Destroy()
 	{
 		queue.Clear();

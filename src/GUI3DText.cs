@@ -4,7 +4,7 @@
  * line aligned by Alignment and the block centred vertically on the object. The glyph texture is
  * the font's first page, loaded from the same folder. Text, Number and SetText rebuild the mesh;
  * RefreshText rebuilds it after Color or layout fields changed. With LocalizationTable and
- * LocalizationKey set, Awake takes the text from GUI3DLocalization.
+ * LocalizationKey set, the text comes from GUI3DLocalization when the object wakes or is enabled.
  */
 using System.Collections.Generic;
 using System.Globalization;
@@ -43,14 +43,41 @@ public class GUI3DText : GUI3DObject
 	private string text = string.Empty;
 
 	private static Dictionary<string, Material> fontMaterials = new Dictionary<string, Material>();
+	/// <summary>
+	/// Fonts that failed to load, so texts changing every frame do not look for them again.
+	/// </summary>
+	private static HashSet<string> missingFonts = new HashSet<string>();
+
+	private bool localized;
 
 	protected override void Awake()
 	{
-		if (!string.IsNullOrEmpty(LocalizationTable) && !string.IsNullOrEmpty(LocalizationKey))
-		{
-			text = GUI3DLocalization.Instance.GetText(LocalizationTable, LocalizationKey, text);
-		}
+		Localize();
 		base.Awake();
+	}
+
+	public override void OnEnable()
+	{
+		if (Localize())
+		{
+			RefreshMesh();
+		}
+		base.OnEnable();
+	}
+
+	/// <summary>
+	/// Takes the text from the localization table once, when LocalizationTable and
+	/// LocalizationKey are set; true when it did.
+	/// </summary>
+	private bool Localize()
+	{
+		if (localized || string.IsNullOrEmpty(LocalizationTable) || string.IsNullOrEmpty(LocalizationKey))
+		{
+			return false;
+		}
+		localized = true;
+		text = GUI3DLocalization.Instance.GetText(LocalizationTable, LocalizationKey, text);
+		return true;
 	}
 
 	public string Text
@@ -107,7 +134,16 @@ public class GUI3DText : GUI3DObject
 	protected override void RefreshMesh()
 	{
 		meshBuilt = true;
-		FontDesc font = GUI3DFontManager.Instance.LoadFont(Font);
+		FontDesc font = null;
+		if (!string.IsNullOrEmpty(Font) && !missingFonts.Contains(Font))
+		{
+			font = GUI3DFontManager.Instance.LoadFont(Font);
+			if (font == null)
+			{
+				Debug.LogWarning("GUI3D font not found: " + Font);
+				missingFonts.Add(Font);
+			}
+		}
 		if (font == null || font.fontFile == null || font.fontFile.Common == null)
 		{
 			if (GetComponent<MeshFilter>() != null)

@@ -82,7 +82,7 @@ public class GhostAnimation : AvatarAnimation
 	void UpdateJumping()
 	{
 		bool jumping = (
-			avatar.ActiveVehicleType == VehicleType.Snowboard &&
+			avatar.ActiveVehicleType == VehicleType.None &&
 			((rec.animationFlags & GhostRecorderAnimationFlags.Jumping) != 0 ||
 			(rec.animationFlags & GhostRecorderAnimationFlags.DoubleJumping) != 0));
 		
@@ -95,12 +95,12 @@ public class GhostAnimation : AvatarAnimation
 			avatarAnimator.SetBool("jumpingStart", jumping);
 		}
 		avatarAnimator.SetBool("jumping", jumping);
-		avatarAnimator.SetBool("doubleJumping", (avatar.ActiveVehicleType == VehicleType.Snowboard && (rec.animationFlags & GhostRecorderAnimationFlags.DoubleJumping) != 0));
+		avatarAnimator.SetBool("doubleJumping", (avatar.ActiveVehicleType == VehicleType.None && (rec.animationFlags & GhostRecorderAnimationFlags.DoubleJumping) != 0));
 	}
 	
 	void UpdateSprinting()
 	{
-		avatarAnimator.SetBool("sprinting", (avatar.ActiveVehicleType == VehicleType.Snowboard && (rec.animationFlags & GhostRecorderAnimationFlags.Sprinting) != 0));
+		avatarAnimator.SetBool("sprinting", (avatar.ActiveVehicleType == VehicleType.None && (rec.animationFlags & GhostRecorderAnimationFlags.Sprinting) != 0));
 	}
 	
 	void UpdateSpeed ()
@@ -148,13 +148,13 @@ public class GhostAnimation : AvatarAnimation
 
 	void UpdateStomping()
 	{
-		avatarAnimator.SetBool("stomping", (avatar.ActiveVehicleType == VehicleType.Snowboard && (rec.animationFlags & GhostRecorderAnimationFlags.Stomping) != 0));
+		avatarAnimator.SetBool("stomping", (avatar.ActiveVehicleType == VehicleType.None && (rec.animationFlags & GhostRecorderAnimationFlags.Stomping) != 0));
 	}
 	
 	void UpdateBraking()
 	{
 		brakingDirectionSmoothed = Mathf.MoveTowards(brakingDirectionSmoothed, rec.animationBrakingDirection, 5 * Time.deltaTime);
 		avatarAnimator.SetFloat("brakingDirection", brakingDirectionSmoothed);
-		avatarAnimator.SetBool("braking", (avatar.ActiveVehicleType == VehicleType.Snowboard && (rec.animationFlags & GhostRecorderAnimationFlags.Braking) != 0));
+		avatarAnimator.SetBool("braking", (avatar.ActiveVehicleType == VehicleType.None && (rec.animationFlags & GhostRecorderAnimationFlags.Braking) != 0));
 	}
 }

@@ -89,7 +89,7 @@ public class GhostRecorder : MonoBehaviorSingleton<GhostRecorder> {
 			pos.localRotation = lastHitInfo.chunk.TransformGlobalRotationToLocal( this.player.transform.rotation );
 
 			var currentState = this.player.avatarStateMachine.GetCurrentState();
-			var anim = this.player.avatarAnimation.avatarAnimator;
+			var anim = ((PlayerAvatarAnimation)this.player.avatarAnimation).avatarAnimator;
 			
 			if ( this.player.Alive == true )
 			{

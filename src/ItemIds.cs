@@ -1,8 +1,13 @@
 /*
- * ItemIds (in progress).
+ * Item ids the code names directly.
  */
-using UnityEngine;
-
-public class ItemIds
+public static class ItemIds
 {
+	public const string PICKUP_PLACEHOLDER = "pickup";
+	public const string SKULLY = "skully";
+
+	/// <summary>
+	/// The point bonuses the pickup spawner picks from.
+	/// </summary>
+	public static readonly string[] ITEM_IDS_POINTS = new string[] { "points100", "points250", "points500" };
 }

@@ -4,11 +4,12 @@
  * texts, icons, price and currency, what can be done with it, the upgrade levels' values and
  * prices). What the player has of it (bought, upgrades, count) is read from the player's game
  * data each time it is asked for, so it follows a login, a sync or a reset; Enabled, Equipped and
- * Selected are set by the shop.
+ * Selected are set by the shop. Items compare by id, the order of the shop's page sliders.
  */
+using System;
 using System.Xml.Serialization;
 
-public class ItemInfo
+public class ItemInfo : IComparable
 {
 	[XmlAttribute("id")]
 	public int Id { get; set; }
@@ -229,5 +230,18 @@ public class ItemInfo
 		default:
 			return UpgradeVal5;
 		}
+	}
+
+	/// <summary>
+	/// Orders by id; 0 for the same item id. Anything that is not an item comes first.
+	/// </summary>
+	public int CompareTo(object obj)
+	{
+		ItemInfo other = obj as ItemInfo;
+		if (other == null)
+		{
+			return 1;
+		}
+		return Id.CompareTo(other.Id);
 	}
 }

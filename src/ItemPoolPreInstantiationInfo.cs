@@ -1,8 +1,9 @@
 /*
- * ItemPoolPreInstantiationInfo (in progress).
+ * An item id and how many copies of it the item pool creates before the run.
  */
-using UnityEngine;
-
+[System.Serializable]
 public class ItemPoolPreInstantiationInfo
 {
+	public string itemId;
+	public int amount = 1;
 }

@@ -1,3 +1,8 @@
+/*
+ * Applies while a finished, completed and validated mob waits to be shown to a signed-in player.
+ * No incentive list registers it: FinishedMobsManager took its place and shows the MobFinished
+ * popup itself, on the same condition, once the menu reaches MainMenu with no popup open.
+ */
 using UnityEngine;
 using Fredante;
 

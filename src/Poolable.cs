@@ -1,8 +1,7 @@
 /*
- * Poolable (in progress).
+ * An object a pool hands out again and again; Reset puts it back into its starting state.
  */
-using UnityEngine;
-
-public class Poolable
+public interface Poolable
 {
+	void Reset();
 }

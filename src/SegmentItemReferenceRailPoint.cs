@@ -1,8 +1,15 @@
 /*
- * SegmentItemReferenceRailPoint (in progress).
+ * One control point of a rail, in the rail's own space.
  */
 using UnityEngine;
 
-public class SegmentItemReferenceRailPoint
+public class SegmentItemReferenceRailPoint : IDataSerializable
 {
+	[DataSerializable]
+	public Vector3 position;
+
+	public void Serialize(DataSerializer dataSerializer)
+	{
+		dataSerializer.Serialize("position", ref position);
+	}
 }

@@ -594,6 +594,10 @@ public class ShopBase<T> : MonoBehaviorSingletonCreate<T> where T : ShopBase<T>
 			}
 			return;
 		}
+		if (!storeStarted)
+		{
+			InitSolnoLioInApp(string.Empty);
+		}
 		restoring = true;
 		restoreSuccess = onSuccess;
 		restoreError = onError;
@@ -967,10 +971,14 @@ public class ShopBase<T> : MonoBehaviorSingletonCreate<T> where T : ShopBase<T>
 	/// </summary>
 	private static List<D> Alive<D>(List<D> list) where D : Delegate
 	{
-		list.RemoveAll(delegate(D d) {
-			UnityEngine.Object target = d.Target as UnityEngine.Object;
-			return d.Target is UnityEngine.Object && target == null;
-		});
+		for (int i = list.Count - 1; i >= 0; i--)
+		{
+			UnityEngine.Object target = list[i].Target as UnityEngine.Object;
+			if (list[i].Target is UnityEngine.Object && target == null)
+			{
+				list.RemoveAt(i);
+			}
+		}
 		return new List<D>(list);
 	}
 

@@ -174,6 +174,11 @@ public class StartupInfoManager : MonoBehaviour
 		}
 	}
 
+	void Start()
+	{
+		SendStartupInfo(null);
+	}
+
 	public void Update()
 	{
 		UpdateAvailableMobs();

@@ -239,7 +239,13 @@ public class VersusManager : MonoBehaviorSingleton<VersusManager>
 	
 	private void OnVersusSinglePlayerWon()
 	{
-		
+		// Winning the furthest stage reached unlocks the next one and gives reward1; a replay gives reward2.
+		currentVersusWonFirstTime = CurrentVersusSinglePlayer.stageNumber > PlayerAccount.GameData.VersusSinglePlayerStage;
+		if (currentVersusWonFirstTime)
+		{
+			PlayerAccount.GameData.VersusSinglePlayerStage = CurrentVersusSinglePlayer.stageNumber;
+		}
+		RewardsManager.AddRewardToInventory(currentVersusWonFirstTime ? currentVersus.reward1 : currentVersus.reward2);
 	}
 	
 	private bool CheckVersusFinished(PlayerAvatar player)

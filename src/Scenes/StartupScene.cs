@@ -1,7 +1,9 @@
 /*
  * The start-up scene: Startup sets the frame rate and loads the settings, StartupAndroid starts
- * Play Games on Android, Loader and GarvaRoInfo stay across loads, and LoadScene moves on to the
- * main menu.
+ * Play Games on Android, and the objects that live across loads come up here: Loader, GarvaRoInfo
+ * (the backend's address, pointed at the backend stand-in while it runs), the SolnoLio object
+ * (data store, start-up query and start-up info) and the kept managers. LoadScene then moves on
+ * to the main menu.
  */
 using UnityEngine;
 
@@ -22,6 +24,22 @@ namespace Scenes
 			}
 
 			new GameObject("Loader").AddComponent<Loader>();
+
+			GarvaRoInfo info = new GameObject("GarvaRoInfo").AddComponent<GarvaRoInfo>();
+			if (Server.BackendServer.Address != null)
+			{
+				info.backendAddressAndroid = Server.BackendServer.Address;
+				info.backendAddressiOS = Server.BackendServer.Address;
+			}
+
+			GameObject solnoLio = new GameObject("SolnoLio");
+			solnoLio.AddComponent<SolnoLioConfig>();
+			solnoLio.AddComponent<SolnoLioDataStore>();
+			solnoLio.AddComponent<SolnoLioStartupQuery>();
+			solnoLio.AddComponent<StartupInfoManager>();
+
+			new GameObject("NotificationManager").AddComponent<NotificationManager>();
+			new GameObject("TapjoyActionsManager").AddComponent<TapjoyActionsManager>();
 
 			new GameObject("LoadMainMenu").AddComponent<LoadScene>().sceneToLoad = "MainMenu";
 		}

@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Google Play In-App Billing plug-in (GoogleIAB): no store can be reached
-// here, so it answers as an unpaid store does. Billing is supported, the inventory holds nothing,
-// every purchase is cancelled and nothing can be consumed. The answers come at once, on the
+// here, so it answers as a store that is never paid. Billing is supported, the inventory holds
+// nothing, every purchase fails and nothing can be consumed. The answers come at once, on the
 // caller's thread, through the events of GoogleIABManager.
 using System.Collections.Generic;
 
@@ -32,7 +32,7 @@ public static class GoogleIAB
 		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), details);
 	}
 
-	/// <summary>Starts buying a product: the player never pays here, so it is cancelled.</summary>
+	/// <summary>Starts buying a product: the player never pays here, so it fails.</summary>
 	public static void purchaseProduct(string sku)
 	{
 		purchaseProduct(sku, string.Empty);
@@ -45,7 +45,7 @@ public static class GoogleIAB
 			GoogleIABManager.RaisePurchaseFailed("Billing service is not bound");
 			return;
 		}
-		GoogleIABManager.RaisePurchaseFailed("User canceled");
+		GoogleIABManager.RaisePurchaseFailed("The store is not available: nothing can be bought with real money here");
 	}
 
 	/// <summary>Consumes a bought product: none is ever owned.</summary>

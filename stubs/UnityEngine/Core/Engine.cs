@@ -205,13 +205,18 @@ namespace UnityEngine
 			if (obj.isDestroyed) return;
 			if (obj is GameObject go)
 			{
-				foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToList()) if (!(c is Transform)) DestroyComponent(c);
-				go.isDestroyed = true;
-				go.transform.isDestroyed = true;
+				// as the engine does: every component of the tree is disabled before any is destroyed
+				List<GameObject> tree = new[] { go }.Concat(go.transform.AllDescendants().Select(t => t.gameObject)).ToList();
+				if (!go.isAsset) foreach (GameObject g in tree) foreach (Component c in g.components.ToList()) Sleep(c);
+				foreach (GameObject g in tree)
+				{
+					foreach (Component c in g.components.ToList()) if (!(c is Transform)) DestroyComponent(c);
+					g.isDestroyed = true;
+					g.transform.isDestroyed = true;
+					sceneObjects.Remove(g);
+					StopCoroutinesOf(g);
+				}
 				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
-				sceneObjects.Remove(go);
-				StopCoroutinesOf(go);
 			}
 			else if (obj is Transform tr) DestroyNow(tr.gameObject);
 			else if (obj is Component comp) { DestroyComponent(comp); comp.go.components.Remove(comp); }
@@ -500,7 +505,11 @@ namespace UnityEngine
 			string name = pendingScene;
 			AsyncOperation op = pendingOperation;
 			pendingScene = null;
-			foreach (GameObject g in sceneObjects.Where(g => g.transform.parent == null && !g.keptOnLoad && !g.isDestroyed).ToList()) DestroyNow(g);
+			List<GameObject> unloaded = sceneObjects.Where(g => g.transform.parent == null && !g.keptOnLoad && !g.isDestroyed).ToList();
+			foreach (GameObject root in unloaded)
+				foreach (Transform t in new[] { root.transform }.Concat(root.transform.AllDescendants()))
+					foreach (Component c in t.gameObject.components.ToList()) Sleep(c);
+			foreach (GameObject g in unloaded) DestroyNow(g);
 			destroyQueue.RemoveAll(p => p.Key.isDestroyed);
 			LoadedScene = name;
 			LoadedSceneIndex = sceneIndex[name];

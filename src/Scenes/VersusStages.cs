@@ -1,0 +1,136 @@
+/*
+ * The versus stages as scene data. Fill gives a VersusListManager its lists: three single player
+ * stages (stage numbers 1 to 3, against 1, 2 and 3 ghosts, each with a requirement, a reward for
+ * the first win and one for a replay) and the multiplayer races, one for each vehicle the
+ * multiplayer menu offers (none, snowmobile, jetpack) and each difficulty (easy, normal, hard),
+ * as GetMultiplayerByVehicleAndDifficulty looks them up. Each stage is a component on its own
+ * child of the manager's object. A scene builder calls Fill right after adding the manager,
+ * before its Awake sorts the single player list. A single player stage's ghosts follow the
+ * recordings in Resources/GhostRecordings/<the stage's id>/.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Scenes
+{
+	public static class VersusStages
+	{
+		/// <summary>The traps a versus track may place (the track's filter of the trap placer's ids).</summary>
+		private static readonly string[] TRAPS = { "TrapBear", "TrapJaw", "SpikeLog", "TrapPendulum" };
+
+		public static void Fill(VersusListManager manager)
+		{
+			VersusSinglePlayerData stage1 = SinglePlayer(manager, 1, VersusRequirementType.PlayerLevel, 0);
+			stage1.track = Track(101, 1500, VehicleType.None, WeatherType.None, 0);
+			SetReward(stage1.reward1, RewardsManager.RewardType.Bucks, 0, 5);
+			SetReward(stage1.reward2, RewardsManager.RewardType.Skullies, 0, 250);
+			stage1.ghosts = new GhostAvatarDescription[] { Ghost(2, 4200, 4000, RubberBandingSpeed.SLOW) };
+
+			VersusSinglePlayerData stage2 = SinglePlayer(manager, 2, VersusRequirementType.PlayerLevel, 3);
+			stage2.track = Track(202, 2000, VehicleType.None, WeatherType.Blizzard, 1);
+			SetReward(stage2.reward1, RewardsManager.RewardType.ShopItem, 4001, 1);
+			SetReward(stage2.reward2, RewardsManager.RewardType.Skullies, 0, 400);
+			stage2.ghosts = new GhostAvatarDescription[] {
+				Ghost(3, 4201, 4001, RubberBandingSpeed.SLOW),
+				Ghost(4, 4202, 4002, RubberBandingSpeed.NORMAL)
+			};
+
+			VersusSinglePlayerData stage3 = SinglePlayer(manager, 3, VersusRequirementType.SnowmobileLevel, 1);
+			stage3.track = Track(303, 2500, VehicleType.Snowmobile, WeatherType.Lightning, 1);
+			SetReward(stage3.reward1, RewardsManager.RewardType.Scarf, 4301, 1);
+			SetReward(stage3.reward2, RewardsManager.RewardType.Bucks, 0, 2);
+			stage3.ghosts = new GhostAvatarDescription[] {
+				Ghost(5, 4200, 4000, RubberBandingSpeed.NORMAL),
+				Ghost(6, 4201, 4002, RubberBandingSpeed.NORMAL),
+				Ghost(7, 4202, 4003, RubberBandingSpeed.FAST)
+			};
+
+			manager.singlePlayerVersus = new VersusSinglePlayerData[] { stage1, stage2, stage3 };
+
+			// Harder races are longer, with traps closer together; the hard ones have a blizzard.
+			VehicleType[] vehicles = { VehicleType.None, VehicleType.Snowmobile, VehicleType.Jetpack };
+			DifficultyType[] difficulties = { DifficultyType.Easy, DifficultyType.Normal, DifficultyType.Hard };
+			List<VersusMultiplayerData> races = new List<VersusMultiplayerData>();
+			for (int v = 0; v < vehicles.Length; v++)
+			{
+				for (int d = 0; d < difficulties.Length; d++)
+				{
+					string id = "versus_mp_" + (vehicles[v] == VehicleType.None ? "snowboard" : vehicles[v].ToString().ToLowerInvariant()) + "_" + difficulties[d].ToString().ToLowerInvariant();
+					VersusMultiplayerData race = Add<VersusMultiplayerData>(manager, id, VersusRequirementType.PlayerLevel, 0);
+					race.difficulty = difficulties[d];
+					race.track = Track(1000 + v * 10 + d, 1500 + d * 500, vehicles[v], d == 2 ? WeatherType.Blizzard : WeatherType.None, d == 2 ? 1 : 0);
+					race.trapsPlacer.averageSeparationMeters = 30 - d * 8;
+					SetReward(race.reward1, RewardsManager.RewardType.Skullies, 0, 100 * (d + 1));
+					SetReward(race.reward2, RewardsManager.RewardType.Skullies, 0, 50 * (d + 1));
+					races.Add(race);
+				}
+			}
+			manager.multiPlayerVersus = races.ToArray();
+		}
+
+		private static VersusSinglePlayerData SinglePlayer(VersusListManager manager, int stageNumber, VersusRequirementType requirement, int value)
+		{
+			VersusSinglePlayerData stage = Add<VersusSinglePlayerData>(manager, "versus_sp_stage" + stageNumber, requirement, value);
+			stage.stageNumber = stageNumber;
+			return stage;
+		}
+
+		/// <summary>A versus on a new child of the manager's object, with its requirement and every placer's defaults.</summary>
+		private static T Add<T>(VersusListManager manager, string id, VersusRequirementType requirement, int value) where T : VersusData
+		{
+			GameObject go = new GameObject(id);
+			go.transform.parent = manager.transform;
+			T versus = go.AddComponent<T>();
+			versus.id = id;
+			versus.requirements = new VersusRequirementsData();
+			versus.requirements.requirement = requirement;
+			versus.requirements.value = value;
+			versus.reward1 = new VersusRewardData();
+			versus.reward2 = new VersusRewardData();
+			versus.boundaryMarkersPlacer = new VersusBoundaryMarkersPlacerData();
+			versus.trapsPlacer = new VersusTrapsPlacerData();
+			versus.trapsBundlePlacerTrack = new VersusTrapsBundlePlacerTrackData();
+			versus.trapsBundlePacerCaveWall = new VersusTrapsBundlePlacerCaveWallData();
+			versus.trapsBundlePacerCaveCeiling = new VersusTrapsBundlePlacerCaveCeilingData();
+			versus.nitrosPlacer = new VersusNitrosPlacerData();
+			return versus;
+		}
+
+		private static VersusTrackData Track(int seed, int length, VehicleType vehicle, WeatherType weather, int weatherLevel)
+		{
+			VersusTrackData track = new VersusTrackData();
+			track.seed = seed;
+			track.length = length;
+			track.finalPositionOffset = 50;
+			track.itemsIds = TRAPS;
+			track.itemsTrackBundlesIds = new string[0];
+			track.itemsCaveWallBundlesIds = new string[0];
+			track.itemsCaveCeilingBundlesIds = new string[0];
+			track.vehicle = vehicle;
+			track.weather = weather;
+			track.weatherLevel = weatherLevel;
+			return track;
+		}
+
+		private static void SetReward(VersusRewardData reward, RewardsManager.RewardType type, int itemId, int amount)
+		{
+			reward.rewardType = type;
+			reward.itemId = itemId;
+			reward.amount = amount;
+		}
+
+		/// <summary>A ghost: a rider of the shop with a hat and a board, the first snowmobile and jetpack, as fast behind the player as ahead.</summary>
+		private static GhostAvatarDescription Ghost(int characterId, int hat, int snowboard, RubberBandingSpeed speed)
+		{
+			GhostAvatarDescription ghost = new GhostAvatarDescription();
+			ghost.characterId = characterId;
+			ghost.hat = hat;
+			ghost.snowboard = snowboard;
+			ghost.snowmobile = 4500;
+			ghost.jetpack = 4100;
+			ghost.speedBehindPlayer = speed;
+			ghost.speedAheadPlayer = speed;
+			return ghost;
+		}
+	}
+}
