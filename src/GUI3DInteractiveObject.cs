@@ -39,6 +39,11 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 	public event OnClickEvent ClickEvent;
 
 	protected bool isDragging;
+
+	public bool IsDragging()
+	{
+		return isDragging;
+	}
 	protected bool pressed;
 	protected Vector3 lastPosition;
 	private bool interactionEnabled = true;

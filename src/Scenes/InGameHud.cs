@@ -131,7 +131,7 @@ namespace Scenes
 
 			GameObject early = SceneParts.Child(hud, "EarlyStart", new Vector3(0f, -200f, 0f));
 			EarlyStartPopUp earlyStart = early.AddComponent<EarlyStartPopUp>();
-			EarlyStartManager.Instance.EarlyStartTransition = Transition<GUI3DPopFrontTransition>(early);
+			InGameWorld.EarlyStart.EarlyStartTransition = Transition<GUI3DPopFrontTransition>(early);
 			earlyStart.Button = SceneParts.Button(early.transform, "EarlyStart", null, 0f, 0f);
 			earlyStart.Counter = SceneParts.Text(early.transform, "EarlyStartCounter", string.Empty, new Vector3(0f, -60f, 0f));
 

@@ -44,7 +44,7 @@ namespace Scenes
 				level.chances = new int[chances.Count];
 				for (int j = 0; j < chances.Count; j++)
 				{
-					level.chances[j] = Convert.ToInt32(chances[j]);
+					level.chances[j] = System.Convert.ToInt32(chances[j]);
 				}
 				manager.missionDifficultyByUserLevel[i] = level;
 			}
@@ -96,7 +96,7 @@ namespace Scenes
 					}
 					if (key == "requiresMission")
 					{
-						requirements.Add(new KeyValuePair<Mission, int>(mission, Convert.ToInt32(field.Value)));
+						requirements.Add(new KeyValuePair<Mission, int>(mission, System.Convert.ToInt32(field.Value)));
 						continue;
 					}
 					SetField(mission, key, field.Value);
@@ -115,10 +115,10 @@ namespace Scenes
 				Debug.LogError("InGameMissions: " + target.GetType().Name + " has no field " + name);
 				return;
 			}
-			field.SetValue(target, Convert(field.FieldType, value));
+			field.SetValue(target, ValueOf(field.FieldType, value));
 		}
 
-		static object Convert(Type type, object value)
+		static object ValueOf(Type type, object value)
 		{
 			if (value == null)
 			{
@@ -134,7 +134,7 @@ namespace Scenes
 				Array array = Array.CreateInstance(type.GetElementType(), list.Count);
 				for (int i = 0; i < list.Count; i++)
 				{
-					array.SetValue(Convert(type.GetElementType(), list[i]), i);
+					array.SetValue(ValueOf(type.GetElementType(), list[i]), i);
 				}
 				return array;
 			}

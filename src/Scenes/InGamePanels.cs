@@ -102,7 +102,6 @@ namespace Scenes
 			};
 			box.fireworks = CharacterPrefabs.Particles("Fireworks", go.transform);
 			GameObject item = CharacterPrefabs.Part("Item", go.transform);
-			box.Item = item;
 			box.ObjectTransition = InGameHud.Transition<GUI3DPopFrontTransition>(item);
 			box.NameText = SceneParts.Text(panel, "RewardName", string.Empty, new Vector3(0f, -200f, 0f));
 			box.NameTransition = InGameHud.Transition<GUI3DPopFrontTransition>(box.NameText.gameObject);

@@ -20,6 +20,9 @@ namespace Scenes
 		public static readonly string[] PowerupPrefabs = new string[0];
 		public static readonly string[] PickupPrefabs = new string[0];
 
+		/// <summary>The run's early start manager, whose transition the HUD gives it.</summary>
+		internal static EarlyStartManager EarlyStart;
+
 		public static Camera Build()
 		{
 			Transform prefabs = new GameObject("Prefabs").transform;
@@ -127,8 +130,21 @@ namespace Scenes
 			InGameMissions.Build();
 			LevelUpManager levelUp = new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
 			levelUp.InGame = true;
-			new GameObject("RewardsManager").AddComponent<RewardsManager>();
-			new GameObject("EarlyStartManager").AddComponent<EarlyStartManager>();
+			levelUp.achievements = new string[0];
+			levelUp.achievementsAndroid = new string[0];
+			levelUp.achievementLevels = new int[0];
+			RewardsManager rewards = new GameObject("RewardsManager").AddComponent<RewardsManager>();
+			// What the mystery box at the end of a run may hold.
+			rewards.MysteryBoxRewards = new RewardsManager.Reward[]
+			{
+				new RewardsManager.Reward(RewardsManager.RewardType.Skullies, "Rewards", "Skullies", 500),
+				new RewardsManager.Reward(RewardsManager.RewardType.Bucks, "Rewards", "Bucks", 1),
+				new RewardsManager.Reward(RewardsManager.RewardType.ExtraLife, "Rewards", "ExtraLife", 1),
+				new RewardsManager.Reward(RewardsManager.RewardType.Shield, "Rewards", "Shield", 1),
+				new RewardsManager.Reward(RewardsManager.RewardType.Clover, "Rewards", "Clover", 1),
+				new RewardsManager.Reward(RewardsManager.RewardType.SafetySpring, "Rewards", "SafetySpring", 1)
+			};
+			EarlyStart = new GameObject("EarlyStartManager").AddComponent<EarlyStartManager>();
 			new GameObject("PauseManager").AddComponent<PauseManager>();
 			new GameObject("HudVisibilityManager").AddComponent<HudVisibilityManager>();
 
@@ -270,9 +286,9 @@ namespace Scenes
 			go.AddComponent<CameraFollowPlayer>();
 			go.AddComponent<CameraShakeEffects>();
 			CameraWeatherEffects weather = go.AddComponent<CameraWeatherEffects>();
-			weather.snow = CharacterPrefabs.Particles("Snow", go.transform);
-			weather.rainfall = CharacterPrefabs.Particles("Rainfall", go.transform);
-			weather.ashes = CharacterPrefabs.Particles("Ashes", go.transform);
+			weather.snowfall.snow = CharacterPrefabs.Particles("Snow", go.transform);
+			weather.snowfall.rainfall = CharacterPrefabs.Particles("Rainfall", go.transform);
+			weather.snowfall.ashes = CharacterPrefabs.Particles("Ashes", go.transform);
 			GameObject blizzard = CharacterPrefabs.Part("Blizzard", go.transform);
 			weather.blizzard = blizzard.AddComponent<BlizzardParticles>();
 			weather.blizzard.particles = CharacterPrefabs.Particles("Particles", blizzard.transform);

@@ -110,7 +110,11 @@ namespace Scenes
 			panel.gameObject.AddComponent<SaveConfigParams>();
 			SceneParts.Text(panel, "Title", "Settings", new Vector3(0f, 330f, 0f));
 
+			SceneParts.Slider(panel, "Music", 0f, 240f).gameObject.AddComponent<MusicVolume>();
 			SceneParts.Slider(panel, "FX", 0f, 150f).gameObject.AddComponent<FXVolume>();
+			SceneParts.Checkbox(panel, "Gore", -300f, 60f).gameObject.AddComponent<GoreCheckbox>();
+			SceneParts.Checkbox(panel, "Cloud", 0f, 60f).gameObject.AddComponent<ICloudCheckbox>();
+			SceneParts.Checkbox(panel, "SocialLogin", 300f, 60f).gameObject.AddComponent<LoginSocialCheckbox>();
 
 			// One quality level at a time, like radio buttons.
 			GameObject quality = SceneParts.Child(panel, "Quality", new Vector3(0f, -40f, 0f));
