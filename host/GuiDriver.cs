@@ -28,6 +28,23 @@ namespace Host
 		}
 
 		/// <summary>
+		/// The screen position (pixels from the bottom left) of the centre of the visible control
+		/// named name, where a finger would put it down; null when there is none.
+		/// </summary>
+		public static Vector3? Centre(string name)
+		{
+			foreach (GUI3DInteractiveObject control in VisibleControls())
+			{
+				if (control.gameObject.name == name)
+				{
+					Rect r = control.GetScreenRect();
+					return new Vector3(r.center.x, r.center.y, 0f);
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Releases the pressed controls of that name, active or not, which clicks them.
 		/// </summary>
 		public static void Release(string name)
@@ -69,7 +86,10 @@ namespace Host
 
 			foreach (GUI3DInteractiveObject control in VisibleControls())
 			{
-				sb.AppendLine("control: " + control.gameObject.name);
+				GUI3DCheckbox checkbox = control as GUI3DCheckbox;
+				GUI3DSlider slider = control as GUI3DSlider;
+				string state = checkbox != null ? (checkbox.Checked ? " [x]" : " [ ]") : slider != null ? " [" + slider.Progress + "]" : "";
+				sb.AppendLine("control: " + control.gameObject.name + state);
 			}
 			foreach (GUI3DText text in Object.FindObjectsOfType<GUI3DText>())
 			{

@@ -48,6 +48,7 @@ namespace Host
 			{
 				case "frames": Frames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
 				case "tap": Tap(rest); break;
+				case "drag": Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
 					UnityEngine.Input.SetKey(key, words.Length < 3 || words[2] == "down");
@@ -77,6 +78,27 @@ namespace Host
 			Frames(1);
 		}
 
+		/// <summary>Drags the visible control named name sideways by dx pixels with a finger (the mouse), as a slider is moved.</summary>
+		public void Drag(string name, float dx)
+		{
+			Vector3? start = GuiDriver.Centre(name);
+			if (start == null)
+			{
+				output.WriteLine("no control named " + name);
+				return;
+			}
+			UnityEngine.Input.SetMousePosition(start.Value);
+			UnityEngine.Input.SetKey(KeyCode.Mouse0, true);
+			Frames(1);
+			for (int step = 1; step <= 5; step++)
+			{
+				UnityEngine.Input.SetMousePosition(start.Value + new Vector3(dx * step / 5f, 0f, 0f));
+				Frames(1);
+			}
+			UnityEngine.Input.SetKey(KeyCode.Mouse0, false);
+			Frames(1);
+		}
+
 		/// <summary>What a player would see: the scene, the GUI state, the open popup, the visible controls and texts.</summary>
 		public string Screen()
 		{
@@ -84,6 +106,9 @@ namespace Host
 			sb.AppendLine("scene: " + Application.loadedLevelName);
 			sb.Append(GuiDriver.Describe());
 			foreach (string drawn in GUI.Drawn) sb.AppendLine("  " + drawn);
+			foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+				if (source.isPlaying && source.clip != null)
+					sb.AppendLine("sound: " + source.clip.name + " (volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture) + ")");
 			return sb.ToString();
 		}
 	}

@@ -204,7 +204,7 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 	/// <summary>
 	/// The object's quad on the screen, in pixels from the bottom left.
 	/// </summary>
-	internal Rect GetScreenRect()
+	public Rect GetScreenRect()
 	{
 		GUI3D gui = GetPanel();
 		float w = ObjectSize.x * 0.5f;

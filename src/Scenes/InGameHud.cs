@@ -94,6 +94,10 @@ namespace Scenes
 
 			Adrenaline(hud);
 
+			// The rider's head beside the lives, built by AvatarHeadGUI under its parent.
+			GameObject portrait = SceneParts.Child(hud, "AvatarPortrait", new Vector3(-460f, 280f, 0f));
+			SceneParts.Child(portrait.transform, "AvatarHead", Vector3.zero).AddComponent<AvatarHeadGUI>();
+
 			GameObject consumables = SceneParts.Child(hud, "Consumables", new Vector3(-400f, 250f, 0f));
 			ConsumablesGUI c = consumables.AddComponent<ConsumablesGUI>();
 			c.ConsumablesTransition = Transition<GUI3DSlideTransition>(consumables);
@@ -159,6 +163,7 @@ namespace Scenes
 			}
 
 			VersusPositionsGUI positions = SceneParts.Child(hud, "VersusPositions", new Vector3(0f, -340f, 0f)).AddComponent<VersusPositionsGUI>();
+			Transition<GUI3DSlideTransition>(positions.gameObject);
 			positions.halfWidth = 300f;
 			positions.player = Obj(positions.transform, "PlayerMark", 0f, 0f, 32f, 32f);
 			positions.ghost1 = Obj(positions.transform, "Ghost1Mark", 0f, 0f, 32f, 32f);

@@ -29,6 +29,7 @@ namespace Scenes
 
 			InGameIncentives incentives = new GameObject("InGameIncentives").AddComponent<InGameIncentives>();
 			incentives.IncentivesState = "Incentives";
+			new GameObject("Probe").AddComponent<InGameDebugProbe>();
 		}
 
 		/// <summary>

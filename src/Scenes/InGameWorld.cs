@@ -51,6 +51,8 @@ namespace Scenes
 			GameObject track = new GameObject("TrackManager");
 			track.AddComponent<TrackManager>();
 			new GameObject("PoolManager").AddComponent<PoolManager>();
+			ItemPool pool = new GameObject("ItemPool").AddComponent<ItemPool>();
+			pool.preInstantiationInfo = new ItemPoolPreInstantiationInfo[0];
 			ItemFactory factory = new GameObject("ItemFactory").AddComponent<ItemFactory>();
 			factory.powerups = Load(PowerupPrefabs);
 			factory.pickups = Load(PickupPrefabs);
@@ -161,7 +163,6 @@ namespace Scenes
 			Particles(particles);
 
 			new GameObject("TreeShaker").AddComponent<TreeShaker>();
-			new GameObject("FlashFX").AddComponent<FlashFX>();
 
 			LightningPool lightning = new GameObject("LightningPool").AddComponent<LightningPool>();
 			lightning.lightningPrefab = LightningPrefab(prefabs);
@@ -292,6 +293,11 @@ namespace Scenes
 			GameObject blizzard = CharacterPrefabs.Part("Blizzard", go.transform);
 			weather.blizzard = blizzard.AddComponent<BlizzardParticles>();
 			weather.blizzard.particles = CharacterPrefabs.Particles("Particles", blizzard.transform);
+
+			// The flash overlay: a quad in front of the camera, whose renderer FlashFX shows.
+			MeshRenderer flash = CharacterPrefabs.MeshPart("FlashFX", go.transform);
+			flash.transform.localPosition = new Vector3(0f, 0f, 0.5f);
+			flash.gameObject.AddComponent<FlashFX>();
 			return camera;
 		}
 
@@ -304,6 +310,8 @@ namespace Scenes
 			lighting.terrainMaterials = new Material[] { CharacterPrefabs.Blank("Terrain") };
 			lighting.trapsMaterials = new Material[0];
 			new GameObject("FogShaderManager").AddComponent<FogShaderManager>();
+			SurfaceLightingManager surfaces = new GameObject("SurfaceLightingManager").AddComponent<SurfaceLightingManager>();
+			surfaces.parameters = new System.Collections.Generic.List<SurfaceLightingManager.ShaderReplacement>();
 
 			GameObject sun = new GameObject("Sun");
 			sun.transform.rotation = Quaternion.Euler(50f, -30f, 0f);
