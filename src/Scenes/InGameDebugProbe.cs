@@ -6,7 +6,11 @@ namespace Scenes
 		int n;
 		void Update()
 		{
-			if (++n % 300 != 0) return;
+			++n;
+			if (n == 1800) MonoBehaviorSingleton<GameLogic>.Instance.EndGame();
+			if (n > 2400 && n % 200 == 0) Input.SetButton("Fire1", true);
+			if (n > 2400 && n % 200 == 2) Input.SetButton("Fire1", false);
+			if (n % 300 != 0) return;
 			string s = "PROBE f" + n + " ts=" + Time.timeScale + " t=" + Time.time + " paused=" + PauseManager.Pause;
 			if (CharHelper.Available && CharHelper.GetAvatar() != null)
 			{
