@@ -26,13 +26,14 @@ public class EnableCloudPopup : MonoBehaviour
 	
 	private void OnClose (GUI3DPopupManager.PopupResult result)
 	{
-		if (result == GUI3DPopupManager.PopupResult.YES)
+		if (result == GUI3DPopupManager.PopupResult.Yes)
 		{
                 if (Application.internetReachability != NetworkReachability.NotReachable)
                 {
                     // use cloud y logear
 
                     ConfigParams.Instance.useCloud = true;
+                    ConfigParams.Instance.SaveSettings();
 
                     if (!Social.localUser.authenticated)
                     {

@@ -18,8 +18,7 @@ public class GUI3DPopupManager : MonoBehaviorSingleton<GUI3DPopupManager>
 		No,
 		Cancel,
 		OK,
-		Success,
-		YES = Yes,
+		Success
 	}
 
 	public delegate void OnClosePopup(PopupResult result);

@@ -69,7 +69,7 @@ public class ResurrectGUI : MonoBehaviour {
 
     private void OnPurchase(ShopBase<Shop>.PurchaseResult res, string error) {
         GUI3DPopupManager.Instance.CloseCurrentPopup(GUI3DPopupManager.PopupResult.No);
-        if (res == ShopBase<Shop>.PurchaseResult.SUCCESS) {
+        if (res == ShopBase<Shop>.PurchaseResult.Success) {
             MonoBehaviorSingleton<GameLogic>.Instance.Resurrect();
         } else {
             timer = Timer;

@@ -25,9 +25,7 @@ public class ShopBase<T> : MonoBehaviorSingletonCreate<T> where T : ShopBase<T>
 	{
 		Success,
 		Error,
-		Cancelled,
-		OK = Success,
-		SUCCESS = Success,
+		Cancelled
 	}
 
 	public delegate void OnPurchase(PurchaseResult res, string error);

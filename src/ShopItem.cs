@@ -1082,7 +1082,7 @@ public class ShopItem : ShopPageSliderItem
 
 	private void OnPurchase(ShopBase<Shop>.PurchaseResult res, string error)
 	{
-        if (res == ShopBase<Shop>.PurchaseResult.OK)
+        if (res == ShopBase<Shop>.PurchaseResult.Success)
 		{
 			GUI3DPopupManager.Instance.CloseCurrentPopup(GUI3DPopupManager.PopupResult.Yes);
 		}

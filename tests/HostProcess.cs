@@ -8,6 +8,12 @@ namespace Tests
 	{
 		public static string Run(string dataFolder, params string[] commands)
 		{
+			return RunWithBackend(dataFolder, null, commands);
+		}
+
+		/// <summary>As Run, with the backend's files kept in backendData (BACKEND_DATA) when given.</summary>
+		public static string RunWithBackend(string dataFolder, string backendData, params string[] commands)
+		{
 			var info = new ProcessStartInfo("dotnet")
 			{
 				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
@@ -15,6 +21,7 @@ namespace Tests
 			info.ArgumentList.Add(typeof(Host.Session).Assembly.Location);
 			info.ArgumentList.Add("--data");
 			info.ArgumentList.Add(dataFolder);
+			if (backendData != null) info.Environment["BACKEND_DATA"] = backendData;
 			using (Process p = Process.Start(info))
 			{
 				p.ErrorDataReceived += (s, e) => { };

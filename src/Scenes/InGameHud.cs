@@ -1,7 +1,7 @@
 /*
  * The HUD panels of the InGame scene: Hud (score, meters, skullies, lives, adrenaline meter with
  * its bonus multiplier and notifications, consumables, the pause button, the power-up, fuel and
- * nitro indicators, the in-game mission note, the tutorial's button hints, progress and reaper
+ * nitro indicators, the in-game mission note and the mob's, the tutorial's button hints, progress and reaper
  * lesson, the highscore note, the early start offer, the resume countdown, the mob time and the
  * versus semaphore and positions), IntroHud (the intro's skip button and the names) and LifeLost
  * (the lives left after a death).
@@ -129,6 +129,8 @@ namespace Scenes
 
 			MissionInGameGUI mission = LoadingParts.Mission<MissionInGameGUI>(hud, "MissionNote", new Vector3(0f, 250f, 0f));
 			mission.transition = Transition<GUI3DSlideTransition>(mission.gameObject);
+			MobMissionInGameGUI mobMission = LoadingParts.Mission<MobMissionInGameGUI>(hud, "MobMission", new Vector3(0f, 250f, 0f));
+			mobMission.transition = Transition<GUI3DSlideTransition>(mobMission.gameObject);
 
 			Tutorial(hud);
 			Highscore(hud);

@@ -1,6 +1,6 @@
 /*
  * The menus of the InGame scene, one GUI3D panel per state of InGameTransitions: the pause menu
- * (InGameMenu, and the mob and versus ones), Resurrect, MysteryBox, Result, MissionComplete
+ * (InGameMenu, and the mob one with the mob's challenge, and the versus one), Resurrect, MysteryBox, Result, MissionComplete
  * (with the level-up screen's missions and stars), LevelUp, LevelUnlock, Incentives (the state
  * where InGameIncentives runs), TryAgain, the mob description and result, the versus result,
  * reward and match screens, and the in-game Shop and HardCashShop (only the way back here).
@@ -57,16 +57,9 @@ namespace Scenes
 			}
 			if (name == "MobInGameMenu")
 			{
-				MobGUI mob = panel.gameObject.AddComponent<MobGUI>();
-				mob.MobTitle = SceneParts.Text(panel, "MobTitle", string.Empty, new Vector3(0f, 240f, 0f));
-				mob.MobSubtitle = SceneParts.Text(panel, "MobSubtitle", string.Empty, new Vector3(0f, 200f, 0f));
-				mob.MobIcon = InGameHud.Obj(panel, "MobIcon", -350f, 200f, 96f, 96f);
-				mob.TimeLeft = SceneParts.Text(panel, "TimeLeft", string.Empty, new Vector3(350f, 240f, 0f));
-				mob.ProgressText = SceneParts.Text(panel, "MobProgress", string.Empty, new Vector3(350f, 200f, 0f));
-				mob.ProgressBar = InGameHud.Bar(panel, "MobProgressBar", 350f, 170f, 200f);
-				mob.AlreadyQualifiedText = SceneParts.Text(panel, "AlreadyQualified", string.Empty, new Vector3(-350f, 100f, 0f));
-				mob.AlreadyQualifiedIconTransition = InGameHud.Transition<GUI3DPopFrontTransition>(InGameHud.Obj(panel, "QualifiedIcon", -350f, 60f, 48f, 48f).gameObject);
-				mob.NoQualifiedText = SceneParts.Text(panel, "NotQualified", string.Empty, new Vector3(-350f, 100f, 0f));
+				// The mob's challenge and its progress.
+				MobMissionInGameGUI mob = LoadingParts.Mission<MobMissionInGameGUI>(panel, "MobMission", new Vector3(0f, 220f, 0f));
+				mob.transition = InGameHud.Transition<GUI3DSlideTransition>(mob.gameObject);
 			}
 		}
 

@@ -29,7 +29,6 @@ namespace Scenes
 
 			InGameIncentives incentives = new GameObject("InGameIncentives").AddComponent<InGameIncentives>();
 			incentives.IncentivesState = "Incentives";
-			new GameObject("Probe").AddComponent<InGameDebugProbe>();
 		}
 
 		/// <summary>

@@ -1,13 +1,14 @@
 /*
  * The GUI3D panels of the main menu, one per state of MainMenuTransitions, each named as its
- * state, with the buttons that fire the transitions out of it. The shop, leaderboard, versus,
- * mob and customization panels get only their Back button here.
+ * state, with the buttons that fire the transitions out of it. The shop panels (Shop,
+ * HardCashShop and the customization screens SelectCharacter/Hat/Scarf/Snowboard) are in
+ * MainMenuShop.cs; the leaderboard, versus and mob panels get only their Back button here.
  */
 using UnityEngine;
 
 namespace Scenes
 {
-	public static class MainMenuPanels
+	public static partial class MainMenuPanels
 	{
 		/// <summary>Builds every panel under the manager's object.</summary>
 		public static void Build(Transform root, Camera camera)
@@ -26,22 +27,22 @@ namespace Scenes
 
 			// Panels whose inner parts belong to the shop, missions, leaderboard, mob and versus
 			// screens: only the way back here.
-			BackOnly(root, camera, "Shop", "GetBucks", "GoHardCashShop", "Play", "LoadInGame");
-			BackOnly(root, camera, "HardCashShop", null, null, null, null);
+			Shop(root, camera);
+			HardCashShop(root, camera);
 			BackOnly(root, camera, "MissionStatus", null, null, null, null);
-			BackOnly(root, camera, "CheatConsole", null, null, null, null);
+			CheatConsole(root, camera);
 			BackOnly(root, camera, "Leaderboard", null, null, null, null);
 			BackOnly(root, camera, "Mob", "Play", "LoadInGame", null, null);
 			BackOnly(root, camera, "Versus", "Play", "LoadInGame", null, null);
-			BackOnly(root, camera, "SelectCharacter", "Shop", "GoShop", "GetBucks", "GoHardCashShop");
-			BackOnly(root, camera, "SelectHat", "GetBucks", "GoHardCashShop", null, null);
-			BackOnly(root, camera, "SelectScarf", "GetBucks", "GoHardCashShop", null, null);
-			BackOnly(root, camera, "SelectSnowboard", "GetBucks", "GoHardCashShop", null, null);
+			SelectCharacter(root, camera);
+			SelectGear(root, camera, "SelectHat", "Hat");
+			SelectGear(root, camera, "SelectScarf", "Scarf");
+			SelectGear(root, camera, "SelectSnowboard", "Snowboard");
 			// Credits inside the menu (from Settings): the terrain fades out while it shows.
 			BackOnly(root, camera, "Credits", null, null, null, null);
 		}
 
-		static Transform BackOnly(Transform root, Camera camera, string name, string extra, string extraTransition, string extra2, string extra2Transition)
+		internal static Transform BackOnly(Transform root, Camera camera, string name, string extra, string extraTransition, string extra2, string extra2Transition)
 		{
 			Transform panel = SceneParts.Panel(root, name, camera).transform;
 			SceneParts.Text(panel, "Title", name, new Vector3(0f, 330f, 0f));
@@ -89,6 +90,10 @@ namespace Scenes
 			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "MoreGames", "GoMoreGames", -420f, 20f);
 			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "Credits", "LoadCredits", -420f, -80f);
 
+			// The player's skullies (soft cash) and bucks (hard cash), each under its name.
+			CashCounter(panel, "Skullies", PlayerSkullies.CashType.Soft, -150f);
+			CashCounter(panel, "Bucks", PlayerSkullies.CashType.Hard, 150f);
+
 			GameObject highscore = SceneParts.Child(panel, "Highscore", new Vector3(0f, 330f, 0f));
 			highscore.AddComponent<GUI3DText>();
 			highscore.AddComponent<MainMenuHighscoreGUI>();
@@ -102,6 +107,15 @@ namespace Scenes
 			TapToPlayPanelEnabler enabler = tapToPlay.AddComponent<TapToPlayPanelEnabler>();
 			enabler.text = SceneParts.Text(tapToPlay.transform, "TapToPlayText", "Tap to play!", Vector3.zero);
 			SceneParts.Button(tapToPlay.transform, "TapToPlay", null, 0f, -40f).gameObject.AddComponent<InstantActionButton>();
+		}
+
+		static void CashCounter(Transform panel, string name, PlayerSkullies.CashType type, float x)
+		{
+			SceneParts.Text(panel, name + "Label", name, new Vector3(x, 270f, 0f));
+			GUI3DText count = SceneParts.Text(panel, name, string.Empty, new Vector3(x, 230f, 0f));
+			PlayerSkullies counter = count.gameObject.AddComponent<PlayerSkullies>();
+			counter.Text = count;
+			counter.Type = type;
 		}
 
 		static void Settings(Transform root, Camera camera)
@@ -126,7 +140,17 @@ namespace Scenes
 
 			SceneParts.Button(panel, "Tutorial", null, -250f, -160f).gameObject.AddComponent<PlayTutorialButton>();
 			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "Credits", "GoCredits", 250f, -160f);
+			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "CheatConsole", "GoCheatConsole", 400f, -320f);
 			SceneParts.Button(panel, "Back", "Back", -400f, -320f);
+		}
+
+		// The debug console (from Settings): wipes the cash or the whole progress, here and on the server.
+		static void CheatConsole(Transform root, Camera camera)
+		{
+			Transform panel = BackOnly(root, camera, "CheatConsole", null, null, null, null);
+			SceneParts.Button(panel, "ResetProgress", null, 0f, 100f).gameObject.AddComponent<ResetProgress>();
+			SceneParts.Button(panel, "ResetSkullies", null, -250f, -20f).gameObject.AddComponent<ResetSkullies>();
+			SceneParts.Button(panel, "ResetBucks", null, 250f, -20f).gameObject.AddComponent<ResetBucks>();
 		}
 
 		static void QualityCheckbox(Transform option, string name, ConfigParams.Quality quality, float x)

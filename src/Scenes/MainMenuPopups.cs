@@ -1,7 +1,7 @@
 /*
  * The popups of the main menu, in one side panel ("Popups") that GUI3DPopupManager activates
  * while one of them shows: the incentives' popups, the quit confirmation, the difficulty choice,
- * and the Processing and Error notes.
+ * the Processing and Error notes, and the shop's purchase popups.
  */
 using UnityEngine;
 using Result = GUI3DPopupManager.PopupResult;
@@ -57,6 +57,49 @@ namespace Scenes
 			SceneParts.PopupButton(mobFinished, "OK", Result.OK, 0f);
 
 			SelectDifficulty(popups);
+			Shop(popups);
+		}
+
+		/// <summary>
+		/// The popups of the shop's purchase flow, named as ShopPrefabs gives them to the items:
+		/// the question before buying, the note that the money isn't enough (Yes leads to the
+		/// shop's money tab), the item's details, the question before opening a page, the item just
+		/// bought, and the daily offer.
+		/// </summary>
+		static void Shop(Transform popups)
+		{
+			GUI3DPopup buy = SceneParts.Popup(popups, ShopPrefabs.BuyPopup, "Buy", string.Empty);
+			buy.Icon = SceneParts.Child(buy.transform, "Icon", new Vector3(-200f, 40f, -1f)).AddComponent<GUI3DObject>();
+			BuyPopup buyPopup = buy.gameObject.AddComponent<BuyPopup>();
+			SceneParts.Text(buy.transform, "PriceLabel", "Price:", new Vector3(-80f, -60f, -1f));
+			buyPopup.Price = SceneParts.Text(buy.transform, "Price", string.Empty, new Vector3(40f, -60f, -1f));
+			SceneParts.PopupButton(buy, "Yes", Result.Yes, -150f);
+			SceneParts.PopupButton(buy, "No", Result.No, 150f);
+
+			GUI3DPopup notEnough = SceneParts.Popup(popups, ShopPrefabs.NotEnoughMoneyPopup, "Not enough money", "You don't have enough money. Get more?");
+			SceneParts.PopupButton(notEnough, "Yes", Result.Yes, -150f);
+			SceneParts.PopupButton(notEnough, "No", Result.No, 150f);
+
+			GUI3DPopup info = SceneParts.Popup(popups, ShopPrefabs.ItemInfoPopup, "Item", string.Empty);
+			info.Icon = SceneParts.Child(info.transform, "Icon", new Vector3(-200f, 40f, -1f)).AddComponent<GUI3DObject>();
+			info.gameObject.AddComponent<InfoPopup>();
+			SceneParts.PopupButton(info, "OK", Result.OK, 0f);
+
+			GUI3DPopup confirmURL = SceneParts.Popup(popups, ShopPrefabs.ConfirmURLPopup, "Open page", string.Empty);
+			confirmURL.Icon = SceneParts.Child(confirmURL.transform, "Icon", new Vector3(-200f, 40f, -1f)).AddComponent<GUI3DObject>();
+			SceneParts.PopupButton(confirmURL, "Yes", Result.Yes, -150f);
+			SceneParts.PopupButton(confirmURL, "No", Result.No, 150f);
+
+			GUI3DPopup purchased = SceneParts.Popup(popups, "PurchasedItem", "Item bought", string.Empty);
+			purchased.Icon = SceneParts.Child(purchased.transform, "Icon", new Vector3(0f, -20f, -1f)).AddComponent<GUI3DObject>();
+			purchased.gameObject.AddComponent<PurchasedItemPopup>();
+			SceneParts.PopupButton(purchased, "OK", Result.OK, 0f);
+
+			// DailyOfferButton's popup: Yes uses the offer's item once it is bought.
+			GUI3DPopup dailyOffer = SceneParts.Popup(popups, "DailyOffer", "Daily offer", string.Empty);
+			dailyOffer.Icon = SceneParts.Child(dailyOffer.transform, "Icon", new Vector3(-200f, 40f, -1f)).AddComponent<GUI3DObject>();
+			SceneParts.PopupButton(dailyOffer, "Yes", Result.Yes, -150f);
+			SceneParts.PopupButton(dailyOffer, "No", Result.No, 150f);
 		}
 
 		static void DailyReward(Transform popups)

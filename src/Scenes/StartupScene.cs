@@ -2,8 +2,8 @@
  * The start-up scene: Startup sets the frame rate and loads the settings, StartupAndroid starts
  * Play Games on Android, and the objects that live across loads come up here: Loader, GarvaRoInfo
  * (the backend's address, pointed at the backend stand-in while it runs), the SolnoLio object
- * (data store, start-up query and start-up info) and the kept managers. LoadScene then moves on
- * to the main menu.
+ * (data store, start-up query and start-up info) and the kept managers, GD_SyncManager among
+ * them. LoadScene then moves on to the main menu.
  */
 using UnityEngine;
 
@@ -37,6 +37,9 @@ namespace Scenes
 			solnoLio.AddComponent<SolnoLioDataStore>();
 			solnoLio.AddComponent<SolnoLioStartupQuery>();
 			solnoLio.AddComponent<StartupInfoManager>();
+
+			// Syncs the GameData with the cloud every few minutes while the cloud is on.
+			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();
 
 			new GameObject("NotificationManager").AddComponent<NotificationManager>();
 			new GameObject("TapjoyActionsManager").AddComponent<TapjoyActionsManager>();

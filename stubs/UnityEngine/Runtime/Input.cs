@@ -47,9 +47,24 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string name) { return buttons.Contains(name); }
-		public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
-		public static bool GetButtonUp(string name) { return buttonsUp.Contains(name); }
+		// the engine's default input settings: the keys and mouse buttons each button answers to
+		static readonly Dictionary<string, KeyCode[]> buttonKeys = new Dictionary<string, KeyCode[]>
+		{
+			{ "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0, KeyCode.JoystickButton0 } },
+			{ "Fire2", new[] { KeyCode.LeftAlt, KeyCode.Mouse1, KeyCode.JoystickButton1 } },
+			{ "Fire3", new[] { KeyCode.LeftShift, KeyCode.Mouse2, KeyCode.JoystickButton2 } },
+			{ "Jump", new[] { KeyCode.Space, KeyCode.JoystickButton3 } },
+			{ "Submit", new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.JoystickButton0 } },
+			{ "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
+		};
+		static bool AnyKey(string name, HashSet<KeyCode> set)
+		{
+			KeyCode[] keys;
+			return buttonKeys.TryGetValue(name, out keys) && keys.Any(set.Contains);
+		}
+		public static bool GetButton(string name) { return buttons.Contains(name) || AnyKey(name, held); }
+		public static bool GetButtonDown(string name) { return buttonsDown.Contains(name) || AnyKey(name, down); }
+		public static bool GetButtonUp(string name) { return buttonsUp.Contains(name) || AnyKey(name, up); }
 		public static float GetAxis(string name) { return GetAxisRaw(name); }
 		public static float GetAxisRaw(string name)
 		{
