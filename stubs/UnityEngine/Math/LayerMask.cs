@@ -9,15 +9,23 @@ namespace UnityEngine
 	{
 		int m_Mask;
 
-		// Layer index -> name. Holds Unity's built-in layers; other code may add the project's own layers (8..31).
-		public static Dictionary<int, string> layerNames = new Dictionary<int, string>
+		// Layer index -> name: Unity's built-in layers, then the project's own layers (8..31) from its
+		// settings, the file ProjectSettings/Layers.txt of the Resources folder ("index name" lines).
+		public static Dictionary<int, string> layerNames = ProjectLayers();
+
+		static Dictionary<int, string> ProjectLayers()
 		{
-			{ 0, "Default" },
-			{ 1, "TransparentFX" },
-			{ 2, "Ignore Raycast" },
-			{ 4, "Water" },
-			{ 5, "UI" },
-		};
+			var names = new Dictionary<int, string> { { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" } };
+			string file = System.IO.Path.Combine(Resources.Folder, "ProjectSettings", "Layers.txt");
+			if (System.IO.File.Exists(file))
+				foreach (string line in System.IO.File.ReadAllLines(file))
+				{
+					string[] p = line.Trim().Split(new[] { ' ' }, 2);
+					int index;
+					if (p.Length == 2 && int.TryParse(p[0], out index)) names[index] = p[1].Trim();
+				}
+			return names;
+		}
 
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
 
