@@ -23,13 +23,13 @@ namespace Server
 
 		static string ServerDate(Dictionary<string, string> form)
 		{
-			return "[res]" + DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture) + "[/res]";
+			return Wire.Result(DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture));
 		}
 
 		static string DailyOffer(Dictionary<string, string> form)
 		{
 			JsonObject offer = StartupService.TodaysOffer();
-			return offer != null ? "[res]" + offer.ToJsonString() + "[/res]" : "[err]No offer today[/err]";
+			return offer != null ? Wire.Result(offer.ToJsonString()) : Wire.Error("No offer today");
 		}
 	}
 }

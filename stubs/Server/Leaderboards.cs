@@ -16,9 +16,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 
 namespace Server
@@ -54,7 +52,6 @@ namespace Server
 		}
 
 		static readonly object gate = new object();
-		static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
 		static Store store;
 
 		public static void Register()
@@ -99,23 +96,23 @@ namespace Server
 
 		static string AddType(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 5, true, out string error);
-			if (f == null) return Error(error);
-			string id = Decode(f[0]), name = Decode(f[1]);
-			if (id == null || name == null) return Error("The id or the name is not base64");
-			if (id.Length == 0) return Error("The leaderboard has no id");
-			if (f[2] != "0" && f[2] != "1") return Error("lowToHigh is not 0 or 1");
-			if (!Int(f[3], out int min) || !Int(f[4], out int max)) return Error("The score range is not a number");
+			string[] f = Wire.Fields(form, 5, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string id = Wire.Decode(f[0]), name = Wire.Decode(f[1]);
+			if (id == null || name == null) return Wire.Error("The id or the name is not base64");
+			if (id.Length == 0) return Wire.Error("The leaderboard has no id");
+			if (f[2] != "0" && f[2] != "1") return Wire.Error("lowToHigh is not 0 or 1");
+			if (!Wire.Int(f[3], out int min) || !Wire.Int(f[4], out int max)) return Wire.Error("The score range is not a number");
 			if (min == -1) min = int.MinValue;
 			if (max == -1) max = int.MaxValue;
-			if (min > max) return Error("The minimum score is above the maximum");
+			if (min > max) return Wire.Error("The minimum score is above the maximum");
 			lock (gate)
 			{
-				if (store.types.Any(t => t.id == id)) return Error("The leaderboard " + id + " exists already");
+				if (store.types.Any(t => t.id == id)) return Wire.Error("The leaderboard " + id + " exists already");
 				store.types.Add(new BoardType { id = id, name = name, lowToHigh = f[2] == "1", minScore = min, maxScore = max });
 				Persist();
 			}
-			return Result(id);
+			return Wire.Result(id);
 		}
 
 		static string ListTypes(Dictionary<string, string> form)
@@ -130,24 +127,24 @@ namespace Server
 						["maxScore"] = t.maxScore, ["scorePrefix"] = t.scorePrefix, ["scoreSufix"] = t.scoreSufix,
 					});
 			}
-			return Result(JsonSerializer.Serialize(list));
+			return Wire.Result(JsonSerializer.Serialize(list));
 		}
 
 		static string AddScore(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 6, true, out string error);
-			if (f == null) return Error(error);
-			string playerId = Decode(f[0]), alias = Decode(f[1]), lbId = Decode(f[2]);
-			if (playerId == null || alias == null || lbId == null) return Error("A text field is not base64");
-			if (playerId.Length == 0) return Error("The player has no id");
-			if (!Int(f[3], out int score) || !Int(f[4], out int level)) return Error("The score or the level is not a number");
-			if (f[5] != "BIGGEST_SCORE") return Error("Unknown score override " + f[5]);
+			string[] f = Wire.Fields(form, 6, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string playerId = Wire.Decode(f[0]), alias = Wire.Decode(f[1]), lbId = Wire.Decode(f[2]);
+			if (playerId == null || alias == null || lbId == null) return Wire.Error("A text field is not base64");
+			if (playerId.Length == 0) return Wire.Error("The player has no id");
+			if (!Wire.Int(f[3], out int score) || !Wire.Int(f[4], out int level)) return Wire.Error("The score or the level is not a number");
+			if (f[5] != "BIGGEST_SCORE") return Wire.Error("Unknown score override " + f[5]);
 			lock (gate)
 			{
 				RollOver();
 				BoardType type = store.types.FirstOrDefault(t => t.id == lbId);
-				if (type == null) return Error("Unknown leaderboard " + lbId);
-				if (score < type.minScore || score > type.maxScore) return Error("The score is out of the leaderboard's range");
+				if (type == null) return Wire.Error("Unknown leaderboard " + lbId);
+				if (score < type.minScore || score > type.maxScore) return Wire.Error("The score is out of the leaderboard's range");
 				if (!store.scores.TryGetValue(lbId, out List<Entry> entries)) store.scores[lbId] = entries = new List<Entry>();
 				Entry e = entries.FirstOrDefault(x => x.playerId == playerId);
 				if (e == null)
@@ -163,38 +160,38 @@ namespace Server
 				if (alias.Length > 0) e.alias = alias;
 				if (level > 0) e.level = level;
 				Persist();
-				return Result(e.score.ToString(CultureInfo.InvariantCulture));
+				return Wire.Result(e.score.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 
 		static string GetScore(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 2, false, out string error);
-			if (f == null) return Error(error);
-			string playerId = Decode(f[0]), lbId = Decode(f[1]);
-			if (playerId == null || lbId == null) return Error("A text field is not base64");
+			string[] f = Wire.Fields(form, 2, false, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string playerId = Wire.Decode(f[0]), lbId = Wire.Decode(f[1]);
+			if (playerId == null || lbId == null) return Wire.Error("A text field is not base64");
 			lock (gate)
 			{
 				RollOver();
-				if (!store.types.Any(t => t.id == lbId)) return Error("Unknown leaderboard " + lbId);
+				if (!store.types.Any(t => t.id == lbId)) return Wire.Error("Unknown leaderboard " + lbId);
 				Entry e = Find(lbId, playerId);
-				if (e == null) return Error("The player has no score on " + lbId);
-				return Result(e.score.ToString(CultureInfo.InvariantCulture));
+				if (e == null) return Wire.Error("The player has no score on " + lbId);
+				return Wire.Result(e.score.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 
 		static string GetScoresOf(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 3, false, out string error);
-			if (f == null) return Error(error);
-			string lbId = Decode(f[0]);
-			if (lbId == null) return Error("The leaderboard id is not base64");
-			if (f[1] != "ALL_TIME") return Error("Unknown leaderboard time " + f[1]);
+			string[] f = Wire.Fields(form, 3, false, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string lbId = Wire.Decode(f[0]);
+			if (lbId == null) return Wire.Error("The leaderboard id is not base64");
+			if (f[1] != "ALL_TIME") return Wire.Error("Unknown leaderboard time " + f[1]);
 			var ids = new HashSet<string>();
 			foreach (string idE in f[2].Split(',', StringSplitOptions.RemoveEmptyEntries))
 			{
-				string id = Decode(idE);
-				if (id == null) return Error("A player id is not base64");
+				string id = Wire.Decode(idE);
+				if (id == null) return Wire.Error("A player id is not base64");
 				ids.Add(id);
 			}
 			var list = new List<Dictionary<string, object>>();
@@ -202,7 +199,7 @@ namespace Server
 			{
 				RollOver();
 				BoardType type = store.types.FirstOrDefault(t => t.id == lbId);
-				if (type == null) return Error("Unknown leaderboard " + lbId);
+				if (type == null) return Wire.Error("Unknown leaderboard " + lbId);
 				List<Entry> ranked = Ranked(type);
 				for (int rank = 0; rank < ranked.Count; rank++)
 				{
@@ -214,7 +211,7 @@ namespace Server
 					});
 				}
 			}
-			return Result(JsonSerializer.Serialize(list));
+			return Wire.Result(JsonSerializer.Serialize(list));
 		}
 
 		static string TimeLeftToReset(Dictionary<string, string> form)
@@ -223,7 +220,7 @@ namespace Server
 			{
 				RollOver();
 				long seconds = (long)Math.Ceiling((store.nextReset - DateTime.UtcNow).TotalSeconds);
-				return Result(Math.Max(0, seconds).ToString(CultureInfo.InvariantCulture));
+				return Wire.Result(Math.Max(0, seconds).ToString(CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -257,72 +254,9 @@ namespace Server
 			return DateTime.SpecifyKind(day.AddDays(days), DateTimeKind.Utc);
 		}
 
-		/// <summary>
-		/// The fields of "dt" after the token (when there is one), count of them, once the check value
-		/// that ends "dt" is found right; null with the reason otherwise.
-		/// </summary>
-		static string[] Fields(Dictionary<string, string> form, int count, bool token, out string error)
-		{
-			error = null;
-			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) { error = "No data"; return null; }
-			string[] parts = dt.Split('.');
-			int least = count + 1 + (token ? 1 : 0);
-			if (parts.Length < least || (!token && parts.Length != least)) { error = "Wrong number of fields"; return null; }
-			if (!CheckValueOk(parts)) { error = "Wrong check value"; return null; }
-			if (token && string.Join(".", parts, 0, parts.Length - 1 - count).Length == 0) { error = "No token"; return null; }
-			string[] fields = new string[count];
-			Array.Copy(parts, parts.Length - 1 - count, fields, 0, count);
-			return fields;
-		}
-
-		/// <summary>The game's Hasher: 3 random digits, the XOR of the even bytes, 3 random digits, the XOR of the odd bytes.</summary>
-		static bool CheckValueOk(string[] parts)
-		{
-			string data = string.Join(".", parts, 0, parts.Length - 1);
-			string check = Decode(parts[parts.Length - 1]);
-			if (check == null || check.Length != 12) return false;
-			byte[] bytes = Encoding.UTF8.GetBytes(data);
-			byte sum1 = 0, sum2 = 0;
-			for (int i = 0; i < bytes.Length / 2; i++)
-			{
-				sum1 ^= bytes[i * 2];
-				sum2 ^= bytes[i * 2 + 1];
-			}
-			return check.Substring(3, 3) == sum1.ToString("000", CultureInfo.InvariantCulture)
-				&& check.Substring(9, 3) == sum2.ToString("000", CultureInfo.InvariantCulture);
-		}
-
-		static bool Int(string s, out int value)
-		{
-			return int.TryParse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out value);
-		}
-
-		static string Decode(string s)
-		{
-			try { return Encoding.UTF8.GetString(Convert.FromBase64String(s)); }
-			catch (FormatException) { return null; }
-		}
-
-		static string Result(string text) { return "[res]" + text + "[/res]"; }
-		static string Error(string reason) { return "[err]" + reason + "[/err]"; }
-
-		static string FilePath
-		{
-			get
-			{
-				string folder = Environment.GetEnvironmentVariable("BACKEND_DATA");
-				return string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "leaderboards.json");
-			}
-		}
-
 		static void Load()
 		{
-			string path = FilePath;
-			if (path != null && File.Exists(path))
-			{
-				try { store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path, Encoding.UTF8), json); }
-				catch (Exception e) { Console.Error.WriteLine("[backend] leaderboards not read: " + e.Message); }
-			}
+			store = Wire.LoadJson<Store>("leaderboards.json", "leaderboards");
 			if (store == null) store = new Store();
 			if (store.types == null) store.types = new List<BoardType>();
 			if (store.scores == null) store.scores = new Dictionary<string, List<Entry>>();
@@ -331,18 +265,6 @@ namespace Server
 			store.nextReset = DateTime.SpecifyKind(store.nextReset, DateTimeKind.Utc);
 		}
 
-		static void Persist()
-		{
-			string path = FilePath;
-			if (path == null) return;
-			try
-			{
-				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				string temp = path + ".tmp";
-				File.WriteAllText(temp, JsonSerializer.Serialize(store, json), Encoding.UTF8);
-				File.Move(temp, path, true);
-			}
-			catch (Exception e) { Console.Error.WriteLine("[backend] leaderboards not written: " + e.Message); }
-		}
+		static void Persist() { Wire.SaveJson("leaderboards.json", store, "leaderboards"); }
 	}
 }

@@ -20,10 +20,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -46,7 +44,6 @@ namespace Server
 		}
 
 		static readonly object gate = new object();
-		static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
 		static Store store;
 
 		public static void Register()
@@ -78,16 +75,16 @@ namespace Server
 
 		static string Send(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 1, true, out string error);
-			if (f == null) return Error(error);
-			string text = Decode(f[0]);
-			if (text == null) return Error("The match is not base64");
+			string[] f = Wire.Fields(form, 1, true, dottedToken: false, out string error);
+			if (f == null) return Wire.Error(error);
+			string text = Wire.Decode(f[0]);
+			if (text == null) return Wire.Error("The match is not base64");
 			Dictionary<string, string> data = Texts(text);
-			if (data == null) return Error("The match is not a JSON object");
+			if (data == null) return Wire.Error("The match is not a JSON object");
 			string sender = Value(data, "senderId"), receiver = Value(data, "receiverId");
-			if (sender.Length == 0 || receiver.Length == 0) return Error("The match has no sender or no receiver");
-			if (Value(data, "versusId").Length == 0) return Error("The match has no versus");
-			if (!Int(Value(data, "senderEndTimeMs"), out int time) || time <= 0) return Error("The match has no sender's time");
+			if (sender.Length == 0 || receiver.Length == 0) return Wire.Error("The match has no sender or no receiver");
+			if (Value(data, "versusId").Length == 0) return Wire.Error("The match has no versus");
+			if (!Wire.Int(Value(data, "senderEndTimeMs"), out int time) || time <= 0) return Wire.Error("The match has no sender's time");
 			lock (gate)
 			{
 				string id;
@@ -98,77 +95,77 @@ namespace Server
 				data["receiverRetries"] = "0";
 				store.matches.Add(new Match { data = data, seq = ++store.seq });
 				Persist();
-				return Result(id);
+				return Wire.Result(id);
 			}
 		}
 
 		static string List(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 1, false, out string error);
-			if (f == null) return Error(error);
-			string playerId = Decode(f[0]);
-			if (playerId == null) return Error("The player id is not base64");
-			if (playerId.Length == 0) return Error("The player has no id");
+			string[] f = Wire.Fields(form, 1, false, dottedToken: false, out string error);
+			if (f == null) return Wire.Error(error);
+			string playerId = Wire.Decode(f[0]);
+			if (playerId == null) return Wire.Error("The player id is not base64");
+			if (playerId.Length == 0) return Wire.Error("The player has no id");
 			lock (gate)
 			{
 				IEnumerable<Match> pending = store.matches.Where(m => !m.replied && Value(m.data, "receiverId") == playerId);
 				IEnumerable<Match> finished = store.matches.Where(m => m.replied && Value(m.data, "senderId") == playerId);
 				var list = pending.OrderBy(m => m.seq).Concat(finished.OrderBy(m => m.seq)).Select(m => m.data).ToList();
-				return Result(JsonSerializer.Serialize(list));
+				return Wire.Result(JsonSerializer.Serialize(list));
 			}
 		}
 
 		static string Get(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 1, false, out string error);
-			if (f == null) return Error(error);
-			string matchId = Decode(f[0]);
-			if (matchId == null) return Error("The match id is not base64");
+			string[] f = Wire.Fields(form, 1, false, dottedToken: false, out string error);
+			if (f == null) return Wire.Error(error);
+			string matchId = Wire.Decode(f[0]);
+			if (matchId == null) return Wire.Error("The match id is not base64");
 			lock (gate)
 			{
 				Match m = ById(matchId);
-				if (m == null) return Error("Unknown match " + matchId);
-				return Result(JsonSerializer.Serialize(m.data));
+				if (m == null) return Wire.Error("Unknown match " + matchId);
+				return Wire.Result(JsonSerializer.Serialize(m.data));
 			}
 		}
 
 		static string Reply(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 4, true, out string error);
-			if (f == null) return Error(error);
-			string matchId = Decode(f[0]), playerId = Decode(f[1]);
-			if (matchId == null || playerId == null) return Error("A text field is not base64");
-			if (!Int(f[2], out int time) || !Int(f[3], out int retries)) return Error("The time or the retries are not a number");
-			if (time <= 0) return Error("The reply has no time");
+			string[] f = Wire.Fields(form, 4, true, dottedToken: false, out string error);
+			if (f == null) return Wire.Error(error);
+			string matchId = Wire.Decode(f[0]), playerId = Wire.Decode(f[1]);
+			if (matchId == null || playerId == null) return Wire.Error("A text field is not base64");
+			if (!Wire.Int(f[2], out int time) || !Wire.Int(f[3], out int retries)) return Wire.Error("The time or the retries are not a number");
+			if (time <= 0) return Wire.Error("The reply has no time");
 			lock (gate)
 			{
 				Match m = ById(matchId);
-				if (m == null) return Error("Unknown match " + matchId);
-				if (Value(m.data, "receiverId") != playerId) return Error("The match was not sent to this player");
-				if (m.replied) return Result("ok");
+				if (m == null) return Wire.Error("Unknown match " + matchId);
+				if (Value(m.data, "receiverId") != playerId) return Wire.Error("The match was not sent to this player");
+				if (m.replied) return Wire.Result("ok");
 				m.replied = true;
 				m.data["receiverEndTimeMs"] = time.ToString(CultureInfo.InvariantCulture);
 				m.data["receiverRetries"] = Math.Max(0, retries).ToString(CultureInfo.InvariantCulture);
 				Persist();
-				return Result("ok");
+				return Wire.Result("ok");
 			}
 		}
 
 		static string Remove(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 2, true, out string error);
-			if (f == null) return Error(error);
-			string matchId = Decode(f[0]), playerId = Decode(f[1]);
-			if (matchId == null || playerId == null) return Error("A text field is not base64");
+			string[] f = Wire.Fields(form, 2, true, dottedToken: false, out string error);
+			if (f == null) return Wire.Error(error);
+			string matchId = Wire.Decode(f[0]), playerId = Wire.Decode(f[1]);
+			if (matchId == null || playerId == null) return Wire.Error("A text field is not base64");
 			lock (gate)
 			{
 				Match m = ById(matchId);
-				if (m == null) return Error("Unknown match " + matchId);
-				if (Value(m.data, "senderId") != playerId) return Error("The match was not sent by this player");
-				if (!m.replied) return Error("The match has no reply yet");
+				if (m == null) return Wire.Error("Unknown match " + matchId);
+				if (Value(m.data, "senderId") != playerId) return Wire.Error("The match was not sent by this player");
+				if (!m.replied) return Wire.Error("The match has no reply yet");
 				store.matches.Remove(m);
 				Persist();
-				return Result("ok");
+				return Wire.Result("ok");
 			}
 		}
 
@@ -199,88 +196,14 @@ namespace Server
 			return data;
 		}
 
-		/// <summary>
-		/// The fields of "dt" after the token (when there is one), count of them, once the check value
-		/// that ends "dt" is found right; null with the reason otherwise.
-		/// </summary>
-		static string[] Fields(Dictionary<string, string> form, int count, bool token, out string error)
-		{
-			error = null;
-			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) { error = "No data"; return null; }
-			string[] parts = dt.Split('.');
-			if (parts.Length != count + 1 + (token ? 1 : 0)) { error = "Wrong number of fields"; return null; }
-			if (!CheckValueOk(parts)) { error = "Wrong check value"; return null; }
-			if (token && parts[0].Length == 0) { error = "No token"; return null; }
-			string[] fields = new string[count];
-			Array.Copy(parts, parts.Length - 1 - count, fields, 0, count);
-			return fields;
-		}
-
-		/// <summary>The game's Hasher: 3 random digits, the XOR of the even bytes, 3 random digits, the XOR of the odd bytes.</summary>
-		static bool CheckValueOk(string[] parts)
-		{
-			string data = string.Join(".", parts, 0, parts.Length - 1);
-			string check = Decode(parts[parts.Length - 1]);
-			if (check == null || check.Length != 12) return false;
-			byte[] bytes = Encoding.UTF8.GetBytes(data);
-			byte sum1 = 0, sum2 = 0;
-			for (int i = 0; i < bytes.Length / 2; i++)
-			{
-				sum1 ^= bytes[i * 2];
-				sum2 ^= bytes[i * 2 + 1];
-			}
-			return check.Substring(3, 3) == sum1.ToString("000", CultureInfo.InvariantCulture)
-				&& check.Substring(9, 3) == sum2.ToString("000", CultureInfo.InvariantCulture);
-		}
-
-		static bool Int(string s, out int value)
-		{
-			return int.TryParse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out value);
-		}
-
-		static string Decode(string s)
-		{
-			try { return Encoding.UTF8.GetString(Convert.FromBase64String(s)); }
-			catch (FormatException) { return null; }
-		}
-
-		static string Result(string text) { return "[res]" + text + "[/res]"; }
-		static string Error(string reason) { return "[err]" + reason + "[/err]"; }
-
-		static string FilePath
-		{
-			get
-			{
-				string folder = Environment.GetEnvironmentVariable("BACKEND_DATA");
-				return string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "matches.json");
-			}
-		}
-
 		static void Load()
 		{
-			string path = FilePath;
-			if (path != null && File.Exists(path))
-			{
-				try { store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path, Encoding.UTF8), json); }
-				catch (Exception e) { Console.Error.WriteLine("[backend] matches not read: " + e.Message); }
-			}
+			store = Wire.LoadJson<Store>("matches.json", "matches");
 			if (store == null) store = new Store();
 			if (store.matches == null) store.matches = new List<Match>();
 			store.matches.RemoveAll(m => m == null || m.data == null);
 		}
 
-		static void Persist()
-		{
-			string path = FilePath;
-			if (path == null) return;
-			try
-			{
-				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				string temp = path + ".tmp";
-				File.WriteAllText(temp, JsonSerializer.Serialize(store, json), Encoding.UTF8);
-				File.Move(temp, path, true);
-			}
-			catch (Exception e) { Console.Error.WriteLine("[backend] matches not written: " + e.Message); }
-		}
+		static void Persist() { Wire.SaveJson("matches.json", store, "matches"); }
 	}
 }

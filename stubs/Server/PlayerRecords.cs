@@ -19,10 +19,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.Json;
 
 namespace Server
 {
@@ -96,7 +93,6 @@ namespace Server
 		}
 
 		static readonly object gate = new object();
-		static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
 		static Store store;
 
 		public static void Register()
@@ -143,13 +139,13 @@ namespace Server
 
 		static string AddPlayerInfo(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 9, true, out string error);
-			if (f == null) return Error(error);
+			string[] f = Wire.Fields(form, 9, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
 			string[] t = Texts(f, 0, 1, 2, 3, 6, 7, 8);
-			if (t == null) return Error("A text field is not base64");
-			if (t[0].Length == 0) return Error("The player has no id");
-			if (f[4] != "m" && f[4] != "f") return Error("The gender is not m or f");
-			if (f[5].Length != 8 || !f[5].All(char.IsDigit)) return Error("The birthdate is not ddMMyyyy");
+			if (t == null) return Wire.Error("A text field is not base64");
+			if (t[0].Length == 0) return Wire.Error("The player has no id");
+			if (f[4] != "m" && f[4] != "f") return Wire.Error("The gender is not m or f");
+			if (f[5].Length != 8 || !f[5].All(char.IsDigit)) return Wire.Error("The birthdate is not ddMMyyyy");
 			lock (gate)
 			{
 				store.players[t[0]] = new Player
@@ -159,56 +155,56 @@ namespace Server
 				};
 				Persist();
 			}
-			return Result("ok");
+			return Wire.Result("ok");
 		}
 
 		static string AddDevInfo(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 4, true, out string error);
-			if (f == null) return Error(error);
+			string[] f = Wire.Fields(form, 4, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
 			string[] t = Texts(f, 0, 1, 2, 3);
-			if (t == null) return Error("A text field is not base64");
-			if (t[0].Length == 0) return Error("The device has no id");
+			if (t == null) return Wire.Error("A text field is not base64");
+			if (t[0].Length == 0) return Wire.Error("The device has no id");
 			lock (gate)
 			{
 				store.devices[t[0]] = new Device { devId = t[0], platform = t[1], model = t[2], osVersion = t[3], updated = DateTime.UtcNow };
 				Persist();
 			}
-			return Result("ok");
+			return Wire.Result("ok");
 		}
 
 		static string AddPurchase(Dictionary<string, string> form, string kind)
 		{
-			string[] f = Fields(form, 3, true, out string error);
-			if (f == null) return Error(error);
-			string devId = Decode(f[0]);
-			if (devId == null) return Error("The device id is not base64");
-			if (!int.TryParse(f[1], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int itemId)) return Error("The item id is not a number");
-			if (!int.TryParse(f[2], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int price)) return Error("The price is not a number");
+			string[] f = Wire.Fields(form, 3, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string devId = Wire.Decode(f[0]);
+			if (devId == null) return Wire.Error("The device id is not base64");
+			if (!int.TryParse(f[1], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int itemId)) return Wire.Error("The item id is not a number");
+			if (!int.TryParse(f[2], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int price)) return Wire.Error("The price is not a number");
 			lock (gate)
 			{
 				store.purchases.Add(new Purchase { devId = devId, kind = kind, itemId = itemId, price = f[2], time = DateTime.UtcNow });
 				Persist();
 			}
-			return Result("ok");
+			return Wire.Result("ok");
 		}
 
 		static string SetVariable(Dictionary<string, string> form, bool insert)
 		{
-			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) return Error("No data");
+			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) return Wire.Error("No data");
 			string[] parts = dt.Split('.');
 			if (parts.Length < 5 || !int.TryParse(parts[2], NumberStyles.None, CultureInfo.InvariantCulture, out int n) || n < 1 || n > 3)
-				return Error("The variable has no values");
-			if (parts.Length != n + 4) return Error("Wrong number of fields");
-			if (!CheckValueOk(parts)) return Error("Wrong check value");
-			string devId = Decode(parts[0]), name = Decode(parts[1]);
-			if (devId == null || name == null) return Error("A text field is not base64");
-			if (name.Length == 0) return Error("The variable has no name");
+				return Wire.Error("The variable has no values");
+			if (parts.Length != n + 4) return Wire.Error("Wrong number of fields");
+			if (!Wire.CheckValueOk(parts)) return Wire.Error("Wrong check value");
+			string devId = Wire.Decode(parts[0]), name = Wire.Decode(parts[1]);
+			if (devId == null || name == null) return Wire.Error("A text field is not base64");
+			if (name.Length == 0) return Wire.Error("The variable has no name");
 			string[] values = new string[n];
 			for (int i = 0; i < n; i++)
 			{
-				values[i] = Decode(parts[3 + i]);
-				if (values[i] == null) return Error("A value is not base64");
+				values[i] = Wire.Decode(parts[3 + i]);
+				if (values[i] == null) return Wire.Error("A value is not base64");
 			}
 			lock (gate)
 			{
@@ -218,15 +214,15 @@ namespace Server
 				else v.rows[v.rows.Count - 1] = values;
 				Persist();
 			}
-			return Result("ok");
+			return Wire.Result("ok");
 		}
 
 		static string SessionStart(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 1, true, out string error);
-			if (f == null) return Error(error);
-			string devId = Decode(f[0]);
-			if (devId == null) return Error("The device id is not base64");
+			string[] f = Wire.Fields(form, 1, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string devId = Wire.Decode(f[0]);
+			if (devId == null) return Wire.Error("The device id is not base64");
 			lock (gate)
 			{
 				DateTime now = DateTime.UtcNow;
@@ -235,34 +231,34 @@ namespace Server
 				store.sessions.Add(new Session { devId = devId, start = now });
 				Persist();
 			}
-			return Result("ok");
+			return Wire.Result("ok");
 		}
 
 		static string SessionEnd(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 1, true, out string error);
-			if (f == null) return Error(error);
-			string devId = Decode(f[0]);
-			if (devId == null) return Error("The device id is not base64");
+			string[] f = Wire.Fields(form, 1, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string devId = Wire.Decode(f[0]);
+			if (devId == null) return Wire.Error("The device id is not base64");
 			lock (gate)
 			{
 				Session open = store.sessions.LastOrDefault(s => s.devId == devId && s.end == null);
-				if (open == null) return Error("The device has no open session");
+				if (open == null) return Wire.Error("The device has no open session");
 				open.end = DateTime.UtcNow;
 				Persist();
 			}
-			return Result("ok");
+			return Wire.Result("ok");
 		}
 
 		static string AddStats(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 5, true, out string error);
-			if (f == null) return Error(error);
-			string playerId = Decode(f[0]);
-			if (playerId == null) return Error("The player id is not base64");
+			string[] f = Wire.Fields(form, 5, true, dottedToken: true, out string error);
+			if (f == null) return Wire.Error(error);
+			string playerId = Wire.Decode(f[0]);
+			if (playerId == null) return Wire.Error("The player id is not base64");
 			int[] n = new int[4];
 			for (int i = 0; i < 4; i++)
-				if (!int.TryParse(f[1 + i], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out n[i])) return Error("A stat is not a number");
+				if (!int.TryParse(f[1 + i], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out n[i])) return Wire.Error("A stat is not a number");
 			lock (gate)
 			{
 				if (!store.stats.TryGetValue(playerId, out Stats s)) store.stats[playerId] = s = new Stats { playerId = playerId };
@@ -273,22 +269,22 @@ namespace Server
 				s.reports++;
 				Persist();
 			}
-			return Result("ok");
+			return Wire.Result("ok");
 		}
 
 		static string ValidateReceipt(Dictionary<string, string> form)
 		{
-			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) return Error("No data");
+			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) return Wire.Error("No data");
 			string[] parts = dt.Split('.');
-			if (parts.Length != 4) return Error("Wrong number of fields");
-			if (parts[3] != "0" && parts[3] != "1") return Error("isTest is not 0 or 1");
-			if (parts[2].Length == 0) return Error("No receipt");
+			if (parts.Length != 4) return Wire.Error("Wrong number of fields");
+			if (parts[3] != "0" && parts[3] != "1") return Wire.Error("isTest is not 0 or 1");
+			if (parts[2].Length == 0) return Wire.Error("No receipt");
 			lock (gate)
 			{
 				store.receiptsRefused++;
 				Persist();
 			}
-			return Result("0");
+			return Wire.Result("0");
 		}
 
 		/// <summary>The decoded base64 fields at the indexes, or null when one is not base64.</summary>
@@ -297,88 +293,18 @@ namespace Server
 			string[] texts = new string[indexes.Length];
 			for (int i = 0; i < indexes.Length; i++)
 			{
-				texts[i] = Decode(fields[indexes[i]]);
+				texts[i] = Wire.Decode(fields[indexes[i]]);
 				if (texts[i] == null) return null;
 			}
 			return texts;
 		}
 
-		/// <summary>
-		/// The fields of "dt" after the token (when there is one), count of them, once the check value
-		/// that ends "dt" is found right; null with the reason otherwise.
-		/// </summary>
-		static string[] Fields(Dictionary<string, string> form, int count, bool token, out string error)
-		{
-			error = null;
-			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) { error = "No data"; return null; }
-			string[] parts = dt.Split('.');
-			int least = count + 1 + (token ? 1 : 0);
-			if (parts.Length < least || (!token && parts.Length != least)) { error = "Wrong number of fields"; return null; }
-			if (!CheckValueOk(parts)) { error = "Wrong check value"; return null; }
-			if (token && string.Join(".", parts, 0, parts.Length - 1 - count).Length == 0) { error = "No token"; return null; }
-			string[] fields = new string[count];
-			Array.Copy(parts, parts.Length - 1 - count, fields, 0, count);
-			return fields;
-		}
-
-		/// <summary>The game's Hasher: 3 random digits, the XOR of the even bytes, 3 random digits, the XOR of the odd bytes.</summary>
-		static bool CheckValueOk(string[] parts)
-		{
-			string data = string.Join(".", parts, 0, parts.Length - 1);
-			string check = Decode(parts[parts.Length - 1]);
-			if (check == null || check.Length != 12) return false;
-			byte[] bytes = Encoding.UTF8.GetBytes(data);
-			byte sum1 = 0, sum2 = 0;
-			for (int i = 0; i < bytes.Length / 2; i++)
-			{
-				sum1 ^= bytes[i * 2];
-				sum2 ^= bytes[i * 2 + 1];
-			}
-			return check.Substring(3, 3) == sum1.ToString("000", CultureInfo.InvariantCulture)
-				&& check.Substring(9, 3) == sum2.ToString("000", CultureInfo.InvariantCulture);
-		}
-
-		static string Decode(string s)
-		{
-			try { return Encoding.UTF8.GetString(Convert.FromBase64String(s)); }
-			catch (FormatException) { return null; }
-		}
-
-		static string Result(string text) { return "[res]" + text + "[/res]"; }
-		static string Error(string reason) { return "[err]" + reason + "[/err]"; }
-
-		static string FilePath
-		{
-			get
-			{
-				string folder = Environment.GetEnvironmentVariable("BACKEND_DATA");
-				return string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "records.json");
-			}
-		}
-
 		static void Load()
 		{
-			string path = FilePath;
-			if (path != null && File.Exists(path))
-			{
-				try { store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path, Encoding.UTF8), json); }
-				catch (Exception e) { Console.Error.WriteLine("[backend] records not read: " + e.Message); }
-			}
+			store = Wire.LoadJson<Store>("records.json", "records");
 			if (store == null) store = new Store();
 		}
 
-		static void Persist()
-		{
-			string path = FilePath;
-			if (path == null) return;
-			try
-			{
-				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				string temp = path + ".tmp";
-				File.WriteAllText(temp, JsonSerializer.Serialize(store, json), Encoding.UTF8);
-				File.Move(temp, path, true);
-			}
-			catch (Exception e) { Console.Error.WriteLine("[backend] records not written: " + e.Message); }
-		}
+		static void Persist() { Wire.SaveJson("records.json", store, "records"); }
 	}
 }

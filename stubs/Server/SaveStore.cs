@@ -3,7 +3,6 @@
 // wds_read (un), wds_write (un, dt), wds_remove (un); answers "[res]DATA[/res]" (the data held,
 // empty when there is none) or "[err]REASON[/err]". The saves live in memory and, when the
 // environment variable BACKEND_DATA names a folder, also in its file saves.txt, read at start.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -39,32 +38,32 @@ namespace Server
 		static string Read(Dictionary<string, string> fields)
 		{
 			string player = Player(fields);
-			if (player == null) return Error("The user name is not set");
-			return Result(Find(player) ?? "");
+			if (player == null) return Wire.Error("The user name is not set");
+			return Wire.Result(Find(player) ?? "");
 		}
 
 		static string Write(Dictionary<string, string> fields)
 		{
 			string player = Player(fields);
-			if (player == null) return Error("The user name is not set");
-			if (!fields.TryGetValue("dt", out string data)) return Error("No data to write");
+			if (player == null) return Wire.Error("The user name is not set");
+			if (!fields.TryGetValue("dt", out string data)) return Wire.Error("No data to write");
 			lock (gate)
 			{
 				saves[player] = data;
 				Persist();
 			}
-			return Result(data);
+			return Wire.Result(data);
 		}
 
 		static string Remove(Dictionary<string, string> fields)
 		{
 			string player = Player(fields);
-			if (player == null) return Error("The user name is not set");
+			if (player == null) return Wire.Error("The user name is not set");
 			lock (gate)
 			{
 				if (saves.Remove(player)) Persist();
 			}
-			return Result("");
+			return Wire.Result("");
 		}
 
 		static string Player(Dictionary<string, string> fields)
@@ -72,49 +71,28 @@ namespace Server
 			return fields.TryGetValue("un", out string un) && !string.IsNullOrEmpty(un) ? un : null;
 		}
 
-		static string Result(string text) { return "[res]" + text + "[/res]"; }
-		static string Error(string reason) { return "[err]" + reason + "[/err]"; }
-
-		static string FilePath
-		{
-			get
-			{
-				string folder = Environment.GetEnvironmentVariable("BACKEND_DATA");
-				return string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "saves.txt");
-			}
-		}
-
 		/// <summary>Lines of "PLAYER DATA", each base64 of its UTF-8 text.</summary>
 		static void Load()
 		{
-			string path = FilePath;
+			string path = Wire.DataPath("saves.txt");
 			if (path == null || !File.Exists(path)) return;
 			foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
 			{
 				string[] p = line.Split('\t');
 				if (p.Length != 2) continue;
-				try { saves[Decode(p[0])] = Decode(p[1]); }
-				catch (FormatException) { }
+				string player = Wire.Decode(p[0]), data = Wire.Decode(p[1]);
+				if (player != null && data != null) saves[player] = data;
 			}
 		}
 
 		static void Persist()
 		{
-			string path = FilePath;
-			if (path == null) return;
-			try
+			Wire.Write("saves.txt", () =>
 			{
-				Directory.CreateDirectory(Path.GetDirectoryName(path));
 				var sb = new StringBuilder();
-				foreach (var p in saves) sb.Append(Encode(p.Key)).Append('\t').Append(Encode(p.Value)).Append('\n');
-				string temp = path + ".tmp";
-				File.WriteAllText(temp, sb.ToString(), Encoding.UTF8);
-				File.Move(temp, path, true);
-			}
-			catch (Exception e) { Console.Error.WriteLine("[backend] saves not written: " + e.Message); }
+				foreach (var p in saves) sb.Append(Wire.Encode(p.Key)).Append('\t').Append(Wire.Encode(p.Value)).Append('\n');
+				return sb.ToString();
+			}, "saves");
 		}
-
-		static string Encode(string s) { return Convert.ToBase64String(Encoding.UTF8.GetBytes(s)); }
-		static string Decode(string s) { return Encoding.UTF8.GetString(Convert.FromBase64String(s)); }
 	}
 }

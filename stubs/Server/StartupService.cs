@@ -66,7 +66,6 @@ namespace Server
 		const long SECONDS_PER_DAY = 24 * 60 * 60;
 
 		static readonly object gate = new object();
-		static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
 		static readonly JsonDocumentOptions fileOptions = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
 		static Store store;
 		static Dictionary<string, string> deviceByToken;
@@ -119,8 +118,8 @@ namespace Server
 		static string GetToken(Dictionary<string, string> form)
 		{
 			form.TryGetValue("dt", out string dt);
-			string devId = Decode(dt ?? "");
-			if (devId == null) return Error("The device id is not base64");
+			string devId = Wire.Decode(dt ?? "");
+			if (devId == null) return Wire.Error("The device id is not base64");
 			lock (gate)
 			{
 				if (!store.devices.TryGetValue(devId, out Device d)) store.devices[devId] = d = new Device();
@@ -130,22 +129,22 @@ namespace Server
 					deviceByToken[d.token] = devId;
 					Persist();
 				}
-				return Result(d.token);
+				return Wire.Result(d.token);
 			}
 		}
 
 		static string Query(Dictionary<string, string> form)
 		{
-			string[] f = Fields(form, 4, out string error);
-			if (f == null) return Error(error);
-			string devId = Decode(f[1]), username = Decode(f[2]), language = Decode(f[3]);
-			if (devId == null || username == null || language == null) return Error("A text field is not base64");
+			string[] f = Wire.TokenAndFields(form, 4, out string error);
+			if (f == null) return Wire.Error(error);
+			string devId = Wire.Decode(f[1]), username = Wire.Decode(f[2]), language = Wire.Decode(f[3]);
+			if (devId == null || username == null || language == null) return Wire.Error("A text field is not base64");
 			string parts = f[4];
-			if (parts != "all" && parts != "nogamedata" && parts != "mobs") return Error("Unknown parts " + parts);
+			if (parts != "all" && parts != "nogamedata" && parts != "mobs") return Wire.Error("Unknown parts " + parts);
 			lock (gate)
 			{
-				if (!deviceByToken.TryGetValue(f[0], out string tokenDevice)) return Error("Unknown token");
-				if (tokenDevice != devId) return Error("The token is not the device's");
+				if (!deviceByToken.TryGetValue(f[0], out string tokenDevice)) return Wire.Error("Unknown token");
+				if (tokenDevice != devId) return Wire.Error("The token is not the device's");
 
 				JsonObject file = Config();
 				long now = Now();
@@ -181,22 +180,22 @@ namespace Server
 					string save = SaveStore.Find(username);
 					if (!string.IsNullOrEmpty(save)) answer["playerGameData"] = save;
 				}
-				return Result(answer.ToJsonString());
+				return Wire.Result(answer.ToJsonString());
 			}
 		}
 
 		static string MobRequest(Dictionary<string, string> form, bool addRun)
 		{
-			string[] f = Fields(form, 2, out string error);
-			if (f == null) return Error(error);
-			if (!int.TryParse(f[1], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int challengeId)) return Error("The mob id is not a number");
-			string playerId = Decode(f[2]);
-			if (playerId == null) return Error("The player id is not base64");
+			string[] f = Wire.TokenAndFields(form, 2, out string error);
+			if (f == null) return Wire.Error(error);
+			if (!int.TryParse(f[1], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int challengeId)) return Wire.Error("The mob id is not a number");
+			string playerId = Wire.Decode(f[2]);
+			if (playerId == null) return Wire.Error("The player id is not base64");
 			lock (gate)
 			{
-				if (!deviceByToken.TryGetValue(f[0], out string devId)) return Error("Unknown token");
+				if (!deviceByToken.TryGetValue(f[0], out string devId)) return Wire.Error("Unknown token");
 				Mob mob = Mobs(Config()).FirstOrDefault(m => m.id == challengeId);
-				if (mob == null) return Error("Unknown mob " + challengeId.ToString(CultureInfo.InvariantCulture));
+				if (mob == null) return Wire.Error("Unknown mob " + challengeId.ToString(CultureInfo.InvariantCulture));
 
 				bool changed = false;
 				if (playerId.Length > 0 && store.devices.TryGetValue(devId, out Device d) && d.player != playerId)
@@ -227,7 +226,7 @@ namespace Server
 					answer["rewardItemId"] = mob.def["rewardItemId"]?.DeepClone() ?? "";
 					answer["rewardItemCount"] = mob.def["rewardItemCount"]?.DeepClone() ?? 0;
 				}
-				return Result(answer.ToJsonString());
+				return Wire.Result(answer.ToJsonString());
 			}
 		}
 
@@ -314,40 +313,6 @@ namespace Server
 			return config;
 		}
 
-		/// <summary>
-		/// The fields of "dt" (the token and count more) once the check value that ends it is found
-		/// right; null with the reason otherwise.
-		/// </summary>
-		static string[] Fields(Dictionary<string, string> form, int count, out string error)
-		{
-			error = null;
-			if (!form.TryGetValue("dt", out string dt) || string.IsNullOrEmpty(dt)) { error = "No data"; return null; }
-			string[] parts = dt.Split('.');
-			if (parts.Length != count + 2) { error = "Wrong number of fields"; return null; }
-			if (!CheckValueOk(parts)) { error = "Wrong check value"; return null; }
-			if (parts[0].Length == 0) { error = "No token"; return null; }
-			string[] fields = new string[count + 1];
-			Array.Copy(parts, fields, count + 1);
-			return fields;
-		}
-
-		/// <summary>The game's Hasher: 3 random digits, the XOR of the even bytes, 3 random digits, the XOR of the odd bytes.</summary>
-		static bool CheckValueOk(string[] parts)
-		{
-			string data = string.Join(".", parts, 0, parts.Length - 1);
-			string check = Decode(parts[parts.Length - 1]);
-			if (check == null || check.Length != 12) return false;
-			byte[] bytes = Encoding.UTF8.GetBytes(data);
-			byte sum1 = 0, sum2 = 0;
-			for (int i = 0; i < bytes.Length / 2; i++)
-			{
-				sum1 ^= bytes[i * 2];
-				sum2 ^= bytes[i * 2 + 1];
-			}
-			return check.Substring(3, 3) == sum1.ToString("000", CultureInfo.InvariantCulture)
-				&& check.Substring(9, 3) == sum2.ToString("000", CultureInfo.InvariantCulture);
-		}
-
 		static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
 		static long Unix(DateTime utc)
@@ -355,32 +320,9 @@ namespace Server
 			return (long)Math.Floor((DateTime.SpecifyKind(utc, DateTimeKind.Utc) - DateTime.UnixEpoch).TotalSeconds);
 		}
 
-		static string Decode(string s)
-		{
-			try { return Encoding.UTF8.GetString(Convert.FromBase64String(s)); }
-			catch (FormatException) { return null; }
-		}
-
-		static string Result(string text) { return "[res]" + text + "[/res]"; }
-		static string Error(string reason) { return "[err]" + reason + "[/err]"; }
-
-		static string FilePath
-		{
-			get
-			{
-				string folder = Environment.GetEnvironmentVariable("BACKEND_DATA");
-				return string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "mobs.json");
-			}
-		}
-
 		static void Load()
 		{
-			string path = FilePath;
-			if (path != null && File.Exists(path))
-			{
-				try { store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path, Encoding.UTF8), json); }
-				catch (Exception e) { Console.Error.WriteLine("[backend] mobs not read: " + e.Message); }
-			}
+			store = Wire.LoadJson<Store>("mobs.json", "mobs");
 			if (store == null) store = new Store();
 			if (store.devices == null) store.devices = new Dictionary<string, Device>();
 			if (store.runs == null) store.runs = new Dictionary<int, Dictionary<string, List<long>>>();
@@ -392,18 +334,6 @@ namespace Server
 			if (started) Persist();
 		}
 
-		static void Persist()
-		{
-			string path = FilePath;
-			if (path == null) return;
-			try
-			{
-				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				string temp = path + ".tmp";
-				File.WriteAllText(temp, JsonSerializer.Serialize(store, json), Encoding.UTF8);
-				File.Move(temp, path, true);
-			}
-			catch (Exception e) { Console.Error.WriteLine("[backend] mobs not written: " + e.Message); }
-		}
+		static void Persist() { Wire.SaveJson("mobs.json", store, "mobs"); }
 	}
 }
