@@ -14,6 +14,10 @@ public class AvatarPhysics
 	private const float AIR_CONTROL_FACTOR = 0.5f;
 	private const float HEAD_HEIGHT = 0.8f;
 	private const float FRONT_CHECK_DISTANCE = 1.2f;
+	/// <summary>
+	/// The layer of the track chunks' road and sidewall mesh.
+	/// </summary>
+	private const string CHUNK_LAYER_NAME = "Chunk";
 
 	public Vector3 velocity;
 	public TrackChunkHitInfo lastChunkBelowHitInfo;
@@ -43,6 +47,16 @@ public class AvatarPhysics
 		flags = avatar.flags;
 		charController = avatar.GetComponent<CharacterController>();
 		lastChunkBelowHitInfo = new TrackChunkHitInfo();
+
+		// The road and the walls of a chunk are answered from its waypoints (AfterMove,
+		// KeepInsideWalls), so the controller leaves the chunks' own collider alone: it would
+		// otherwise stop the rider at the edge of the next chunk's bounds.
+		int chunkLayer = LayerMask.NameToLayer(CHUNK_LAYER_NAME);
+		int layer = avatar.gameObject.layer;
+		if (chunkLayer >= 0 && layer != 0)
+		{
+			Physics.IgnoreLayerCollision(layer, chunkLayer);
+		}
 	}
 
 	public float VerticalElasticityTime
@@ -221,8 +235,15 @@ public class AvatarPhysics
 
 	private int ObstacleMask()
 	{
-		// everything but the avatars' own layers (NPCs on 16, ignore raycast on 2)
-		return ~((1 << 2) | (1 << 16) | (1 << avatar.gameObject.layer));
+		// everything but the avatars' own layers (NPCs on 16, ignore raycast on 2) and the track
+		// chunks, whose road and walls come from the waypoints
+		int mask = (1 << 2) | (1 << 16) | (1 << avatar.gameObject.layer);
+		int chunkLayer = LayerMask.NameToLayer(CHUNK_LAYER_NAME);
+		if (chunkLayer >= 0)
+		{
+			mask |= 1 << chunkLayer;
+		}
+		return ~mask;
 	}
 
 	#endregion
@@ -526,6 +547,17 @@ public class AvatarPhysics
 		hitSomething = collision != CollisionFlags.None;
 		lastMoveCollisionFlags = collision & ~CollisionFlags.Below;
 
+		// running into a wall sideways; the walls come first, so that a rider held inside them
+		// still finds the road below
+		if ((collision & CollisionFlags.Sides) != 0)
+		{
+			SideImpact();
+		}
+		else
+		{
+			KeepInsideWalls();
+		}
+
 		bool floorBelow = (collision & CollisionFlags.Below) != 0;
 		if (!floorBelow && IsOverRoad())
 		{
@@ -534,14 +566,13 @@ public class AvatarPhysics
 			float height = lastChunkBelowHitInfo.pathPlaneDistance;
 			float snap = stickToFloor ? FLOOR_SNAP_DISTANCE * 2f : FLOOR_SNAP_DISTANCE;
 			bool goingDown = Vector3.Dot(velocity, up) <= 0.1f;
-			if (goingDown && height < AvatarAttributes.AVATAR_CENTER_FLOOR_DISTANCE && height > AvatarAttributes.AVATAR_CENTER_FLOOR_DISTANCE - MAX_FLOOR_PENETRATION)
+			if (goingDown && height <= AvatarAttributes.AVATAR_CENTER_FLOOR_DISTANCE + snap && height > AvatarAttributes.AVATAR_CENTER_FLOOR_DISTANCE - MAX_FLOOR_PENETRATION)
 			{
+				// below the road it is pushed out, just above it it is pulled down onto it
 				trans.position += up * (AvatarAttributes.AVATAR_CENTER_FLOOR_DISTANCE - height);
 				floorBelow = true;
-			}
-			else if (goingDown && height <= AvatarAttributes.AVATAR_CENTER_FLOOR_DISTANCE + snap)
-			{
-				floorBelow = true;
+				// touching the road counts as hitting something, as the floor collider would
+				hitSomething = true;
 			}
 		}
 		onFloor = floorBelow;
@@ -555,16 +586,6 @@ public class AvatarPhysics
 			flags.lastOnFloorTime = Time.time;
 			flags.lastOnFloorChunk = lastChunkBelowHitInfo.chunk;
 			flags.airTime = 0f;
-		}
-
-		// running into a wall sideways
-		if ((collision & CollisionFlags.Sides) != 0)
-		{
-			SideImpact();
-		}
-		else
-		{
-			KeepInsideWalls();
 		}
 
 		verticalElasticityTime = Mathf.Max(0f, verticalElasticityTime - dt * AvatarAttributes.VERTICAL_ELASTICITY_TIME_MULTIPLIER);
@@ -657,6 +678,21 @@ public class AvatarPhysics
 		bool pastLeft = info.chunk.sidewallMeshGenerator.hasLeftWall && info.pathTangetDistance < -halfWidth;
 		if (pastRight || pastLeft)
 		{
+			// the wall holds the rider at the road's edge and turns its heading along the wall
+			float side = pastRight ? 1f : -1f;
+			Vector3 tangent = info.waypoint.tangent;
+			trans.position -= tangent * (info.pathTangetDistance - side * halfWidth);
+			Vector3 forward = trans.forward;
+			float into = Vector3.Dot(forward, tangent) * side;
+			if (into > 0f)
+			{
+				Vector3 along = forward - tangent * (into * side);
+				if (along.sqrMagnitude > 0.0001f)
+				{
+					trans.rotation = Quaternion.LookRotation(along.normalized, trans.up);
+				}
+			}
+			UpdateLastChunkBelowInfo();
 			SideImpact();
 		}
 	}

@@ -244,6 +244,15 @@ public class TrackChunk : IDataSerializable
 	/// </summary>
 	public bool ContainsAlongPath(Vector3 globalPosition)
 	{
+		return ContainsAlongPath(globalPosition, 0f);
+	}
+
+	/// <summary>
+	/// Like ContainsAlongPath(globalPosition), with margin metres of slack before the first and
+	/// after the last waypoint.
+	/// </summary>
+	public bool ContainsAlongPath(Vector3 globalPosition, float margin)
+	{
 		if (interpolatedWaypoints.Length < 2)
 		{
 			return false;
@@ -251,7 +260,7 @@ public class TrackChunk : IDataSerializable
 		Vector3 local = TransformGlobalPositionToLocal(globalPosition);
 		TrackWaypoint first = interpolatedWaypoints[0];
 		TrackWaypoint last = interpolatedWaypoints[interpolatedWaypoints.Length - 1];
-		return Vector3.Dot(local - first.position, first.forward) >= 0f && Vector3.Dot(local - last.position, last.forward) < 0f;
+		return Vector3.Dot(local - first.position, first.forward) >= -margin && Vector3.Dot(local - last.position, last.forward) < margin;
 	}
 
 	public float GetLastWaypointDistanceToPosition(Vector3 globalPosition)

@@ -18,6 +18,12 @@ public class TrackPath
 	/// Metres beside the road edge that still count as over the chunk.
 	/// </summary>
 	public const float SIDE_MARGIN = 12f;
+	/// <summary>
+	/// Metres before or after a chunk that still count as over it when no chunk holds the position:
+	/// where two chunks of different slope or heading meet, their end planes leave a thin wedge
+	/// above the road that belongs to neither.
+	/// </summary>
+	public const float JOINT_MARGIN = 1f;
 
 	private TrackManager manager;
 	private List<TrackChunkBehavior> behaviors = new List<TrackChunkBehavior>();
@@ -306,12 +312,22 @@ public class TrackPath
 
 	private TrackChunkHitInfo FindBelow(int start, int end, Vector3 position, Vector3 direction, float radius)
 	{
+		TrackChunkHitInfo best = FindBelow(start, end, position, direction, radius, 0f);
+		if (best.chunk == null)
+		{
+			best = FindBelow(start, end, position, direction, radius, JOINT_MARGIN);
+		}
+		return best;
+	}
+
+	private TrackChunkHitInfo FindBelow(int start, int end, Vector3 position, Vector3 direction, float radius, float margin)
+	{
 		TrackChunkHitInfo best = new TrackChunkHitInfo();
 		float bestScore = float.MaxValue;
 		for (int i = start; i < end; i++)
 		{
 			TrackChunk chunk = behaviors[i].chunk;
-			if (!chunk.ContainsAlongPath(position))
+			if (!chunk.ContainsAlongPath(position, margin))
 			{
 				continue;
 			}

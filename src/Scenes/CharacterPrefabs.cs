@@ -162,7 +162,15 @@ namespace Scenes
 		{
 			GameObject root = new GameObject(name + "_Body_Base");
 			AvatarBody body = root.AddComponent<AvatarBody>();
-			root.AddComponent<Animator>().runtimeAnimatorController = Controller(name + "_Body");
+			RuntimeAnimatorController controller = Controller(name + "_Body");
+			// the hit-wall bounce: it starts with hitwallStart and ends (tagged bounceEnd, which
+			// EvnHitWallEnd waits for) once the rider has touched something again
+			controller.AddState("Bounce", "bounce");
+			controller.AddState("BounceEnd", "bounceEnd");
+			controller.AddTransition(null, "Bounce", "hitwallStart", true, 0f);
+			controller.AddTransition("Bounce", "BounceEnd", "hitsomething", true, 0.5f);
+			controller.AddTransition("BounceEnd", "Slide", "hitwall", false, 0f);
+			root.AddComponent<Animator>().runtimeAnimatorController = controller;
 
 			Dictionary<string, Transform> bones = new Dictionary<string, Transform>();
 			body.bodySkeleton = BuildSkeleton(root.transform, bones);

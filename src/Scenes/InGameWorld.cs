@@ -100,6 +100,8 @@ namespace Scenes
 			powerUps.maxTimeBetweenPowerups = 30f;
 			powerUps.minDistanceBetweenPowerups = 300f;
 			powerUps.maxDistanceBetweenPowerups = 600f;
+			// With no power-up prefab to pick from, the spawner stays off (it would index an empty list).
+			powerUps.enabled = PowerupPrefabs.Length > 0;
 
 			new GameObject("DifficultyParameters").AddComponent<DifficultyParameters>();
 			new GameObject("NpcManager").AddComponent<NpcManager>();

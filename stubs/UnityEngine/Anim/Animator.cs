@@ -1,13 +1,31 @@
 // Stand-in for the Unity engine's Animator: there is no state machine to run, so the animator keeps
 // the parameters it is given and the state last played (Play/CrossFade) on each layer, whose
 // normalized time runs with simulated time (Time.time) at the animator's speed, a state lasting 1 s.
+// A scene may give a controller a few tagged states and bool-driven transitions (AddState,
+// AddTransition), which the animator follows on layer 0 when its state is asked for.
 using System;
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-	public class RuntimeAnimatorController : Object { }
+	public class RuntimeAnimatorController : Object
+	{
+		internal class Transition { public string from, to, condition; public bool value; public float exitTime; }
+
+		internal readonly Dictionary<string, string> tags = new Dictionary<string, string>();
+		internal readonly List<Transition> transitions = new List<Transition>();
+
+		/// <summary>Gives the state the tag its AnimatorStateInfo reports.</summary>
+		public void AddState(string name, string tag) { tags[name] = tag; }
+
+		/// <summary>From the state (null: any other state) to another once the bool parameter has the
+		/// value (no condition when null) and the state has run exitTime (normalized).</summary>
+		public void AddTransition(string from, string to, string condition, bool value, float exitTime)
+		{
+			transitions.Add(new Transition { from = from, to = to, condition = condition, value = value, exitTime = exitTime });
+		}
+	}
 
 	public struct AnimatorStateInfo
 	{
@@ -29,7 +47,7 @@ namespace UnityEngine
 	{
 		const float StateLength = 1f;
 
-		class LayerState { public string fullName; public int fullHash, shortHash; public float norm, syncedAt; }
+		class LayerState { public string fullName, shortName; public int fullHash, shortHash; public float norm, syncedAt; }
 
 		[NonSerialized] readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 		[NonSerialized] readonly Dictionary<int, int> ints = new Dictionary<int, int>();
@@ -82,7 +100,7 @@ namespace UnityEngine
 			string shortName = dot >= 0 ? stateName.Substring(dot + 1) : stateName;
 			string fullName = dot >= 0 ? stateName : layerName + "." + stateName;
 			bool same = layers.TryGetValue(index, out LayerState l) && l.fullName == fullName;
-			if (!same) l = new LayerState { fullName = fullName, fullHash = StringToHash(fullName), shortHash = StringToHash(shortName) };
+			if (!same) l = new LayerState { fullName = fullName, shortName = shortName, fullHash = StringToHash(fullName), shortHash = StringToHash(shortName) };
 			l.syncedAt = Time.time;
 			if (!float.IsNegativeInfinity(normalizedTime)) l.norm = normalizedTime;
 			else if (!same) l.norm = 0f;
@@ -95,9 +113,37 @@ namespace UnityEngine
 		/// <summary>The state last played on the layer (an empty state, hash 0, before any).</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			if (layerIndex == 0) FollowTransitions();
 			if (!layers.TryGetValue(layerIndex, out LayerState l)) return new AnimatorStateInfo { len = StateLength };
 			Sync(l);
-			return new AnimatorStateInfo { fullHash = l.fullHash, shortHash = l.shortHash, norm = l.norm, len = StateLength };
+			int tag = 0;
+			RuntimeAnimatorController c = runtimeAnimatorController;
+			if (layerIndex == 0 && c != null && c.tags.TryGetValue(l.shortName, out string t)) tag = StringToHash(t);
+			return new AnimatorStateInfo { fullHash = l.fullHash, shortHash = l.shortHash, tag = tag, norm = l.norm, len = StateLength };
+		}
+
+		/// <summary>Takes the controller's transitions whose conditions hold, a few at most.</summary>
+		void FollowTransitions()
+		{
+			RuntimeAnimatorController c = runtimeAnimatorController;
+			if (c == null || c.transitions.Count == 0) return;
+			for (int step = 0; step < 4; step++)
+			{
+				layers.TryGetValue(0, out LayerState l);
+				if (l != null) Sync(l);
+				string current = l != null ? l.shortName : null;
+				RuntimeAnimatorController.Transition taken = null;
+				foreach (RuntimeAnimatorController.Transition tr in c.transitions)
+				{
+					if (tr.from == null ? current == tr.to : current != tr.from) continue;
+					if (tr.condition != null && GetBool(tr.condition) != tr.value) continue;
+					if (tr.exitTime > 0f && (l == null || l.norm < tr.exitTime)) continue;
+					taken = tr;
+					break;
+				}
+				if (taken == null) return;
+				Play(taken.to, 0);
+			}
 		}
 		/// <summary>No transitions run here: always the empty state.</summary>
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
