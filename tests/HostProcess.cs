@@ -34,6 +34,22 @@ namespace Tests
 			}
 		}
 
+		// from the first scene to the main menu, past the social login offer, then more commands
+		public static string[] FromMenu(params string[] more)
+		{
+			string[] toMenu = { "frames 300", "tap Cancel", "frames 60" };
+			string[] all = new string[toMenu.Length + more.Length];
+			toMenu.CopyTo(all, 0);
+			more.CopyTo(all, toMenu.Length);
+			return all;
+		}
+
+		// the screens that `screen` printed, in order
+		public static string[] Screens(string output)
+		{
+			return System.Text.RegularExpressions.Regex.Split(output, "(?m)^(?=scene: )");
+		}
+
 		public static string NewDataFolder()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "program-tests", Path.GetRandomFileName());

@@ -7,27 +7,11 @@ namespace Tests
 {
 	public class MenuTests
 	{
-		// from the first scene to the main menu, past the social login offer
-		static readonly string[] ToMenu = { "frames 300", "tap Cancel", "frames 60" };
-
-		static string[] Commands(params string[] more)
-		{
-			string[] all = new string[ToMenu.Length + more.Length];
-			ToMenu.CopyTo(all, 0);
-			more.CopyTo(all, ToMenu.Length);
-			return all;
-		}
-
-		// the screens that `screen` printed, in order
-		static string[] Screens(string output)
-		{
-			return Regex.Split(output, "(?m)^(?=scene: )");
-		}
 
 		[Fact]
 		public void NavigateTheMainMenu()
 		{
-			string output = HostProcess.Run(HostProcess.NewDataFolder(), Commands(
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu(
 				"screen",
 				"tap Play", "frames 60", "tap Next", "frames 60", "tap Next", "frames 60", "screen",
 				"tap Hills", "frames 60", "screen",
@@ -35,7 +19,7 @@ namespace Tests
 				"tap Options", "frames 60", "screen", "tap Back", "frames 60",
 				"tap MoreGames", "frames 60", "screen", "tap Back", "frames 60",
 				"tap Credits", "frames 200", "screen", "tap Back", "frames 300", "screen", "quit"));
-			string[] s = Screens(output);
+			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("gui: MainMenu (state MainMenu)", s[1]);
 			Assert.Contains("control: Options", s[1]);
@@ -54,14 +38,14 @@ namespace Tests
 		public void TheOptionsHoldAfterARestart()
 		{
 			string data = HostProcess.NewDataFolder();
-			string first = HostProcess.Run(data, Commands(
+			string first = HostProcess.Run(data, HostProcess.FromMenu(
 				"tap Options", "frames 60", "screen",
 				"tap Gore", "frames 10", "tap Low", "frames 10", "drag Music -150", "drag FX -300",
 				"tap Back", "frames 60", "quit"));
 			Assert.Contains("control: Gore [x]", first);
 			Assert.Contains("control: Music [100]", first);
 
-			string second = HostProcess.Run(data, Commands("tap Options", "frames 60", "screen", "quit"));
+			string second = HostProcess.Run(data, HostProcess.FromMenu("tap Options", "frames 60", "screen", "quit"));
 			Assert.Contains("control: Gore [ ]", second);
 			Assert.Contains("control: Low [x]", second);
 			Assert.Contains("control: Standard [ ]", second);
@@ -72,12 +56,12 @@ namespace Tests
 		[Fact]
 		public void EscapeAsksBeforeQuitting()
 		{
-			string output = HostProcess.Run(HostProcess.NewDataFolder(), Commands(
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu(
 				"key Escape down", "frames 2", "key Escape up", "frames 60", "screen",
 				"tap No", "frames 60", "screen",
 				"key Escape down", "frames 2", "key Escape up", "frames 60", "tap Yes", "frames 60",
 				"screen", "screen"));
-			string[] s = Screens(output);
+			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("popup: Confirm", s[1]);
 			Assert.Contains("popup: none", s[2]);
@@ -88,9 +72,9 @@ namespace Tests
 		[Fact]
 		public void TheMenuPlaysMusicThatFadesOnASceneChange()
 		{
-			string output = HostProcess.Run(HostProcess.NewDataFolder(), Commands(
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu(
 				"screen", "tap PlayHills", "frames 5", "screen", "quit"));
-			string[] s = Screens(output);
+			string[] s = HostProcess.Screens(output);
 
 			Match before = Regex.Match(s[1], @"sound: (M - [^\n]*Menu[^\n]*) \(volume ([0-9.]+)\)");
 			Match after = Regex.Match(s[2], @"sound: (M - [^\n]*Menu[^\n]*) \(volume ([0-9.]+)\)");

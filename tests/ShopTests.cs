@@ -11,22 +11,6 @@ namespace Tests
 {
 	public class ShopTests
 	{
-		// from the first scene to the main menu, past the social login offer
-		static readonly string[] ToMenu = { "frames 300", "tap Cancel", "frames 60" };
-
-		static string[] Commands(params string[] more)
-		{
-			string[] all = new string[ToMenu.Length + more.Length];
-			ToMenu.CopyTo(all, 0);
-			more.CopyTo(all, ToMenu.Length);
-			return all;
-		}
-
-		// the screens that `screen` printed, in order
-		static string[] Screens(string output)
-		{
-			return Regex.Split(output, "(?m)^(?=scene: )");
-		}
 
 		static void HasMoney(string screen, int skullies, int bucks)
 		{
@@ -38,14 +22,14 @@ namespace Tests
 		public void BuyingAnItemKeepsItAndWithoutTheMoneyNothingChanges()
 		{
 			string data = HostProcess.NewDataFolder();
-			string first = HostProcess.Run(data, Commands(
+			string first = HostProcess.Run(data, HostProcess.FromMenu(
 				"tap Play", "frames 60", "tap Hat", "frames 60", "screen",
 				"tap Beanie", "frames 30", "screen",
 				"tap Yes", "frames 30", "screen",
 				"tap No", "frames 30", "screen",
 				"tap Back", "frames 60", "tap Character", "frames 60", "tap Rider", "frames 30", "screen",
 				"tap Yes", "frames 30", "screen", "quit"));
-			string[] s = Screens(first);
+			string[] s = HostProcess.Screens(first);
 
 			Assert.Contains("gui: SelectHat (state SelectHat)", s[1]);
 			Assert.Contains("control: Beanie", s[1]);
@@ -63,11 +47,11 @@ namespace Tests
 
 			// after a restart the rider is owned (tapping it equips it and goes back, no buy question)
 			// and the hat is not (the buy question again), with the money as it was
-			string second = HostProcess.Run(data, Commands(
+			string second = HostProcess.Run(data, HostProcess.FromMenu(
 				"tap Play", "frames 60", "tap Hat", "frames 60", "tap Beanie", "frames 30", "screen",
 				"tap No", "frames 30", "tap Back", "frames 60", "tap Character", "frames 60", "screen",
 				"tap Rider", "frames 60", "screen", "quit"));
-			string[] t = Screens(second);
+			string[] t = HostProcess.Screens(second);
 			Assert.Contains("popup: BuyItem", t[1]);
 			HasMoney(t[1], 0, 0);
 			Assert.Contains("gui: SelectCharacter (state SelectCharacter)", t[2]);
@@ -79,11 +63,11 @@ namespace Tests
 		public void ARealMoneyPackTheStoreIsNotPaidForGrantsNothing()
 		{
 			string data = HostProcess.NewDataFolder();
-			string first = HostProcess.Run(data, Commands(
+			string first = HostProcess.Run(data, HostProcess.FromMenu(
 				"tap GetBucks", "frames 60", "screen",
 				"tap Pile of bucks", "frames 30", "screen",
 				"tap OK", "frames 30", "screen", "quit"));
-			string[] s = Screens(first);
+			string[] s = HostProcess.Screens(first);
 
 			Assert.Contains("gui: HardCashShop (state HardCashShop)", s[1]);
 			Assert.Contains("control: Pile of bucks", s[1]);
@@ -94,8 +78,8 @@ namespace Tests
 			Assert.Contains("text: The operation could not be completed", s[2]);
 			Assert.Contains("popup: none", s[3]);
 
-			string second = HostProcess.Run(data, Commands("tap GetBucks", "frames 60", "screen", "quit"));
-			string[] t = Screens(second);
+			string second = HostProcess.Run(data, HostProcess.FromMenu("tap GetBucks", "frames 60", "screen", "quit"));
+			string[] t = HostProcess.Screens(second);
 			Assert.Contains("control: Pile of bucks", t[1]);
 			HasMoney(t[1], 0, 0);
 		}
