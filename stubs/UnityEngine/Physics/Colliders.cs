@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's primitive colliders: SphereCollider, BoxCollider, CapsuleCollider
-// and MeshCollider (the last taken as the box of its mesh's bounds).
+// and MeshCollider (its world triangles; the box of its mesh's bounds when convex or a trigger).
 namespace UnityEngine
 {
 	public class SphereCollider : Collider
@@ -57,7 +57,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A mesh collider; the stand-in treats it as the box of its mesh's bounds.</summary>
+	/// <summary>A mesh collider: queries and controller sweeps meet its triangles (one-sided, as
+	/// Unity's non-convex mesh colliders); a convex or trigger one is the box of its mesh's bounds.</summary>
 	public class MeshCollider : Collider
 	{
 		Mesh m_Mesh;
@@ -75,17 +76,47 @@ namespace UnityEngine
 				MeshFilter mf = gameObject != null ? gameObject.GetComponent<MeshFilter>() : null;
 				return mf != null ? mf.sharedMesh : null;
 			}
-			set { m_Mesh = value; m_MeshSet = true; }
+			set { m_Mesh = value; m_MeshSet = true; m_Tris = null; } // assigning bakes the mesh anew
 		}
 		public bool convex { get { return m_Convex; } set { m_Convex = value; } }
 		public bool smoothSphereCollisions { get { return m_Smooth; } set { m_Smooth = value; } }
+
+		TriMesh m_Tris;
 
 		internal override Shape WorldShape()
 		{
 			Mesh m = sharedMesh;
 			if (transform == null || m == null) return base.WorldShape();
 			Bounds b = m.bounds;
-			return Geo.BoxOf(transform, b.center, b.size);
+			Shape s = Geo.BoxOf(transform, b.center, b.size);
+			// a convex or trigger mesh collider stays the box of its bounds; otherwise its triangles
+			if (m_Convex || isTrigger) return s;
+			TriMesh tm = Triangles(m);
+			s.tris = tm;
+			if (tm.Count > 0) { s.min = tm.min; s.max = tm.max; }
+			return s;
+		}
+
+		static bool SameMatrix(Matrix4x4 a, Matrix4x4 b)
+		{
+			return a.m00 == b.m00 && a.m01 == b.m01 && a.m02 == b.m02 && a.m03 == b.m03
+				&& a.m10 == b.m10 && a.m11 == b.m11 && a.m12 == b.m12 && a.m13 == b.m13
+				&& a.m20 == b.m20 && a.m21 == b.m21 && a.m22 == b.m22 && a.m23 == b.m23;
+		}
+
+		/// <summary>The mesh's world-space triangles, rebuilt when the mesh (reference, vertex count,
+		/// bounds) or the transform's matrix changes.</summary>
+		TriMesh Triangles(Mesh m)
+		{
+			Matrix4x4 mat = transform.localToWorldMatrix;
+			int vc = m.vertexCount;
+			Bounds mb = m.bounds;
+			TriMesh tm = m_Tris;
+			if (tm != null && ReferenceEquals(tm.keyMesh, m) && tm.keyVerts == vc && tm.keyBounds.center.Equals(mb.center) && tm.keyBounds.extents.Equals(mb.extents) && SameMatrix(tm.keyMatrix, mat)) return tm;
+			tm = TriMesh.Build(m.vertices, m.triangles, mat);
+			tm.keyMesh = m; tm.keyVerts = vc; tm.keyBounds = mb; tm.keyMatrix = mat;
+			m_Tris = tm;
+			return tm;
 		}
 	}
 }

@@ -47,6 +47,7 @@ namespace UnityEngine
 		public D3 ax, ay, az;      // box unit axes
 		public D3 half;            // box half extents along its axes
 		public D3 min, max;        // world axis-aligned bounds
+		public TriMesh tris;       // a non-convex mesh collider's world triangles (the box is then its bounds)
 
 		public static Shape Capsule(D3 a, D3 b, double r)
 		{
@@ -261,6 +262,8 @@ namespace UnityEngine
 		{
 			if (s.kind == ShapeKind.None || t.kind == ShapeKind.None) return false;
 			if (!AabbOverlap(s, t)) return false;
+			if (t.tris != null && s.kind == ShapeKind.Capsule && s.tris == null) return t.tris.Overlaps(s.a, s.b, s.radius);
+			if (s.tris != null && t.kind == ShapeKind.Capsule && t.tris == null) return s.tris.Overlaps(t.a, t.b, t.radius);
 			if (s.kind == ShapeKind.Capsule && t.kind == ShapeKind.Capsule)
 			{
 				double R = s.radius + t.radius;
@@ -346,7 +349,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>First entry of the ray (unit d, origin outside) into the capsule a-b of radius R.</summary>
-		static bool RayCapsule(D3 o, D3 d, D3 a, D3 b, double R, out double t, out D3 n)
+		internal static bool RayCapsule(D3 o, D3 d, D3 a, D3 b, double R, out double t, out D3 n)
 		{
 			double best = double.PositiveInfinity;
 			D3 bestN = D3.Zero;
@@ -406,6 +409,7 @@ namespace UnityEngine
 			t = 0; normal = D3.Zero; point = D3.Zero;
 			if (s.kind == ShapeKind.None || maxDist < 0) return false;
 			if (!RayAabb(o, d, s, r, maxDist)) return false;
+			if (s.tris != null) return s.tris.Cast(o, d, r, maxDist, out t, out normal, out point, out _, out _);
 			if (PointInside(s, o, r)) return false;
 			if (s.kind == ShapeKind.Capsule)
 			{
@@ -460,7 +464,7 @@ namespace UnityEngine
 				D3 smin = D3.Min(mover.min, mover.min + end), smax = D3.Max(mover.max, mover.max + end);
 				if (smin.x > target.max.x || target.min.x > smax.x || smin.y > target.max.y || target.min.y > smax.y || smin.z > target.max.z || target.min.z > smax.z) return false;
 			}
-			if (Overlap(mover, target)) return false;
+			if (target.tris == null && Overlap(mover, target)) return false;
 			double len = (mover.b - mover.a).Length, r = mover.radius;
 			int n = len <= 0 ? 1 : (int)Math.Min(32, Math.Ceiling(len / Math.Max(r * 0.5, 1e-6)) + 1);
 			bool found = false;

@@ -143,6 +143,16 @@ namespace UnityEngine
 		internal static bool CastOne(Collider c, Shape s, D3 o, D3 d, double r, double maxDist, out RaycastHit hit)
 		{
 			hit = default(RaycastHit);
+			if (s.tris != null)
+			{
+				// a mesh: the world bounds first, then its triangles (with the triangle and barycentric coordinates)
+				if (maxDist < 0 || !Geo.RayAabb(o, d, s, r, maxDist)) return false;
+				if (!s.tris.Cast(o, d, r, maxDist, out double mt, out D3 mn, out D3 mp, out int tri, out D3 bary)) return false;
+				hit = MakeHit(c, mt, mn, mp);
+				hit.m_TriangleIndex = tri;
+				hit.m_Barycentric = bary.ToVector3();
+				return true;
+			}
 			if (!Geo.Cast(s, o, d, r, maxDist, out double t, out D3 n, out D3 p)) return false;
 			hit = MakeHit(c, t, n, p);
 			return true;

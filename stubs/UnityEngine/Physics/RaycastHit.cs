@@ -17,7 +17,7 @@ namespace UnityEngine
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public Vector3 barycentricCoordinate { get { return m_Barycentric; } set { m_Barycentric = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		/// <summary>The index of the mesh triangle hit; -1 here (no triangle meshes are tested).</summary>
+		/// <summary>The index of the mesh triangle hit (a non-convex MeshCollider's); -1 for other colliders.</summary>
 		public int triangleIndex { get { return m_TriangleIndex; } }
 		public Vector2 textureCoord { get { return m_UV; } }
 		public Vector2 textureCoord2 { get { return m_UV; } }
