@@ -6,6 +6,5 @@ public enum VehicleType
 	Jetpack,
 	Bird,
 	Snowball,
-	Snowboard,
 	JetpackBomb
 }
