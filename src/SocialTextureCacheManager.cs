@@ -15,12 +15,13 @@ public class SocialTextureCacheManager
 
     public static Texture2D GetTexture(string url)
     {
+        Texture2D texture = null;
         if (url != null)
         {
-            return textureCache[url];
+            textureCache.TryGetValue(url, out texture);
         }
 
-        return null;
+        return texture;
     }
 
     public static bool ContainsTexture(string url)
