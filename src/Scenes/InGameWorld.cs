@@ -13,13 +13,6 @@ namespace Scenes
 {
 	public static class InGameWorld
 	{
-		/// <summary>
-		/// Resource paths of the item prefabs the ItemFactory lists, by list; the track system names
-		/// them. Paths without a prefab builder are left out.
-		/// </summary>
-		public static readonly string[] PowerupPrefabs = new string[0];
-		public static readonly string[] PickupPrefabs = new string[0];
-
 		/// <summary>The run's early start manager, whose transition the HUD gives it.</summary>
 		internal static EarlyStartManager EarlyStart;
 
@@ -34,8 +27,8 @@ namespace Scenes
 			new GameObject("AccessoryManager").AddComponent<AccessoryManager>();
 			new GameObject("VehicleFactory").AddComponent<VehicleFactory>();
 
-			Track();
-			Managers(prefabs);
+			ItemFactory factory = Track(prefabs);
+			Managers(prefabs, factory);
 			Weather();
 			Camera camera = Cameras();
 			Lighting();
@@ -45,7 +38,7 @@ namespace Scenes
 			return camera;
 		}
 
-		static void Track()
+		static ItemFactory Track(Transform prefabs)
 		{
 			// TrackManager adds its generators (default, tutorial, introduction) itself.
 			GameObject track = new GameObject("TrackManager");
@@ -54,8 +47,7 @@ namespace Scenes
 			ItemPool pool = new GameObject("ItemPool").AddComponent<ItemPool>();
 			pool.preInstantiationInfo = new ItemPoolPreInstantiationInfo[0];
 			ItemFactory factory = new GameObject("ItemFactory").AddComponent<ItemFactory>();
-			factory.powerups = Load(PowerupPrefabs);
-			factory.pickups = Load(PickupPrefabs);
+			ItemPrefabs.Fill(factory, prefabs);
 			new GameObject("PickupSpawnerManager").AddComponent<PickupSpawnerManager>();
 
 			// The item placers are children of their manager, which collects them on waking.
@@ -77,23 +69,10 @@ namespace Scenes
 
 			DecorationManager decorations = new GameObject("DecorationManager").AddComponent<DecorationManager>();
 			decorations.decorationPrefabs = new Decoration[0];
+			return factory;
 		}
 
-		static GameObject[] Load(string[] paths)
-		{
-			System.Collections.Generic.List<GameObject> list = new System.Collections.Generic.List<GameObject>();
-			foreach (string path in paths)
-			{
-				GameObject prefab = Resources.Load(path) as GameObject;
-				if (prefab != null)
-				{
-					list.Add(prefab);
-				}
-			}
-			return list.ToArray();
-		}
-
-		static void Managers(Transform prefabs)
+		static void Managers(Transform prefabs, ItemFactory factory)
 		{
 			PowerUpManager powerUps = new GameObject("PowerUpManager").AddComponent<PowerUpManager>();
 			powerUps.minTimeBetweenPowerups = 15f;
@@ -101,7 +80,7 @@ namespace Scenes
 			powerUps.minDistanceBetweenPowerups = 300f;
 			powerUps.maxDistanceBetweenPowerups = 600f;
 			// With no power-up prefab to pick from, the spawner stays off (it would index an empty list).
-			powerUps.enabled = PowerupPrefabs.Length > 0;
+			powerUps.enabled = factory.powerups.Length > 0;
 
 			new GameObject("DifficultyParameters").AddComponent<DifficultyParameters>();
 			new GameObject("NpcManager").AddComponent<NpcManager>();
