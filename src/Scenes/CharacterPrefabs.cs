@@ -402,7 +402,9 @@ namespace Scenes
 			root.AddComponent<PlayerInventory>();
 			root.AddComponent<PlayerAvatarInput>();
 			root.AddComponent<PlayerAvatarAnimation>();
-			root.AddComponent<AvatarRagdoll>();
+			AvatarRagdoll ragdoll = root.AddComponent<AvatarRagdoll>();
+			// the gore cheat: G throws the rider into its ragdoll and hurts a member
+			root.AddComponent<GoreTrigger>().ragdoll = ragdoll;
 			root.AddComponent<PlayerAvatarAdrenaline>();
 			root.AddComponent<PlayerAvatarMagnet>();
 			root.AddComponent<PlayerAvatarScore>();

@@ -144,13 +144,47 @@ namespace Scenes
 			SceneParts.Button(panel, "Back", "Back", -400f, -320f);
 		}
 
-		// The debug console (from Settings): wipes the cash or the whole progress, here and on the server.
+		// The debug console (from Settings): wipes the cash or the whole progress, here and on the server,
+		// drops the chosen mob or versus when it opens, and steps through the hints.
 		static void CheatConsole(Transform root, Camera camera)
 		{
 			Transform panel = BackOnly(root, camera, "CheatConsole", null, null, null, null);
+			panel.gameObject.AddComponent<ResetLevelPreferences>();
 			SceneParts.Button(panel, "ResetProgress", null, 0f, 100f).gameObject.AddComponent<ResetProgress>();
 			SceneParts.Button(panel, "ResetSkullies", null, -250f, -20f).gameObject.AddComponent<ResetSkullies>();
 			SceneParts.Button(panel, "ResetBucks", null, 250f, -20f).gameObject.AddComponent<ResetBucks>();
+			Hints hints = LoadingParts.Hint(panel);
+			SceneParts.Button(panel, "NextHint", null, 0f, -120f).gameObject.AddComponent<HintsDebugButton>().Hint = hints;
+			DevPanels(panel);
+		}
+
+		// The developer panels, drawn with OnGUI while the console shows, each in its own corner.
+		static void DevPanels(Transform panel)
+		{
+			GameObject dev = SceneParts.Child(panel, "DevPanels", Vector3.zero);
+			LeaderboardTester scores = dev.AddComponent<LeaderboardTester>();
+			scores.boxPosX = 0;
+			scores.boxPosY = 0;
+			LeaderboardTypeTester types = dev.AddComponent<LeaderboardTypeTester>();
+			types.boxPosX = 0;
+			types.boxPosY = 130;
+			PlayerInfoTester info = dev.AddComponent<PlayerInfoTester>();
+			info.boxPosX = 810;
+			info.boxPosY = 0;
+			PlayerSessionTester session = dev.AddComponent<PlayerSessionTester>();
+			session.boxPosX = 810;
+			session.boxPosY = 470;
+			ReceiptValidatorTester receipts = dev.AddComponent<ReceiptValidatorTester>();
+			receipts.boxPosX = 1140;
+			receipts.boxPosY = 0;
+			SolnoLioPlayerInfoTester solnoLio = dev.AddComponent<SolnoLioPlayerInfoTester>();
+			solnoLio.boxPosX = 0;
+			solnoLio.boxPosY = 740;
+			// after the leaderboard type form, whose Save is pressed first while it shows
+			dev.AddComponent<GameDataTest>();
+			dev.AddComponent<GooglePlusTest>();
+			dev.AddComponent<TestGamePad>();
+			dev.AddComponent<PreloaderButtonScript>();
 		}
 
 		static void QualityCheckbox(Transform option, string name, ConfigParams.Quality quality, float x)

@@ -37,6 +37,7 @@ namespace Scenes
 			solnoLio.AddComponent<SolnoLioDataStore>();
 			solnoLio.AddComponent<SolnoLioStartupQuery>();
 			solnoLio.AddComponent<StartupInfoManager>();
+			solnoLio.AddComponent<SolnoLioPlayerInfoManager>();
 
 			// Syncs the GameData with the cloud every few minutes while the cloud is on.
 			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();

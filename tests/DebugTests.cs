@@ -1,0 +1,130 @@
+// Issue: the developer panels and cheat buttons. The CheatConsole (from Settings) wipes the cash and
+// steps through the hints, and while it shows, the OnGUI test panels drive the game data, the
+// leaderboards, the player records and the receipt validation against the backend stand-in; each
+// driven through the start with typed commands, the server's side kept in its own folder
+// (BACKEND_DATA).
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class DebugTests
+	{
+		static readonly string[] ToConsole = { "tap Options", "frames 60", "tap CheatConsole", "frames 60" };
+
+		static string[] Commands(params string[][] parts)
+		{
+			int n = 0;
+			foreach (string[] p in parts) n += p.Length;
+			string[] all = new string[n];
+			n = 0;
+			foreach (string[] p in parts) { p.CopyTo(all, n); n += p.Length; }
+			return all;
+		}
+
+		// The skullies the main menu's counter shows on the last screen printed.
+		static string Skullies(string output)
+		{
+			MatchCollection m = Regex.Matches(output, @"text: Skullies\r?\ntext: ([0-9,.]+)");
+			return m.Count > 0 ? m[m.Count - 1].Groups[1].Value : "none";
+		}
+
+		// The hint the console shows on that screen (the text between the reset buttons and NextHint).
+		static string Hint(string screen)
+		{
+			Match m = Regex.Match(screen, @"text: ResetBucks\r?\ntext: (.*?)\r?\ntext: NextHint");
+			return m.Success ? m.Groups[1].Value : "none";
+		}
+
+		static GameData Saved(string data)
+		{
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			GameData gd = new FF_GameData();
+			gd.Load();
+			return gd;
+		}
+
+		[Fact]
+		public void TheCheatsResetTheCashAndStepThroughTheHints()
+		{
+			string data = HostProcess.NewDataFolder();
+			// signed in to Play Games from the social login offer, so that the next start goes to the menu
+			HostProcess.Run(data, "frames 300", "tap Login", "frames 120", "quit");
+			GameData gd = Saved(data);
+			gd.PlayerSoftCash = 70;
+			gd.PlayerHardCash = 30;
+			gd.Save();
+
+			string output = HostProcess.Run(data, Commands(new[] { "frames 300", "screen" }, ToConsole, new[] { "screen",
+				"tap NextHint", "frames 10", "screen", "tap NextHint", "frames 10", "screen",
+				"tap ResetSkullies", "frames 10", "tap ResetBucks", "frames 10",
+				"tap Back", "frames 60", "tap Back", "frames 60", "screen", "quit" }));
+			string[] s = HostProcess.Screens(output);
+
+			Assert.Equal("70", Skullies(s[1]));
+			Assert.Contains("gui: CheatConsole (state CheatConsole)", s[2]);
+			Assert.Contains("control: ResetBucks", s[2]);
+			Assert.Contains("control: NextHint", s[2]);
+			// NextHint walks the hints in order: two presses show two different ones
+			Assert.NotEqual("none", Hint(s[3]));
+			Assert.NotEqual("none", Hint(s[4]));
+			Assert.NotEqual(Hint(s[3]), Hint(s[4]));
+
+			Assert.Contains("gui: MainMenu (state MainMenu)", s[5]);
+			Assert.Equal("0", Skullies(s[5]));
+			GameData saved = Saved(data);
+			Assert.Equal(0, saved.PlayerSoftCash);
+			Assert.Equal(0, saved.PlayerHardCash);
+		}
+
+		[Fact]
+		public void TheDeveloperPanelsDriveTheGameDataAndTheBackend()
+		{
+			string backend = HostProcess.NewDataFolder();
+			string data = HostProcess.NewDataFolder();
+			string output = HostProcess.RunWithBackend(data, backend, HostProcess.FromMenu(Commands(ToConsole, new[] { "screen",
+				// GameDataTest: both game data, one press each
+				"gui Initialize", "gui Initialize", "frames 2", "screen",
+				"gui Load", "gui Load", "gui Save", "gui Save", "gui Write to Server", "gui Write to Server", "gui Sync", "gui Sync",
+				"frames 60",
+				// LeaderboardTester: the score with its empty fields; the type form refuses a leaderboard with no id
+				"gui Add Score", "frames 60",
+				"gui Add Leaderboard", "frames 2", "gui Save", "frames 60", "screen",
+				"gui Close", "frames 2", "gui List Leaderboards", "frames 60",
+				// the player records, the session, the item buys and device of SolnoLio, the receipt
+				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600", "screen", "quit" })));
+			string[] s = HostProcess.Screens(output);
+
+			Assert.Contains("gui: CheatConsole (state CheatConsole)", s[1]);
+			Assert.Equal(2, Regex.Matches(s[1], @"button: Initialize\r?\n").Count);
+			Assert.Contains("label: Leaderboard Type Manager", s[1]);
+			Assert.Contains("label: Receipt Validation (iOS only)", s[1]);
+			Assert.Contains("label: Player Info Manager", s[1]);
+			Assert.Contains("button: Start Game", s[1]);
+
+			// initialised: both show their Load, Save, Write to Server and Sync
+			Assert.DoesNotContain("button: Initialize", s[2]);
+			Assert.Equal(2, Regex.Matches(s[2], @"button: Write to Server\r?\n").Count);
+			// the save of a game data with no name, kept in the player prefs
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			Assert.NotEqual("", PlayerPrefs.GetString("GameData"));
+
+			Assert.Contains("label: Result: Error. Desc: The leaderboard has no id", s[3]);
+
+			// the list: the backend's leaderboard, its range open both ways
+			Assert.Contains("label: score\n", s[4].Replace("\r", ""));
+			Assert.Contains("label: -2147483648", s[4]);
+			Assert.Contains("label: 2147483647", s[4]);
+			Assert.Contains("label: Validate Result: INVALID", s[4]);
+
+			string records = File.ReadAllText(Path.Combine(backend, "records.json"));
+			Assert.Contains("\"receiptsRefused\":1", records);
+			Assert.Contains("\"sessions\":[{\"devId\":\"\"", records);
+			Assert.Contains("\"devices\":{\"pp\":{\"devId\":\"pp\",\"platform\":\"platform\",\"model\":\"model\",\"osVersion\":\"1\"", records);
+			Assert.Equal(4, Regex.Matches(records, "\"devId\":\"pp\",\"kind\":\"item\"").Count);
+			Assert.Contains("\"itemId\":4,\"price\":\"400\"", records);
+		}
+	}
+}
