@@ -4,7 +4,8 @@
  * (with the level-up screen's missions and stars), LevelUp, LevelUnlock, Incentives (the state
  * where InGameIncentives runs), TryAgain, the mob description and result, the versus result,
  * reward and match screens, and the in-game Shop and HardCashShop (only the way back here).
- * The popups are in one side panel, Popups: InfoPopup, Processing, OfferWallReward and Error.
+ * The popups are in one side panel, Popups: InfoPopup, Processing, OfferWallReward,
+ * NotEnoughForResurrect and Error.
  */
 using UnityEngine;
 using Result = GUI3DPopupManager.PopupResult;
@@ -124,12 +125,13 @@ namespace Scenes
 			Transform panel = SceneParts.Panel(root, "Result", camera).transform;
 			panel.gameObject.AddComponent<ResultScreen>();
 			SceneParts.Text(panel, "Title", "Result", new Vector3(0f, 330f, 0f));
-			InGameHud.Counter(panel, "ResultMeters", 0f, 150f).gameObject.AddComponent<MetersCounter>();
+			// MetersCounter counts up to the run's score, which ResultHighscoreHint compares with the highscore.
+			ValueCounterGUI score = InGameHud.Counter(panel, "ResultMeters", 0f, 150f);
+			score.gameObject.AddComponent<MetersCounter>();
 			InGameHud.Counter(panel, "ResultSkullies", 0f, 80f).gameObject.AddComponent<SkulliesCounter>();
 			InGameHud.Counter(panel, "ResultBucks", 0f, 10f).gameObject.AddComponent<BucksCounter>();
 			InGameHud.Counter(panel, "TotalSkullies", 300f, 80f).gameObject.AddComponent<TotalSkulliesCounter>();
 			InGameHud.Counter(panel, "TotalBucks", 300f, 10f).gameObject.AddComponent<TotalBucksCounter>();
-			ValueCounterGUI score = InGameHud.Counter(panel, "ResultScore", 0f, -80f);
 			ResultHighscoreHint hint = score.gameObject.AddComponent<ResultHighscoreHint>();
 			hint.scoreCounter = score;
 			GUI3DText hintText = SceneParts.Text(panel, "NewHighscore", "New highscore!", new Vector3(0f, -130f, 0f));
@@ -289,6 +291,11 @@ namespace Scenes
 			GUI3DPopup offerWall = SceneParts.Popup(popups, "OfferWallReward", "Reward", string.Empty);
 			offerWall.gameObject.AddComponent<OfferWallReward>().Reward = SceneParts.Text(offerWall.transform, "Reward", string.Empty, new Vector3(0f, -20f, -1f));
 			SceneParts.PopupButton(offerWall, "OK", Result.OK, 0f);
+
+			// Too few bucks to resurrect: Yes buys a pack of bucks, No goes back to the offer.
+			GUI3DPopup notEnough = SceneParts.Popup(popups, "NotEnoughForResurrect", "Not enough bucks", string.Empty);
+			SceneParts.PopupButton(notEnough, "Yes", Result.Yes, -150f);
+			SceneParts.PopupButton(notEnough, "No", Result.No, 150f);
 
 			GUI3DPopup error = SceneParts.Popup(popups, "Error", "Error", string.Empty);
 			SceneParts.PopupButton(error, "OK", Result.OK, 0f);
