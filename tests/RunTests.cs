@@ -40,12 +40,12 @@ namespace Tests
 			return all.ToArray();
 		}
 
-		// steering into the side until the last life is lost, trying to resurrect every second
-		static string[] DieAndTapResurrect()
+		// riding into the side until the last life is lost, trying to resurrect every second
+		static string[] DieAndTapResurrect(int seconds)
 		{
-			string[] c = new string[61];
+			string[] c = new string[1 + seconds * 2];
 			c[0] = "axis Horizontal 1";
-			for (int i = 0; i < 30; i++)
+			for (int i = 0; i < seconds; i++)
 			{
 				c[1 + i * 2] = "frames 60";
 				c[2 + i * 2] = "tap ResurrectButton";
@@ -56,12 +56,21 @@ namespace Tests
 		// a tap anywhere on the screen
 		static readonly string[] TapScreen = { "key Mouse0 down", "frames 1", "key Mouse0 up", "frames 60" };
 
+		// What the start on that folder saved, read as the game reads it; the player didn't sign in, so
+		// the progress is kept under the key of no player.
 		static GameData Saved(string data)
 		{
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
 			GameData gd = new FF_GameData();
-			gd.Load();
+			gd.DecodeFromBase64(PlayerPrefsWrapper.GetString("GameData", string.Empty));
 			return gd;
+		}
+
+		// Writes the progress that the next start on that folder reads.
+		static void Save(string data, GameData gd)
+		{
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			PlayerPrefsWrapper.SetString("GameData", gd.EncodeToBase64());
 		}
 
 		[Fact]
@@ -100,6 +109,73 @@ namespace Tests
 			// losing the focus pauses too
 			Assert.Contains("gui: InGameMenu (state InGameMenu)", s[5]);
 			Assert.StartsWith("scene: MainMenu", s[6]);
+		}
+
+		[Fact]
+		public void TheEndOfARunOffersResurrectThenShowsTheResultsAndKeepsTheHighscore()
+		{
+			string data = HostProcess.NewDataFolder();
+			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", DieAndTapResurrect(40),
+				"screen", "tap No", "frames 300", "screen", TapScreen, TapScreen, "tap OK", "frames 60", "screen",
+				"tap MainMenu", "frames 400", "screen", "quit")));
+			string[] s = HostProcess.Screens(output);
+
+			// too few bucks: the offer stays, with the popup that says so
+			Assert.Contains("gui: Resurrect (state Resurrect)", s[1]);
+			Assert.Contains("popup: NotEnoughForResurrect", s[1]);
+			Assert.Contains("text: You need more bucks.", s[1]);
+			// the timer runs out: the results count the score and the skullies
+			Assert.Contains("gui: Result (state Result)", s[2]);
+			Assert.Contains("gui: TryAgain (state TryAgain)", s[3]);
+			GameData saved = Saved(data);
+			Assert.True(saved.GetHighscore() > 0);
+			Assert.Equal(saved.GetHighscore().ToString(), Regex.Match(s[4], @"text: Bucks\r?\ntext: [0-9]+\r?\ntext: ([0-9]+)").Groups[1].Value);
+		}
+
+		[Fact]
+		public void EnoughBucksResurrectTheRider()
+		{
+			string data = HostProcess.NewDataFolder();
+			GameData gd = Saved(data);
+			gd.PlayerHardCash = 10;
+			Save(data, gd);
+			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", DieAndTapResurrect(36), "screen",
+				"tap Pause", "frames 2", "tap MainMenu", "frames 400", "screen", "quit")));
+			string[] s = HostProcess.Screens(output);
+
+			// the offer costs a buck, the rider is back on the track
+			Assert.Contains("gui: Hud (state Hud)", s[1]);
+			Assert.Equal("9", After(s[2], "Bucks"));
+			Assert.Equal(9, Saved(data).PlayerHardCash);
+		}
+
+		[Fact]
+		public void AnOwnedEarlyStartIsOfferedAtTheStart()
+		{
+			string data = HostProcess.NewDataFolder();
+			GameData gd = Saved(data);
+			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
+			Save(data, gd);
+			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "screen", "tap EarlyStart", "frames 120", "screen", "quit")));
+			string[] s = HostProcess.Screens(output);
+
+			Assert.Contains("control: EarlyStart", s[1]);
+			Assert.Matches(@"text: EarlyStart\r?\ntext: x1", s[1]);
+			Assert.Equal(0, Saved(data).GetItemCount((int)ConsumableType.LifeBonus));
+		}
+
+		[Fact]
+		public void TheSkulliesOfARunAreKeptForTheNextStart()
+		{
+			string data = HostProcess.NewDataFolder();
+			string run = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", "axis Horizontal 1", "frames 2100",
+				"screen", TapScreen, TapScreen, "tap OK", "frames 60", "tap MainMenu", "frames 400", "quit")));
+			string later = HostProcess.Run(data, HostProcess.FromMenu("screen", "quit"));
+
+			string collected = Regex.Match(HostProcess.Screens(run)[1], @"text: Result\r?\ntext: [0-9,]+\r?\ntext: ([0-9,]+)").Groups[1].Value;
+			Assert.NotEqual("0", collected);
+			Assert.Equal(collected, After(later, "Skullies"));
+			Assert.Equal(int.Parse(collected), Saved(data).PlayerSoftCash);
 		}
 	}
 }
