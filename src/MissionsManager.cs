@@ -93,6 +93,7 @@ public class MissionsManager : MonoBehaviorSingleton<MissionsManager>, IMissionP
 		if (!disableMissions)
 		{
 			SelectNewMissions();
+			SaveMissionsStateToGameData();
 		}
 	}
 

@@ -29,7 +29,7 @@ namespace Scenes
 			// screens: only the way back here.
 			Shop(root, camera);
 			HardCashShop(root, camera);
-			BackOnly(root, camera, "MissionStatus", null, null, null, null);
+			MissionStatus(root, camera);
 			CheatConsole(root, camera);
 			BackOnly(root, camera, "Leaderboard", null, null, null, null);
 			BackOnly(root, camera, "Mob", "Play", "LoadInGame", null, null);

@@ -58,6 +58,7 @@ namespace Scenes
 
 			SelectDifficulty(popups);
 			Shop(popups);
+			MainMenuPanels.TaggedMissionPopup(popups);
 		}
 
 		/// <summary>

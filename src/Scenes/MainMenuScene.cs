@@ -23,7 +23,10 @@ namespace Scenes
 			new GameObject("AccessoryManager").AddComponent<AccessoryManager>();
 			MainMenuWorld.Build(camera);
 
-			// Singletons the menu scripts look for in the scene.
+			// Singletons the menu scripts look for in the scene (the game mode and the missions for the
+			// missions screen); the missions before the level, which counts their stars.
+			new GameObject("GameModeManager").AddComponent<GameModeManager>();
+			InGameMissions.Build();
 			new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
 			new GameObject("RewardsManager").AddComponent<RewardsManager>();
 
