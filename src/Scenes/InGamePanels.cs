@@ -1,10 +1,11 @@
 /*
  * The menus of the InGame scene, one GUI3D panel per state of InGameTransitions: the pause menu
  * (InGameMenu, and the mob one with the mob's challenge, and the versus one), Resurrect, MysteryBox, Result, MissionComplete
- * (with the level-up screen's missions and stars), LevelUp, LevelUnlock, Incentives (the state
- * where InGameIncentives runs), TryAgain, the mob description and result, the versus result,
+ * (with the level-up screen's missions and stars), LevelUp (and its bonus), LevelUnlock, Incentives
+ * (the state where InGameIncentives runs), TryAgain (with the missions' tags), the mob description and result, the versus result,
  * reward and match screens, and the in-game Shop and HardCashShop (only the way back here).
- * The popups are in one side panel, Popups: InfoPopup, Processing, OfferWallReward and Error.
+ * The popups are in one side panel, Popups: InfoPopup, Processing, OfferWallReward, Error and
+ * TaggedMission.
  */
 using UnityEngine;
 using Result = GUI3DPopupManager.PopupResult;
@@ -147,6 +148,10 @@ namespace Scenes
 			Transform panel = SceneParts.Panel(root, name, camera).transform;
 			SceneParts.Text(panel, "Title", name == "LevelUp" ? "Level up!" : "Missions", new Vector3(0f, 330f, 0f));
 			LevelUpGUI l = panel.gameObject.AddComponent<LevelUpGUI>();
+			if (name == "LevelUp")
+			{
+				LevelUpRewards.Bonus(panel);
+			}
 			l.MissionIcon = new Transform[3];
 			l.CheckMark = new GUI3DTransition[3];
 			l.MissionTransition = new GUI3DTransition[3];
@@ -222,6 +227,13 @@ namespace Scenes
 			SceneParts.Text(panel, "Title", "Game over", new Vector3(0f, 330f, 0f));
 			SceneParts.Button(panel, "PlayAgain", "LoadInGame", 0f, 0f);
 			SceneParts.Button(panel, "MainMenu", "LoadMainMenu", 0f, -120f);
+			// The active missions, whose tags lead to the shop (MissionTagPopup).
+			for (int i = 0; i < 3 && name == "TryAgain"; i++)
+			{
+				MissionActiveGUI m = LoadingParts.Mission<MissionActiveGUI>(panel, "Mission" + (i + 1), new Vector3(0f, -200f - i * 60f, 0f));
+				m.activeMissionIndex = i;
+				m.taggedMissionIcon = MainMenuPanels.TagButton(m.transform, "Tag" + (i + 1), i);
+			}
 		}
 
 		static void Mob(Transform root, Camera camera)
@@ -292,6 +304,8 @@ namespace Scenes
 
 			GUI3DPopup error = SceneParts.Popup(popups, "Error", "Error", string.Empty);
 			SceneParts.PopupButton(error, "OK", Result.OK, 0f);
+
+			MainMenuPanels.TaggedMissionPopup(popups);
 		}
 	}
 }

@@ -117,6 +117,7 @@ namespace Scenes
 			levelUp.achievementsAndroid = new string[0];
 			levelUp.achievementLevels = new int[0];
 			RewardsManager rewards = new GameObject("RewardsManager").AddComponent<RewardsManager>();
+			rewards.LevelUpRewards = LevelUpRewards.List();
 			// What the mystery box at the end of a run may hold.
 			rewards.MysteryBoxRewards = new RewardsManager.Reward[]
 			{

@@ -28,7 +28,7 @@ namespace Scenes
 			new GameObject("GameModeManager").AddComponent<GameModeManager>();
 			InGameMissions.Build();
 			new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
-			new GameObject("RewardsManager").AddComponent<RewardsManager>();
+			new GameObject("RewardsManager").AddComponent<RewardsManager>().LevelUpRewards = LevelUpRewards.List();
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.
 			new GameObject("MainMenuMusicMgr").AddComponent<MainMenuMusicMgr>();
