@@ -23,9 +23,12 @@ namespace Scenes
 			new GameObject("AccessoryManager").AddComponent<AccessoryManager>();
 			MainMenuWorld.Build(camera);
 
-			// Singletons the menu scripts look for in the scene.
+			// Singletons the menu scripts look for in the scene (the game mode and the missions for the
+			// missions screen); the missions before the level, which counts their stars.
+			new GameObject("GameModeManager").AddComponent<GameModeManager>();
+			InGameMissions.Build();
 			new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
-			new GameObject("RewardsManager").AddComponent<RewardsManager>();
+			new GameObject("RewardsManager").AddComponent<RewardsManager>().LevelUpRewards = LevelUpRewards.List();
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.
 			new GameObject("MainMenuMusicMgr").AddComponent<MainMenuMusicMgr>();
