@@ -106,10 +106,32 @@ namespace Host
 			sb.AppendLine("scene: " + Application.loadedLevelName);
 			sb.Append(GuiDriver.Describe());
 			foreach (string drawn in GUI.Drawn) sb.AppendLine("  " + drawn);
+			Run(sb);
 			foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 				if (source.isPlaying && source.clip != null)
 					sb.AppendLine("sound: " + source.clip.name + " (volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture) + ")");
 			return sb.ToString();
+		}
+
+		/// <summary>In a run: the track (live chunks, distance, the items within 40 m of the rider, by type) and the rider.</summary>
+		static void Run(StringBuilder sb)
+		{
+			TrackManager track = UnityEngine.Object.FindObjectOfType<TrackManager>();
+			PlayerAvatar rider = CharHelper.GetAvatar();
+			if (track == null || track.CurrentPath == null || !rider) return;
+			var near = new SortedDictionary<string, int>();
+			foreach (Item item in UnityEngine.Object.FindObjectsOfType<Item>())
+				if (item.gameObject.activeInHierarchy && item.attachedChunk != null && Vector3.Distance(item.transform.position, rider.trans.position) < 40f)
+					near[item.itemType.ToString()] = near.TryGetValue(item.itemType.ToString(), out int n) ? n + 1 : 1;
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks, distance {1:0}, near {2}", track.CurrentPath.ChunkCount,
+				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value))));
+			AvatarFlags f = rider.flags;
+			ReaperManager reaper = UnityEngine.Object.FindObjectOfType<ReaperManager>();
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture,
+				"rider: {0}, speed {1:0.0}, side {9:0.0}, travelled {2:0}, lives {3}, shields {4}, skullies {5}, bucks {6}, score {7}, reaper {8:0.0}",
+				rider.avatarStateMachine.GetCurrentState(), rider.physics.velocity.magnitude, f.travelledDistance,
+				rider.inventory.GetLives(), rider.inventory.GetShields(), f.collectedCoins, f.collectedBucks, f.score, reaper != null ? reaper.Distance : -1f,
+				rider.physics.lastChunkBelowHitInfo.pathTangetDistance));
 		}
 	}
 }

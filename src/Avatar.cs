@@ -367,6 +367,14 @@ public class Avatar : MonoBehaviour
 
 		item.HitByAvatar(this, collider);
 
+		// a rail touched from the air is mounted: the rider grinds along its spline
+		RailNew rail = item as RailNew;
+		if (rail != null && !physics.IsOnFloor())
+		{
+			rail.OnCollisionEnterWithAvatar(trans.position);
+			flags.RailHit(rail.transform, rail.spline, rail.GetDistanceFromContactPoint(), rail.spline.lengthTotal, rail.GetMeshSize() * 0.5f);
+		}
+
 		if (item.itemType == ItemType.Trap && !IsActivatingCollider(item, collider))
 		{
 			TrapHit(item);

@@ -308,6 +308,16 @@ public class AvatarFlags : MonoBehaviour
 		portalExitHit = false;
 	}
 
+	public void RailHit(Transform rail, Spline spline, float disFromMountPoint, float totalDistance, float meshSizeDiv2)
+	{
+		railHit = true;
+		railTransform = rail;
+		railHitSpline = spline;
+		railHitDisFromMountPoint = disFromMountPoint;
+		railHitTotalDistance = totalDistance;
+		railHitRailMeshSizeDiv2 = meshSizeDiv2;
+	}
+
 	public void RailHitHandled()
 	{
 		railHit = false;

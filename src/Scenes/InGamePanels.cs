@@ -292,6 +292,10 @@ namespace Scenes
 
 			GUI3DPopup error = SceneParts.Popup(popups, "Error", "Error", string.Empty);
 			SceneParts.PopupButton(error, "OK", Result.OK, 0f);
+
+			// The reaper's first close call (ReaperManager): the run waits, paused, until OK.
+			GUI3DPopup grimmy = SceneParts.Popup(popups, "GrimmyRush", "Run faster", "Sprint to gain distance on the reaper.");
+			SceneParts.PopupButton(grimmy, "OK", Result.OK, 0f);
 		}
 	}
 }

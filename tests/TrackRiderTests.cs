@@ -1,0 +1,107 @@
+// Issues 5 and 6: the track and the rider. The track of the hills and of the caves is built ahead of
+// the rider and recycled behind it, with items near the rider; the rider slides, jumps, double jumps,
+// steers, brakes and sprints; the reaper closes in on a braking rider and kills it, a life brings it
+// back, and without one the run ends.
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	public class TrackRiderTests
+	{
+		// from the menu into a run of the location, past the intro, then more commands
+		static string[] Ride(string play, params string[] more)
+		{
+			string[] start = { play, "frames 400", "tap SkipIntro" };
+			string[] all = new string[start.Length + more.Length];
+			start.CopyTo(all, 0);
+			more.CopyTo(all, start.Length);
+			return HostProcess.FromMenu(all);
+		}
+
+		// "track: N chunks, distance D, near ..." of a screen
+		static (int chunks, float distance, string near) Track(string screen)
+		{
+			Match m = Regex.Match(screen, @"(?m)^track: (\d+) chunks, distance ([0-9.-]+), near (.*?)\r?$");
+			Assert.True(m.Success, screen);
+			return (int.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), m.Groups[3].Value);
+		}
+
+		// the rider's state and one of its numbers (speed, side, travelled, lives, ...) on a screen
+		static string State(string screen)
+		{
+			Match m = Regex.Match(screen, @"(?m)^rider: (\w+),");
+			Assert.True(m.Success, screen);
+			return m.Groups[1].Value;
+		}
+
+		static float Rider(string screen, string name)
+		{
+			Match m = Regex.Match(screen, @"(?m)^rider: .*?\b" + name + @" ([0-9.-]+)");
+			Assert.True(m.Success, screen);
+			return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
+		}
+
+		[Fact]
+		public void TheTrackIsBuiltAheadAndRecycledInTheHillsAndTheCaves()
+		{
+			foreach (string play in new[] { "tap PlayHills", "tap PlayCaves" })
+			{
+				string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(),
+					Ride(play, "frames 60", "screen", "frames 1500", "screen", "quit")));
+				var first = Track(s[1]);
+				var last = Track(s[2]);
+				Assert.True(first.chunks >= 3, play + ": " + first.chunks + " chunks");
+				Assert.NotEqual("", first.near);
+				// some 800 m of chunks of under 100 m each have been passed, while only a few stay built
+				Assert.True(last.distance > first.distance + 800f, play + ": distance " + first.distance + " -> " + last.distance);
+				Assert.InRange(last.chunks, 3, 8);
+				Assert.Equal("SLIDING", State(s[2]));
+			}
+		}
+
+		[Fact]
+		public void TheRiderJumpsDoubleJumpsSteersBrakesAndSprints()
+		{
+			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+				"frames 120", "screen",
+				"key X down", "frames 3", "screen", "key X up", "frames 15",
+				"key X down", "frames 3", "screen", "key X up", "frames 100", "screen",
+				"axis Horizontal -1", "frames 30", "screen", "axis Horizontal 0",
+				"key Z down", "frames 30", "screen", "key Z up",
+				"key X down", "frames 120", "screen", "quit")));
+
+			Assert.Equal("SLIDING", State(s[1]));
+			Assert.Equal("JUMPING", State(s[2]));
+			Assert.Equal("DOUBLE_JUMPING", State(s[3]));
+			Assert.Equal("SLIDING", State(s[4]));
+			Assert.True(Rider(s[4], "travelled") > Rider(s[1], "travelled"));
+			Assert.True(Rider(s[5], "side") < -3f, "steered to " + Rider(s[5], "side"));
+			Assert.Equal("BRAKING", State(s[6]));
+			Assert.True(Rider(s[6], "speed") < Rider(s[4], "speed"));
+			Assert.Equal("SPRINTING", State(s[7]));
+			Assert.True(Rider(s[7], "speed") > Rider(s[4], "speed"), "sprint speed " + Rider(s[7], "speed"));
+		}
+
+		[Fact]
+		public void TheReaperCatchesABrakingRiderALifeBringsItBackAndThenTheRunEnds()
+		{
+			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+				"frames 60", "screen", "key Z down", "frames 500", "screen", "tap OK",
+				"frames 600", "screen", "frames 100", "screen", "frames 600", "screen", "frames 400", "screen", "quit")));
+
+			float start = Rider(s[1], "reaper");
+			// the first close call pauses the run with its popup
+			Assert.Contains("popup: GrimmyRush", s[2]);
+			Assert.True(Rider(s[2], "reaper") < 6f && start > 80f, "reaper " + start + " -> " + Rider(s[2], "reaper"));
+			// caught: the life is spent and the rider rides again with the reaper far behind
+			Assert.Equal(0f, Rider(s[4], "lives"));
+			Assert.True(Rider(s[4], "reaper") > 50f, "reaper after the respawn " + Rider(s[4], "reaper"));
+			Assert.NotEqual("DEAD", State(s[4]));
+			// caught again without a life: the run ends
+			Assert.Equal("DEAD", State(s[6]));
+			Assert.Matches(@"gui: (Resurrect|Result)", s[6]);
+		}
+	}
+}
