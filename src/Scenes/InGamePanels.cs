@@ -312,6 +312,9 @@ namespace Scenes
 			SceneParts.PopupButton(error, "OK", Result.OK, 0f);
 
 			MainMenuPanels.TaggedMissionPopup(popups);
+			// The reaper's first close call (ReaperManager): the run waits, paused, until OK.
+			GUI3DPopup grimmy = SceneParts.Popup(popups, "GrimmyRush", "Run faster", "Sprint to gain distance on the reaper.");
+			SceneParts.PopupButton(grimmy, "OK", Result.OK, 0f);
 		}
 	}
 }
