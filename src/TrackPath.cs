@@ -317,6 +317,11 @@ public class TrackPath
 		{
 			best = FindBelow(start, end, position, direction, radius, JOINT_MARGIN);
 		}
+		if (best.chunk == null)
+		{
+			// high above the road (a flying vehicle) the wedge is as many times wider
+			best = FindBelow(start, end, position, direction, radius, JOINT_MARGIN * 30f);
+		}
 		return best;
 	}
 

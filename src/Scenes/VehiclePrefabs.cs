@@ -123,7 +123,8 @@ namespace Scenes
 			Transform root = jetpack.transform;
 			jetpack.allowStomping = true;
 			jetpack.fuelConsumptionRate = 10f;
-			jetpack.flyAcceleration = 60f;
+			// more than the rider's gravity (80), so that the jetpack climbs
+			jetpack.flyAcceleration = 100f;
 
 			jetpack.thrusts = new GameObject[2];
 			jetpack.particleSystems = new ParticleSystem[2];
