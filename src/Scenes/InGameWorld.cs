@@ -108,6 +108,7 @@ namespace Scenes
 			new GameObject("GhostRecorder").AddComponent<GhostRecorder>();
 
 			new GameObject("VersusManager").AddComponent<VersusManager>();
+			VersusStages.Fill(new GameObject("VersusListManager").AddComponent<VersusListManager>());
 			new GameObject("MobMissionManager").AddComponent<MobMissionManager>();
 			new GameObject("GameModeManager").AddComponent<GameModeManager>();
 			InGameMissions.Build();

@@ -33,7 +33,7 @@ namespace Scenes
 			CheatConsole(root, camera);
 			BackOnly(root, camera, "Leaderboard", null, null, null, null);
 			BackOnly(root, camera, "Mob", "Play", "LoadInGame", null, null);
-			BackOnly(root, camera, "Versus", "Play", "LoadInGame", null, null);
+			Versus(root, camera);
 			SelectCharacter(root, camera);
 			SelectGear(root, camera, "SelectHat", "Hat");
 			SelectGear(root, camera, "SelectScarf", "Scarf");
