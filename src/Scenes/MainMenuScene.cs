@@ -29,6 +29,7 @@ namespace Scenes
 			InGameMissions.Build();
 			new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
 			new GameObject("RewardsManager").AddComponent<RewardsManager>().LevelUpRewards = LevelUpRewards.List();
+			VersusStages.Fill(new GameObject("VersusListManager").AddComponent<VersusListManager>());
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.
 			new GameObject("MainMenuMusicMgr").AddComponent<MainMenuMusicMgr>();
