@@ -1,7 +1,8 @@
 /*
  * The track of the tutorial: the tutorial segments in their stored order, once. The track manager
  * reports the end of the tutorial through OnTutorialFinish when the rider leaves the last
- * tutorial chunk, or at once when the tutorial is skipped.
+ * tutorial chunk, or at once when the tutorial is skipped; the tutorial plays at the TutorialHud
+ * state, and the run goes on at Hud.
  */
 using UnityEngine;
 
@@ -80,7 +81,7 @@ public class TutorialTrackGenerator : TrackGenerator
 	/// </summary>
 	public void ActivateGUI()
 	{
-		MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoHud", false);
+		MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoTutorialHud", false);
 	}
 
 	/// <summary>
@@ -99,6 +100,10 @@ public class TutorialTrackGenerator : TrackGenerator
 	/// </summary>
 	public void NotifyFinished()
 	{
+		if (MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.ActiveGUI == "TutorialHud")
+		{
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoHud", false);
+		}
 		if (OnTutorialFinish != null)
 		{
 			OnTutorialFinish();

@@ -3,8 +3,9 @@
 // HUD's score and distance grow as the rider slides down the track; pause and resume with the
 // countdown, losing the focus pauses, quit from pause; the end of the run: the resurrect offer with
 // too few bucks (the popup says so) and with enough, the timer running out, the results and the
-// highscore kept; the early-start offer when the item is owned; the skullies of a run kept and
-// shown by the next start's menu.
+// highscore kept; the early-start offer when the item is owned; the first play: the intro, then
+// the tutorial track, skipped or run to its end; the skullies of a run kept and shown by the next
+// start's menu.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -93,8 +94,8 @@ namespace Tests
 		public void PauseResumesWithTheCountdownAndQuitsToTheMenu()
 		{
 			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu(Commands(ToRun,
-				"frames 240", "tap Pause", "frames 2", "screen", "frames 240", "tap Resume", "frames 2", "screen",
-				"frames 60", "screen", "frames 300", "screen", "focus off", "frames 2", "screen", "focus on", "tap MainMenu", "frames 400", "screen", "quit")));
+				"frames 240", "tap Pause", "frames 30", "screen", "frames 240", "tap Resume", "frames 2", "screen",
+				"frames 60", "screen", "frames 300", "screen", "focus off", "frames 30", "screen", "focus on", "tap MainMenu", "frames 400", "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("gui: InGameMenu (state InGameMenu)", s[1]);
@@ -176,6 +177,35 @@ namespace Tests
 			Assert.NotEqual("0", collected);
 			Assert.Equal(collected, After(later, "Skullies"));
 			Assert.Equal(int.Parse(collected), Saved(data).PlayerSoftCash);
+		}
+
+		[Fact]
+		public void TheFirstPlayOpensWithTheIntroThenTheTutorialWhichCanBeSkipped()
+		{
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu("tap TapToPlay", "frames 400", "screen",
+				"frames 300", "screen", "tap SkipIntro", "frames 60", "screen", "tap SkipTutorial", "frames 60", "screen", "quit"));
+			string[] s = HostProcess.Screens(output);
+
+			// the cut-scene plays until it is skipped
+			Assert.Contains("gui: IntroHud (state IntroHud)", s[1]);
+			Assert.Contains("gui: IntroHud (state IntroHud)", s[2]);
+			Assert.Contains("control: SkipIntro", s[2]);
+			// no play yet: the tutorial track, with its own HUD
+			Assert.Contains("gui: TutorialHud (state TutorialHud)", s[3]);
+			Assert.Contains("control: SkipTutorial", s[3]);
+			Assert.Contains("gui: Hud (state Hud)", s[4]);
+			Assert.DoesNotContain("SkipTutorial", s[4]);
+		}
+
+		[Fact]
+		public void TheTutorialTrackEndsOnTheRunsHud()
+		{
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu("tap TapToPlay", "frames 400", "tap SkipIntro",
+				"frames 60", "screen", "frames 600", "screen", "quit"));
+			string[] s = HostProcess.Screens(output);
+
+			Assert.Contains("gui: TutorialHud (state TutorialHud)", s[1]);
+			Assert.Contains("gui: Hud (state Hud)", s[2]);
 		}
 	}
 }

@@ -1,10 +1,11 @@
 /*
  * The HUD panels of the InGame scene: Hud (score, meters, skullies, lives, adrenaline meter with
  * its bonus multiplier and notifications, consumables, the pause button, the power-up, fuel and
- * nitro indicators, the in-game mission note and the mob's, the tutorial's button hints, progress and reaper
- * lesson, the highscore note, the early start offer, the resume countdown, the mob time and the
- * versus semaphore and positions), IntroHud (the intro's skip button and the names) and LifeLost
- * (the lives left after a death).
+ * nitro indicators, the in-game mission note and the mob's, the button reminder, the highscore note,
+ * the early start offer, the resume countdown, the mob time and the versus semaphore and
+ * positions), TutorialHud (the tutorial's button hints, progress and reaper lesson, the skip
+ * button), IntroHud (the intro's skip button and the names) and LifeLost (the lives left after a
+ * death).
  */
 using UnityEngine;
 
@@ -132,7 +133,7 @@ namespace Scenes
 			MobMissionInGameGUI mobMission = LoadingParts.Mission<MobMissionInGameGUI>(hud, "MobMission", new Vector3(0f, 250f, 0f));
 			mobMission.transition = Transition<GUI3DSlideTransition>(mobMission.gameObject);
 
-			Tutorial(hud);
+			Tutorial(hud, SceneParts.Panel(root, "TutorialHud", camera).transform);
 			Highscore(hud);
 
 			GameObject early = SceneParts.Child(hud, "EarlyStart", new Vector3(0f, -200f, 0f));
@@ -198,10 +199,13 @@ namespace Scenes
 			a.BonusNotificationPopup = notification;
 		}
 
-		/// <summary>The tutorial's button hints, its progress note and the reaper lesson; the skip button.</summary>
-		static void Tutorial(Transform hud)
+		/// <summary>
+		/// The button reminder on the HUD; the tutorial's button hints, its progress note, the reaper
+		/// lesson and the skip button on the tutorial's HUD.
+		/// </summary>
+		static void Tutorial(Transform hud, Transform tutorial)
 		{
-			GameObject buttons = SceneParts.Child(hud, "TutorialButtons", new Vector3(0f, -250f, 0f));
+			GameObject buttons = SceneParts.Child(tutorial, "TutorialButtons", new Vector3(0f, -250f, 0f));
 			TutorialButtonsGUI tb = buttons.AddComponent<TutorialButtonsGUI>();
 			tb.transition = Transition<GUI3DTransition>(buttons);
 			tb.leftButton = SceneParts.Button(buttons.transform, "TutorialLeft", null, -300f, 0f);
@@ -220,7 +224,7 @@ namespace Scenes
 			r.rightText = SceneParts.Text(reminder.transform, "ReminderRightText", string.Empty, new Vector3(300f, 60f, 0f));
 			r.curve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 
-			GameObject progress = SceneParts.Child(hud, "TutorialProgress", new Vector3(0f, 200f, 0f));
+			GameObject progress = SceneParts.Child(tutorial, "TutorialProgress", new Vector3(0f, 200f, 0f));
 			TutorialProgressGUI tp = progress.AddComponent<TutorialProgressGUI>();
 			tp.titleText = SceneParts.Text(progress.transform, "TutorialTitle", string.Empty, new Vector3(0f, 60f, 0f));
 			tp.titleTransition = Transition<GUI3DPopFrontTransition>(tp.titleText.gameObject);
@@ -233,7 +237,7 @@ namespace Scenes
 			GUI3DObject complete = Obj(progress.transform, "StepComplete", 300f, 0f, 64f, 64f);
 			tp.missionCompleteIconTransition = Transition<GUI3DPopFrontTransition>(complete.gameObject);
 
-			GameObject reaper = SceneParts.Child(hud, "TutorialReaper", Vector3.zero);
+			GameObject reaper = SceneParts.Child(tutorial, "TutorialReaper", Vector3.zero);
 			TutorialReaperGUI tr = reaper.AddComponent<TutorialReaperGUI>();
 			tr.transition = Transition<GUI3DPopFrontTransition>(reaper);
 			tr.descriptionText = SceneParts.Text(reaper.transform, "ReaperLesson", string.Empty, new Vector3(0f, 150f, 0f));
@@ -245,7 +249,7 @@ namespace Scenes
 			GUI3DText tap = SceneParts.Text(reaper.transform, "TapToContinue", "Tap to continue", new Vector3(0f, -200f, 0f));
 			tr.tapToContinueTransition = Transition<GUI3DPopFrontTransition>(tap.gameObject);
 
-			SceneParts.Button(hud, "SkipTutorial", null, 400f, -240f).gameObject.AddComponent<SkipTutorialButton>();
+			SceneParts.Button(tutorial, "SkipTutorial", null, 400f, -240f).gameObject.AddComponent<SkipTutorialButton>();
 		}
 
 		/// <summary>The note that the player is near the highscore.</summary>

@@ -1,6 +1,7 @@
 /*
  * The InGame scene's GUI graph, as the scene's transition list: the run starts at Hud (the intro
- * goes to IntroHud and back, a mob run opens with MobDescription); the pause menus, the life
+ * goes to IntroHud and back, the tutorial track plays at TutorialHud, a mob run opens with
+ * MobDescription); the pause menus, the life
  * lost note, resurrect, mystery box and result screens come from the run (GameLogic,
  * HudVisibilityManager); after the result come the missions and level-up screens, Incentives
  * (where InGameIncentives shows its popups, then goes on with GoNext, or to the shop with GoShop)
@@ -13,7 +14,7 @@ namespace Scenes
 {
 	public class InGameTransitions : GUI3DTransitionList
 	{
-		static readonly string[] RunStates = { "Hud", "NoHud", "LifeLost", "IntroHud" };
+		static readonly string[] RunStates = { "Hud", "NoHud", "LifeLost", "IntroHud", "TutorialHud" };
 		static readonly string[] PauseMenus = { "InGameMenu", "MobInGameMenu", "VersusInGameMenu" };
 
 		public override void LoadList(GUI3DTransitionManager m)
@@ -21,6 +22,11 @@ namespace Scenes
 			// The run's HUD states.
 			m.AddTransition("Hud", "IntroHud", "GoIntroHud", true, true, false);
 			m.AddTransition("IntroHud", "Hud", "GoHud", true, true, false);
+			m.AddTransition("IntroHud", "TutorialHud", "GoTutorialHud", true, true, false);
+			m.AddTransition("Hud", "TutorialHud", "GoTutorialHud", true, true, false);
+			m.AddTransition("TutorialHud", "Hud", "GoHud", true, true, false);
+			m.AddTransition("TutorialHud", "LifeLost", "GoLifeLost", true, true, false);
+			m.AddTransition("TutorialHud", "NoHud", "HideHud", true, true, false);
 			m.AddTransition("NoHud", "Hud", "GoHud", true, true, false);
 			m.AddTransition("LifeLost", "Hud", "GoHud", true, true, false);
 			m.AddTransition("Hud", "LifeLost", "GoLifeLost", true, true, false);
