@@ -116,7 +116,7 @@ namespace Tests
 		public void TheEndOfARunOffersResurrectThenShowsTheResultsAndKeepsTheHighscore()
 		{
 			string data = HostProcess.NewDataFolder();
-			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", DieAndTapResurrect(40),
+			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", DieAndTapResurrect(60),
 				"screen", "tap No", "frames 300", "screen", TapScreen, TapScreen, "tap OK", "frames 60", "screen",
 				"tap MainMenu", "frames 400", "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
@@ -169,7 +169,7 @@ namespace Tests
 		public void TheSkulliesOfARunAreKeptForTheNextStart()
 		{
 			string data = HostProcess.NewDataFolder();
-			string run = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", "axis Horizontal 1", "frames 2100",
+			string run = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", "axis Horizontal 1", "frames 3000",
 				"screen", TapScreen, TapScreen, "tap OK", "frames 60", "tap MainMenu", "frames 400", "quit")));
 			string later = HostProcess.Run(data, HostProcess.FromMenu("screen", "quit"));
 
