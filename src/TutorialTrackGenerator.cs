@@ -104,6 +104,8 @@ public class TutorialTrackGenerator : TrackGenerator
 		{
 			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoHud", false);
 		}
+		// Done once: a run started again from here goes without it.
+		LevelStartPreferences.ResetStartTutorialFlag();
 		if (OnTutorialFinish != null)
 		{
 			OnTutorialFinish();

@@ -183,7 +183,8 @@ namespace Tests
 		public void TheFirstPlayOpensWithTheIntroThenTheTutorialWhichCanBeSkipped()
 		{
 			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu("tap TapToPlay", "frames 400", "screen",
-				"frames 300", "screen", "tap SkipIntro", "frames 60", "screen", "tap SkipTutorial", "frames 60", "screen", "quit"));
+				"frames 300", "screen", "tap SkipIntro", "frames 60", "screen", "tap SkipTutorial", "frames 60", "screen",
+				"tap Pause", "frames 30", "tap Restart", "frames 400", "tap SkipIntro", "frames 60", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 
 			// the cut-scene plays until it is skipped
@@ -195,6 +196,8 @@ namespace Tests
 			Assert.Contains("control: SkipTutorial", s[3]);
 			Assert.Contains("gui: Hud (state Hud)", s[4]);
 			Assert.DoesNotContain("SkipTutorial", s[4]);
+			// once done, a restart goes without it
+			Assert.Contains("gui: Hud (state Hud)", s[5]);
 		}
 
 		[Fact]
