@@ -1,0 +1,155 @@
+// Issue 8: missions, level-up and rewards. The three active missions show the same in the menu's
+// missions screen, the loading screen and the pause menu, and jumps advance one to completion in
+// the HUD; after a run the completed mission's star fills the level bar, the level rises with its
+// bonus and the mission is replaced, all saved; a shop mission's tag opens its popup, which leads
+// to the shop from the end of the run; the loading screen's hint fits the player's level. Each
+// driven through the start with typed commands, the save prepared through the game's own GameData.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class MissionsTests
+	{
+		// a jump: the X key pressed and released, then the rider lands
+		static readonly string[] Jump = { "key X down", "frames 3", "key X up", "frames 50" };
+
+		// a tap anywhere on the screen
+		static readonly string[] TapScreen = { "key Mouse0 down", "frames 1", "key Mouse0 up", "frames 100" };
+
+		static readonly string[] TapTheTag = { "tap Tag1", "frames 30", "tap Tag2", "frames 30", "tap Tag3", "frames 30" };
+
+		static string[] Commands(params object[] parts)
+		{
+			List<string> all = new List<string>();
+			foreach (object p in parts)
+			{
+				if (p is string s) all.Add(s); else all.AddRange((string[])p);
+			}
+			return all.ToArray();
+		}
+
+		static string[] Times(int n, string[] commands)
+		{
+			return Enumerable.Repeat(commands, n).SelectMany(c => c).ToArray();
+		}
+
+		// the missions a screen shows (each one's name, followed by its progress), in name order: a
+		// scene fills its slots in the order of its mission lists
+		static string[] Missions(string screen)
+		{
+			return Regex.Matches(screen, @"text: ([^\r\n]+)\r?\ntext: [0-9]+/[0-9]+").Select(m => m.Groups[1].Value).OrderBy(n => n).ToArray();
+		}
+
+		static GameData Load(string data)
+		{
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			GameData gd = new FF_GameData();
+			gd.Load();
+			return gd;
+		}
+
+		// A start signed in to Play Games (so that later starts go straight to the menu), then the
+		// save holds the tutorial's jump mission one jump short of done and two stars of level 0's three.
+		static string SignedInWithAJumpToGo(int softCash)
+		{
+			string data = HostProcess.NewDataFolder();
+			HostProcess.Run(data, "frames 300", "tap Login", "frames 120", "quit");
+			GameData gd = Load(data);
+			gd.SetActiveMissionsCount(1);
+			gd.SetActiveMissionProgress(0, 1, 0, 0, 4, 0.8f);
+			gd.CurrentXP = 2;
+			gd.PlayerSoftCash = softCash;
+			gd.Save();
+			return data;
+		}
+
+		// From the menu: the run, the last jump, then steering off the track until the run ends, and
+		// taps through the result.
+		static readonly string[] RunToTheResult = Commands("tap PlayHills", "frames 400", "tap SkipIntro", "frames 60", Jump,
+			"axis Horizontal -1", "frames 1500", "axis Horizontal 0", "frames 100", TapScreen, TapScreen, "screen");
+
+		[Fact]
+		public void TheThreeMissionsShowEverywhereAndJumpsCompleteOne()
+		{
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu(Commands(
+				"tap Missions", "frames 60", "screen", "tap Back", "frames 60",
+				"tap PlayHills", "frames 25", "screen", "frames 375", "tap SkipIntro", "frames 60",
+				Times(6, Jump), "screen", "tap Pause", "frames 60", "screen", "quit")));
+			string[] s = HostProcess.Screens(output);
+
+			Assert.Contains("gui: MissionStatus (state MissionStatus)", s[1]);
+			string[] menu = Missions(s[1]);
+			Assert.Equal(3, menu.Length);
+			Assert.StartsWith("scene: LoadingInGame", s[2]);
+			Assert.Equal(menu, Missions(s[2]));
+			// the jumps complete the tutorial's jump mission, which the HUD announces
+			Assert.Contains("Jump 5 times", menu);
+			Assert.Matches(@"text: Jump 5 times\r?\ntext: 5/5", s[3]);
+			Assert.Contains("gui: InGameMenu (state InGameMenu)", s[4]);
+			Assert.Equal(menu, Missions(s[4]));
+		}
+
+		[Fact]
+		public void ACompletedMissionRaisesTheLevelWithItsBonusAndIsReplaced()
+		{
+			string data = SignedInWithAJumpToGo(0);
+			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, TapScreen, "screen",
+				TapScreen, TapScreen, "screen", "quit"));
+			string[] s = HostProcess.Screens(output);
+
+			Assert.Contains("gui: Result (state Result)", s[1]);
+			// the completed missions, then the level bar fills: level 1 and its bonus, a clover
+			Assert.Contains("gui: MissionComplete (state MissionComplete)", s[2]);
+			Assert.Matches(@"text: Jump 5 times\r?\ntext: 5/5", s[2]);
+			Assert.Contains("gui: LevelUp (state LevelUp)", s[3]);
+			Assert.Contains("text: Lucky clover", s[3]);
+			Assert.DoesNotContain("Jump 5 times", s[3]);
+
+			GameData gd = Load(data);
+			Assert.Equal(1, gd.Level);
+			Assert.Contains(1, gd.GetCompletedMissions());
+			Assert.DoesNotContain(gd.GetActiveMissionProgress(), p => p.id == 1);
+			Assert.Equal(1, gd.GetItemCount(205));
+		}
+
+		[Fact]
+		public void AShopMissionsTagOpensItsPopupAndLeadsToTheShop()
+		{
+			string data = SignedInWithAJumpToGo(0);
+			// at the end of the run, the tag of the shop mission that came in: its popup, and Yes goes
+			// to the shop (only the tag of a mission that has one shows, and can be tapped)
+			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, Times(5, TapScreen), "tap OK", "frames 60", "screen",
+				TapTheTag, "screen", "tap Yes", "frames 60", "screen", "quit"));
+			string[] s = HostProcess.Screens(output);
+			Assert.Contains("gui: TryAgain (state TryAgain)", s[2]);
+			Assert.Matches(@"control: Tag[0-9]", s[2]);
+			Assert.Contains("popup: TaggedMission", s[3]);
+			Assert.Contains("text: Upgrades are in the shop. Go there now?", s[3]);
+			Assert.Contains("gui: Shop (state Shop)", s[4]);
+
+			// the menu's missions screen (past the new mob's note) shows the same tag and its popup
+			output = HostProcess.Run(data, Commands("frames 300", "tap Close", "frames 60", "tap Missions", "frames 60", TapTheTag, "screen", "quit"));
+			Assert.Contains("popup: TaggedMission", output);
+			Assert.Contains("text: Upgrades are in the shop. Go there now?", output);
+		}
+
+		[Fact]
+		public void TheLoadingScreenShowsAHintForThePlayersLevel()
+		{
+			string data = HostProcess.NewDataFolder();
+			HostProcess.Run(data, "frames 300", "tap Login", "frames 120", "quit");
+			GameData gd = Load(data);
+			gd.Level = 8;
+			gd.Save();
+
+			string output = HostProcess.Run(data, "frames 300", "tap PlayHills", "frames 25", "screen", "quit");
+			Assert.StartsWith("scene: LoadingInGame", HostProcess.Screens(output)[1]);
+			// the hints of level 8, the nearest level of the hints at or above the player's
+			Assert.Matches("text: (On a jetpack, hold jump to fly and swipe to let it go.|Snowmobiles and snowballs smash through traps until they break.)", output);
+		}
+	}
+}
