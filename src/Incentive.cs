@@ -2,7 +2,8 @@
  * One popup the game may offer between screens (a reward, a hint, a push to the shop), kept and
  * chosen by IncentivesManager. It holds the popup to show with its title, text, icon and
  * parameters, the evaluator that says whether it applies, the limits on how often it may show
- * (views, checks to wait between views and before the first one) and the transition to run when
+ * (views, checks to wait between views and before the first one; a check is a visit of the scene,
+ * which adds its incentives anew, however often it checks them) and the transition to run when
  * the player accepts it. Views of a persistent incentive are kept in the player prefs, so its
  * limit spans sessions; the others count within the session.
  */
@@ -32,6 +33,7 @@ public class Incentive
 	private int viewsCount;
 	private int checksCount;
 	private int checksSinceView;
+	private bool checkCounted;
 	private string sceneName;
 
 	/// <param name="id">Name of the incentive; adding another with the same name replaces it.</param>
@@ -163,15 +165,19 @@ public class Incentive
 	}
 
 	/// <summary>
-	/// Counts one check and answers the priority when it is enabled, within its limits and its
+	/// Counts one check (the first of its visit) and answers the priority when it is enabled, within its limits and its
 	/// evaluator says it applies; -1 otherwise.
 	/// </summary>
 	internal int Check()
 	{
-		checksCount++;
-		if (viewsCount > 0)
+		if (!checkCounted)
 		{
-			checksSinceView++;
+			checkCounted = true;
+			checksCount++;
+			if (viewsCount > 0)
+			{
+				checksSinceView++;
+			}
 		}
 
 		if (!enabled || evaluator == null)

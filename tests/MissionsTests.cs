@@ -18,11 +18,11 @@ namespace Tests
 		static readonly string[] Jump = { "key X down", "frames 3", "key X up", "frames 50" };
 
 		// a tap anywhere on the screen
-		static readonly string[] TapScreen = { "key Mouse0 down", "frames 1", "key Mouse0 up", "frames 100" };
+		internal static readonly string[] TapScreen = { "key Mouse0 down", "frames 1", "key Mouse0 up", "frames 100" };
 
 		static readonly string[] TapTheTag = { "tap Tag1", "frames 30", "tap Tag2", "frames 30", "tap Tag3", "frames 30" };
 
-		static string[] Commands(params object[] parts)
+		internal static string[] Commands(params object[] parts)
 		{
 			List<string> all = new List<string>();
 			foreach (object p in parts)
@@ -32,7 +32,7 @@ namespace Tests
 			return all.ToArray();
 		}
 
-		static string[] Times(int n, string[] commands)
+		internal static string[] Times(int n, string[] commands)
 		{
 			return Enumerable.Repeat(commands, n).SelectMany(c => c).ToArray();
 		}
@@ -44,7 +44,7 @@ namespace Tests
 			return Regex.Matches(screen, @"text: ([^\r\n]+)\r?\ntext: [0-9]+/[0-9]+").Select(m => m.Groups[1].Value).OrderBy(n => n).ToArray();
 		}
 
-		static GameData Load(string data)
+		internal static GameData Load(string data)
 		{
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
 			GameData gd = new FF_GameData();
@@ -54,7 +54,7 @@ namespace Tests
 
 		// A start signed in to Play Games (so that later starts go straight to the menu), then the
 		// save holds the tutorial's jump mission one jump short of done and two stars of level 0's three.
-		static string SignedInWithAJumpToGo(int softCash)
+		internal static string SignedInWithAJumpToGo(int softCash)
 		{
 			string data = HostProcess.NewDataFolder();
 			HostProcess.Run(data, "frames 300", "tap Login", "frames 120", "quit");
@@ -69,7 +69,7 @@ namespace Tests
 
 		// From the menu: the run, the last jump, then steering off the track until the run ends, and
 		// taps through the result.
-		static readonly string[] RunToTheResult = Commands("tap PlayHills", "frames 400", "tap SkipIntro", "frames 60", Jump,
+		internal static readonly string[] RunToTheResult = Commands("tap PlayHills", "frames 400", "tap SkipIntro", "frames 60", Jump,
 			"axis Horizontal -1", "frames 1500", "axis Horizontal 0", "frames 100", TapScreen, TapScreen, "screen");
 
 		[Fact]

@@ -107,11 +107,14 @@ namespace Scenes
 		{
 			GUI3DPopup popup = SceneParts.Popup(popups, "DailyReward", "Daily reward", string.Empty);
 			DailyRewardPopup daily = popup.gameObject.AddComponent<DailyRewardPopup>();
-			// The streak pays by the day, up to the fifth.
-			daily.Days = new GUI3DFrame[5];
+			// The streak pays by the day, up to the fourth: today's frame lit, the days before it spent.
+			daily.FrameOnSkinGroup = daily.FrameOffSkinGroup = "DailyReward";
+			daily.FrameOnSkinName = "Day_On";
+			daily.FrameOffSkinName = "Day_Off";
+			daily.Days = new GUI3DFrame[4];
 			for (int i = 0; i < daily.Days.Length; i++)
 			{
-				GUI3DFrame frame = SceneParts.Child(popup.transform, "Day" + (i + 1), new Vector3(-220f + i * 110f, 40f, -1f)).AddComponent<GUI3DFrame>();
+				GUI3DFrame frame = SceneParts.Child(popup.transform, "Day" + (i + 1), new Vector3(-165f + i * 110f, 40f, -1f)).AddComponent<GUI3DFrame>();
 				frame.ObjectSize = new Vector2(100f, 100f);
 				SceneParts.Text(frame.transform, "Label", "Day " + (i + 1), Vector3.back);
 				daily.Days[i] = frame;
