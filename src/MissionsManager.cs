@@ -101,6 +101,7 @@ public class MissionsManager : MonoBehaviorSingleton<MissionsManager>, IMissionP
 	{
 		if (!disableMissions)
 		{
+			SaveMissionsStateToGameData();
 			RemoveInactiveMissions();
 			for (int i = 0; i < missions.Count; i++)
 			{

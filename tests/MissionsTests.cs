@@ -2,7 +2,8 @@
 // missions screen, the loading screen and the pause menu, and jumps advance one to completion in
 // the HUD; after a run the completed mission's star fills the level bar, the level rises with its
 // bonus and the mission is replaced, all saved; a shop mission's tag opens its popup, which leads
-// to the shop from the end of the run; the loading screen's hint fits the player's level. Each
+// to the shop from the end of the run; spending in the shop completes a mission, kept across
+// starts; the loading screen's hint fits the player's level. Each
 // driven through the start with typed commands, the save prepared through the game's own GameData.
 using System.Collections.Generic;
 using System.Linq;
@@ -135,6 +136,24 @@ namespace Tests
 			output = HostProcess.Run(data, Commands("frames 300", "tap Close", "frames 60", "tap Missions", "frames 60", TapTheTag, "screen", "quit"));
 			Assert.Contains("popup: TaggedMission", output);
 			Assert.Contains("text: Upgrades are in the shop. Go there now?", output);
+		}
+
+		[Fact]
+		public void SpendingInTheShopCompletesAMissionThatIsKept()
+		{
+			string data = HostProcess.NewDataFolder();
+			HostProcess.Run(data, "frames 300", "tap Login", "frames 120", "quit");
+			GameData gd = Load(data);
+			gd.SetActiveMissionsCount(1);
+			gd.SetActiveMissionProgress(0, 201, 0, 0, 0, 0f);
+			gd.PlayerSoftCash = 5000;
+			gd.Save();
+
+			// a hat for 2,000 skullies, then off to a run; the next start's missions screen has it done
+			HostProcess.Run(data, "frames 300", "tap Play", "frames 60", "tap Hat", "frames 60", "tap Beanie", "frames 30", "tap Yes", "frames 30",
+				"tap Back", "frames 60", "tap Back", "frames 60", "tap PlayHills", "frames 30", "quit");
+			string output = HostProcess.Run(data, "frames 300", "tap Missions", "frames 60", "screen", "quit");
+			Assert.Matches(@"text: Spend 500 skullies in the shop\r?\ntext: 500/500", output);
 		}
 
 		[Fact]
