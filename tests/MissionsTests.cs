@@ -1,7 +1,7 @@
 // Issue 8: missions, level-up and rewards. The three active missions show the same in the menu's
 // missions screen, the loading screen and the pause menu, and jumps advance one to completion in
 // the HUD; after a run the completed mission's star fills the level bar, the level rises with its
-// bonus and the mission is replaced, all saved; a shop mission's tag opens its popup, which leads
+// bonus or a difficulty unlocks, and the mission is replaced, all saved; a shop mission's tag opens its popup, which leads
 // to the shop from the end of the run; spending in the shop completes a mission, kept across
 // starts; the loading screen's hint fits the player's level. Each
 // driven through the start with typed commands, the save prepared through the game's own GameData.
@@ -54,8 +54,9 @@ namespace Tests
 		}
 
 		// A start signed in to Play Games (so that later starts go straight to the menu), then the
-		// save holds the tutorial's jump mission one jump short of done and two stars of level 0's three.
-		internal static string SignedInWithAJumpToGo(int softCash)
+		// save holds the tutorial's jump mission one jump short of done and two stars of the level's
+		// three (levels 0 to 5 take three).
+		internal static string SignedInWithAJumpToGo(int softCash, int level = 0)
 		{
 			string data = HostProcess.NewDataFolder();
 			HostProcess.Run(data, "frames 300", "tap Login", "frames 120", "quit");
@@ -63,6 +64,7 @@ namespace Tests
 			gd.SetActiveMissionsCount(1);
 			gd.SetActiveMissionProgress(0, 1, 0, 0, 4, 0.8f);
 			gd.CurrentXP = 2;
+			gd.Level = level;
 			gd.PlayerSoftCash = softCash;
 			gd.Save();
 			return data;
@@ -115,6 +117,28 @@ namespace Tests
 			Assert.Contains(1, gd.GetCompletedMissions());
 			Assert.DoesNotContain(gd.GetActiveMissionProgress(), p => p.id == 1);
 			Assert.Equal(1, gd.GetItemCount(205));
+		}
+
+		[Fact]
+		public void ReachingLevelFiveUnlocksTheNormalDifficulty()
+		{
+			string data = SignedInWithAJumpToGo(0, 4);
+			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, Times(3, TapScreen), "frames 120", "screen",
+				TapScreen, "screen", "quit"));
+			string[] s = HostProcess.Screens(output);
+			Assert.Contains("gui: LevelUnlock (state LevelUnlock)", s[2]);
+			// a tap goes on
+			Assert.Contains("gui: Incentives (state Incentives)", s[3]);
+			Assert.Equal(5, Load(data).Level);
+
+			// the menu's difficulty choice: Hard stays locked, Normal plays
+			output = HostProcess.Run(data, "frames 300", "tap Close", "frames 60", "tap Play", "frames 60", "tap Next", "frames 60",
+				"tap Next", "frames 60", "tap Hills", "frames 60", "tap Hard", "frames 60", "screen", "tap Normal", "frames 60", "screen",
+				"tap Next", "frames 30", "screen", "quit");
+			s = HostProcess.Screens(output);
+			Assert.Contains("popup: SelectDifficulty", s[1]);
+			Assert.Contains("popup: none", s[2]);
+			Assert.StartsWith("scene: LoadingInGame", s[3]);
 		}
 
 		[Fact]

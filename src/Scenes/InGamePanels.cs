@@ -217,6 +217,10 @@ namespace Scenes
 				u.Particles[i] = CharacterPrefabs.Particles("Particles", u.DiffObjects[i].transform);
 			}
 			u.Meters = SceneParts.Text(panel, "Meters", string.Empty, new Vector3(0f, -150f, 0f));
+			// A tap, once the marker had its time, goes on.
+			WaitAndGoBackGUI next = panel.gameObject.AddComponent<WaitAndGoBackGUI>();
+			next.ForceBackTransition = true;
+			next.BackTransition = "GoNext";
 			SceneParts.Text(panel, "TapToContinue", "Tap to continue", new Vector3(0f, -300f, 0f));
 		}
 
