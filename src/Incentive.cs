@@ -165,8 +165,8 @@ public class Incentive
 	}
 
 	/// <summary>
-	/// Counts one check (the first of its visit) and answers the priority when it is enabled, within its limits and its
-	/// evaluator says it applies; -1 otherwise.
+	/// Counts one check (the first of its visit) and answers the priority when it is enabled, within
+	/// its limits and its evaluator says it applies; -1 otherwise.
 	/// </summary>
 	internal int Check()
 	{

@@ -4,7 +4,7 @@
  * with bucks; Bucks, bought with real money), each tab's content a pooled page slider that
  * PopulatePooledPageSlider fills with ShopItem entries from the "ShopItems" pool, with its page
  * buttons and page counter; the Mounts tab lists the gear categories first (FilterType*), and the
- * panel has the daily offer's button. HardCashShop: the bucks packs and the offer wall's button. The customization screens
+ * panel has the daily offer's button. HardCashShop: the bucks packs, the offer wall. The customization screens
  * (SelectCharacter, SelectHat, SelectScarf, SelectSnowboard): a page slider that
  * PopulatePageSlider fills with AvatarItem entries of one slot; an owned entry is equipped, one
  * not owned opens the buy popup.
