@@ -129,6 +129,8 @@ namespace Scenes
 
 			MissionInGameGUI mission = LoadingParts.Mission<MissionInGameGUI>(hud, "MissionNote", new Vector3(0f, 250f, 0f));
 			mission.transition = Transition<GUI3DSlideTransition>(mission.gameObject);
+			// shown a while, then the next mission that moved on
+			mission.transition.TimerToEnd = 2f;
 			MobMissionInGameGUI mobMission = LoadingParts.Mission<MobMissionInGameGUI>(hud, "MobMission", new Vector3(0f, 250f, 0f));
 			mobMission.transition = Transition<GUI3DSlideTransition>(mobMission.gameObject);
 
