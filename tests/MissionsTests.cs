@@ -3,7 +3,7 @@
 // the HUD; after a run the completed mission's star fills the level bar, the level rises with its
 // bonus or a difficulty unlocks, and the mission is replaced, all saved; a shop mission's tag opens its popup, which leads
 // to the shop from the end of the run; spending in the shop completes a mission, kept across
-// starts; the loading screen's hint fits the player's level. Each
+// starts with the purchase though its star raises the level in the menu; the loading screen's hint fits the player's level. Each
 // driven through the start with typed commands, the save prepared through the game's own GameData.
 using System.Collections.Generic;
 using System.Linq;
@@ -171,11 +171,18 @@ namespace Tests
 			gd.SetActiveMissionsCount(1);
 			gd.SetActiveMissionProgress(0, 201, 0, 0, 0, 0f);
 			gd.PlayerSoftCash = 5000;
+			// its star fills the level bar while in the menu
+			gd.CurrentXP = 2;
 			gd.Save();
 
-			// a hat for 2,000 skullies, then off to a run; the next start's missions screen has it done
-			HostProcess.Run(data, "frames 300", "tap Play", "frames 60", "tap Hat", "frames 60", "tap Beanie", "frames 30", "tap Yes", "frames 30",
-				"tap Back", "frames 60", "tap Back", "frames 60", "tap PlayHills", "frames 30", "quit");
+			// a hat for 2,000 skullies: the purchase is kept though the mission's star raises the level
+			string[] toHats = { "frames 300", "tap Play", "frames 60", "tap Hat", "frames 60" };
+			HostProcess.Run(data, Commands(toHats, "tap Beanie", "frames 30", "tap Yes", "frames 30", "quit"));
+			Assert.Equal(3000, Load(data).PlayerSoftCash);
+
+			// another, then off to a run; the next start's missions screen has the mission done
+			HostProcess.Run(data, Commands(toHats, "tap Top hat", "frames 30", "tap Yes", "frames 30",
+				"tap Back", "frames 60", "tap Back", "frames 60", "tap PlayHills", "frames 30", "quit"));
 			string output = HostProcess.Run(data, "frames 300", "tap Missions", "frames 60", "screen", "quit");
 			Assert.Matches(@"text: Spend 500 skullies in the shop\r?\ntext: 500/500", output);
 		}

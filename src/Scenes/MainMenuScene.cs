@@ -27,7 +27,9 @@ namespace Scenes
 			// missions screen); the missions before the level, which counts their stars.
 			new GameObject("GameModeManager").AddComponent<GameModeManager>();
 			InGameMissions.Build();
-			new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
+			LevelUpManager levelUp = new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
+			levelUp.achievements = levelUp.achievementsAndroid = new string[0];
+			levelUp.achievementLevels = new int[0];
 			new GameObject("RewardsManager").AddComponent<RewardsManager>().LevelUpRewards = LevelUpRewards.List();
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.
