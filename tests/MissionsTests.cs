@@ -1,10 +1,11 @@
 // Issue 8: missions, level-up and rewards. The three active missions show the same in the menu's
 // missions screen, the loading screen and the pause menu, and jumps advance one to completion in
 // the HUD; after a run the completed mission's star fills the level bar, the level rises with its
-// bonus or a difficulty unlocks, and the mission is replaced, all saved; a shop mission's tag opens its popup, which leads
-// to the shop from the end of the run; spending in the shop completes a mission, kept across
-// starts with the purchase though its star raises the level in the menu; the loading screen's hint fits the player's level. Each
-// driven through the start with typed commands, the save prepared through the game's own GameData.
+// bonus or a difficulty unlocks, and the mission is replaced, all saved; a shop mission's tag
+// opens its popup, which leads to the shop from the end of the run; spending in the shop
+// completes a mission, kept across starts with the purchase though its star raises the level in
+// the menu; the loading screen's hint fits the player's level. Each driven through the start with
+// typed commands, the save prepared through the game's own GameData.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
