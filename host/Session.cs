@@ -123,8 +123,14 @@ namespace Host
 			foreach (Item item in UnityEngine.Object.FindObjectsOfType<Item>())
 				if (item.gameObject.activeInHierarchy && item.attachedChunk != null && Vector3.Distance(item.transform.position, rider.trans.position) < 40f)
 					near[item.itemType.ToString()] = near.TryGetValue(item.itemType.ToString(), out int n) ? n + 1 : 1;
-			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks, distance {1:0}, near {2}", track.CurrentPath.ChunkCount,
-				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value))));
+			foreach (Decoration decoration in UnityEngine.Object.FindObjectsOfType<Decoration>())
+				if (decoration.gameObject.activeInHierarchy && Vector3.Distance(decoration.transform.position, rider.trans.position) < 40f)
+					near["Decoration"] = near.TryGetValue("Decoration", out int n) ? n + 1 : 1;
+			// the NPC riders: type, state and metres ahead of the rider along the track
+			var npcs = UnityEngine.Object.FindObjectsOfType<NpcAvatar>().Where(npc => npc.physics != null).Select(npc => string.Format(CultureInfo.InvariantCulture,
+				"{0}:{1}:{2:+0;-0}", npc.npcType, npc.avatarStateMachine.GetCurrentState(), npc.physics.lastChunkBelowHitInfo.pathDistanceAbsolute - track.PlayerDistance));
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks, distance {1:0}, near {2}; npcs {3}", track.CurrentPath.ChunkCount,
+				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs)));
 			AvatarFlags f = rider.flags;
 			ReaperManager reaper = UnityEngine.Object.FindObjectOfType<ReaperManager>();
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture,

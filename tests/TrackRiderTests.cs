@@ -20,12 +20,12 @@ namespace Tests
 			return HostProcess.FromMenu(all);
 		}
 
-		// "track: N chunks, distance D, near ..." of a screen
-		static (int chunks, float distance, string near) Track(string screen)
+		// "track: N chunks, distance D, near TYPE=N ...; npcs TYPE:STATE:AHEAD ..." of a screen
+		static (int chunks, float distance, string near, string npcs) Track(string screen)
 		{
-			Match m = Regex.Match(screen, @"(?m)^track: (\d+) chunks, distance ([0-9.-]+), near (.*?)\r?$");
+			Match m = Regex.Match(screen, @"(?m)^track: (\d+) chunks, distance ([0-9.-]+), near (.*?); npcs (.*?)\r?$");
 			Assert.True(m.Success, screen);
-			return (int.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), m.Groups[3].Value);
+			return (int.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), m.Groups[3].Value, m.Groups[4].Value);
 		}
 
 		// the rider's state and one of its numbers (speed, side, travelled, lives, ...) on a screen
@@ -53,7 +53,8 @@ namespace Tests
 				var first = Track(s[1]);
 				var last = Track(s[2]);
 				Assert.True(first.chunks >= 3, play + ": " + first.chunks + " chunks");
-				Assert.NotEqual("", first.near);
+				Assert.Contains("Decoration=", first.near);
+				Assert.Matches("(Coin|Obstacle|Trap)=", first.near);
 				// some 800 m of chunks of under 100 m each have been passed, while only a few stay built
 				Assert.True(last.distance > first.distance + 800f, play + ": distance " + first.distance + " -> " + last.distance);
 				Assert.InRange(last.chunks, 3, 8);

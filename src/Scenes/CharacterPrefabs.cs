@@ -479,7 +479,38 @@ namespace Scenes
 				(npc as NpcAvatarBombs).carrierPoint = Part("CarrierPoint", body.transform, new Vector3(0.4f, 1.6f, 0f)).transform;
 				(npc as NpcAvatarBombs).itemBombId = bombItemId;
 			}
+			// the player's collision broadcaster finds the rider it runs into by this receiver
+			PlayerCollisionReceiver receiver = root.AddComponent<PlayerCollisionReceiver>();
+			receiver.collisionLayer = PlayerCollisionLayer.NPC;
+			receiver.radius = 1f;
 			return npc;
+		}
+
+		/// <summary>
+		/// The NPC riders NpcManager sends down the track (under parent, kept inactive): an eskimo, a
+		/// double eskimo whose passenger throws spears, an eskimo carrying a point bonus and a penguin.
+		/// </summary>
+		public static GameObject[] NpcPrefabs(Transform parent)
+		{
+			NpcAvatar eskimo = Npc<NpcAvatar>("Eskimo", NpcType.Eskimo);
+			NpcAvatar pair = Npc<NpcAvatar>("EskimoDouble", NpcType.EskimoDouble);
+			GameObject passenger = Part("Passenger", pair.avatarGameObject.transform, new Vector3(0f, 0.9f, -0.8f));
+			EskimoDoubleWithSpear thrower = passenger.AddComponent<EskimoDoubleWithSpear>();
+			thrower.npc = pair;
+			thrower.eskimoTransform = MeshPart("Passenger_Mesh", passenger.transform).transform;
+			thrower.eskimoAnimator = thrower.eskimoTransform.gameObject.AddComponent<Animator>();
+			thrower.eskimoAnimator.runtimeAnimatorController = Controller("Eskimo");
+			GameObject spear = Part("SpearController", passenger.transform, new Vector3(0f, 1.5f, 0f));
+			thrower.spearController = spear.AddComponent<SpearController>();
+			thrower.spearController.spear = MeshPart("Spear", spear.transform).transform;
+			NpcAvatarCarrier carrier = Npc<NpcAvatarCarrier>("EskimoCarrier", NpcType.EskimoCarrier);
+			NpcAvatar penguin = Npc<NpcAvatar>("Penguin", NpcType.Penguin);
+			GameObject[] prefabs = { eskimo.gameObject, pair.gameObject, carrier.gameObject, penguin.gameObject };
+			foreach (GameObject prefab in prefabs)
+			{
+				prefab.transform.parent = parent;
+			}
+			return prefabs;
 		}
 
 		#endregion

@@ -68,7 +68,7 @@ namespace Scenes
 			markers.itemIdsSequence = new string[0];
 
 			DecorationManager decorations = new GameObject("DecorationManager").AddComponent<DecorationManager>();
-			decorations.decorationPrefabs = new Decoration[0];
+			decorations.decorationPrefabs = ItemPrefabs.Decorations(prefabs);
 			return factory;
 		}
 
@@ -83,7 +83,7 @@ namespace Scenes
 			powerUps.enabled = factory.powerups.Length > 0;
 
 			new GameObject("DifficultyParameters").AddComponent<DifficultyParameters>();
-			new GameObject("NpcManager").AddComponent<NpcManager>();
+			new GameObject("NpcManager").AddComponent<NpcManager>().npcPrefabs = CharacterPrefabs.NpcPrefabs(prefabs);
 			new GameObject("BirdManager").AddComponent<BirdManager>();
 
 			// The air things spawners are children of their manager.

@@ -433,5 +433,39 @@ namespace Scenes
 		}
 
 		#endregion
+
+		#region decorations
+
+		/// <summary>
+		/// The decorations that dress the chunks: trees and boulders on the hills beside the road,
+		/// snow piles at the road's edge, ice on the cave walls and icicles on the ceilings.
+		/// </summary>
+		public static Decoration[] Decorations(Transform parent)
+		{
+			return new Decoration[]
+			{
+				DecorationPrefab("PineTree", 2f, parent, false, true, false, false),
+				DecorationPrefab("Boulder", 1.5f, parent, false, true, false, false),
+				DecorationPrefab("SnowPile", 1f, parent, true, false, false, false),
+				DecorationPrefab("IceCrystal", 1f, parent, false, false, true, false),
+				DecorationPrefab("Icicle", 0.5f, parent, false, false, false, true)
+			};
+		}
+
+		static Decoration DecorationPrefab(string name, float radius, Transform parent, bool onTrack, bool onHill, bool onWall, bool onCeil)
+		{
+			GameObject root = new GameObject(name);
+			root.transform.parent = parent;
+			Decoration decoration = root.AddComponent<Decoration>();
+			decoration.radius = radius;
+			decoration.placeOnTrack = onTrack;
+			decoration.placeOnHill = onHill;
+			decoration.placeOnWall = onWall;
+			decoration.placeOnCeil = onCeil;
+			CharacterPrefabs.MeshPart(name + "_Mesh", root.transform);
+			return decoration;
+		}
+
+		#endregion
 	}
 }
