@@ -30,5 +30,7 @@ public class ActWaitingVersusStart : IAction
 
     public override void Update(float dt)
     {
+		// the road below the start, for the first step of the race
+		physics.UpdateLastChunkBelowInfo();
     }
 }

@@ -9,6 +9,7 @@ using UnityEngine;
 public class DefaultTrackGenerator : TrackGenerator
 {
 	public const string PORTAL_SEGMENTS = "Portal";
+	public const string VERSUS_END = "VersusEnd";
 
 	private static DefaultTrackGenerator instance;
 
@@ -16,6 +17,7 @@ public class DefaultTrackGenerator : TrackGenerator
 	private bool portalMode;
 	private Segment lastSegment;
 	private bool startSegmentGiven;
+	private bool versusEndGiven;
 
 	public static DefaultTrackGenerator Instance
 	{
@@ -61,6 +63,7 @@ public class DefaultTrackGenerator : TrackGenerator
 		base.Reset();
 		lastSegment = null;
 		startSegmentGiven = false;
+		versusEndGiven = false;
 		portalMode = false;
 	}
 
@@ -80,6 +83,28 @@ public class DefaultTrackGenerator : TrackGenerator
 	{
 		Segment[] segments = portalMode ? LoadSegments(PORTAL_SEGMENTS, LocationType.IcyCaves) : LoadSegments(activeLocation.ToString(), activeLocation);
 		Segment selected = null;
+		if (!portalMode && GameModeManager.IsAnyVersusMode())
+		{
+			VersusData versus = MonoBehaviorSingleton<VersusManager>.Instance.CurrentVersus;
+			if (!startSegmentGiven)
+			{
+				// a versus race runs on its own track: the same for every try and for both racers of a match
+				VersusMultiplayerData match = versus as VersusMultiplayerData;
+				rnd.Init(match != null && match.matchData != null ? match.matchData.seed : versus.track.seed);
+			}
+			else if (absoluteDistance >= versus.track.length && !versusEndGiven)
+			{
+				versusEndGiven = true;
+				// the finish line across the track once the race's length is run
+				selected = CreatePlainSegment(activeLocation.ToString(), activeLocation);
+				selected.id = VERSUS_END;
+				selected.itemSets[0].items[0].itemId = ItemIds.VERSUS_END;
+				selected.itemSets[0].items[0].chunkIndex = 0;
+				selected.itemSets[0].items[0].positionOffset = Vector3.zero;
+				lastSegment = selected;
+				return selected;
+			}
+		}
 		if (!startSegmentGiven)
 		{
 			startSegmentGiven = true;

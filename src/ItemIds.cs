@@ -5,6 +5,7 @@ public static class ItemIds
 {
 	public const string PICKUP_PLACEHOLDER = "pickup";
 	public const string SKULLY = "skully";
+	public const string VERSUS_END = "versusend";
 
 	/// <summary>
 	/// The point bonuses the pickup spawner picks from.

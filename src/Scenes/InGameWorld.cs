@@ -103,12 +103,12 @@ namespace Scenes
 			ghosts.ghostSpeedNormal = new GhostAvatarRubberBandingParameters();
 			ghosts.ghostSpeedFast = new GhostAvatarRubberBandingParameters();
 			ghosts.ghostSpeedVeryFast = new GhostAvatarRubberBandingParameters();
+			VersusStages.RubberBanding(ghosts);
 			ghosts.ghostArrowPrefab = CharacterPrefabs.GhostArrowPrefab();
 			ghosts.ghostArrowPrefab.transform.parent = prefabs;
 			new GameObject("GhostRecorder").AddComponent<GhostRecorder>();
 
 			new GameObject("VersusManager").AddComponent<VersusManager>();
-			VersusStages.Fill(new GameObject("VersusListManager").AddComponent<VersusListManager>());
 			new GameObject("MobMissionManager").AddComponent<MobMissionManager>();
 			new GameObject("GameModeManager").AddComponent<GameModeManager>();
 			InGameMissions.Build();

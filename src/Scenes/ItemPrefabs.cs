@@ -50,7 +50,8 @@ namespace Scenes
 				Breakable("breakable", parent),
 				Accelerator("accelerator", parent),
 				PortalExit("portalExit", parent),
-				Crater("meteorcrater", parent)
+				Crater("meteorcrater", parent),
+				VersusStages.FinishLine(ItemIds.VERSUS_END, parent)
 			};
 			factory.pickups = new GameObject[]
 			{

@@ -26,7 +26,6 @@ namespace Scenes
 			// Singletons the menu scripts look for in the scene.
 			new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
 			new GameObject("RewardsManager").AddComponent<RewardsManager>();
-			VersusStages.Fill(new GameObject("VersusListManager").AddComponent<VersusListManager>());
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.
 			new GameObject("MainMenuMusicMgr").AddComponent<MainMenuMusicMgr>();

@@ -44,6 +44,10 @@ namespace Scenes
 
 			new GameObject("NotificationManager").AddComponent<NotificationManager>();
 			new GameObject("TapjoyActionsManager").AddComponent<TapjoyActionsManager>();
+			// The versus stages, kept across scenes: a chosen stage is still there in the run.
+			VersusListManager versus = new GameObject("VersusListManager").AddComponent<VersusListManager>();
+			versus.gameObject.AddComponent<DontDestroyOnLoad>();
+			VersusStages.Fill(versus);
 
 			new GameObject("LoadMainMenu").AddComponent<LoadScene>().sceneToLoad = "MainMenu";
 		}

@@ -6,7 +6,8 @@
  * as GetMultiplayerByVehicleAndDifficulty looks them up. Each stage is a component on its own
  * child of the manager's object. A scene builder calls Fill right after adding the manager,
  * before its Awake sorts the single player list. A single player stage's ghosts follow the
- * recordings in Resources/GhostRecordings/<the stage's id>/.
+ * recordings in Resources/GhostRecordings/<the stage's id>/: races run on that stage's track (its
+ * seed, length, vehicle and weather) and recorded as GhostRecorder records a versus match.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,13 +22,13 @@ namespace Scenes
 		public static void Fill(VersusListManager manager)
 		{
 			VersusSinglePlayerData stage1 = SinglePlayer(manager, 1, VersusRequirementType.PlayerLevel, 0);
-			stage1.track = Track(101, 1500, VehicleType.None, WeatherType.None, 0);
+			stage1.track = Track(3, 400, VehicleType.None, WeatherType.None, 0);
 			SetReward(stage1.reward1, RewardsManager.RewardType.Bucks, 0, 5);
 			SetReward(stage1.reward2, RewardsManager.RewardType.Skullies, 0, 250);
 			stage1.ghosts = new GhostAvatarDescription[] { Ghost(2, 4200, 4000, RubberBandingSpeed.SLOW) };
 
 			VersusSinglePlayerData stage2 = SinglePlayer(manager, 2, VersusRequirementType.PlayerLevel, 3);
-			stage2.track = Track(202, 2000, VehicleType.None, WeatherType.Blizzard, 1);
+			stage2.track = Track(12, 500, VehicleType.None, WeatherType.Blizzard, 1);
 			SetReward(stage2.reward1, RewardsManager.RewardType.ShopItem, 4001, 1);
 			SetReward(stage2.reward2, RewardsManager.RewardType.Skullies, 0, 400);
 			stage2.ghosts = new GhostAvatarDescription[] {
@@ -36,7 +37,7 @@ namespace Scenes
 			};
 
 			VersusSinglePlayerData stage3 = SinglePlayer(manager, 3, VersusRequirementType.SnowmobileLevel, 1);
-			stage3.track = Track(303, 2500, VehicleType.Snowmobile, WeatherType.Lightning, 1);
+			stage3.track = Track(23, 600, VehicleType.Snowmobile, WeatherType.Lightning, 1);
 			SetReward(stage3.reward1, RewardsManager.RewardType.Scarf, 4301, 1);
 			SetReward(stage3.reward2, RewardsManager.RewardType.Bucks, 0, 2);
 			stage3.ghosts = new GhostAvatarDescription[] {
@@ -66,6 +67,51 @@ namespace Scenes
 				}
 			}
 			manager.multiPlayerVersus = races.ToArray();
+		}
+
+		/// <summary>
+		/// The ghosts' rubber banding by RubberBandingSpeed: how much faster or slower than its
+		/// recording a ghost plays at the start, ahead of the player and behind (close, near, far).
+		/// </summary>
+		public static void RubberBanding(GhostManager ghosts)
+		{
+			ghosts.ghostSpeedVerySlow = Speed(0.9f, 0.7f, 0.6f, 0.5f, 0.9f, 1f, 1.1f);
+			ghosts.ghostSpeedSlow = Speed(1f, 0.85f, 0.75f, 0.6f, 1f, 1.1f, 1.25f);
+			ghosts.ghostSpeedNormal = Speed(1.25f, 0.9f, 0.75f, 0.5f, 1.1f, 1.25f, 1.5f);
+			ghosts.ghostSpeedFast = Speed(1.3f, 1f, 0.9f, 0.75f, 1.2f, 1.35f, 1.6f);
+			ghosts.ghostSpeedVeryFast = Speed(1.4f, 1.05f, 0.95f, 0.8f, 1.3f, 1.5f, 1.75f);
+		}
+
+		static GhostAvatarRubberBandingParameters Speed(float startup, float closeAhead, float nearAhead, float farAhead, float closeBehind, float nearBehind, float farBehind)
+		{
+			GhostAvatarRubberBandingParameters p = new GhostAvatarRubberBandingParameters();
+			p.startupSpeedMultiplier = startup;
+			p.closeAheadSpeedMultiplier = closeAhead;
+			p.nearAheadSpeedMultiplier = nearAhead;
+			p.farAheadSpeedMultiplier = farAhead;
+			p.closeBehindSpeedMultiplier = closeBehind;
+			p.nearBehindSpeedMultiplier = nearBehind;
+			p.farBehindSpeedMultiplier = farBehind;
+			return p;
+		}
+
+		/// <summary>The finish line: a trigger across the whole track, its renderers hidden while playing.</summary>
+		public static GameObject FinishLine(string id, Transform parent)
+		{
+			GameObject go = new GameObject(id);
+			go.transform.parent = parent;
+			ItemVersusEnd item = go.AddComponent<ItemVersusEnd>();
+			item.itemId = id;
+			item.itemType = ItemType.Default;
+			item.particleSystems = new ParticleSystem[0];
+			CharacterPrefabs.MeshPart(id + "_Mesh", go.transform);
+			go.layer = LayerConstants.LAYER_PICKUPS;
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = new Vector3(60f, 30f, 2f);
+			box.center = new Vector3(0f, 10f, 0f);
+			box.isTrigger = true;
+			item.colliders = new Collider[] { box };
+			return go;
 		}
 
 		private static VersusSinglePlayerData SinglePlayer(VersusListManager manager, int stageNumber, VersusRequirementType requirement, int value)
