@@ -31,7 +31,6 @@ namespace Scenes
 			levelUp.achievements = levelUp.achievementsAndroid = new string[0];
 			levelUp.achievementLevels = new int[0];
 			new GameObject("RewardsManager").AddComponent<RewardsManager>().LevelUpRewards = LevelUpRewards.List();
-			VersusStages.Fill(new GameObject("VersusListManager").AddComponent<VersusListManager>());
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.
 			new GameObject("MainMenuMusicMgr").AddComponent<MainMenuMusicMgr>();
