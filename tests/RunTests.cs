@@ -41,11 +41,11 @@ namespace Tests
 			return all.ToArray();
 		}
 
-		// riding into the side until the last life is lost, trying to resurrect every second
+		// braking until the reaper has taken the last life, trying to resurrect every second
 		static string[] DieAndTapResurrect(int seconds)
 		{
 			string[] c = new string[1 + seconds * 2];
-			c[0] = "axis Horizontal 1";
+			c[0] = "key Z down";
 			for (int i = 0; i < seconds; i++)
 			{
 				c[1 + i * 2] = "frames 60";
@@ -56,6 +56,17 @@ namespace Tests
 
 		// a tap anywhere on the screen
 		static readonly string[] TapScreen = { "key Mouse0 down", "frames 1", "key Mouse0 up", "frames 60" };
+
+		// A new data folder where the reaper's one-time warning was seen in an earlier run, so its popup
+		// doesn't stop the run.
+		static string GrimmySeen()
+		{
+			string data = HostProcess.NewDataFolder();
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
+			PlayerPrefs.Save();
+			return data;
+		}
 
 		// What the start on that folder saved, read as the game reads it; the player didn't sign in, so
 		// the progress is kept under the key of no player.
@@ -115,8 +126,8 @@ namespace Tests
 		[Fact]
 		public void TheEndOfARunOffersResurrectThenShowsTheResultsAndKeepsTheHighscore()
 		{
-			string data = HostProcess.NewDataFolder();
-			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", DieAndTapResurrect(60),
+			string data = GrimmySeen();
+			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, DieAndTapResurrect(50),
 				"screen", "tap No", "frames 300", "screen", TapScreen, TapScreen, "tap OK", "frames 60", "screen",
 				"tap MainMenu", "frames 400", "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
@@ -136,11 +147,12 @@ namespace Tests
 		[Fact]
 		public void EnoughBucksResurrectTheRider()
 		{
-			string data = HostProcess.NewDataFolder();
+			string data = GrimmySeen();
 			GameData gd = Saved(data);
 			gd.PlayerHardCash = 10;
 			Save(data, gd);
-			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", DieAndTapResurrect(36), "screen",
+			// the resurrected rider has the reaper far behind it again for some 10 s
+			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, DieAndTapResurrect(38), "key Z up", "screen",
 				"tap Pause", "frames 2", "tap MainMenu", "frames 400", "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
 
@@ -168,8 +180,8 @@ namespace Tests
 		[Fact]
 		public void TheSkulliesOfARunAreKeptForTheNextStart()
 		{
-			string data = HostProcess.NewDataFolder();
-			string run = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 480", "axis Horizontal 1", "frames 3000",
+			string data = GrimmySeen();
+			string run = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 600", "key Z down", "frames 3000",
 				"screen", TapScreen, TapScreen, "tap OK", "frames 60", "tap MainMenu", "frames 400", "quit")));
 			string later = HostProcess.Run(data, HostProcess.FromMenu("screen", "quit"));
 
