@@ -292,6 +292,7 @@ namespace Scenes
 
 			GUI3DPopup error = SceneParts.Popup(popups, "Error", "Error", string.Empty);
 			SceneParts.PopupButton(error, "OK", Result.OK, 0f);
+			MobScreens.InGamePopups(popups);
 		}
 	}
 }

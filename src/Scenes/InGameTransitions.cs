@@ -120,7 +120,12 @@ namespace Scenes
 
 		void OnChangeState(string state)
 		{
-			if (state == "Hud" && PauseManager.Pause && System.Array.IndexOf(new[] { "InGameMenu", "MobInGameMenu", "VersusInGameMenu" }, lastState) >= 0)
+			// the mob's description, shown paused before the run, lets the run start at once
+			if (state == "Hud" && PauseManager.Pause && lastState == "MobDescription")
+			{
+				MonoBehaviorSingleton<PauseManager>.Instance.SetPause(false);
+			}
+			else if (state == "Hud" && PauseManager.Pause && System.Array.IndexOf(new[] { "InGameMenu", "MobInGameMenu", "VersusInGameMenu" }, lastState) >= 0)
 			{
 				MonoBehaviorSingleton<PauseManager>.Instance.ResumeWithCountDown();
 			}

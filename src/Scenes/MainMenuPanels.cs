@@ -2,7 +2,7 @@
  * The GUI3D panels of the main menu, one per state of MainMenuTransitions, each named as its
  * state, with the buttons that fire the transitions out of it. The shop panels (Shop,
  * HardCashShop and the customization screens SelectCharacter/Hat/Scarf/Snowboard) are in
- * MainMenuShop.cs; the leaderboard, versus and mob panels get only their Back button here.
+ * MainMenuShop.cs; the leaderboard and versus panels get only their Back button here, the mob panel is in MobScreens.cs.
  */
 using UnityEngine;
 
@@ -32,7 +32,7 @@ namespace Scenes
 			BackOnly(root, camera, "MissionStatus", null, null, null, null);
 			CheatConsole(root, camera);
 			BackOnly(root, camera, "Leaderboard", null, null, null, null);
-			BackOnly(root, camera, "Mob", "Play", "LoadInGame", null, null);
+			MobScreens.MainMenuPanel(root, camera);
 			BackOnly(root, camera, "Versus", "Play", "LoadInGame", null, null);
 			SelectCharacter(root, camera);
 			SelectGear(root, camera, "SelectHat", "Hat");
@@ -85,7 +85,7 @@ namespace Scenes
 			LeaderboardsButton achievements = SceneParts.Button(panel, "Achievements", null, -200f, 120f).gameObject.AddComponent<LeaderboardsButton>();
 			achievements.OpenType = LeaderboardsButton.Tab.Achievements;
 			achievements.checkFacebook = false;
-			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "Mob", "GoMob", 420f, 120f);
+			SceneParts.Button(panel, "Mob", null, 420f, 120f).gameObject.AddComponent<QueryMobsButton>();
 			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "Versus", "GoVersus", 420f, 20f);
 			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "MoreGames", "GoMoreGames", -420f, 20f);
 			SceneParts.Button<GUI3DButtonActivateTransitions>(panel, "Credits", "LoadCredits", -420f, -80f);

@@ -52,9 +52,8 @@ namespace Scenes
 			offerWall.gameObject.AddComponent<OfferWallReward>().Reward = SceneParts.Text(offerWall.transform, "Reward", string.Empty, new Vector3(0f, -20f, -1f));
 			SceneParts.PopupButton(offerWall, "OK", Result.OK, 0f);
 
-			// FinishedMobsManager's note; its contents belong to the mob screens.
-			GUI3DPopup mobFinished = SceneParts.Popup(popups, "MobFinished", "Mob finished", string.Empty);
-			SceneParts.PopupButton(mobFinished, "OK", Result.OK, 0f);
+			// FinishedMobsManager's note, the next mob's time, the sign-in question.
+			MobScreens.MainMenuPopups(popups);
 
 			SelectDifficulty(popups);
 			Shop(popups);

@@ -38,6 +38,8 @@ namespace Scenes
 			solnoLio.AddComponent<SolnoLioStartupQuery>();
 			solnoLio.AddComponent<StartupInfoManager>();
 			solnoLio.AddComponent<SolnoLioPlayerInfoManager>();
+			// Runs the mob requests (token, start-up query, mob status) each frame.
+			new GameObject("FredMobManager").AddComponent<FredMobManager>();
 
 			// Syncs the GameData with the cloud every few minutes while the cloud is on.
 			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();

@@ -1,5 +1,6 @@
 // Stand-in for the game's backend startup service and its mob events: issues the devices' tokens,
-// answers the startup query from the server's data file Server/startup.json (beside the built assembly)
+// answers the startup query from the server's data file startup.json (in the BACKEND_DATA folder, else
+// Server/startup.json beside the built assembly)
 // and counts the players' qualifying mob runs. Requests, by "action", answered "[res]TEXT[/res]" or
 // "[err]REASON[/err]"; "dt" = fields joined by dots and, for all but get_token, a check value
 // (base64 of the game's Hasher output over the fields before it; verified), texts in base64:
@@ -284,7 +285,7 @@ namespace Server
 			{
 				path = null;
 				string here = Path.GetDirectoryName(typeof(StartupService).Assembly.Location);
-				foreach (string folder in new[] { here, AppContext.BaseDirectory })
+				foreach (string folder in new[] { Environment.GetEnvironmentVariable("BACKEND_DATA"), here, AppContext.BaseDirectory })
 				{
 					if (string.IsNullOrEmpty(folder)) continue;
 					foreach (string candidate in new[] { Path.Combine(folder, "Server", FILE_NAME), Path.Combine(folder, FILE_NAME) })
