@@ -319,6 +319,7 @@ namespace Scenes
 			// The reaper's first close call (ReaperManager): the run waits, paused, until OK.
 			GUI3DPopup grimmy = SceneParts.Popup(popups, "GrimmyRush", "Run faster", "Sprint to gain distance on the reaper.");
 			SceneParts.PopupButton(grimmy, "OK", Result.OK, 0f);
+			MobScreens.InGamePopups(popups);
 		}
 	}
 }
