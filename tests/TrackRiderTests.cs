@@ -4,6 +4,7 @@
 // back, and without one the run ends.
 using System.Globalization;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -41,6 +42,16 @@ namespace Tests
 			Match m = Regex.Match(screen, @"(?m)^rider: .*?\b" + name + @" ([0-9.-]+)");
 			Assert.True(m.Success, screen);
 			return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
+		}
+
+		// a data folder whose next run is the second one, so that the first run's free shield is gone
+		static string SecondPlayFolder()
+		{
+			string data = HostProcess.NewDataFolder();
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			PlayerPrefs.SetInt("PlaysCount", 1);
+			PlayerPrefs.Save();
+			return data;
 		}
 
 		[Fact]
@@ -103,6 +114,46 @@ namespace Tests
 			// caught again without a life: the run ends
 			Assert.Equal("DEAD", State(s[6]));
 			Assert.Matches(@"gui: (Resurrect|Result)", s[6]);
+		}
+
+		[Fact]
+		public void AnObstacleKnocksTheRiderBackATrapKillsItAndALifeBringsItBack()
+		{
+			// in the caves, a touch of the stick sends the rider into a stalagmite
+			string[] s = HostProcess.Screens(HostProcess.Run(SecondPlayFolder(), Ride("tap PlayCaves",
+				"frames 440", "axis Horizontal 1", "frames 7", "axis Horizontal 0", "frames 160", "screen", "frames 20", "screen", "frames 10", "screen", "quit")));
+			Assert.Equal("SLIDING", State(s[1]));
+			Assert.Equal("HIT_WALL", State(s[2]));
+			// thrown back: it makes no headway while the bounce lasts, and it has lost its speed
+			Assert.Equal("HIT_WALL", State(s[3]));
+			Assert.Equal(Rider(s[2], "travelled"), Rider(s[3], "travelled"), 0);
+			Assert.True(Rider(s[3], "speed") < Rider(s[1], "speed") - 5f, "speed " + Rider(s[1], "speed") + " -> " + Rider(s[3], "speed"));
+			// the wall hit brings the reaper closer
+			Assert.True(Rider(s[2], "reaper") < Rider(s[1], "reaper") - 10f);
+
+			// a lighter touch sends it onto a penguin: without a shield it dies, and its life brings it back
+			s = HostProcess.Screens(HostProcess.Run(SecondPlayFolder(), Ride("tap PlayCaves",
+				"frames 440", "axis Horizontal 1", "frames 2", "axis Horizontal 0", "frames 30", "screen", "frames 100", "screen", "frames 300", "screen", "quit")));
+			Assert.Equal("SLIDING", State(s[1]));
+			Assert.Equal(0f, Rider(s[1], "shields"));
+			Assert.Equal("DEAD", State(s[2]));
+			Assert.Contains("gui: LifeLost", s[2]);
+			Assert.Equal("SLIDING", State(s[3]));
+			Assert.Contains("gui: Hud", s[3]);
+			Assert.Equal(0f, Rider(s[3], "lives"));
+			Assert.True(Rider(s[3], "travelled") > Rider(s[2], "travelled"));
+		}
+
+		[Fact]
+		public void NpcRidersRideAheadAndASprintingRiderSmashesThem()
+		{
+			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+				"frames 540", "key X down", "frames 60", "screen", "frames 210", "screen", "quit")));
+			var before = Track(s[1]);
+			Assert.Matches(@"\w+:(SLIDING|JUMPING):\+\d+", before.npcs);
+			var after = Track(s[2]);
+			Assert.Matches(@"\w+:DEAD:", after.npcs);
+			Assert.True(Rider(s[2], "score") > Rider(s[1], "score") + 100f, "score " + Rider(s[1], "score") + " -> " + Rider(s[2], "score"));
 		}
 	}
 }
