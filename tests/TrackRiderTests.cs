@@ -1,7 +1,8 @@
 // Issues 5 and 6: the track and the rider. The track of the hills and of the caves is built ahead of
 // the rider and recycled behind it, with items near the rider; the rider slides, jumps, double jumps,
 // steers, brakes and sprints; the reaper closes in on a braking rider and kills it, a life brings it
-// back, and without one the run ends.
+// back, and without one the run ends; obstacles knock it back and traps kill it; skullies and point
+// bonuses add to its counters; NPC riders ride ahead of it and are smashed.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -154,6 +155,23 @@ namespace Tests
 			var after = Track(s[2]);
 			Assert.Matches(@"\w+:DEAD:", after.npcs);
 			Assert.True(Rider(s[2], "score") > Rider(s[1], "score") + 100f, "score " + Rider(s[1], "score") + " -> " + Rider(s[2], "score"));
+		}
+
+		[Fact]
+		public void SkulliesAndPointsAddToTheRunsCounters()
+		{
+			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+				"frames 60", "screen", "frames 1400", "screen", "quit")));
+			// the HUD's plain numbers: the score first, then the distance, and the skullies fourth
+			MatchCollection hud = Regex.Matches(s[2], @"(?m)^text: ([0-9]+)\r?$");
+			Assert.Equal(0f, Rider(s[1], "skullies"));
+			Assert.True(Rider(s[2], "skullies") > 0f);
+			Assert.Equal(Rider(s[2], "skullies").ToString(CultureInfo.InvariantCulture), hud[3].Groups[1].Value);
+			// a point bonus was picked up: its value shows and is in the score beside the distance's share
+			Match bonus = Regex.Match(s[2], @"(?m)^text: \+([0-9]+)\r?$");
+			Assert.True(bonus.Success, s[2]);
+			Assert.True(Rider(s[2], "score") >= int.Parse(bonus.Groups[1].Value) + Rider(s[2], "travelled") / 5f);
+			Assert.Equal(Rider(s[2], "score").ToString(CultureInfo.InvariantCulture), hud[0].Groups[1].Value);
 		}
 	}
 }
