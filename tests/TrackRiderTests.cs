@@ -55,6 +55,21 @@ namespace Tests
 			return data;
 		}
 
+		// a data folder whose player has bought the stomp
+		static string StompFolder()
+		{
+			string data = HostProcess.NewDataFolder();
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			GameData gd = new FF_GameData();
+			gd.Load();
+			gd.AddItemsWithoutCounting(109, 0, 1);
+			gd.Save();
+			// saved under the signed-in player's key here; the run, signed in to nothing, reads the plain one
+			PlayerPrefs.SetString("GameData", PlayerPrefs.GetString("GameData_" + Social.localUser.id));
+			PlayerPrefs.Save();
+			return data;
+		}
+
 		[Fact]
 		public void TheTrackIsBuiltAheadAndRecycledInTheHillsAndTheCaves()
 		{
@@ -75,15 +90,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheRiderJumpsDoubleJumpsSteersBrakesAndSprints()
+		public void TheRiderJumpsDoubleJumpsSteersBrakesSprintsAndStomps()
 		{
-			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+			string[] s = HostProcess.Screens(HostProcess.Run(StompFolder(), Ride("tap PlayHills",
 				"frames 120", "screen",
 				"key X down", "frames 3", "screen", "key X up", "frames 15",
 				"key X down", "frames 3", "screen", "key X up", "frames 100", "screen",
 				"axis Horizontal -1", "frames 30", "screen", "axis Horizontal 0",
 				"key Z down", "frames 30", "screen", "key Z up",
-				"key X down", "frames 120", "screen", "quit")));
+				"key X down", "frames 120", "screen", "key X up", "frames 60",
+				"key X down", "frames 3", "key X up", "frames 5", "key Z down", "frames 3", "screen", "key Z up", "frames 90", "screen", "quit")));
 
 			Assert.Equal("SLIDING", State(s[1]));
 			Assert.Equal("JUMPING", State(s[2]));
@@ -95,6 +111,9 @@ namespace Tests
 			Assert.True(Rider(s[6], "speed") < Rider(s[4], "speed"));
 			Assert.Equal("SPRINTING", State(s[7]));
 			Assert.True(Rider(s[7], "speed") > Rider(s[4], "speed"), "sprint speed " + Rider(s[7], "speed"));
+			// the bought stomp: braking in the air stomps down
+			Assert.Equal("STOMPING", State(s[8]));
+			Assert.Equal("SLIDING", State(s[9]));
 		}
 
 		[Fact]
