@@ -1,9 +1,11 @@
 // Issues 5 and 6: the track and the rider. The track of the hills and of the caves is built ahead of
 // the rider and recycled behind it, with items near the rider; the rider slides, jumps, double jumps,
 // steers, brakes and sprints; the reaper closes in on a braking rider and kills it, a life brings it
-// back, and without one the run ends.
+// back, and without one the run ends; obstacles knock it back and traps kill it; skullies and point
+// bonuses add to its counters; NPC riders ride ahead of it and are smashed.
 using System.Globalization;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -43,6 +45,31 @@ namespace Tests
 			return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
 		}
 
+		// a data folder whose next run is the second one, so that the first run's free shield is gone
+		static string SecondPlayFolder()
+		{
+			string data = HostProcess.NewDataFolder();
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			PlayerPrefs.SetInt("PlaysCount", 1);
+			PlayerPrefs.Save();
+			return data;
+		}
+
+		// a data folder whose player has bought the stomp
+		static string StompFolder()
+		{
+			string data = HostProcess.NewDataFolder();
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			GameData gd = new FF_GameData();
+			gd.Load();
+			gd.AddItemsWithoutCounting(109, 0, 1);
+			gd.Save();
+			// saved under the signed-in player's key here; the run, signed in to nothing, reads the plain one
+			PlayerPrefs.SetString("GameData", PlayerPrefs.GetString("GameData_" + Social.localUser.id));
+			PlayerPrefs.Save();
+			return data;
+		}
+
 		[Fact]
 		public void TheTrackIsBuiltAheadAndRecycledInTheHillsAndTheCaves()
 		{
@@ -63,15 +90,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheRiderJumpsDoubleJumpsSteersBrakesAndSprints()
+		public void TheRiderJumpsDoubleJumpsSteersBrakesSprintsAndStomps()
 		{
-			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+			string[] s = HostProcess.Screens(HostProcess.Run(StompFolder(), Ride("tap PlayHills",
 				"frames 120", "screen",
 				"key X down", "frames 3", "screen", "key X up", "frames 15",
 				"key X down", "frames 3", "screen", "key X up", "frames 100", "screen",
 				"axis Horizontal -1", "frames 30", "screen", "axis Horizontal 0",
 				"key Z down", "frames 30", "screen", "key Z up",
-				"key X down", "frames 120", "screen", "quit")));
+				"key X down", "frames 120", "screen", "key X up", "frames 60",
+				"key X down", "frames 3", "key X up", "frames 5", "key Z down", "frames 3", "screen", "key Z up", "frames 90", "screen", "quit")));
 
 			Assert.Equal("SLIDING", State(s[1]));
 			Assert.Equal("JUMPING", State(s[2]));
@@ -83,6 +111,9 @@ namespace Tests
 			Assert.True(Rider(s[6], "speed") < Rider(s[4], "speed"));
 			Assert.Equal("SPRINTING", State(s[7]));
 			Assert.True(Rider(s[7], "speed") > Rider(s[4], "speed"), "sprint speed " + Rider(s[7], "speed"));
+			// the bought stomp: braking in the air stomps down
+			Assert.Equal("STOMPING", State(s[8]));
+			Assert.Equal("SLIDING", State(s[9]));
 		}
 
 		[Fact]
@@ -103,6 +134,63 @@ namespace Tests
 			// caught again without a life: the run ends
 			Assert.Equal("DEAD", State(s[6]));
 			Assert.Matches(@"gui: (Resurrect|Result)", s[6]);
+		}
+
+		[Fact]
+		public void AnObstacleKnocksTheRiderBackATrapKillsItAndALifeBringsItBack()
+		{
+			// in the caves, a touch of the stick sends the rider into a stalagmite
+			string[] s = HostProcess.Screens(HostProcess.Run(SecondPlayFolder(), Ride("tap PlayCaves",
+				"frames 440", "axis Horizontal 1", "frames 7", "axis Horizontal 0", "frames 160", "screen", "frames 20", "screen", "frames 10", "screen", "quit")));
+			Assert.Equal("SLIDING", State(s[1]));
+			Assert.Equal("HIT_WALL", State(s[2]));
+			// thrown back: it makes no headway while the bounce lasts, and it has lost its speed
+			Assert.Equal("HIT_WALL", State(s[3]));
+			Assert.Equal(Rider(s[2], "travelled"), Rider(s[3], "travelled"), 0);
+			Assert.True(Rider(s[3], "speed") < Rider(s[1], "speed") - 5f, "speed " + Rider(s[1], "speed") + " -> " + Rider(s[3], "speed"));
+			// the wall hit brings the reaper closer
+			Assert.True(Rider(s[2], "reaper") < Rider(s[1], "reaper") - 10f);
+
+			// a lighter touch sends it onto a penguin: without a shield it dies, and its life brings it back
+			s = HostProcess.Screens(HostProcess.Run(SecondPlayFolder(), Ride("tap PlayCaves",
+				"frames 440", "axis Horizontal 1", "frames 2", "axis Horizontal 0", "frames 30", "screen", "frames 100", "screen", "frames 300", "screen", "quit")));
+			Assert.Equal("SLIDING", State(s[1]));
+			Assert.Equal(0f, Rider(s[1], "shields"));
+			Assert.Equal("DEAD", State(s[2]));
+			Assert.Contains("gui: LifeLost", s[2]);
+			Assert.Equal("SLIDING", State(s[3]));
+			Assert.Contains("gui: Hud", s[3]);
+			Assert.Equal(0f, Rider(s[3], "lives"));
+			Assert.True(Rider(s[3], "travelled") > Rider(s[2], "travelled"));
+		}
+
+		[Fact]
+		public void NpcRidersRideAheadAndASprintingRiderSmashesThem()
+		{
+			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+				"frames 540", "key X down", "frames 60", "screen", "frames 210", "screen", "quit")));
+			var before = Track(s[1]);
+			Assert.Matches(@"\w+:(SLIDING|JUMPING):\+\d+", before.npcs);
+			var after = Track(s[2]);
+			Assert.Matches(@"\w+:DEAD:", after.npcs);
+			Assert.True(Rider(s[2], "score") > Rider(s[1], "score") + 100f, "score " + Rider(s[1], "score") + " -> " + Rider(s[2], "score"));
+		}
+
+		[Fact]
+		public void SkulliesAndPointsAddToTheRunsCounters()
+		{
+			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+				"frames 60", "screen", "frames 1400", "screen", "quit")));
+			// the HUD's plain numbers: the score first, then the distance, and the skullies fourth
+			MatchCollection hud = Regex.Matches(s[2], @"(?m)^text: ([0-9]+)\r?$");
+			Assert.Equal(0f, Rider(s[1], "skullies"));
+			Assert.True(Rider(s[2], "skullies") > 0f);
+			Assert.Equal(Rider(s[2], "skullies").ToString(CultureInfo.InvariantCulture), hud[3].Groups[1].Value);
+			// a point bonus was picked up: its value shows and is in the score beside the distance's share
+			Match bonus = Regex.Match(s[2], @"(?m)^text: \+([0-9]+)\r?$");
+			Assert.True(bonus.Success, s[2]);
+			Assert.True(Rider(s[2], "score") >= int.Parse(bonus.Groups[1].Value) + Rider(s[2], "travelled") / 5f);
+			Assert.Equal(Rider(s[2], "score").ToString(CultureInfo.InvariantCulture), hud[0].Groups[1].Value);
 		}
 	}
 }
