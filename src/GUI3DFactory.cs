@@ -33,7 +33,8 @@ public class GUI3DFactory
 
 	/// <summary>
 	/// An instance of prefab made a child of the page slider, returning its T component; null
-	/// when the prefab has no T. The caller fills the item in.
+	/// when the prefab has no T. The instance is inactive: its scripts wake when the page slider's
+	/// AddItem shows it, after the caller has filled the item in.
 	/// </summary>
 	public static T CreatePageSliderItem<T>(GameObject prefab, GUI3DPageSlider pageSlider) where T : GUI3DObject
 	{
@@ -41,7 +42,10 @@ public class GUI3DFactory
 		{
 			return null;
 		}
+		bool active = prefab.activeSelf;
+		prefab.SetActive(false);
 		GameObject go = (GameObject)Object.Instantiate(prefab);
+		prefab.SetActive(active);
 		go.name = prefab.name;
 		if (pageSlider != null)
 		{

@@ -43,6 +43,7 @@ public class GUI3DPageSlider : GUI3DInteractiveObject
 		}
 		items.Add(item);
 		Layout();
+		item.gameObject.SetActive(true);
 		ResetVisibility();
 	}
 

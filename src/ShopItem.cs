@@ -1029,7 +1029,11 @@ public class ShopItem : ShopPageSliderItem
 	{
 		if(result == GUI3DPopupManager.PopupResult.Yes)
 		{
-			if (Loader.GetLevel() == "MainMenu" || !(MobMissionManager.IsAvailable()) || !(MobMissionManager.Instance.IsMobActive))
+			if (!Item.Purchased && !MonoBehaviorSingletonCreate<Shop>.Instance.Purchase(Item.Id))
+			{
+				GUI3DPopupManager.Instance.ShowPopup(NotEnoughMoneyPopup, OnCloseNotEnoughMoney);
+			}
+			else if (Loader.GetLevel() == "MainMenu" || !(MobMissionManager.IsAvailable()) || !(MobMissionManager.Instance.IsMobActive))
 			{
 				if (Item.Equippable && this.EquipOnBuy && Item.Purchased)
 				{

@@ -95,9 +95,13 @@ namespace Scenes
 			purchased.gameObject.AddComponent<PurchasedItemPopup>();
 			SceneParts.PopupButton(purchased, "OK", Result.OK, 0f);
 
-			// DailyOfferButton's popup: Yes uses the offer's item once it is bought.
+			// DailyOfferButton's popup: Yes buys the offer's item at its sale price, then uses it.
 			GUI3DPopup dailyOffer = SceneParts.Popup(popups, "DailyOffer", "Daily offer", string.Empty);
 			dailyOffer.Icon = SceneParts.Child(dailyOffer.transform, "Icon", new Vector3(-200f, 40f, -1f)).AddComponent<GUI3DObject>();
+			BuyPopup buyOffer = dailyOffer.gameObject.AddComponent<BuyPopup>();
+			buyOffer.Price = SceneParts.Text(dailyOffer.transform, "Price", string.Empty, new Vector3(40f, -60f, -1f));
+			buyOffer.BuyOnYes = true;
+			buyOffer.NotEnoughMoneyPopup = ShopPrefabs.NotEnoughMoneyPopup;
 			SceneParts.PopupButton(dailyOffer, "Yes", Result.Yes, -150f);
 			SceneParts.PopupButton(dailyOffer, "No", Result.No, 150f);
 		}

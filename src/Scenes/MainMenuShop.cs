@@ -171,17 +171,15 @@ namespace Scenes
 			turnPage.PageSlider = slider;
 		}
 
-		/// <summary>The player's skullies and bucks, counted up when the panel shows.</summary>
+		/// <summary>The player's skullies and bucks, following each change (a purchase).</summary>
 		static void Money(Transform panel)
 		{
 			SceneParts.Text(panel, "SkulliesLabel", "Skullies:", new Vector3(-200f, 320f, 0f));
 			GUI3DText skullies = SceneParts.Text(panel, "Skullies", string.Empty, new Vector3(-100f, 320f, 0f));
-			skullies.gameObject.AddComponent<ValueCounterGUI>();
-			skullies.gameObject.AddComponent<TotalSkulliesCounter>();
+			skullies.gameObject.AddComponent<PlayerSkullies>().Type = PlayerSkullies.CashType.Soft;
 			SceneParts.Text(panel, "BucksLabel", "Bucks:", new Vector3(100f, 320f, 0f));
 			GUI3DText bucks = SceneParts.Text(panel, "Bucks", string.Empty, new Vector3(200f, 320f, 0f));
-			bucks.gameObject.AddComponent<ValueCounterGUI>();
-			bucks.gameObject.AddComponent<TotalBucksCounter>();
+			bucks.gameObject.AddComponent<PlayerSkullies>().Type = PlayerSkullies.CashType.Hard;
 		}
 
 		static void SelectCharacter(Transform root, Camera camera)

@@ -71,11 +71,12 @@ namespace Scenes
 			item.HardCashIcon = Part(t, "HardCashIcon", -60f, -80f);
 			item.HardCashPrice = SceneParts.Text(t, "HardCashPrice", string.Empty, new Vector3(20f, -80f, -1f));
 
-			item.UseBackground = Part(t, "UseBackground", 0f, -80f);
-			item.UnequipBackground = Part(t, "UnequipBackground", 0f, -80f);
-			item.SelectBackground = Part(t, "SelectBackground", 0f, -80f);
-			item.EquippedBackground = Part(t, "EquippedBackground", 0f, -80f);
-			item.SelectedBackground = Part(t, "SelectedBackground", 0f, -80f);
+			// The state backgrounds say what they stand for, in place of their art; the entry shows them.
+			item.UseBackground = Labelled(Part(t, "UseBackground", 0f, -80f), "Use");
+			item.UnequipBackground = Labelled(Part(t, "UnequipBackground", 0f, -80f), "Unequip");
+			item.SelectBackground = Labelled(Part(t, "SelectBackground", 0f, -80f), "Select");
+			item.EquippedBackground = Labelled(Part(t, "EquippedBackground", 0f, -80f), "Equipped");
+			item.SelectedBackground = Labelled(Part(t, "SelectedBackground", 0f, -80f), "Selected");
 			item.ComingSoon = Part(t, "ComingSoon", 0f, 0f);
 			item.EquippedFrame = Frame(t, "EquippedFrame");
 			item.SelectedFrame = Frame(t, "SelectedFrame");
@@ -169,6 +170,13 @@ namespace Scenes
 		{
 			GUI3DObject part = SceneParts.Child(parent, name, new Vector3(x, y, -1f)).AddComponent<GUI3DObject>();
 			part.ObjectSize = new Vector2(40f, 40f);
+			return part;
+		}
+
+		static GUI3DObject Labelled(GUI3DObject part, string label)
+		{
+			SceneParts.Text(part.transform, "Label", label, Vector3.back);
+			part.SetVisible(false);
 			return part;
 		}
 

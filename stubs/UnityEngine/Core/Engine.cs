@@ -450,6 +450,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.started || !mb.enabledFlag || mb.isDestroyed || !mb.go.activeInHierarchy) continue;
+				// one whose Destroy is already due (called while its scene was built) never starts
+				if (destroyQueue.Any(p => p.Key == mb && p.Value < 0f)) continue;
 				mb.started = true;
 				MethodInfo m = FindMethod(mb.GetType(), "Start", 0);
 				if (m == null) continue;
