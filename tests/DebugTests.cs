@@ -84,7 +84,10 @@ namespace Tests
 		{
 			string backend = HostProcess.NewDataFolder();
 			string data = HostProcess.NewDataFolder();
-			string output = HostProcess.RunWithBackend(data, backend, HostProcess.FromMenu(Commands(ToConsole, new[] { "screen",
+			// signed in, with the cloud on, so that the game data's Write to Server reaches the backend
+			string output = HostProcess.RunWithBackend(data, backend, Commands(
+				new[] { "frames 300", "tap Login", "frames 200", "tap Options", "frames 60", "tap Cloud", "frames 120", "tap Back", "frames 60" },
+				ToConsole, new[] { "screen",
 				// GameDataTest: both game data, one press each
 				"gui Initialize", "gui Initialize", "frames 2", "screen",
 				"gui Load", "gui Load", "gui Save", "gui Save", "gui Write to Server", "gui Write to Server", "gui Sync", "gui Sync",
@@ -94,7 +97,7 @@ namespace Tests
 				"gui Add Leaderboard", "frames 2", "gui Save", "frames 60", "screen",
 				"gui Close", "frames 2", "gui List Leaderboards", "frames 60",
 				// the player records, the session, the item buys and device of SolnoLio, the receipt
-				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600", "screen", "quit" })));
+				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600", "screen", "quit" }));
 			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("gui: CheatConsole (state CheatConsole)", s[1]);
@@ -107,9 +110,11 @@ namespace Tests
 			// initialised: both show their Load, Save, Write to Server and Sync
 			Assert.DoesNotContain("button: Initialize", s[2]);
 			Assert.Equal(2, Regex.Matches(s[2], @"button: Write to Server\r?\n").Count);
-			// the save of a game data with no name, kept in the player prefs
+			// the save, kept in the player prefs under the signed-in player, and the write to the server
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
-			Assert.NotEqual("", PlayerPrefs.GetString("GameData"));
+			Assert.NotEqual("", PlayerPrefs.GetString("GameData_local-player"));
+			Assert.Contains(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("local-player")) + "\t",
+				File.ReadAllText(Path.Combine(backend, "saves.txt")));
 
 			Assert.Contains("label: Result: Error. Desc: The leaderboard has no id", s[3]);
 
