@@ -1,6 +1,7 @@
 // Issue: the developer panels and cheat buttons. The CheatConsole (from Settings) wipes the cash and
 // steps through the hints, and while it shows, the OnGUI test panels drive the game data, the
-// leaderboards, the player records and the receipt validation against the backend stand-in; each
+// leaderboards, the player records and the receipt validation against the backend stand-in, the game
+// pad tester lists a key and the preloader's button starts the game again; each
 // driven through the start with typed commands, the server's side kept in its own folder
 // (BACKEND_DATA).
 using System.IO;
@@ -97,7 +98,9 @@ namespace Tests
 				"gui Add Leaderboard", "frames 2", "gui Save", "frames 60", "screen",
 				"gui Close", "frames 2", "gui List Leaderboards", "frames 60",
 				// the player records, the session, the item buys and device of SolnoLio, the receipt
-				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600", "screen", "quit" }));
+				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600",
+				// the game pad tester lists a key pressed; the preloader's button starts the game again
+				"key X down", "frames 1", "key X up", "frames 1", "screen", "gui Start Game", "frames 60", "screen", "quit" }));
 			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("gui: CheatConsole (state CheatConsole)", s[1]);
@@ -123,6 +126,9 @@ namespace Tests
 			Assert.Contains("label: -2147483648", s[4]);
 			Assert.Contains("label: 2147483647", s[4]);
 			Assert.Contains("label: Validate Result: INVALID", s[4]);
+
+			Assert.Contains("field: X\n", s[4].Replace("\r", ""));
+			Assert.Contains("gui: MainMenu (state MainMenu)", s[5]);
 
 			string records = File.ReadAllText(Path.Combine(backend, "records.json"));
 			Assert.Contains("\"receiptsRefused\":1", records);
