@@ -1,6 +1,7 @@
 // Issue: the developer panels and cheat buttons. The CheatConsole (from Settings) wipes the cash and
 // steps through the hints, and while it shows, the OnGUI test panels drive the game data, the
-// leaderboards, the player records and the receipt validation against the backend stand-in; each
+// leaderboards, the player records and the receipt validation against the backend stand-in, the game
+// pad tester lists a key and the preloader's button starts the game again; each
 // driven through the start with typed commands, the server's side kept in its own folder
 // (BACKEND_DATA).
 using System.IO;
@@ -84,7 +85,10 @@ namespace Tests
 		{
 			string backend = HostProcess.NewDataFolder();
 			string data = HostProcess.NewDataFolder();
-			string output = HostProcess.RunWithBackend(data, backend, HostProcess.FromMenu(Commands(ToConsole, new[] { "screen",
+			// signed in, with the cloud on, so that the game data's Write to Server reaches the backend
+			string output = HostProcess.RunWithBackend(data, backend, Commands(
+				new[] { "frames 300", "tap Login", "frames 200", "tap Options", "frames 60", "tap Cloud", "frames 120", "tap Back", "frames 60" },
+				ToConsole, new[] { "screen",
 				// GameDataTest: both game data, one press each
 				"gui Initialize", "gui Initialize", "frames 2", "screen",
 				"gui Load", "gui Load", "gui Save", "gui Save", "gui Write to Server", "gui Write to Server", "gui Sync", "gui Sync",
@@ -94,7 +98,9 @@ namespace Tests
 				"gui Add Leaderboard", "frames 2", "gui Save", "frames 60", "screen",
 				"gui Close", "frames 2", "gui List Leaderboards", "frames 60",
 				// the player records, the session, the item buys and device of SolnoLio, the receipt
-				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600", "screen", "quit" })));
+				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600",
+				// the game pad tester lists a key pressed; the preloader's button starts the game again
+				"key X down", "frames 1", "key X up", "frames 1", "screen", "gui Start Game", "frames 60", "screen", "quit" }));
 			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("gui: CheatConsole (state CheatConsole)", s[1]);
@@ -107,9 +113,11 @@ namespace Tests
 			// initialised: both show their Load, Save, Write to Server and Sync
 			Assert.DoesNotContain("button: Initialize", s[2]);
 			Assert.Equal(2, Regex.Matches(s[2], @"button: Write to Server\r?\n").Count);
-			// the save of a game data with no name, kept in the player prefs
+			// the save, kept in the player prefs under the signed-in player, and the write to the server
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
-			Assert.NotEqual("", PlayerPrefs.GetString("GameData"));
+			Assert.NotEqual("", PlayerPrefs.GetString("GameData_local-player"));
+			Assert.Contains(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("local-player")) + "\t",
+				File.ReadAllText(Path.Combine(backend, "saves.txt")));
 
 			Assert.Contains("label: Result: Error. Desc: The leaderboard has no id", s[3]);
 
@@ -118,6 +126,9 @@ namespace Tests
 			Assert.Contains("label: -2147483648", s[4]);
 			Assert.Contains("label: 2147483647", s[4]);
 			Assert.Contains("label: Validate Result: INVALID", s[4]);
+
+			Assert.Contains("field: X\n", s[4].Replace("\r", ""));
+			Assert.Contains("gui: MainMenu (state MainMenu)", s[5]);
 
 			string records = File.ReadAllText(Path.Combine(backend, "records.json"));
 			Assert.Contains("\"receiptsRefused\":1", records);
