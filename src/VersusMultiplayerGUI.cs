@@ -53,6 +53,8 @@ public class VersusMultiplayerGUI : MonoBehaviour
         selectedDifficulty = DifficultyType.Easy;
         selectedFriend = null;
         friendName.Text = "Select Friend";
+        ShowControls();
+        VersusMatchDataManager.GetMatchesList(OnGetMatchesResponse);
     }
     private void OnGetMatchesResponse(bool res, VersusMultiplayerMatchData[] pendingMatches, VersusMultiplayerMatchData[] finishedMatches)
     {
