@@ -1,7 +1,9 @@
 /*
  * The endless track of a normal run: starts with a start segment of the selected location and then
  * picks segments of that location at random, weighted by their probability and fitted to the
- * distance run. Inside a portal it gives the treasure cave segments instead.
+ * distance run. Inside a portal it gives the treasure cave segments instead. A versus race's track
+ * is seeded by the race (the match's seed between friends) and gets the finish line's segment once
+ * the race's length is run.
  */
 using System.Collections.Generic;
 using UnityEngine;

@@ -8,6 +8,7 @@
  * before its Awake sorts the single player list. A single player stage's ghosts follow the
  * recordings in Resources/GhostRecordings/<the stage's id>/: races run on that stage's track (its
  * seed, length, vehicle and weather) and recorded as GhostRecorder records a versus match.
+ * RubberBanding gives the GhostManager its speeds, FinishLine the item factory the finish line.
  */
 using System.Collections.Generic;
 using UnityEngine;
