@@ -2,7 +2,8 @@
 // with a seed whose first power-up (15 to 30 s into the run) or first weather is the one the job
 // needs: a power-up equips its vehicle; the jetpack flies on its fuel and drops when it is empty;
 // the snowmobile rides, jumps and is left behind; the snowball rolls, jumps and breaks out; the
-// bird carries the rider and lets go; a blizzard starts, blows and ends with the run.
+// bird carries the rider and lets go; a blizzard starts, blows and ends, and its start reaches the
+// missions (a saved mission to meet a blizzard is completed).
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -42,23 +43,29 @@ namespace Tests
 	public class VehiclesTests
 	{
 		// from the menu into the run on the hills, past the intro, then more commands; the screens printed after
-		static string[] Play(int seed, bool grimmySeen, params string[] more)
+		static string[] Play(int seed, params string[] more)
 		{
-			return PlayOn("Android", seed, grimmySeen, more);
+			return PlayOn("Android", seed, more);
 		}
 
-		static string[] PlayOn(string platform, int seed, bool grimmySeen, params string[] more)
+		static string[] PlayOn(string platform, int seed, params string[] more)
+		{
+			string[] all = HostProcess.FromMenu(new[] { "tap PlayHills", "frames 400", "tap SkipIntro" }.Concat(more).Concat(new[] { "quit" }).ToArray());
+			return HostProcess.Screens(SeededHost.RunOn(platform, HostProcess.NewDataFolder(), seed, all)).Skip(1).ToArray();
+		}
+
+		// a save whose one active mission is to meet a blizzard (mission 143), for a player who did not sign in
+		static string MeetBlizzardSave()
 		{
 			string data = HostProcess.NewDataFolder();
-			if (grimmySeen)
-			{
-				// the reaper's one-time warning was seen in an earlier run
-				Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
-				PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
-				PlayerPrefs.Save();
-			}
-			string[] all = HostProcess.FromMenu(new[] { "tap PlayHills", "frames 400", "tap SkipIntro" }.Concat(more).Concat(new[] { "quit" }).ToArray());
-			return HostProcess.Screens(SeededHost.RunOn(platform, data, seed, all)).Skip(1).ToArray();
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
+			GameData gd = new FF_GameData();
+			gd.SetActiveMissionsCount(1);
+			gd.SetActiveMissionProgress(0, 143, 0, 0, 0, 0f);
+			PlayerPrefs.SetString("GameData", gd.EncodeToBase64());
+			PlayerPrefs.Save();
+			return data;
 		}
 
 		static string[] Tap(string key)
@@ -69,7 +76,7 @@ namespace Tests
 		[Fact]
 		public void APowerUpOnTheTrackEquipsItsVehicle()
 		{
-			string[] s = Play(0, false, "frames 900", "screen", "frames 150", "screen");
+			string[] s = Play(0, "frames 900", "screen", "frames 150", "screen");
 			Assert.DoesNotContain("text: Jetpack!", s[0]);
 			Assert.Contains("text: Jetpack!", s[1]);
 		}
@@ -77,7 +84,7 @@ namespace Tests
 		[Fact]
 		public void TheJetpackFliesOnItsFuelAndDropsWhenEmpty()
 		{
-			string[] s = Play(0, false, "frames 1000", "key X down", "frames 120", "screen", "frames 480", "screen", "frames 50", "screen");
+			string[] s = Play(0, "frames 1000", "key X down", "frames 120", "screen", "frames 480", "screen", "frames 50", "screen");
 			Assert.Contains("sound: JetpackLoop", s[0]);
 			Assert.Contains("sound: JetpackLoop", s[1]);
 			Assert.Contains("sound: JetpackNoFuel", s[2]);
@@ -89,7 +96,7 @@ namespace Tests
 		[Fact]
 		public void TheSnowmobileRidesJumpsAndIsLeftBehind()
 		{
-			string[] s = PlayOn("WindowsPlayer", 6, false, new[] { "frames 1000", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 200", "screen" })
+			string[] s = PlayOn("WindowsPlayer", 6, new[] { "frames 1000", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 200", "screen" })
 				.Concat(Tap("Space")).Concat(new[] { "frames 10", "screen" }).ToArray());
 			Assert.Contains("text: Snowmobile!", s[0]);
 			Assert.Contains("sound: SnowmobileLoop", s[0]);
@@ -102,7 +109,7 @@ namespace Tests
 		[Fact]
 		public void TheSnowballRollsJumpsAndBreaksOut()
 		{
-			string[] s = Play(5, false, new[] { "frames 1000", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 70", "screen", "frames 600", "screen" }).ToArray());
+			string[] s = Play(5, new[] { "frames 1000", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 70", "screen", "frames 600", "screen" }).ToArray());
 			Assert.Contains("text: Monster!", s[0]);
 			Assert.Contains("sound: SnowballRoll", s[0]);
 			Assert.DoesNotContain("sound: SnowballRoll", s[1]);
@@ -114,20 +121,26 @@ namespace Tests
 		[Fact]
 		public void TheBirdCarriesTheRiderAndLetsGo()
 		{
-			string[] s = Play(4, false, "frames 1060", "screen", "frames 600", "screen");
+			string[] s = Play(4, "frames 1060", "screen", "frames 600", "screen");
 			Assert.Contains("text: Bird ride!", s[0]);
 			Assert.Contains("sound: BirdPickup", s[0]);
 			Assert.DoesNotContain("sound: Action_SlidingLoop", s[0]);
 			Assert.Contains("sound: Action_SlidingLoop", s[1]);
 		}
 
+		// the blizzard comes 48 s into the run; its start completes the mission to meet one
 		[Fact]
-		public void ABlizzardStartsBlowsAndEndsWithTheRun()
+		public void ABlizzardStartsBlowsAndEndsAndReachesTheMissions()
 		{
-			string[] s = Play(4, true, "frames 1900", "screen", "frames 60", "screen", "frames 900", "screen");
+			string data = MeetBlizzardSave();
+			string[] all = HostProcess.FromMenu("tap PlayHills", "frames 400", "tap SkipIntro", "frames 2040", "screen", "frames 120", "screen", "frames 720", "screen", "quit");
+			string[] s = HostProcess.Screens(SeededHost.Run(data, 5, all)).Skip(1).ToArray();
+
 			Assert.DoesNotContain("sound: BlizzardLoop", s[0]);
 			Assert.Contains("sound: WeatherWarning", s[1]);
 			Assert.Contains("sound: BlizzardLoop", s[1]);
+			Assert.Contains("text: Ride into 1 blizzards", s[1]);
+			Assert.Contains("sound: MissionComplete", s[1]);
 			Assert.DoesNotContain("sound: BlizzardLoop", s[2]);
 		}
 	}
