@@ -8,6 +8,7 @@
  * before its Awake sorts the single player list. A single player stage's ghosts follow the
  * recordings in Resources/GhostRecordings/<the stage's id>/: races run on that stage's track (its
  * seed, length, vehicle and weather) and recorded as GhostRecorder records a versus match.
+ * RubberBanding gives the GhostManager its speeds, FinishLine the item factory the finish line.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -59,7 +60,7 @@ namespace Scenes
 					string id = "versus_mp_" + (vehicles[v] == VehicleType.None ? "snowboard" : vehicles[v].ToString().ToLowerInvariant()) + "_" + difficulties[d].ToString().ToLowerInvariant();
 					VersusMultiplayerData race = Add<VersusMultiplayerData>(manager, id, VersusRequirementType.PlayerLevel, 0);
 					race.difficulty = difficulties[d];
-					race.track = Track(1000 + v * 10 + d, 1500 + d * 500, vehicles[v], d == 2 ? WeatherType.Blizzard : WeatherType.None, d == 2 ? 1 : 0);
+					race.track = Track(1000 + v * 10 + d, 400 + d * 100, vehicles[v], d == 2 ? WeatherType.Blizzard : WeatherType.None, d == 2 ? 1 : 0);
 					race.trapsPlacer.averageSeparationMeters = 30 - d * 8;
 					SetReward(race.reward1, RewardsManager.RewardType.Skullies, 0, 100 * (d + 1));
 					SetReward(race.reward2, RewardsManager.RewardType.Skullies, 0, 50 * (d + 1));
