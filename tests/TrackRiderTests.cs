@@ -1,9 +1,9 @@
 // Issues 5 and 6: the track and the rider. The track of the hills and of the caves is built ahead of
 // the rider and recycled behind it, with items and decorations near the rider; the rider slides,
-// steers, jumps, grinds a rail, double jumps, brakes, sprints and stomps; the reaper closes in on a
-// braking rider and kills it, a life brings it back, and without one the run ends; obstacles knock
-// it back and traps kill it; skullies and point bonuses add to its counters; NPC riders ride ahead
-// of it and are smashed.
+// steers, jumps, grinds a rail, double jumps, slaloms, brakes, sprints and stomps; the reaper
+// closes in on a braking rider and kills it, a life brings it back, and without one the run ends;
+// obstacles knock it back and traps kill it; skullies and point bonuses add to its counters; NPC
+// riders ride ahead of it and are smashed.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -91,14 +91,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheRiderSteersJumpsGrindsDoubleJumpsBrakesSprintsAndStomps()
+		public void TheRiderSteersJumpsGrindsDoubleJumpsSlalomsBrakesSprintsAndStomps()
 		{
 			string[] s = HostProcess.Screens(HostProcess.Run(StompFolder(), Ride("tap PlayHills",
 				"frames 120", "screen",
 				"frames 30", "axis Horizontal -1", "frames 16", "axis Horizontal 1", "frames 16", "axis Horizontal 0", "screen",
 				"frames 83", "key X down", "frames 3", "screen", "key X up", "frames 60", "screen", "frames 40", "screen",
 				"key X down", "frames 3", "key X up", "frames 15", "key X down", "frames 3", "screen", "key X up", "frames 100", "screen",
-				"key Z down", "frames 30", "screen", "key Z up",
+				"axis Horizontal 1", "key Z down", "frames 10", "screen", "axis Horizontal 0", "frames 20", "screen", "key Z up",
 				"key X down", "frames 120", "screen", "key X up", "frames 60",
 				"key X down", "frames 3", "key X up", "frames 5", "key Z down", "frames 3", "screen", "key Z up", "frames 90", "screen", "quit")));
 
@@ -112,13 +112,15 @@ namespace Tests
 			Assert.True(Rider(s[5], "travelled") > Rider(s[4], "travelled"));
 			Assert.Equal("DOUBLE_JUMPING", State(s[6]));
 			Assert.Equal("SLIDING", State(s[7]));
-			Assert.Equal("BRAKING", State(s[8]));
-			Assert.True(Rider(s[8], "speed") < Rider(s[7], "speed"));
-			Assert.Equal("SPRINTING", State(s[9]));
-			Assert.True(Rider(s[9], "speed") > Rider(s[7], "speed"), "sprint speed " + Rider(s[9], "speed"));
+			// braking while steering carves a slalom; braking straight slows down
+			Assert.Equal("SLALOMING", State(s[8]));
+			Assert.Equal("BRAKING", State(s[9]));
+			Assert.True(Rider(s[9], "speed") < Rider(s[7], "speed"));
+			Assert.Equal("SPRINTING", State(s[10]));
+			Assert.True(Rider(s[10], "speed") > Rider(s[7], "speed"), "sprint speed " + Rider(s[10], "speed"));
 			// the bought stomp: braking in the air stomps down
-			Assert.Equal("STOMPING", State(s[10]));
-			Assert.Equal("SLIDING", State(s[11]));
+			Assert.Equal("STOMPING", State(s[11]));
+			Assert.Equal("SLIDING", State(s[12]));
 		}
 
 		[Fact]
