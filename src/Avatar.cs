@@ -377,7 +377,7 @@ public class Avatar : MonoBehaviour
 
 		if (item.itemType == ItemType.Trap && !IsActivatingCollider(item, collider))
 		{
-			TrapHit(item);
+			TrapHit(item.maxDismemberment);
 		}
 	}
 
@@ -398,7 +398,20 @@ public class Avatar : MonoBehaviour
 		return false;
 	}
 
-	private void TrapHit(Item item)
+	/// <summary>
+	/// A thrown weapon (an eskimo's spear) reached the rider: it hurts as a trap does.
+	/// </summary>
+	public void WeaponHit(AvatarDeathType deathType)
+	{
+		if (!Alive)
+		{
+			return;
+		}
+		flags.deathType = deathType;
+		TrapHit(1);
+	}
+
+	private void TrapHit(int maxDismemberment)
 	{
 		if (!Alive || flags.IsDamageInvulnerable())
 		{
@@ -425,7 +438,7 @@ public class Avatar : MonoBehaviour
 			return;
 		}
 
-		Kill(flags.deathType, item.maxDismemberment);
+		Kill(flags.deathType, maxDismemberment);
 	}
 
 	/// <summary>

@@ -1,7 +1,7 @@
 /*
  * The spear an eskimo throws. Init puts it back in the thrower's hand; ThrowSpear aims it where the
  * rider will be when the spear gets there (less precise on easier stretches of the run) and lets
- * it fly in an arc; Reset hides it.
+ * it fly in an arc, hurting the rider as a trap does if it reaches it; Reset hides it.
  */
 using UnityEngine;
 
@@ -11,6 +11,10 @@ public class SpearController : MonoBehaviour
 	public float spearSpeed = 60f;
 	public float gravity = 9.8f;
 	public float maxFlightTime = 4f;
+	/// <summary>
+	/// Metres from the rider's middle within which the flying spear hits it.
+	/// </summary>
+	public float hitRadius = 1f;
 
 	private Transform hand;
 	private Vector3 handLocalPosition;
@@ -19,6 +23,7 @@ public class SpearController : MonoBehaviour
 	private Vector3 velocity;
 	private float flightTime;
 	private bool initialized;
+	private PlayerAvatar aimedAt;
 
 	private void Setup()
 	{
@@ -79,6 +84,7 @@ public class SpearController : MonoBehaviour
 		velocity.y = (target.y - start.y) / time + 0.5f * gravity * time;
 
 		spear.parent = null;
+		aimedAt = player;
 		flying = true;
 		flightTime = 0f;
 	}
@@ -97,7 +103,12 @@ public class SpearController : MonoBehaviour
 		{
 			spear.rotation = Quaternion.LookRotation(velocity.normalized, Vector3.up);
 		}
-		if (flightTime > maxFlightTime)
+		if (aimedAt && aimedAt.Alive && (spear.position - aimedAt.trans.position).sqrMagnitude < hitRadius * hitRadius)
+		{
+			aimedAt.WeaponHit(AvatarDeathType.Impale);
+			Reset();
+		}
+		else if (flightTime > maxFlightTime)
 		{
 			Reset();
 		}
