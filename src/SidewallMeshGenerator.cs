@@ -64,13 +64,16 @@ public class SidewallMeshGenerator
 					builder.AddVertex(p.right + side * 4f, p.normal, new Vector2(1f, v))
 				};
 			}
-			if (previous != null)
+			if (previous != null && hasCeiling)
+			{
+				// the cave's walls and roof face inwards, to the road, as their normals do
+				builder.AddQuad(previous[0], previous[1], row[1], row[0]);
+				builder.AddQuad(previous[1], previous[2], row[2], row[1]);
+				builder.AddQuad(previous[2], previous[3], row[3], row[2]);
+			}
+			else if (previous != null)
 			{
 				builder.AddQuad(previous[0], row[0], row[1], previous[1]);
-				if (hasCeiling)
-				{
-					builder.AddQuad(previous[1], row[1], row[2], previous[2]);
-				}
 				builder.AddQuad(previous[2], row[2], row[3], previous[3]);
 			}
 			previous = row;
