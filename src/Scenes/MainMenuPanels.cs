@@ -31,7 +31,7 @@ namespace Scenes
 			HardCashShop(root, camera);
 			BackOnly(root, camera, "MissionStatus", null, null, null, null);
 			CheatConsole(root, camera);
-			BackOnly(root, camera, "Leaderboard", null, null, null, null);
+			LeaderboardScreen.Build(root, camera);
 			MobScreens.MainMenuPanel(root, camera);
 			BackOnly(root, camera, "Versus", "Play", "LoadInGame", null, null);
 			SelectCharacter(root, camera);
