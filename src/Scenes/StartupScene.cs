@@ -2,8 +2,9 @@
  * The start-up scene: Startup sets the frame rate and loads the settings, StartupAndroid starts
  * Play Games on Android, and the objects that live across loads come up here: Loader, GarvaRoInfo
  * (the backend's address, pointed at the backend stand-in while it runs), the SolnoLio object
- * (data store, start-up query and start-up info) and the kept managers, GD_SyncManager among
- * them. LoadScene then moves on to the main menu.
+ * (data store, start-up query and start-up info, player record and stats), the mob requests'
+ * runner (FredMobManager) and the kept managers, GD_SyncManager among them. LoadScene then
+ * moves on to the main menu.
  */
 using UnityEngine;
 
@@ -38,6 +39,8 @@ namespace Scenes
 			solnoLio.AddComponent<SolnoLioStartupQuery>();
 			solnoLio.AddComponent<StartupInfoManager>();
 			solnoLio.AddComponent<SolnoLioPlayerInfoManager>();
+			// Sends the player's stats (real-money purchases, offer wall earnings) to the player record.
+			solnoLio.AddComponent<PlayerStats>();
 			// Runs the mob requests (token, start-up query, mob status) each frame.
 			new GameObject("FredMobManager").AddComponent<FredMobManager>();
 
