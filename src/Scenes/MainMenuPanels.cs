@@ -31,7 +31,7 @@ namespace Scenes
 			HardCashShop(root, camera);
 			MissionStatus(root, camera);
 			CheatConsole(root, camera);
-			BackOnly(root, camera, "Leaderboard", null, null, null, null);
+			LeaderboardScreen.Build(root, camera);
 			MobScreens.MainMenuPanel(root, camera);
 			Versus(root, camera);
 			SelectCharacter(root, camera);
