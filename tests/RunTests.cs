@@ -5,7 +5,9 @@
 // too few bucks (the popup says so) and with enough, the timer running out, the results and the
 // highscore kept; the early-start offer when the item is owned; the first play: the intro, then
 // the tutorial track, skipped or run to its end; the skullies of a run kept and shown by the next
-// start's menu.
+// start's menu; a mystery box collected in the run (the seed's box lies just past the early start's
+// warp, on the road's middle where the warp leaves the rider) is opened after the run, before the
+// results, and its reward is kept.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -175,6 +177,34 @@ namespace Tests
 			Assert.Contains("control: EarlyStart", s[1]);
 			Assert.Matches(@"text: EarlyStart\r?\ntext: x1", s[1]);
 			Assert.Equal(0, Saved(data).GetItemCount((int)ConsumableType.LifeBonus));
+		}
+
+		[Fact]
+		public void ACollectedMysteryBoxIsOpenedAfterTheRun()
+		{
+			string data = GrimmySeen();
+			GameData gd = Saved(data);
+			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
+			Save(data, gd);
+			string output = SeededHost.Run(data, 4, HostProcess.FromMenu(Commands(ToRun, "tap EarlyStart", "frames 600", "key Z down",
+				"frames 2700", "screen", TapScreen, "frames 120", "screen", TapScreen, "screen", "quit")));
+			string[] s = HostProcess.Screens(output);
+
+			Assert.Contains("gui: MysteryBox (state MysteryBox)", s[1]);
+			Assert.Contains("text: Tap to open", s[1]);
+			// opened: one of the box's rewards, added to the inventory and saved (the extra life is kept
+			// for the next run of this start only); which one depends on the frames the box waited
+			Match reward = Regex.Match(s[2], @"text: ([0-9]+) (skullies|bucks|shield|clover|safety spring|extra life)\r?\ntext: Tap to continue");
+			Assert.True(reward.Success, s[2]);
+			GameData kept = Saved(data);
+			int count = int.Parse(reward.Groups[1].Value);
+			int held = reward.Groups[2].Value switch
+			{
+				"skullies" => kept.PlayerSoftCash, "bucks" => kept.PlayerHardCash, "shield" => kept.GetItemCount(200),
+				"clover" => kept.GetItemCount(205), "safety spring" => kept.GetItemCount(203), _ => count
+			};
+			Assert.True(held >= count, reward.Value + ": " + held + " kept");
+			Assert.Contains("gui: Result (state Result)", s[3]);
 		}
 
 		[Fact]
