@@ -95,7 +95,7 @@ namespace Scenes
 		}
 	}
 
-	/// <summary>Resumes the paused game with the countdown when a pause menu goes back to the HUD.</summary>
+	/// <summary>Resumes the paused game with the countdown when a pause menu goes back to the HUD, at once after the mob's description.</summary>
 	public class InGameResume : MonoBehaviour
 	{
 		GUI3DTransitionManager manager;

@@ -2,7 +2,8 @@
  * The GUI3D panels of the main menu, one per state of MainMenuTransitions, each named as its
  * state, with the buttons that fire the transitions out of it. The shop panels (Shop,
  * HardCashShop and the customization screens SelectCharacter/Hat/Scarf/Snowboard) are in
- * MainMenuShop.cs; the leaderboard and versus panels get only their Back button here, the mob panel is in MobScreens.cs.
+ * MainMenuShop.cs, the leaderboard's in LeaderboardScreen.cs, the mob's in MobScreens.cs; the
+ * versus panel gets only its Back button here.
  */
 using UnityEngine;
 
