@@ -129,8 +129,10 @@ namespace Host
 			// the NPC riders: type, state and metres ahead of the rider along the track
 			var npcs = UnityEngine.Object.FindObjectsOfType<NpcAvatar>().Where(npc => npc.physics != null).Select(npc => string.Format(CultureInfo.InvariantCulture,
 				"{0}:{1}:{2:+0;-0}", npc.npcType, npc.avatarStateMachine.GetCurrentState(), npc.physics.lastChunkBelowHitInfo.pathDistanceAbsolute - track.PlayerDistance));
-			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks, distance {1:0}, near {2}; npcs {3}", track.CurrentPath.ChunkCount,
-				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs)));
+			// every chunk object the pool ever made stays under it, live or waiting to be reused
+			int made = UnityEngine.Object.FindObjectOfType<TrackChunkBehaviorPool>().transform.childCount;
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks ({4} made), distance {1:0}, near {2}; npcs {3}", track.CurrentPath.ChunkCount,
+				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs), made));
 			AvatarFlags f = rider.flags;
 			ReaperManager reaper = UnityEngine.Object.FindObjectOfType<ReaperManager>();
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture,

@@ -19,6 +19,10 @@ public class NpcManager : MonoBehaviorSingleton<NpcManager>
 	/// Metres behind the player after which an NPC leaves the run.
 	/// </summary>
 	public float removeBehindDistance = 80f;
+	/// <summary>
+	/// NPCs sent down the track at once at most.
+	/// </summary>
+	public int maxNpcs = 2;
 
 	private List<NpcAvatar> deadNpcs = new List<NpcAvatar>();
 	private List<NpcAvatar> spawnedNpcs = new List<NpcAvatar>();
@@ -93,7 +97,7 @@ public class NpcManager : MonoBehaviorSingleton<NpcManager>
 			}
 		}
 
-		if (distance >= nextNpcDistance)
+		if (distance >= nextNpcDistance && spawnedNpcs.Count < maxNpcs)
 		{
 			nextNpcDistance = distance + Random.Range(minDistanceBetweenNpcs, maxDistanceBetweenNpcs);
 			Spawn(track, player);

@@ -23,12 +23,13 @@ namespace Tests
 			return HostProcess.FromMenu(all);
 		}
 
-		// "track: N chunks, distance D, near TYPE=N ...; npcs TYPE:STATE:AHEAD ..." of a screen
-		static (int chunks, float distance, string near, string npcs) Track(string screen)
+		// "track: N chunks (M made), distance D, near TYPE=N ...; npcs TYPE:STATE:AHEAD ..." of a screen
+		static (int chunks, int made, float distance, string near, string npcs) Track(string screen)
 		{
-			Match m = Regex.Match(screen, @"(?m)^track: (\d+) chunks, distance ([0-9.-]+), near (.*?); npcs (.*?)\r?$");
+			Match m = Regex.Match(screen, @"(?m)^track: (\d+) chunks \((\d+) made\), distance ([0-9.-]+), near (.*?); npcs (.*?)\r?$");
 			Assert.True(m.Success, screen);
-			return (int.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), m.Groups[3].Value, m.Groups[4].Value);
+			return (int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture),
+				m.Groups[4].Value, m.Groups[5].Value);
 		}
 
 		// the rider's state and one of its numbers (speed, side, travelled, lives, ...) on a screen
@@ -86,6 +87,8 @@ namespace Tests
 				// some 800 m of chunks of under 100 m each have been passed, while only a few stay built
 				Assert.True(last.distance > first.distance + 800f, play + ": distance " + first.distance + " -> " + last.distance);
 				Assert.InRange(last.chunks, 3, 8);
+				// more chunks were ridden than the pool ever made: those left behind were reused
+				Assert.True(last.made < 10, play + ": " + last.made + " chunk objects made");
 				Assert.Equal("SLIDING", State(s[2]));
 			}
 		}
