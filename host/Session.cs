@@ -113,12 +113,17 @@ namespace Host
 			return sb.ToString();
 		}
 
-		/// <summary>In a run: the track (live chunks, distance, the items within 40 m of the rider, by type) and the rider.</summary>
+		/// <summary>
+		/// In a run: the track (live chunks, chunk objects made, distance, the items and decorations within
+		/// 40 m of the rider, the NPC riders) and the rider (state, speed, place across the road, counters,
+		/// the reaper's gap).
+		/// </summary>
 		static void Run(StringBuilder sb)
 		{
 			TrackManager track = UnityEngine.Object.FindObjectOfType<TrackManager>();
+			if (track == null || track.CurrentPath == null) return;
 			PlayerAvatar rider = CharHelper.GetAvatar();
-			if (track == null || track.CurrentPath == null || !rider) return;
+			if (!rider) return;
 			var near = new SortedDictionary<string, int>();
 			foreach (Item item in UnityEngine.Object.FindObjectsOfType<Item>())
 				if (item.gameObject.activeInHierarchy && item.attachedChunk != null && Vector3.Distance(item.transform.position, rider.trans.position) < 40f)
