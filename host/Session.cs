@@ -118,12 +118,17 @@ namespace Host
 			return sb.ToString();
 		}
 
-		/// <summary>In a run: the track (live chunks, distance, the items within 40 m of the rider, by type) and the rider.</summary>
+		/// <summary>
+		/// In a run: the track (live chunks, chunk objects made, distance, the items and decorations within
+		/// 40 m of the rider, the NPC riders) and the rider (state, speed, place across the road, counters,
+		/// the reaper's gap).
+		/// </summary>
 		static void Run(StringBuilder sb)
 		{
 			TrackManager track = UnityEngine.Object.FindObjectOfType<TrackManager>();
+			if (track == null || track.CurrentPath == null) return;
 			PlayerAvatar rider = CharHelper.GetAvatar();
-			if (track == null || track.CurrentPath == null || !rider) return;
+			if (!rider) return;
 			var near = new SortedDictionary<string, int>();
 			foreach (Item item in UnityEngine.Object.FindObjectsOfType<Item>())
 				if (item.gameObject.activeInHierarchy && item.attachedChunk != null && Vector3.Distance(item.transform.position, rider.trans.position) < 40f)
@@ -134,8 +139,10 @@ namespace Host
 			// the NPC riders: type, state and metres ahead of the rider along the track
 			var npcs = UnityEngine.Object.FindObjectsOfType<NpcAvatar>().Where(npc => npc.physics != null).Select(npc => string.Format(CultureInfo.InvariantCulture,
 				"{0}:{1}:{2:+0;-0}", npc.npcType, npc.avatarStateMachine.GetCurrentState(), npc.physics.lastChunkBelowHitInfo.pathDistanceAbsolute - track.PlayerDistance));
-			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks, distance {1:0}, near {2}; npcs {3}", track.CurrentPath.ChunkCount,
-				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs)));
+			// every chunk object the pool ever made stays under it, live or waiting to be reused
+			int made = UnityEngine.Object.FindObjectOfType<TrackChunkBehaviorPool>().transform.childCount;
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks ({4} made), distance {1:0}, near {2}; npcs {3}", track.CurrentPath.ChunkCount,
+				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs), made));
 			AvatarFlags f = rider.flags;
 			ReaperManager reaper = UnityEngine.Object.FindObjectOfType<ReaperManager>();
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture,
