@@ -56,14 +56,20 @@ namespace Tests
 
 		// A start signed in to Play Games (so that later starts go straight to the menu), then the
 		// save holds the tutorial's jump mission one jump short of done and two stars of the level's
-		// three (levels 0 to 5 take three).
-		internal static string SignedInWithAJumpToGo(int softCash, int level = 0)
+		// three (levels 0 to 5 take three), beside two missions that braking doesn't advance (20
+		// double jumps and, unless given, 10 stomps); the reaper's one-time warning counts as seen,
+		// so its popup doesn't stop the run.
+		internal static string SignedInWithAJumpToGo(int softCash, int level = 0, int third = 135)
 		{
 			string data = HostProcess.NewDataFolder();
 			HostProcess.Run(data, "frames 300", "tap Login", "frames 120", "quit");
 			GameData gd = Load(data);
-			gd.SetActiveMissionsCount(1);
+			PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
+			PlayerPrefs.Save();
+			gd.SetActiveMissionsCount(3);
 			gd.SetActiveMissionProgress(0, 1, 0, 0, 4, 0.8f);
+			gd.SetActiveMissionProgress(1, 133, 0, 0, 0, 0f);
+			gd.SetActiveMissionProgress(2, third, 0, 0, 0, 0f);
 			gd.CurrentXP = 2;
 			gd.Level = level;
 			gd.PlayerSoftCash = softCash;
@@ -71,10 +77,10 @@ namespace Tests
 			return data;
 		}
 
-		// From the menu: the run, the last jump, then steering off the track until the run ends, and
-		// taps through the result.
+		// From the menu: the run, the last jump, then braking until the reaper has taken every life
+		// and the resurrect offer's timer has run out, with time left for the result's counters.
 		internal static readonly string[] RunToTheResult = Commands("tap PlayHills", "frames 400", "tap SkipIntro", "frames 60", Jump,
-			"axis Horizontal -1", "frames 1500", "axis Horizontal 0", "frames 100", TapScreen, TapScreen, "screen");
+			"key Z down", "frames 3600", "key Z up", "frames 60", "screen");
 
 		[Fact]
 		public void TheThreeMissionsShowEverywhereAndJumpsCompleteOne()
@@ -145,9 +151,10 @@ namespace Tests
 		[Fact]
 		public void AShopMissionsTagOpensItsPopupAndLeadsToTheShop()
 		{
-			string data = SignedInWithAJumpToGo(0);
-			// at the end of the run, the tag of the shop mission that came in: its popup, and Yes goes
-			// to the shop (only the tag of a mission that has one shows, and can be tapped)
+			// the third mission: buy an upgrade in the shop
+			string data = SignedInWithAJumpToGo(0, 0, 200);
+			// at the end of the run, the shop mission's tag: its popup, and Yes goes to the shop (only
+			// the tag of a mission that has one shows, and can be tapped)
 			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, Times(5, TapScreen), "tap OK", "frames 60", "screen",
 				TapTheTag, "screen", "tap Yes", "frames 60", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
