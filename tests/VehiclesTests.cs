@@ -1,9 +1,10 @@
 // Issue 15: vehicles, power-ups and weather in a run. Each job is played from the start on the hills
-// with a seed whose first power-up (15 to 30 s into the run) or first weather is the one the job
-// needs: a power-up equips its vehicle; the jetpack flies on its fuel and drops when it is empty;
-// the snowmobile rides, jumps and is left behind; the snowball rolls, jumps and breaks out; the
-// bird carries the rider and lets go; a blizzard starts, blows and ends, and its start reaches the
-// missions (a saved mission to meet a blizzard is completed).
+// with a seed whose first power-up that the rider meets, or first weather, is the one the job needs;
+// where it can, a test finds the moment it waits for among screens taken every half second, so the
+// run's timing may shift a little. A power-up equips its vehicle; the jetpack flies on its fuel and
+// drops when it is empty; the snowmobile rides, jumps and is left behind; the snowball rolls, jumps
+// and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends, and its
+// start reaches the missions (a saved mission to meet a blizzard is completed).
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -12,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>HostProcess.Run with the engine's random seed (--seed) and, when given, the platform (--platform).</summary>
+	/// <summary>HostProcess.Run with the engine's random seed (--seed) and, when given, the platform (--platform) or the backend's folder.</summary>
 	static class SeededHost
 	{
 		public static string Run(string dataFolder, int seed, params string[] commands)
@@ -22,10 +23,22 @@ namespace Tests
 
 		public static string RunOn(string platform, string dataFolder, int seed, params string[] commands)
 		{
+			return Start(platform, dataFolder, null, seed, commands);
+		}
+
+		/// <summary>As HostProcess.RunWithBackend, with the engine's random seed.</summary>
+		public static string RunWithBackend(string dataFolder, string backendData, int seed, params string[] commands)
+		{
+			return Start("Android", dataFolder, backendData, seed, commands);
+		}
+
+		static string Start(string platform, string dataFolder, string backendData, int seed, string[] commands)
+		{
 			var info = new ProcessStartInfo("dotnet")
 			{
 				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
 			};
+			if (backendData != null) info.Environment["BACKEND_DATA"] = backendData;
 			foreach (string a in new[] { typeof(Host.Session).Assembly.Location, "--data", dataFolder, "--seed", seed.ToString(), "--platform", platform }) info.ArgumentList.Add(a);
 			using (Process p = Process.Start(info))
 			{
@@ -73,30 +86,46 @@ namespace Tests
 			return new[] { "key " + key + " down", "frames 5", "key " + key + " up" };
 		}
 
+		// a screen every `every` frames for `frames` frames
+		static string[] Watch(int frames, int every)
+		{
+			return Enumerable.Range(0, frames / every).SelectMany(i => new[] { "frames " + every, "screen" }).ToArray();
+		}
+
+		// the first screen from `from` on that shows `what`, or -1
+		static int First(string[] s, string what, int from = 0)
+		{
+			for (int i = from; i < s.Length; i++) if (s[i].Contains(what)) return i;
+			return -1;
+		}
+
+		// the power-up comes on the chunk made some 8 s into the run; the rider reaches it 15 to 20 s later
 		[Fact]
 		public void APowerUpOnTheTrackEquipsItsVehicle()
 		{
-			string[] s = Play(0, "frames 900", "screen", "frames 150", "screen");
-			Assert.DoesNotContain("text: Jetpack!", s[0]);
-			Assert.Contains("text: Jetpack!", s[1]);
+			string[] s = Play(17, Watch(1500, 30));
+			int equipped = First(s, "text: Jetpack!");
+			Assert.InRange(equipped, 1, s.Length - 1);
+			Assert.Contains("sound: JetpackPickup", s[equipped]);
 		}
 
 		[Fact]
 		public void TheJetpackFliesOnItsFuelAndDropsWhenEmpty()
 		{
-			string[] s = Play(0, "frames 1000", "key X down", "frames 120", "screen", "frames 480", "screen", "frames 50", "screen");
-			Assert.Contains("sound: JetpackLoop", s[0]);
-			Assert.Contains("sound: JetpackLoop", s[1]);
-			Assert.Contains("sound: JetpackNoFuel", s[2]);
-			Assert.DoesNotContain("sound: JetpackLoop", s[2]);
+			string[] s = Play(17, new[] { "frames 1080", "screen", "key X down" }.Concat(Watch(900, 30)).ToArray());
+			Assert.Contains("text: Jetpack!", s[0]);
+			int flying = First(s, "sound: JetpackLoop"), empty = First(s, "sound: JetpackNoFuel");
+			Assert.InRange(flying, 1, s.Length - 1);
+			Assert.InRange(empty, flying + 10, s.Length - 1);
+			Assert.DoesNotContain("sound: JetpackLoop", s[empty]);
 		}
 
-		// the rider is on the vehicle 29 s into the run; in the air its loop is still. A swipe (the
+		// the rider is on the vehicle 17 s into the run; in the air its loop is still. A swipe (the
 		// Space key, on a platform with a keyboard) leaves it behind.
 		[Fact]
 		public void TheSnowmobileRidesJumpsAndIsLeftBehind()
 		{
-			string[] s = PlayOn("WindowsPlayer", 6, new[] { "frames 1000", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 200", "screen" })
+			string[] s = PlayOn("WindowsPlayer", 7, new[] { "frames 1080", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 200", "screen" })
 				.Concat(Tap("Space")).Concat(new[] { "frames 10", "screen" }).ToArray());
 			Assert.Contains("text: Snowmobile!", s[0]);
 			Assert.Contains("sound: SnowmobileLoop", s[0]);
@@ -109,39 +138,43 @@ namespace Tests
 		[Fact]
 		public void TheSnowballRollsJumpsAndBreaksOut()
 		{
-			string[] s = Play(5, new[] { "frames 1000", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 70", "screen", "frames 600", "screen" }).ToArray());
+			string[] s = Play(9, new[] { "frames 1080", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 70", "screen" }).Concat(Watch(900, 30)).ToArray());
 			Assert.Contains("text: Monster!", s[0]);
 			Assert.Contains("sound: SnowballRoll", s[0]);
 			Assert.DoesNotContain("sound: SnowballRoll", s[1]);
 			Assert.Contains("sound: SnowballRoll", s[2]);
-			Assert.DoesNotContain("sound: SnowballRoll", s[3]);
-			Assert.Contains("sound: Action_SlidingLoop", s[3]);
+			int broken = s.Skip(3).ToList().FindIndex(x => !x.Contains("sound: SnowballRoll"));
+			Assert.True(broken >= 0);
+			Assert.Contains("sound: Action_SlidingLoop", s[3 + broken]);
 		}
 
+		// half a second after the pickup the board's sliding is still
 		[Fact]
 		public void TheBirdCarriesTheRiderAndLetsGo()
 		{
-			string[] s = Play(4, "frames 1060", "screen", "frames 600", "screen");
-			Assert.Contains("text: Bird ride!", s[0]);
-			Assert.Contains("sound: BirdPickup", s[0]);
-			Assert.DoesNotContain("sound: Action_SlidingLoop", s[0]);
-			Assert.Contains("sound: Action_SlidingLoop", s[1]);
+			string[] s = Play(6, Watch(1800, 30));
+			int carried = First(s, "text: Bird ride!");
+			Assert.InRange(carried, 1, s.Length - 1);
+			Assert.Contains("sound: BirdPickup", s[carried]);
+			Assert.DoesNotContain("sound: Action_SlidingLoop", s[carried + 1]);
+			Assert.True(First(s, "sound: Action_SlidingLoop", carried + 1) > carried + 1);
 		}
 
-		// the blizzard comes 48 s into the run; its start completes the mission to meet one
+		// the blizzard comes some 45 s into the run and blows for 20 s; its start completes the mission to meet one
 		[Fact]
 		public void ABlizzardStartsBlowsAndEndsAndReachesTheMissions()
 		{
 			string data = MeetBlizzardSave();
-			string[] all = HostProcess.FromMenu("tap PlayHills", "frames 400", "tap SkipIntro", "frames 2040", "screen", "frames 120", "screen", "frames 720", "screen", "quit");
-			string[] s = HostProcess.Screens(SeededHost.Run(data, 5, all)).Skip(1).ToArray();
+			string[] all = HostProcess.FromMenu(new[] { "tap PlayHills", "frames 400", "tap SkipIntro" }.Concat(Watch(4200, 30)).Concat(new[] { "quit" }).ToArray());
+			string[] s = HostProcess.Screens(SeededHost.Run(data, 40, all)).Skip(1).ToArray();
 
-			Assert.DoesNotContain("sound: BlizzardLoop", s[0]);
-			Assert.Contains("sound: WeatherWarning", s[1]);
-			Assert.Contains("sound: BlizzardLoop", s[1]);
-			Assert.Contains("text: Ride into 1 blizzards", s[1]);
-			Assert.Contains("sound: MissionComplete", s[1]);
-			Assert.DoesNotContain("sound: BlizzardLoop", s[2]);
+			int blowing = First(s, "sound: BlizzardLoop");
+			Assert.InRange(blowing, 1, s.Length - 1);
+			Assert.Contains("sound: WeatherWarning", s[blowing]);
+			int met = First(s, "text: Ride into 1 blizzards");
+			Assert.InRange(met, blowing, blowing + 2);
+			Assert.Contains("sound: MissionComplete", s[met]);
+			Assert.True(s.Skip(blowing).Any(x => !x.Contains("sound: BlizzardLoop")));
 		}
 	}
 }

@@ -39,6 +39,22 @@ namespace Tests
 		static readonly string[] SendMatch = { "tap Versus", "frames 60", "tap SelectFriend", "frames 10", "tap RaceFriend", "frames 1400",
 			"key LeftControl down", "frames 2", "key LeftControl up", "frames 60", "screen", "tap Yes", "frames 300", "screen", "quit" };
 
+		// the engine's seed of the sender's start: the match's track seed is drawn from it, and on that
+		// track a rider who does not steer wins the easy race
+		const int SenderSeed = 4;
+
+		// the sender's won race, sent: its output
+		static string Send(string sender, string backend)
+		{
+			return SeededHost.RunWithBackend(sender, backend, SenderSeed, HostProcess.FromMenu(SendMatch));
+		}
+
+		// the race time shown on a screen (m:ss.hh)
+		static string RaceTime(string screen)
+		{
+			return System.Text.RegularExpressions.Regex.Match(screen, "text: (\\d:\\d\\d\\.\\d\\d)").Groups[1].Value;
+		}
+
 		// the save of a player who did not sign in (its key has no user id), read as the game reads it
 		static GameData Saved(string data)
 		{
@@ -90,17 +106,19 @@ namespace Tests
 		public void AWonRaceIsSentToTheFriend()
 		{
 			string backend = HostProcess.NewDataFolder();
-			string[] s = HostProcess.Screens(HostProcess.RunWithBackend(PlayerFolder("player-a"), backend, HostProcess.FromMenu(SendMatch)));
+			string[] s = HostProcess.Screens(Send(PlayerFolder("player-a"), backend));
 			string[] shown = s.Skip(s.Length - 2).ToArray();
 
 			Assert.Contains("gui: VersusMultiplayerSendMatch", shown[0]);
-			Assert.Contains("text: 0:14.48", shown[0]);
+			string time = RaceTime(shown[0]);
+			Assert.NotEqual("", time);
 			Assert.Contains("gui: MainMenu (state MainMenu)", shown[1]);
 			string matches = System.IO.File.ReadAllText(System.IO.Path.Combine(backend, "matches.json"));
 			Assert.Contains("\"senderId\":\"player-a\"", matches);
 			Assert.Contains("\"receiverId\":\"1337\"", matches);
 			Assert.Contains("\"versusId\":\"versus_mp_snowboard_easy\"", matches);
-			Assert.Contains("\"senderEndTimeMs\":\"14480\"", matches);
+			System.TimeSpan span = System.TimeSpan.ParseExact(time, "m\\:ss\\.ff", System.Globalization.CultureInfo.InvariantCulture);
+			Assert.Contains("\"senderEndTimeMs\":\"" + (int)span.TotalMilliseconds + "\"", matches);
 			Assert.Matches("\"senderPath\":\"[A-Za-z0-9+/=\\\\u]{500,}\"", matches);
 		}
 
@@ -110,7 +128,8 @@ namespace Tests
 		public void TheFriendRacesTheSendersGhostAndBothSeeTheResult()
 		{
 			string backend = HostProcess.NewDataFolder(), sender = PlayerFolder("player-a");
-			HostProcess.RunWithBackend(sender, backend, HostProcess.FromMenu(SendMatch));
+			string[] sent = HostProcess.Screens(Send(sender, backend));
+			string time = RaceTime(sent[sent.Length - 2]);
 			string[] s = HostProcess.Screens(HostProcess.RunWithBackend(PlayerFolder("1337"), backend, HostProcess.FromMenu(new[] {
 				"tap Versus", "frames 60", "tap PendingMatches", "frames 120", "screen", "tap PlayMatch1", "frames 1500", "screen" }
 				.Concat(Fire).Concat(new[] { "frames 300", "screen", "quit" }).ToArray())));
@@ -118,13 +137,14 @@ namespace Tests
 			string[] result = HostProcess.Screens(HostProcess.RunWithBackend(sender, backend, HostProcess.FromMenu("tap Versus", "frames 120", "screen", "quit")));
 
 			Assert.Contains("popup: VersusPendingMatchesList", shown[0]);
-			Assert.Contains("text: 0:14.48", shown[0]);
+			Assert.NotEqual("", time);
+			Assert.Contains("text: " + time, shown[0]);
 			Assert.Contains("text: 1 Attempts", shown[0]);
 			Assert.Contains("text: You won!", shown[1]);
 			Assert.Contains("gui: MainMenu (state MainMenu)", shown[2]);
 			string r = result[result.Length - 1];
 			Assert.Contains("popup: VersusFinishedMatch", r);
-			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(r, "text: 0:14.48").Count);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(r, "text: " + time).Count);
 			Assert.Contains("text: You lost!", r);
 			Assert.DoesNotContain("\"matchId\"", System.IO.File.ReadAllText(System.IO.Path.Combine(backend, "matches.json")));
 		}

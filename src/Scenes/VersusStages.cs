@@ -7,7 +7,10 @@
  * child of the manager's object. A scene builder calls Fill right after adding the manager,
  * before its Awake sorts the single player list. A single player stage's ghosts follow the
  * recordings in Resources/GhostRecordings/<the stage's id>/: races run on that stage's track (its
- * seed, length, vehicle and weather) and recorded as GhostRecorder records a versus match.
+ * seed, length, vehicle and weather) and recorded as GhostRecorder records a versus match. A
+ * sample keeps its place by chunk and the distance within it, so a ghost keeps to the road of
+ * another track too: stage 1's was recorded on the track of seed 3, where a rider who does not
+ * steer now meets traps.
  * RubberBanding gives the GhostManager its speeds, FinishLine the item factory the finish line.
  */
 using System.Collections.Generic;
@@ -23,7 +26,7 @@ namespace Scenes
 		public static void Fill(VersusListManager manager)
 		{
 			VersusSinglePlayerData stage1 = SinglePlayer(manager, 1, VersusRequirementType.PlayerLevel, 0);
-			stage1.track = Track(3, 400, VehicleType.None, WeatherType.None, 0);
+			stage1.track = Track(1, 400, VehicleType.None, WeatherType.None, 0);
 			SetReward(stage1.reward1, RewardsManager.RewardType.Bucks, 0, 5);
 			SetReward(stage1.reward2, RewardsManager.RewardType.Skullies, 0, 250);
 			stage1.ghosts = new GhostAvatarDescription[] { Ghost(2, 4200, 4000, RubberBandingSpeed.SLOW) };
