@@ -1,5 +1,5 @@
 // The start's session: configures the engine stand-in, starts the backend stand-in, loads the
-// first scene and carries out typed commands (frames, tap, key, axis, tilt, gui, focus, screen, quit).
+// first scene and carries out typed commands (frames, tap, key, axis, tilt, gui, type, focus, screen, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -58,6 +58,7 @@ namespace Host
 					UnityEngine.Input.SetAcceleration(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), -1f, 0f));
 					break;
 				case "gui": GUI.Press(rest); Frames(1); break;
+				case "type": GUI.Type(int.Parse(words[1]), rest.Substring(words[1].Length).Trim()); Frames(1); break;
 				case "focus":
 					// the app loses or gets back the focus, as when another app comes in front
 					Engine.SendToAll("OnApplicationFocus", words[1] == "on");

@@ -1,6 +1,6 @@
 // Issue: the developer panels and cheat buttons. The CheatConsole (from Settings) wipes the cash and
 // steps through the hints, and while it shows, the OnGUI test panels drive the game data, the
-// leaderboards, the player records and the receipt validation against the backend stand-in, the game
+// leaderboards (typed into their fields), the player records and the receipt validation against the backend stand-in, the game
 // pad tester lists a key and the preloader's button starts the game again; each
 // driven through the start with typed commands, the server's side kept in its own folder
 // (BACKEND_DATA).
@@ -93,10 +93,10 @@ namespace Tests
 				"gui Initialize", "gui Initialize", "frames 2", "screen",
 				"gui Load", "gui Load", "gui Save", "gui Save", "gui Write to Server", "gui Write to Server", "gui Sync", "gui Sync",
 				"frames 60",
-				// LeaderboardTester: the score with its empty fields; the type form refuses a leaderboard with no id
-				"gui Add Score", "frames 60",
-				"gui Add Leaderboard", "frames 2", "gui Save", "frames 60", "screen",
+				// LeaderboardTypeTester adds a leaderboard type and lists the types; LeaderboardTester reports a score to it
+				"gui Add Leaderboard", "frames 2", "type 5 hills", "type 6 Hills run", "gui Save", "frames 60", "screen",
 				"gui Close", "frames 2", "gui List Leaderboards", "frames 60",
+				"type 1 local-player", "type 2 Rider", "type 3 hills", "type 4 1234", "gui Add Score", "frames 60",
 				// the player records, the session, the item buys and device of SolnoLio, the receipt
 				"gui Add Info", "gui Session Start", "gui Send Data", "gui Validate Valid Receipt", "frames 600",
 				// the game pad tester lists a key pressed; the preloader's button starts the game again
@@ -119,12 +119,14 @@ namespace Tests
 			Assert.Contains(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("local-player")) + "\t",
 				File.ReadAllText(Path.Combine(backend, "saves.txt")));
 
-			Assert.Contains("label: Result: Error. Desc: The leaderboard has no id", s[3]);
+			Assert.Contains("label: Result: Ok", s[3]);
 
-			// the list: the backend's leaderboard, its range open both ways
+			// the list: the backend's leaderboard and the one added, their ranges open both ways; the score reported to it
 			Assert.Contains("label: score\n", s[4].Replace("\r", ""));
+			Assert.Contains("label: hills\n", s[4].Replace("\r", ""));
 			Assert.Contains("label: -2147483648", s[4]);
 			Assert.Contains("label: 2147483647", s[4]);
+			Assert.Contains("\"hills\":[{\"playerId\":\"local-player\",\"alias\":\"Rider\",\"score\":1234", File.ReadAllText(Path.Combine(backend, "leaderboards.json")));
 			Assert.Contains("label: Validate Result: INVALID", s[4]);
 
 			Assert.Contains("field: X\n", s[4].Replace("\r", ""));

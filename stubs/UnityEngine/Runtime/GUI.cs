@@ -43,7 +43,9 @@ namespace UnityEngine
 		static List<string> lastFrame = new List<string>();
 		static readonly HashSet<string> pressed = new HashSet<string>();
 		static readonly HashSet<string> pressedNow = new HashSet<string>();
-		static readonly Dictionary<string, string> typed = new Dictionary<string, string>();
+		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
+		static readonly Dictionary<int, string> typedNow = new Dictionary<int, string>();
+		static int fields;
 
 		public static GUISkin skin { get; set; } = new GUISkin();
 		public static Color color { get; set; } = Color.white;
@@ -57,12 +59,15 @@ namespace UnityEngine
 
 		/// <summary>The host presses the button with this label in the next OnGUI pass.</summary>
 		public static void Press(string label) { pressed.Add(label); }
+		/// <summary>The host types text into the text field drawn n-th (from 1) in the next OnGUI pass.</summary>
+		public static void Type(int n, string text) { typed[n] = text; }
 		/// <summary>The controls drawn in the last frame, one text line each.</summary>
 		public static IList<string> Drawn { get { return lastFrame.ToList(); } }
 
-		internal static void BeginFrame() { building = new List<string>(); pressedNow.Clear(); pressedNow.UnionWith(pressed); pressed.Clear(); }
+		internal static void BeginFrame() { building = new List<string>(); pressedNow.Clear(); pressedNow.UnionWith(pressed); pressed.Clear();
+			typedNow.Clear(); foreach (var t in typed) typedNow[t.Key] = t.Value; typed.Clear(); fields = 0; }
 		internal static void EndFrame() { lastFrame = building; }
-		internal static void Reset() { building.Clear(); lastFrame.Clear(); pressed.Clear(); pressedNow.Clear(); }
+		internal static void Reset() { building.Clear(); lastFrame.Clear(); pressed.Clear(); pressedNow.Clear(); typed.Clear(); typedNow.Clear(); }
 
 		internal static void Record(string kind, string text) { building.Add(kind + ": " + text); }
 		internal static bool Clicked(string label)
@@ -70,6 +75,13 @@ namespace UnityEngine
 			Record("button", label);
 			if (label != null && enabled && pressedNow.Remove(label)) { changed = true; return true; }
 			return false;
+		}
+		internal static string Field(string text)
+		{
+			string t;
+			if (typedNow.TryGetValue(++fields, out t)) { text = t; changed = true; }
+			Record("field", text);
+			return text;
 		}
 		static string Text(GUIContent c) { return c == null ? "" : c.text ?? ""; }
 
@@ -90,9 +102,9 @@ namespace UnityEngine
 		public static bool RepeatButton(Rect position, string text) { return Clicked(text); }
 		public static bool Toggle(Rect position, bool value, string text) { return Clicked(text) ? !value : value; }
 		public static bool Toggle(Rect position, bool value, GUIContent content) { return Clicked(Text(content)) ? !value : value; }
-		public static string TextField(Rect position, string text) { Record("field", text); return text; }
-		public static string TextField(Rect position, string text, int maxLength) { Record("field", text); return text; }
-		public static string TextArea(Rect position, string text) { Record("field", text); return text; }
+		public static string TextField(Rect position, string text) { return Field(text); }
+		public static string TextField(Rect position, string text, int maxLength) { return Field(text); }
+		public static string TextArea(Rect position, string text) { return Field(text); }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { Record("slider", value.ToString()); return value; }
 		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { Record("slider", value.ToString()); return value; }
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
@@ -142,9 +154,9 @@ namespace UnityEngine
 		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Clicked(image == null ? "" : image.name); }
 		public static bool RepeatButton(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Clicked(text) ? !value : value; }
-		public static string TextField(string text, params GUILayoutOption[] options) { GUI.Record("field", text); return text; }
-		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { GUI.Record("field", text); return text; }
-		public static string TextArea(string text, params GUILayoutOption[] options) { GUI.Record("field", text); return text; }
+		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
+		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.Field(text); }
+		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { GUI.Record("slider", value.ToString()); return value; }
 		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return GUI.Toolbar(new Rect(), selected, texts); }
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.SelectionGrid(new Rect(), selected, texts, xCount); }
