@@ -319,6 +319,11 @@ public class TrackManager : MonoBehaviorSingleton<TrackManager>
 		}
 		lastPlayerChunk = chunk;
 		lastPlayerDistance = chunk.absoluteDistance;
+		// the rider's chunk below is looked up again here: the one found before the track was built is stale
+		if (CharHelper.GetAvatar() != null)
+		{
+			CharHelper.GetAvatar().physics.UpdateLastChunkBelowInfo();
+		}
 	}
 
 	/// <summary>

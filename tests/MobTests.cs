@@ -39,14 +39,15 @@ namespace Tests
 			return dir;
 		}
 
-		// a mob of 5 skullies before 1000 m, qualifying objective times
+		// a mob of reaching 200 m before 1000 m, qualifying objective times: a rider left alone makes it on any track
 		static Action<JsonObject> EasyMob(int objective)
 		{
 			return mob =>
 			{
 				mob["qualifObjective"] = objective;
 				mob["requirements"]["maxDistance"] = 1000;
-				mob["mission"]["missionAmount"] = 5;
+				mob["mission"]["missionType"] = "ReachDistance";
+				mob["mission"]["missionAmount"] = 200;
 			};
 		}
 
