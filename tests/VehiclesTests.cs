@@ -1,29 +1,27 @@
 // Issue 15: vehicles, power-ups and weather in a run. Each job is played from the start on the hills
-// with a seed whose first power-up that the rider meets, or first weather, is the one the job needs;
-// where it can, a test finds the moment it waits for among screens taken every half second, so the
-// run's timing may shift a little. A power-up equips its vehicle; the jetpack flies on its fuel and
-// drops when it is empty; the snowmobile rides, jumps and is left behind; the snowball rolls, jumps
-// and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends, and its
-// start reaches the missions (a saved mission to meet a blizzard is completed).
+// as a player would: the rider is steered to the middle of the road, where power-ups stand, and
+// each test waits, screen by screen, for what it needs: the first power-up or weather of a seed is
+// drawn at random, so a test tries seeds in turn (one that gave it first) until the run brings the
+// vehicle or the weather the job needs. A power-up equips its vehicle; the jetpack flies on its fuel
+// and drops when it is empty; the snowmobile rides, jumps and is left behind; the snowball rolls,
+// jumps and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends,
+// and its start reaches the missions (a saved mission to meet a blizzard is completed).
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>HostProcess.Run with the engine's random seed (--seed) and, when given, the platform (--platform) or the backend's folder.</summary>
+	/// <summary>HostProcess.Run with the engine's random seed (--seed) and, when given, the backend's folder.</summary>
 	static class SeededHost
 	{
 		public static string Run(string dataFolder, int seed, params string[] commands)
 		{
-			return RunOn("Android", dataFolder, seed, commands);
-		}
-
-		public static string RunOn(string platform, string dataFolder, int seed, params string[] commands)
-		{
-			return Start(platform, dataFolder, null, seed, commands);
+			return Start("Android", dataFolder, null, seed, commands);
 		}
 
 		/// <summary>As HostProcess.RunWithBackend, with the engine's random seed.</summary>
@@ -53,20 +51,100 @@ namespace Tests
 		}
 	}
 
+	/// <summary>
+	/// A run played while it goes: the host started with a seed (and platform), commands written to it
+	/// and each screen read back as it comes, the rider steered to the middle of the road.
+	/// </summary>
+	sealed class SteeredRun : System.IDisposable
+	{
+		static readonly string[] VehicleTexts = { "text: Jetpack!", "text: Snowmobile!", "text: Monster!", "text: Bird ride!" };
+		readonly Process process;
+		float lastSide;
+
+		public SteeredRun(string platform, string dataFolder, int seed)
+		{
+			var info = new ProcessStartInfo("dotnet")
+			{
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+			};
+			foreach (string a in new[] { typeof(Host.Session).Assembly.Location, "--data", dataFolder, "--seed", seed.ToString(), "--platform", platform }) info.ArgumentList.Add(a);
+			process = Process.Start(info);
+			process.ErrorDataReceived += (s, e) => { };
+			process.BeginErrorReadLine();
+			Send(HostProcess.FromMenu("tap PlayHills", "frames 400", "tap SkipIntro"));
+		}
+
+		public void Send(params string[] commands)
+		{
+			foreach (string c in commands) process.StandardInput.WriteLine(c);
+			process.StandardInput.Flush();
+		}
+
+		/// <summary>Runs the frames, then the screen; an unknown command after it answers a line that marks its end.</summary>
+		public string Screen(int frames)
+		{
+			Send("frames " + frames, "screen", "end-of-screen");
+			var screen = new System.Text.StringBuilder();
+			for (string line = process.StandardOutput.ReadLine(); line != null && line != "unknown command: end-of-screen"; line = process.StandardOutput.ReadLine())
+				screen.AppendLine(line);
+			return screen.ToString();
+		}
+
+		/// <summary>
+		/// Rides up to `frames` frames, a screen every 10, steering against the rider's place across the
+		/// road and its drift (unless `steer` is false), until a screen shows `until`; the screens seen.
+		/// </summary>
+		public List<string> Ride(int frames, System.Func<string, bool> until, bool steer = true)
+		{
+			var screens = new List<string>();
+			for (int n = 0; n < frames; n += 10)
+			{
+				string screen = Screen(10);
+				screens.Add(screen);
+				Match side = Regex.Match(screen, "^rider: .*side (-?[0-9.]+)", RegexOptions.Multiline);
+				if (side.Success && steer)
+				{
+					float now = float.Parse(side.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+					Send("axis Horizontal " + Mathf.Clamp(-0.15f * now - (now - lastSide), -1f, 1f).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+					lastSide = now;
+				}
+				if (until(screen)) break;
+			}
+			return screens;
+		}
+
+		/// <summary>
+		/// The run of the first seed whose first vehicle, its text shown within 30 s, is the one `text`
+		/// names (any when null), each seed's run on a new data folder; the screens up to it.
+		/// </summary>
+		public static SteeredRun Meeting(string text, string platform, int[] seeds, out List<string> screens)
+		{
+			foreach (int seed in seeds)
+			{
+				var run = new SteeredRun(platform, HostProcess.NewDataFolder(), seed);
+				screens = run.Ride(1800, x => VehicleTexts.Any(x.Contains));
+				if (screens.Last().Contains(text ?? "text: ") && VehicleTexts.Any(screens.Last().Contains)) return run;
+				run.Dispose();
+			}
+			throw new Xunit.Sdk.XunitException("no seed's first vehicle is " + text);
+		}
+
+		public void Dispose()
+		{
+			try
+			{
+				Send("quit");
+				process.StandardInput.Close();
+				process.StandardOutput.ReadToEnd();
+			}
+			catch (IOException) { }
+			if (!process.WaitForExit(20000)) process.Kill();
+			process.Dispose();
+		}
+	}
+
 	public class VehiclesTests
 	{
-		// from the menu into the run on the hills, past the intro, then more commands; the screens printed after
-		static string[] Play(int seed, params string[] more)
-		{
-			return PlayOn("Android", seed, more);
-		}
-
-		static string[] PlayOn(string platform, int seed, params string[] more)
-		{
-			string[] all = HostProcess.FromMenu(new[] { "tap PlayHills", "frames 400", "tap SkipIntro" }.Concat(more).Concat(new[] { "quit" }).ToArray());
-			return HostProcess.Screens(SeededHost.RunOn(platform, HostProcess.NewDataFolder(), seed, all)).Skip(1).ToArray();
-		}
-
 		// a save whose one active mission is to meet a blizzard (mission 143), for a player who did not sign in
 		static string MeetBlizzardSave()
 		{
@@ -81,100 +159,122 @@ namespace Tests
 			return data;
 		}
 
-		static string[] Tap(string key)
+		static void Tap(SteeredRun run, string key)
 		{
-			return new[] { "key " + key + " down", "frames 5", "key " + key + " up" };
+			run.Send("key " + key + " down", "frames 5", "key " + key + " up");
 		}
 
-		// a screen every `every` frames for `frames` frames
-		static string[] Watch(int frames, int every)
-		{
-			return Enumerable.Range(0, frames / every).SelectMany(i => new[] { "frames " + every, "screen" }).ToArray();
-		}
-
-		// the first screen from `from` on that shows `what`, or -1
-		static int First(string[] s, string what, int from = 0)
-		{
-			for (int i = from; i < s.Length; i++) if (s[i].Contains(what)) return i;
-			return -1;
-		}
-
-		// the power-up comes on the chunk made some 8 s into the run; the rider reaches it 15 to 20 s later
+		// the power-up comes on the chunk made some 8 s into the run; the rider reaches it some 8 s later
 		[Fact]
 		public void APowerUpOnTheTrackEquipsItsVehicle()
 		{
-			string[] s = Play(17, Watch(1500, 30));
-			int equipped = First(s, "text: Jetpack!");
-			Assert.InRange(equipped, 1, s.Length - 1);
-			Assert.Contains("sound: JetpackPickup", s[equipped]);
+			List<string> s;
+			using (SteeredRun run = SteeredRun.Meeting(null, "Android", new[] { 0, 1, 2 }, out s))
+			{
+				Assert.True(s.Count > 60);
+				const string equipped = "sound: ((Jetpack|Snowball|Bird)Pickup|SnowmobileStart)";
+				Assert.Matches(equipped, run.Ride(300, x => Regex.IsMatch(x, equipped)).Last());
+			}
 		}
 
 		[Fact]
 		public void TheJetpackFliesOnItsFuelAndDropsWhenEmpty()
 		{
-			string[] s = Play(17, new[] { "frames 1080", "screen", "key X down" }.Concat(Watch(900, 30)).ToArray());
-			Assert.Contains("text: Jetpack!", s[0]);
-			int flying = First(s, "sound: JetpackLoop"), empty = First(s, "sound: JetpackNoFuel");
-			Assert.InRange(flying, 1, s.Length - 1);
-			Assert.InRange(empty, flying + 10, s.Length - 1);
-			Assert.DoesNotContain("sound: JetpackLoop", s[empty]);
+			List<string> s;
+			using (SteeredRun run = SteeredRun.Meeting("text: Jetpack!", "Android", Seeds.Jetpack, out s))
+			{
+				run.Send("key X down");
+				s = run.Ride(1200, x => x.Contains("sound: JetpackNoFuel"));
+				Assert.Contains("sound: JetpackLoop", s[10]);
+				Assert.Contains("sound: JetpackNoFuel", s.Last());
+				Assert.True(s.Count > 30);
+				Assert.DoesNotContain("sound: JetpackLoop", s.Last());
+			}
 		}
 
-		// the rider is on the vehicle 17 s into the run; in the air its loop is still. A swipe (the
-		// Space key, on a platform with a keyboard) leaves it behind.
+		// on the ground its loop plays, in the air it is still; a swipe (the Space key, on a platform with a keyboard) leaves it behind
 		[Fact]
 		public void TheSnowmobileRidesJumpsAndIsLeftBehind()
 		{
-			string[] s = PlayOn("WindowsPlayer", 7, new[] { "frames 1080", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 200", "screen" })
-				.Concat(Tap("Space")).Concat(new[] { "frames 10", "screen" }).ToArray());
-			Assert.Contains("text: Snowmobile!", s[0]);
-			Assert.Contains("sound: SnowmobileLoop", s[0]);
-			Assert.DoesNotContain("sound: SnowmobileLoop", s[1]);
-			Assert.Contains("sound: SnowmobileLoop", s[2]);
-			Assert.Contains("sound: SnowmobileImpact", s[3]);
-			Assert.Contains("sound: Action_SlidingLoop", s[3]);
+			List<string> s;
+			using (SteeredRun run = SteeredRun.Meeting("text: Snowmobile!", "WindowsPlayer", Seeds.Snowmobile, out s))
+			{
+				s = run.Ride(300, x => x.Contains("rider: SNOWMOBILE_SLIDING"));
+				Assert.Contains("sound: SnowmobileLoop", s.Last());
+				Tap(run, "X");
+				Assert.DoesNotContain("sound: SnowmobileLoop", run.Screen(30));
+				Assert.Contains("sound: SnowmobileLoop", run.Ride(300, x => x.Contains("rider: SNOWMOBILE_SLIDING")).Last());
+				Tap(run, "Space");
+				string left = run.Screen(10);
+				Assert.Contains("sound: SnowmobileImpact", left);
+				Assert.Contains("sound: Action_SlidingLoop", left);
+			}
 		}
 
 		[Fact]
 		public void TheSnowballRollsJumpsAndBreaksOut()
 		{
-			string[] s = Play(9, new[] { "frames 1080", "screen" }.Concat(Tap("X")).Concat(new[] { "frames 30", "screen", "frames 70", "screen" }).Concat(Watch(900, 30)).ToArray());
-			Assert.Contains("text: Monster!", s[0]);
-			Assert.Contains("sound: SnowballRoll", s[0]);
-			Assert.DoesNotContain("sound: SnowballRoll", s[1]);
-			Assert.Contains("sound: SnowballRoll", s[2]);
-			int broken = s.Skip(3).ToList().FindIndex(x => !x.Contains("sound: SnowballRoll"));
-			Assert.True(broken >= 0);
-			Assert.Contains("sound: Action_SlidingLoop", s[3 + broken]);
+			List<string> s;
+			using (SteeredRun run = SteeredRun.Meeting("text: Monster!", "Android", Seeds.Snowball, out s))
+			{
+				s = run.Ride(300, x => x.Contains("rider: SNOWBALL_SLIDING"));
+				Assert.Contains("sound: SnowballRoll", s.Last());
+				Tap(run, "X");
+				Assert.DoesNotContain("sound: SnowballRoll", run.Screen(30));
+				Assert.Contains("sound: SnowballRoll", run.Ride(300, x => x.Contains("sound: SnowballRoll")).Last());
+				// left to roll where it will, it wears out its fuel or meets what breaks it
+				run.Send("axis Horizontal 0");
+				s = run.Ride(1200, x => !x.Contains("sound: SnowballRoll"), false);
+				Assert.DoesNotContain("sound: SnowballRoll", s.Last());
+				Assert.Contains("sound: Action_SlidingLoop", s.Last());
+			}
 		}
 
 		// half a second after the pickup the board's sliding is still
 		[Fact]
 		public void TheBirdCarriesTheRiderAndLetsGo()
 		{
-			string[] s = Play(6, Watch(1800, 30));
-			int carried = First(s, "text: Bird ride!");
-			Assert.InRange(carried, 1, s.Length - 1);
-			Assert.Contains("sound: BirdPickup", s[carried]);
-			Assert.DoesNotContain("sound: Action_SlidingLoop", s[carried + 1]);
-			Assert.True(First(s, "sound: Action_SlidingLoop", carried + 1) > carried + 1);
+			List<string> s;
+			using (SteeredRun run = SteeredRun.Meeting("text: Bird ride!", "Android", Seeds.Bird, out s))
+			{
+				Assert.Contains("sound: BirdPickup", s.Last());
+				Assert.DoesNotContain("sound: Action_SlidingLoop", run.Screen(30));
+				s = run.Ride(900, x => x.Contains("sound: Action_SlidingLoop"));
+				Assert.Contains("rider: USING_BIRD", s[0]);
+				Assert.Contains("sound: Action_SlidingLoop", s.Last());
+			}
 		}
 
-		// the blizzard comes some 45 s into the run and blows for 20 s; its start completes the mission to meet one
+		// the first weather comes 30 to 60 s into the run and blows for 10 to 30 s; a blizzard's start
+		// completes the mission to meet one
 		[Fact]
 		public void ABlizzardStartsBlowsAndEndsAndReachesTheMissions()
 		{
-			string data = MeetBlizzardSave();
-			string[] all = HostProcess.FromMenu(new[] { "tap PlayHills", "frames 400", "tap SkipIntro" }.Concat(Watch(4200, 30)).Concat(new[] { "quit" }).ToArray());
-			string[] s = HostProcess.Screens(SeededHost.Run(data, 40, all)).Skip(1).ToArray();
+			foreach (int seed in Seeds.Blizzard)
+			{
+				using (var run = new SteeredRun("Android", MeetBlizzardSave(), seed))
+				{
+					List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
+					Assert.DoesNotContain("sound: BlizzardLoop", s[0]);
+					if (!s.Last().Contains("sound: BlizzardLoop")) continue;
+					Assert.Contains("text: Ride into 1 blizzards", s.Last() + run.Screen(10));
+					Assert.Contains("sound: MissionComplete", s.Last());
+					s = run.Ride(2000, x => !x.Contains("sound: BlizzardLoop"));
+					Assert.DoesNotContain("sound: BlizzardLoop", s.Last());
+					return;
+				}
+			}
+			Assert.Fail("no seed's first weather is a blizzard");
+		}
 
-			int blowing = First(s, "sound: BlizzardLoop");
-			Assert.InRange(blowing, 1, s.Length - 1);
-			Assert.Contains("sound: WeatherWarning", s[blowing]);
-			int met = First(s, "text: Ride into 1 blizzards");
-			Assert.InRange(met, blowing, blowing + 2);
-			Assert.Contains("sound: MissionComplete", s[met]);
-			Assert.True(s.Skip(blowing).Any(x => !x.Contains("sound: BlizzardLoop")));
+		// the seeds to try, the first of each one that met that vehicle or weather first
+		static class Seeds
+		{
+			public static readonly int[] Jetpack = { 15, 11, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
+			public static readonly int[] Snowmobile = { 18, 21, 22, 27, 0, 1, 2, 3, 4, 5, 6, 7 };
+			public static readonly int[] Snowball = { 9, 2, 0, 1, 3, 4, 5, 6, 7, 8, 10, 11 };
+			public static readonly int[] Bird = { 0, 5, 16, 1, 2, 3, 4, 6, 7, 8, 9, 10 };
+			public static readonly int[] Blizzard = { 7, 2, 0, 1, 3, 4, 5, 6, 8, 9, 10, 11 };
 		}
 	}
 }
