@@ -36,17 +36,25 @@ namespace Tests
 		}
 
 		// the sender wins the easy race on the board against the friend and sends it
-		static readonly string[] SendMatch = { "tap Versus", "frames 60", "tap SelectFriend", "frames 10", "tap RaceFriend", "frames 1400",
+		static readonly string[] SendMatch = { "tap Versus", "frames 60", "tap SelectFriend", "frames 10", "tap RaceFriend", "frames 1600",
 			"key LeftControl down", "frames 2", "key LeftControl up", "frames 60", "screen", "tap Yes", "frames 300", "screen", "quit" };
 
-		// the engine's seed of the sender's start: the match's track seed is drawn from it, and on that
-		// track a rider who does not steer wins the easy race
-		const int SenderSeed = 4;
+		// the engine's seeds of the sender's start, tried in turn: the match's track seed is drawn from
+		// it, and on some tracks a rider who does not steer meets a trap; a lost race sends nothing
+		static readonly int[] SenderSeeds = { 4, 5, 8, 2 };
 
-		// the sender's won race, sent: its output
-		static string Send(string sender, string backend)
+		// the sender's won race, sent from a new data folder (`sender`): the screens
+		static string[] Send(string backend, out string sender)
 		{
-			return SeededHost.RunWithBackend(sender, backend, SenderSeed, HostProcess.FromMenu(SendMatch));
+			string[] s = null;
+			sender = null;
+			foreach (int seed in SenderSeeds)
+			{
+				sender = PlayerFolder("player-a");
+				s = HostProcess.Screens(SeededHost.RunWithBackend(sender, backend, seed, HostProcess.FromMenu(SendMatch)));
+				if (s[s.Length - 2].Contains("gui: VersusMultiplayerSendMatch")) break;
+			}
+			return s;
 		}
 
 		// the race time shown on a screen (m:ss.hh)
@@ -69,7 +77,7 @@ namespace Tests
 		{
 			string data = DataFolder();
 			string[] s = HostProcess.Screens(HostProcess.Run(data, HostProcess.FromMenu(new[] {
-				"tap Versus", "frames 60", "screen", "tap Race", "frames 1400", "screen" }
+				"tap Versus", "frames 60", "screen", "tap Race", "frames 1600", "screen" }
 				.Concat(Fire).Concat(new[] { "frames 90", "screen" }).Concat(Fire).Concat(new[] { "screen", "tap MainMenu", "frames 400", "tap Versus", "frames 60", "screen", "quit" }).ToArray())));
 			string[] shown = s.Skip(s.Length - 5).ToArray();
 
@@ -106,7 +114,8 @@ namespace Tests
 		public void AWonRaceIsSentToTheFriend()
 		{
 			string backend = HostProcess.NewDataFolder();
-			string[] s = HostProcess.Screens(Send(PlayerFolder("player-a"), backend));
+			string sender;
+			string[] s = Send(backend, out sender);
 			string[] shown = s.Skip(s.Length - 2).ToArray();
 
 			Assert.Contains("gui: VersusMultiplayerSendMatch", shown[0]);
@@ -127,11 +136,11 @@ namespace Tests
 		[Fact]
 		public void TheFriendRacesTheSendersGhostAndBothSeeTheResult()
 		{
-			string backend = HostProcess.NewDataFolder(), sender = PlayerFolder("player-a");
-			string[] sent = HostProcess.Screens(Send(sender, backend));
+			string backend = HostProcess.NewDataFolder(), sender;
+			string[] sent = Send(backend, out sender);
 			string time = RaceTime(sent[sent.Length - 2]);
 			string[] s = HostProcess.Screens(HostProcess.RunWithBackend(PlayerFolder("1337"), backend, HostProcess.FromMenu(new[] {
-				"tap Versus", "frames 60", "tap PendingMatches", "frames 120", "screen", "tap PlayMatch1", "frames 1500", "screen" }
+				"tap Versus", "frames 60", "tap PendingMatches", "frames 120", "screen", "tap PlayMatch1", "frames 1700", "screen" }
 				.Concat(Fire).Concat(new[] { "frames 300", "screen", "quit" }).ToArray())));
 			string[] shown = s.Skip(s.Length - 3).ToArray();
 			string[] result = HostProcess.Screens(HostProcess.RunWithBackend(sender, backend, HostProcess.FromMenu("tap Versus", "frames 120", "screen", "quit")));
