@@ -5,9 +5,9 @@
 // too few bucks (the popup says so) and with enough, the timer running out, the results and the
 // highscore kept; the early-start offer when the item is owned; the first play: the intro, then
 // the tutorial track, skipped or run to its end; the skullies of a run kept and shown by the next
-// start's menu; a mystery box collected in the run (the seed's box lies just past the early start's
-// warp, on the road's middle where the warp leaves the rider) is opened after the run, before the
-// results, and its reward is kept.
+// start's menu; a mystery box collected in the run (boxes lie past 3000 m, so the early start's warp
+// takes the rider there; with this seed the rider meets one soon after) is opened after the run,
+// before the results, and its reward is kept.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -186,7 +186,7 @@ namespace Tests
 			GameData gd = Saved(data);
 			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
 			Save(data, gd);
-			string output = SeededHost.Run(data, 4, HostProcess.FromMenu(Commands(ToRun, "tap EarlyStart", "frames 600", "key Z down",
+			string output = SeededHost.Run(data, 16, HostProcess.FromMenu(Commands(ToRun, "tap EarlyStart", "frames 600", "key Z down",
 				"frames 2700", "screen", TapScreen, "frames 120", "screen", TapScreen, "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
 
