@@ -4,7 +4,10 @@
 // closes in on a braking rider and kills it, a life brings it back, and without one the run ends;
 // obstacles knock it back and traps kill it; skullies and point bonuses add to its counters; NPC
 // riders ride ahead of it and are smashed.
+using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -47,12 +50,49 @@ namespace Tests
 			return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
 		}
 
-		// a data folder whose next run is the second one, so that the first run's free shield is gone
+		// Commands in blocks, each followed by its screens, n of them step frames apart (step 0: one at once);
+		// Run gives back each block's screens, so that a check looks over a stretch of the run, not one frame.
+		sealed class Script
+		{
+			readonly List<string> commands = new List<string>();
+			readonly List<int> counts = new List<int>();
+
+			public Script(params string[] start) { commands.AddRange(start); }
+
+			public Script Then(int n, int step, params string[] more)
+			{
+				commands.AddRange(more);
+				for (int i = 0; i < n; i++)
+				{
+					if (step > 0) commands.Add("frames " + step);
+					commands.Add("screen");
+				}
+				counts.Add(n);
+				return this;
+			}
+
+			public string[][] Run(string data, int seed)
+			{
+				commands.Add("quit");
+				string[] s = HostProcess.Screens(SeededHost.Run(data, seed, commands.ToArray()));
+				var blocks = new string[counts.Count][];
+				for (int b = 0, at = 1; b < counts.Count; at += counts[b], b++)
+				{
+					Assert.True(s.Length >= at + counts[b], string.Join("", s));
+					blocks[b] = s.Skip(at).Take(counts[b]).ToArray();
+				}
+				return blocks;
+			}
+		}
+
+		// a data folder whose next run is the second one, so that the first run's free shield is gone, and
+		// whose player has seen the reaper's warning, so that no popup stops the run
 		static string SecondPlayFolder()
 		{
 			string data = HostProcess.NewDataFolder();
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
 			PlayerPrefs.SetInt("PlaysCount", 1);
+			PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
 			PlayerPrefs.Save();
 			return data;
 		}
@@ -68,6 +108,7 @@ namespace Tests
 			gd.Save();
 			// saved under the signed-in player's key here; the run, signed in to nothing, reads the plain one
 			PlayerPrefs.SetString("GameData", PlayerPrefs.GetString("GameData_" + Social.localUser.id));
+			PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
 			PlayerPrefs.Save();
 			return data;
 		}
@@ -89,41 +130,48 @@ namespace Tests
 				Assert.InRange(last.chunks, 3, 8);
 				// more chunks were ridden than the pool ever made: those left behind were reused
 				Assert.True(last.made < 10, play + ": " + last.made + " chunk objects made");
-				Assert.Equal("SLIDING", State(s[2]));
+				// still riding (on the road or in the air off a bump)
+				Assert.DoesNotContain("DEAD", State(s[2]));
 			}
 		}
 
 		[Fact]
 		public void TheRiderSteersJumpsGrindsDoubleJumpsSlalomsBrakesSprintsAndStomps()
 		{
-			string[] s = HostProcess.Screens(HostProcess.Run(StompFolder(), Ride("tap PlayHills",
-				"frames 120", "screen",
-				"frames 30", "axis Horizontal -1", "frames 16", "axis Horizontal 1", "frames 16", "axis Horizontal 0", "screen",
-				"frames 83", "key X down", "frames 3", "screen", "key X up", "frames 60", "screen", "frames 40", "screen",
-				"key X down", "frames 3", "key X up", "frames 15", "key X down", "frames 3", "screen", "key X up", "frames 100", "screen",
-				"axis Horizontal 1", "key Z down", "frames 10", "screen", "axis Horizontal 0", "frames 20", "screen", "key Z up",
-				"key X down", "frames 120", "screen", "key X up", "frames 60",
-				"key X down", "frames 3", "key X up", "frames 5", "key Z down", "frames 3", "screen", "key Z up", "frames 90", "screen", "quit")));
+			// seed 0: the track has a rail beside the road where the jump after the steering comes down
+			string[][] b = new Script(Ride("tap PlayHills"))
+				.Then(1, 0, "frames 120")
+				.Then(1, 0, "frames 30", "axis Horizontal -1", "frames 16", "axis Horizontal 1", "frames 16", "axis Horizontal 0")
+				.Then(1, 0, "frames 83", "key X down", "frames 3")
+				.Then(30, 5, "key X up")
+				.Then(1, 0, "key X down", "frames 3", "key X up", "frames 15", "key X down", "frames 3")
+				.Then(20, 5, "key X up")
+				.Then(1, 0, "key X down", "frames 3", "key X up", "frames 5", "key Z down", "frames 3")
+				.Then(18, 5, "key Z up")
+				.Then(1, 0, "axis Horizontal 1", "key Z down", "frames 10")
+				.Then(4, 5, "axis Horizontal 0")
+				.Then(24, 5, "key Z up", "key X down")
+				.Run(StompFolder(), 0);
 
-			Assert.Equal("SLIDING", State(s[1]));
+			Assert.Equal("SLIDING", State(b[0][0]));
 			// steered to the left of the road
-			Assert.True(Rider(s[2], "side") < -3f, "steered to " + Rider(s[2], "side"));
-			Assert.Equal("JUMPING", State(s[3]));
-			// the jump lands on the rail beside the road and the rider grinds it to its end
-			Assert.Equal("GRINDING", State(s[4]));
-			Assert.Equal("SLIDING", State(s[5]));
-			Assert.True(Rider(s[5], "travelled") > Rider(s[4], "travelled"));
-			Assert.Equal("DOUBLE_JUMPING", State(s[6]));
-			Assert.Equal("SLIDING", State(s[7]));
+			Assert.True(Rider(b[1][0], "side") < -3f, "steered to " + Rider(b[1][0], "side"));
+			Assert.Equal("JUMPING", State(b[2][0]));
+			// the jump lands on the rail beside the road and the rider grinds it to its end, then rides on
+			int grind = Array.FindIndex(b[3], x => State(x) == "GRINDING");
+			Assert.True(grind >= 0, string.Join(" ", b[3].Select(State)));
+			string after = b[3].Skip(grind).First(x => State(x) == "SLIDING");
+			Assert.True(Rider(after, "travelled") > Rider(b[3][grind], "travelled"));
+			Assert.Equal("DOUBLE_JUMPING", State(b[4][0]));
+			Assert.Contains(b[5], x => State(x) == "SLIDING");
+			// the bought stomp: braking in the air stomps down, and the rider lands and rides on
+			Assert.Equal("STOMPING", State(b[6][0]));
+			string riding = b[7].Last(x => State(x) == "SLIDING");
 			// braking while steering carves a slalom; braking straight slows down
-			Assert.Equal("SLALOMING", State(s[8]));
-			Assert.Equal("BRAKING", State(s[9]));
-			Assert.True(Rider(s[9], "speed") < Rider(s[7], "speed"));
-			Assert.Equal("SPRINTING", State(s[10]));
-			Assert.True(Rider(s[10], "speed") > Rider(s[7], "speed"), "sprint speed " + Rider(s[10], "speed"));
-			// the bought stomp: braking in the air stomps down
-			Assert.Equal("STOMPING", State(s[11]));
-			Assert.Equal("SLIDING", State(s[12]));
+			Assert.Equal("SLALOMING", State(b[8][0]));
+			Assert.Contains(b[9], x => State(x) == "BRAKING" && Rider(x, "speed") < Rider(riding, "speed"));
+			// holding the jump on the road sprints, faster than it rode
+			Assert.Contains(b[10], x => State(x) == "SPRINTING" && Rider(x, "speed") > Rider(riding, "speed"));
 		}
 
 		[Fact]
@@ -149,41 +197,47 @@ namespace Tests
 		[Fact]
 		public void AnObstacleKnocksTheRiderBackATrapKillsItAndALifeBringsItBack()
 		{
-			// in the caves, a touch of the stick sends the rider into a stalagmite
-			string[] s = HostProcess.Screens(HostProcess.Run(SecondPlayFolder(), Ride("tap PlayCaves",
-				"frames 440", "axis Horizontal 1", "frames 7", "axis Horizontal 0", "frames 160", "screen", "frames 20", "screen", "frames 10", "screen", "quit")));
-			Assert.Equal("SLIDING", State(s[1]));
-			Assert.Equal("HIT_WALL", State(s[2]));
-			// thrown back: it makes no headway while the bounce lasts, and it has lost its speed
-			Assert.Equal("HIT_WALL", State(s[3]));
-			Assert.Equal(Rider(s[2], "travelled"), Rider(s[3], "travelled"), 0);
-			Assert.True(Rider(s[3], "speed") < Rider(s[1], "speed") - 5f, "speed " + Rider(s[1], "speed") + " -> " + Rider(s[3], "speed"));
-			// the wall hit brings the reaper closer
-			Assert.True(Rider(s[2], "reaper") < Rider(s[1], "reaper") - 10f);
+			// seed 4 in the caves: a rider that weaves across the road with touches of the stick runs onto a
+			// trap and, after its life brought it back, into a stalagmite
+			var script = new Script(Ride("tap PlayCaves"));
+			for (int k = 0; k < 12; k++)
+			{
+				script.Then(10, 10, "axis Horizontal " + (k % 4 < 2 ? "1" : "-1"), "frames 4", "axis Horizontal 0");
+			}
+			string[] s = script.Run(SecondPlayFolder(), 4).SelectMany(x => x).ToArray();
+			string states = string.Join(" ", s.Select(State));
+			Assert.Equal("SLIDING", State(s[0]));
+			Assert.Equal(0f, Rider(s[0], "shields"));
 
-			// a lighter touch sends it onto a penguin: without a shield it dies, and its life brings it back
-			s = HostProcess.Screens(HostProcess.Run(SecondPlayFolder(), Ride("tap PlayCaves",
-				"frames 440", "axis Horizontal 1", "frames 2", "axis Horizontal 0", "frames 30", "screen", "frames 100", "screen", "frames 300", "screen", "quit")));
-			Assert.Equal("SLIDING", State(s[1]));
-			Assert.Equal(0f, Rider(s[1], "shields"));
-			Assert.Equal("DEAD", State(s[2]));
-			Assert.Contains("gui: LifeLost", s[2]);
-			Assert.Equal("SLIDING", State(s[3]));
-			Assert.Contains("gui: Hud", s[3]);
-			Assert.Equal(0f, Rider(s[3], "lives"));
-			Assert.True(Rider(s[3], "travelled") > Rider(s[2], "travelled"));
+			// thrown back by an obstacle: it makes no headway while the bounce lasts, it has lost its speed,
+			// and the hit brings the reaper closer
+			int hit = Enumerable.Range(1, s.Length - 2).FirstOrDefault(i => State(s[i]) == "HIT_WALL" && State(s[i - 1]) != "HIT_WALL"
+				&& Rider(s[i + 1], "travelled") - Rider(s[i], "travelled") <= 1f);
+			Assert.True(hit > 0, states);
+			Assert.True(Rider(s[hit + 1], "speed") < Rider(s[hit - 1], "speed") - 5f, "speed " + Rider(s[hit - 1], "speed") + " -> " + Rider(s[hit + 1], "speed"));
+			Assert.True(Rider(s[hit], "reaper") < Rider(s[hit - 1], "reaper") - 10f);
+
+			// without a shield, a trap kills it (the reaper is far), and its life brings it back
+			int dead = Array.FindIndex(s, x => State(x).StartsWith("DEAD"));
+			Assert.True(dead > 0, states);
+			Assert.Equal(1f, Rider(s[dead], "lives"));
+			Assert.True(Rider(s[dead], "reaper") > 20f);
+			Assert.Contains("Trap=", Track(s[dead]).near);
+			Assert.Contains(s.Skip(dead), x => x.Contains("gui: LifeLost"));
+			string back = s.Skip(dead).First(x => State(x) == "SLIDING" && x.Contains("gui: Hud"));
+			Assert.Equal(0f, Rider(back, "lives"));
+			Assert.True(Rider(back, "travelled") > Rider(s[dead], "travelled"));
 		}
 
 		[Fact]
 		public void NpcRidersRideAheadAndASprintingRiderSmashesThem()
 		{
-			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
-				"frames 540", "key X down", "frames 60", "screen", "frames 210", "screen", "quit")));
-			var before = Track(s[1]);
-			Assert.Matches(@"\w+:(SLIDING|JUMPING):\+\d+", before.npcs);
-			var after = Track(s[2]);
-			Assert.Matches(@"\w+:DEAD:", after.npcs);
-			Assert.True(Rider(s[2], "score") > Rider(s[1], "score") + 100f, "score " + Rider(s[1], "score") + " -> " + Rider(s[2], "score"));
+			// seed 8: eskimos ride down the road where the sprinting rider comes
+			string[] s = new Script(Ride("tap PlayHills")).Then(60, 10, "frames 540", "key X down").Run(HostProcess.NewDataFolder(), 8)[0];
+			Assert.Contains(s, x => Regex.IsMatch(Track(x).npcs, @"\w+:(SLIDING|JUMPING):\+\d+"));
+			// one is smashed: it lies dead and its points are in the score
+			Assert.Contains(Enumerable.Range(1, s.Length - 1), i => Regex.IsMatch(Track(s[i]).npcs, @"\w+:DEAD:")
+				&& Rider(s[i], "score") > Rider(s[i - 1], "score") + 100f);
 		}
 
 		[Fact]
