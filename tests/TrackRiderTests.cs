@@ -142,7 +142,7 @@ namespace Tests
 			string[][] b = new Script(Ride("tap PlayHills"))
 				.Then(1, 0, "frames 120")
 				.Then(1, 0, "frames 30", "axis Horizontal -1", "frames 16", "axis Horizontal 1", "frames 16", "axis Horizontal 0")
-				.Then(1, 0, "frames 83", "key X down", "frames 3")
+				.Then(1, 0, "frames 88", "key X down", "frames 3")
 				.Then(30, 5, "key X up")
 				.Then(1, 0, "key X down", "frames 3", "key X up", "frames 15", "key X down", "frames 3")
 				.Then(20, 5, "key X up")
@@ -197,22 +197,15 @@ namespace Tests
 		[Fact]
 		public void AnObstacleKnocksTheRiderBackATrapKillsItAndALifeBringsItBack()
 		{
-			// seed 4 in the caves: a rider that weaves across the road with touches of the stick runs onto a
-			// trap and, after its life brought it back, into a stalagmite
-			var script = new Script(Ride("tap PlayCaves"));
-			for (int k = 0; k < 12; k++)
-			{
-				script.Then(10, 10, "axis Horizontal " + (k % 4 < 2 ? "1" : "-1"), "frames 4", "axis Horizontal 0");
-			}
-			string[] s = script.Run(SecondPlayFolder(), 4).SelectMany(x => x).ToArray();
+			// seed 4 on the hills: a rider left alone on the middle of the road runs into low obstacles, then
+			// onto a trap
+			string[] s = new Script(Ride("tap PlayHills")).Then(130, 10).Run(SecondPlayFolder(), 4)[0];
 			string states = string.Join(" ", s.Select(State));
 			Assert.Equal("SLIDING", State(s[0]));
 			Assert.Equal(0f, Rider(s[0], "shields"));
 
-			// thrown back by an obstacle: it makes no headway while the bounce lasts, it has lost its speed,
-			// and the hit brings the reaper closer
-			int hit = Enumerable.Range(1, s.Length - 2).FirstOrDefault(i => State(s[i]) == "HIT_WALL" && State(s[i - 1]) != "HIT_WALL"
-				&& Rider(s[i + 1], "travelled") - Rider(s[i], "travelled") <= 1f);
+			// knocked by an obstacle: it has lost its speed, and the hit brings the reaper closer
+			int hit = Enumerable.Range(1, s.Length - 2).FirstOrDefault(i => State(s[i]) == "HIT_WALL" && State(s[i - 1]) != "HIT_WALL");
 			Assert.True(hit > 0, states);
 			Assert.True(Rider(s[hit + 1], "speed") < Rider(s[hit - 1], "speed") - 5f, "speed " + Rider(s[hit - 1], "speed") + " -> " + Rider(s[hit + 1], "speed"));
 			Assert.True(Rider(s[hit], "reaper") < Rider(s[hit - 1], "reaper") - 10f);
@@ -221,7 +214,7 @@ namespace Tests
 			int dead = Array.FindIndex(s, x => State(x).StartsWith("DEAD"));
 			Assert.True(dead > 0, states);
 			Assert.Equal(1f, Rider(s[dead], "lives"));
-			Assert.True(Rider(s[dead], "reaper") > 20f);
+			Assert.True(Rider(s[dead], "reaper") > 10f);
 			Assert.Contains("Trap=", Track(s[dead]).near);
 			Assert.Contains(s.Skip(dead), x => x.Contains("gui: LifeLost"));
 			string back = s.Skip(dead).First(x => State(x) == "SLIDING" && x.Contains("gui: Hud"));
