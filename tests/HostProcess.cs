@@ -14,6 +14,13 @@ namespace Tests
 		/// <summary>As Run, with the backend's files kept in backendData (BACKEND_DATA) when given.</summary>
 		public static string RunWithBackend(string dataFolder, string backendData, params string[] commands)
 		{
+			return Output(Start(dataFolder, backendData), commands);
+		}
+
+		/// <summary>Starts the host on the data folder, with the backend's files in backendData (BACKEND_DATA)
+		/// when given, and more arguments (--seed, --platform).</summary>
+		public static Process Start(string dataFolder, string backendData, params string[] arguments)
+		{
 			var info = new ProcessStartInfo("dotnet")
 			{
 				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
@@ -21,16 +28,35 @@ namespace Tests
 			info.ArgumentList.Add(typeof(Host.Session).Assembly.Location);
 			info.ArgumentList.Add("--data");
 			info.ArgumentList.Add(dataFolder);
+			foreach (string a in arguments) info.ArgumentList.Add(a);
 			if (backendData != null) info.Environment["BACKEND_DATA"] = backendData;
-			using (Process p = Process.Start(info))
+			return Process.Start(info);
+		}
+
+		/// <summary>Writes the commands to the started host, and reads what it printed until it ended.</summary>
+		public static string Output(Process p, params string[] commands)
+		{
+			return Exchange(p, commands, false);
+		}
+
+		/// <summary>As Output, the host's log (standard error) instead.</summary>
+		public static string Log(Process p, params string[] commands)
+		{
+			return Exchange(p, commands, true);
+		}
+
+		static string Exchange(Process p, string[] commands, bool log)
+		{
+			using (p)
 			{
-				p.ErrorDataReceived += (s, e) => { };
-				p.BeginErrorReadLine();
+				DataReceivedEventHandler drain = (s, e) => { };
+				if (log) { p.OutputDataReceived += drain; p.BeginOutputReadLine(); }
+				else { p.ErrorDataReceived += drain; p.BeginErrorReadLine(); }
 				foreach (string c in commands) p.StandardInput.WriteLine(c);
 				p.StandardInput.Close();
-				string output = p.StandardOutput.ReadToEnd();
+				string text = (log ? p.StandardError : p.StandardOutput).ReadToEnd();
 				p.WaitForExit(60000);
-				return output;
+				return text;
 			}
 		}
 

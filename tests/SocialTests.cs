@@ -2,7 +2,6 @@
 // leaderboard screen with the time to its reset; the leaderboards and achievements buttons sign in
 // and open the platform's boards; an analytics event reaches the analytics stand-in. Each from the
 // start with typed commands; the stand-ins' log lines are read from the host's error output.
-using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -13,23 +12,7 @@ namespace Tests
 		// The host's log (standard error) for the commands.
 		static string Log(params string[] commands)
 		{
-			var info = new ProcessStartInfo("dotnet")
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
-			};
-			info.ArgumentList.Add(typeof(Host.Session).Assembly.Location);
-			info.ArgumentList.Add("--data");
-			info.ArgumentList.Add(HostProcess.NewDataFolder());
-			using (Process p = Process.Start(info))
-			{
-				p.OutputDataReceived += (s, e) => { };
-				p.BeginOutputReadLine();
-				foreach (string c in commands) p.StandardInput.WriteLine(c);
-				p.StandardInput.Close();
-				string log = p.StandardError.ReadToEnd();
-				p.WaitForExit(60000);
-				return log;
-			}
+			return HostProcess.Log(HostProcess.Start(HostProcess.NewDataFolder(), null), commands);
 		}
 
 		[Fact]

@@ -32,22 +32,7 @@ namespace Tests
 
 		static string Start(string platform, string dataFolder, string backendData, int seed, string[] commands)
 		{
-			var info = new ProcessStartInfo("dotnet")
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
-			};
-			if (backendData != null) info.Environment["BACKEND_DATA"] = backendData;
-			foreach (string a in new[] { typeof(Host.Session).Assembly.Location, "--data", dataFolder, "--seed", seed.ToString(), "--platform", platform }) info.ArgumentList.Add(a);
-			using (Process p = Process.Start(info))
-			{
-				p.ErrorDataReceived += (s, e) => { };
-				p.BeginErrorReadLine();
-				foreach (string c in commands) p.StandardInput.WriteLine(c);
-				p.StandardInput.Close();
-				string output = p.StandardOutput.ReadToEnd();
-				p.WaitForExit(60000);
-				return output;
-			}
+			return HostProcess.Output(HostProcess.Start(dataFolder, backendData, "--seed", seed.ToString(), "--platform", platform), commands);
 		}
 	}
 
@@ -63,12 +48,7 @@ namespace Tests
 
 		public SteeredRun(string platform, string dataFolder, int seed)
 		{
-			var info = new ProcessStartInfo("dotnet")
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
-			};
-			foreach (string a in new[] { typeof(Host.Session).Assembly.Location, "--data", dataFolder, "--seed", seed.ToString(), "--platform", platform }) info.ArgumentList.Add(a);
-			process = Process.Start(info);
+			process = HostProcess.Start(dataFolder, null, "--seed", seed.ToString(), "--platform", platform);
 			process.ErrorDataReceived += (s, e) => { };
 			process.BeginErrorReadLine();
 			Send(HostProcess.FromMenu("tap PlayHills", "frames 400", "tap SkipIntro"));
