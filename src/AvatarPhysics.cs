@@ -14,6 +14,7 @@ public class AvatarPhysics
 	private const float AIR_CONTROL_FACTOR = 0.5f;
 	private const float HEAD_HEIGHT = 0.8f;
 	private const float FRONT_CHECK_DISTANCE = 1.2f;
+	private const float WALL_HOLD_INSIDE = 0.01f;
 	/// <summary>
 	/// The layer of the track chunks' road and sidewall mesh.
 	/// </summary>
@@ -678,10 +679,11 @@ public class AvatarPhysics
 		bool pastLeft = info.chunk.sidewallMeshGenerator.hasLeftWall && info.pathTangetDistance < -halfWidth;
 		if (pastRight || pastLeft)
 		{
-			// the wall holds the rider at the road's edge and turns its heading along the wall
+			// the wall holds the rider just inside the road's edge (exactly at it, rounding puts it
+			// past the edge and off the road, and it falls through) and turns its heading along the wall
 			float side = pastRight ? 1f : -1f;
 			Vector3 tangent = info.waypoint.tangent;
-			trans.position -= tangent * (info.pathTangetDistance - side * halfWidth);
+			trans.position -= tangent * (info.pathTangetDistance - side * (halfWidth - WALL_HOLD_INSIDE));
 			Vector3 forward = trans.forward;
 			float into = Vector3.Dot(forward, tangent) * side;
 			if (into > 0f)

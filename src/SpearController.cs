@@ -67,10 +67,11 @@ public class SpearController : MonoBehaviour
 		Vector3 start = spear.position;
 		Vector3 target = player.trans.position;
 		Vector3 targetVelocity = player.physics.velocity;
-		Vector2 landing;
-		if (MathUtils.CalculateIntersection(new Vector2(start.x, start.z), new Vector2(target.x, target.z), new Vector2(targetVelocity.x, targetVelocity.z), spearSpeed, out landing))
+		// where the rider will be, its height too: down a slope it is lower when the spear gets there
+		Vector3 landing;
+		if (MathUtils.CalculateIntersection(start, target, targetVelocity, spearSpeed, out landing))
 		{
-			target = new Vector3(landing.x, target.y, landing.y);
+			target = landing;
 		}
 
 		DifficultyByDistance difficulty = MonoBehaviorSingleton<DifficultyParameters>.Instance.GetDifficultyByDistance();

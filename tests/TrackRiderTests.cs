@@ -3,7 +3,10 @@
 // steers, jumps, grinds a rail, double jumps, slaloms, brakes, sprints and stomps; the reaper
 // closes in on a braking rider and kills it, a life brings it back, and without one the run ends;
 // obstacles knock it back and traps kill it; skullies and point bonuses add to its counters; NPC
-// riders ride ahead of it and are smashed.
+// riders ride ahead of it and are smashed. Issue 6 further: the life, shield and buck pickups, which
+// lie past 3000-8000 m (the early start's warp takes the rider there), pulled in by the magnet; a
+// spear thrown by an NPC eskimo kills the rider; a rider held against a wall rides on along it (no
+// road of the hills or the caves leaves a side open or a gap, so no fall can kill a rider there).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -93,6 +96,19 @@ namespace Tests
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
 			PlayerPrefs.SetInt("PlaysCount", 1);
 			PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
+			PlayerPrefs.Save();
+			return data;
+		}
+
+		// a second-play folder whose player owns an early start, and the magnet's upgrades
+		static string EarlyStartFolder(int magnetLevel)
+		{
+			string data = SecondPlayFolder();
+			GameData gd = new FF_GameData();
+			gd.DecodeFromBase64(PlayerPrefsWrapper.GetString("GameData", string.Empty));
+			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
+			if (magnetLevel > 0) gd.AddItemsWithoutCounting(106, magnetLevel, 1);
+			PlayerPrefsWrapper.SetString("GameData", gd.EncodeToBase64());
 			PlayerPrefs.Save();
 			return data;
 		}
@@ -248,6 +264,52 @@ namespace Tests
 			Assert.True(bonus.Success, s[2]);
 			Assert.True(Rider(s[2], "score") >= int.Parse(bonus.Groups[1].Value) + Rider(s[2], "travelled") / 5f);
 			Assert.Equal(Rider(s[2], "score").ToString(CultureInfo.InvariantCulture), hud[0].Groups[1].Value);
+		}
+
+		[Fact]
+		public void ALifeAShieldAndABuckFarDownTheTrackArePulledInByTheMagnet()
+		{
+			// seed 41: past the early start's warp, an unsteered rider passes a shield, then a life and a
+			// buck; the magnet's last upgrade (8 m) reaches them from the side of the road
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(80, 30).Run(EarlyStartFolder(4), 41)[0];
+			Assert.Equal(1f, Rider(s[0], "lives"));
+			foreach (var (counter, item) in new[] { ("lives", "Life="), ("shields", "Shield="), ("bucks", "Buck=") })
+			{
+				// each adds one to its counter, from beyond the 2.25 m that the plain magnet reaches of a
+				// pickup in the middle of the road, where every pickup lies
+				int i = Enumerable.Range(1, s.Length - 1).FirstOrDefault(n => Rider(s[n], counter) > Rider(s[n - 1], counter));
+				Assert.True(i > 0, counter + ": " + string.Join(" ", s.Select(x => Rider(x, counter))));
+				Assert.Equal(Rider(s[i - 1], counter) + 1f, Rider(s[i], counter));
+				Assert.Contains(item, Track(s[i - 1]).near);
+				Assert.True(Rider(s[i - 1], "travelled") > 3500f);
+				Assert.True(Math.Min(Math.Abs(Rider(s[i - 1], "side")), Math.Abs(Rider(s[i], "side"))) > 3f, counter + " at side " + Rider(s[i], "side"));
+			}
+		}
+
+		[Fact]
+		public void AnEskimosSpearKillsTheSprintingRider()
+		{
+			// seed 12: the sprinting rider closes in on a double eskimo, whose passenger throws his spear
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "key X down")).Then(40, 30).Run(SecondPlayFolder(), 12)[0];
+			int dead = Array.FindIndex(s, x => State(x).StartsWith("DEAD"));
+			Assert.True(dead > 0, string.Join(" ", s.Select(State)));
+			Assert.Contains("sound: Eskimo_SpearToss", s[dead - 1]);
+			Assert.Matches(@"EskimoDouble:\w+:\+[0-3]?[0-9]\b", Track(s[dead - 1]).npcs);
+			// impaled, with no trap near: the spear
+			Assert.Contains("sound: Impale", s[dead]);
+			Assert.DoesNotContain("Trap=", Track(s[dead]).near);
+			Assert.Equal(1f, Rider(s[dead], "lives"));
+		}
+
+		[Fact]
+		public void ARiderHeldAgainstAWallRidesOnAlongIt()
+		{
+			// seed 0: past the early start's warp the unsteered rider drifts against the right wall and
+			// stays there for a while (once it fell through the road there, died of a fall and came back)
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 0)[1];
+			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
+			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
+			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);
 		}
 	}
 }
