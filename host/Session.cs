@@ -1,5 +1,5 @@
 // The start's session: configures the engine stand-in, starts the backend stand-in, loads the
-// first scene and carries out typed commands (frames, tap, key, axis, tilt, gui, type, focus, screen, quit).
+// first scene and carries out typed commands (frames, tap, key, axis, tilt, gui, type, focus, network, backend, screen, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -64,6 +64,11 @@ namespace Host
 					Engine.SendToAll("OnApplicationFocus", words[1] == "on");
 					Engine.SendToAll("OnApplicationPause", words[1] != "on");
 					break;
+				case "network":
+					// the device goes offline or back online (the engine's internetReachability)
+					Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+					break;
+				case "backend": Server.BackendServer.Unreachable = words[1] != "on"; break;
 				case "screen": output.Write(Screen()); break;
 				case "quit": Application.Quit(); break;
 				default: output.WriteLine("unknown command: " + words[0]); break;

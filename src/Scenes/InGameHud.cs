@@ -1,7 +1,8 @@
 /*
  * The HUD panels of the InGame scene: Hud (score, meters, skullies, lives, adrenaline meter with
  * its bonus multiplier and notifications, consumables, the pause button, the power-up, fuel and
- * nitro indicators, the in-game mission note and the mob's, the button reminder, the highscore note,
+ * nitro indicators, the in-game mission note and the mob's, the button reminder, the highscore note
+ * and the score to beat (FriendHighscoreNote),
  * the early start offer, the resume countdown, the mob time and the versus semaphore and
  * positions), TutorialHud (the tutorial's button hints, progress and reaper lesson, the skip
  * button), IntroHud (the intro's skip button and the names) and LifeLost (the lives left after a
@@ -137,6 +138,7 @@ namespace Scenes
 
 			Tutorial(hud, SceneParts.Panel(root, "TutorialHud", camera).transform);
 			Highscore(hud);
+			FriendHighscoreNote.Build(hud);
 
 			GameObject early = SceneParts.Child(hud, "EarlyStart", new Vector3(0f, -200f, 0f));
 			EarlyStartPopUp earlyStart = early.AddComponent<EarlyStartPopUp>();

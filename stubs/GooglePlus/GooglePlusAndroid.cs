@@ -1,7 +1,10 @@
 // Stand-in for the Google+ sign-in plug-in for Android (GooglePlusAndroid): there is no Google+
-// here. One local player ("local-player", "Player") signs in whenever asked and has no friends;
-// the sign-in lasts for this run. Every call answers at once.
+// here. One local player ("local-player", "Player") signs in whenever asked; the sign-in lasts for
+// this run. Every call answers at once. The people in the player's circles are read from the file
+// people.txt of the device's data folder (Application.persistentDataPath), one person a line:
+// "id<TAB>displayName"; without the file the player has none.
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class GooglePlusAndroid
@@ -52,10 +55,29 @@ public class GooglePlusAndroid
 		return person;
 	}
 
-	/// <summary>The people in the signed-in player's circles (same keys as getCurrentPerson): none; null when nobody is signed in.</summary>
+	/// <summary>The people in the signed-in player's circles (same keys as getCurrentPerson); null when nobody is signed in.</summary>
 	public static List<Dictionary<string, string>> getPeopleInCircles()
 	{
 		if (!signedIn) return null;
-		return new List<Dictionary<string, string>>();
+		return People();
+	}
+
+	/// <summary>The people of the data folder's people.txt (id, displayName; the other keys ""), also the Play Games stand-in's social circle.</summary>
+	public static List<Dictionary<string, string>> People()
+	{
+		List<Dictionary<string, string>> people = new List<Dictionary<string, string>>();
+		string path = Path.Combine(Application.persistentDataPath, "people.txt");
+		if (!File.Exists(path)) return people;
+		foreach (string line in File.ReadAllLines(path))
+		{
+			string[] f = line.Split('\t');
+			if (f.Length < 2 || f[0].Length == 0) continue;
+			Dictionary<string, string> person = new Dictionary<string, string>();
+			foreach (string key in new[] { "nickname", "gender", "birthday", "email", "currentLocation", "imageUrl" }) person[key] = "";
+			person["id"] = f[0];
+			person["displayName"] = f[1];
+			people.Add(person);
+		}
+		return people;
 	}
 }

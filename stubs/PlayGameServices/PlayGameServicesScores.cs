@@ -1,6 +1,8 @@
 // Stand-in for the leaderboard, achievement and player calls of Prime31's Google Play Game Services
 // plug-in (PlayGameServices): the signed-in player is the one local player; submitted scores (per
-// leaderboard) and unlocked achievements are kept in memory for this run. Every call finishes at
+// leaderboard) and unlocked achievements are kept in memory for this run. The social leaderboard
+// also lists the people in the player's circles (the Google+ stand-in's people.txt), each with no
+// score known here (0). Every call finishes at
 // once and raises its GPGManager event before it returns; the Play Games screens are not shown.
 using System;
 using System.Collections.Generic;
@@ -53,8 +55,8 @@ public partial class PlayGameServices
 
 	/// <summary>
 	/// The leaderboard's scores within the time scope, best first: loadScoresSucceededEvent, else
-	/// loadScoresFailedEvent. Only the local player has scores, so the social and the public
-	/// leaderboard, and the player-centred window, all give the same list (one score or none).
+	/// loadScoresFailedEvent. Only the local player has scores, so the public leaderboard and the
+	/// player-centred window give one score or none; the social one adds the people in the circles.
 	/// </summary>
 	public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial, bool personalWindow)
 	{
@@ -82,6 +84,18 @@ public partial class PlayGameServices
 			score.rank = 1;
 			score.writeTimestamp = best.when;
 			scores.Add(score);
+		}
+		if (isSocial)
+		{
+			foreach (Dictionary<string, string> person in GooglePlusAndroid.People())
+			{
+				GPGScore score = new GPGScore();
+				score.leaderboardId = leaderboardId;
+				score.playerId = person["id"];
+				score.displayName = person["displayName"];
+				score.formattedScore = "0";
+				scores.Add(score);
+			}
 		}
 		Log("loadScoresForLeaderboard " + leaderboardId + " " + timeScope + ": " + scores.Count + " score(s)");
 		GPGManager.RaiseLoadScoresSucceeded(scores);

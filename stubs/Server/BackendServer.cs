@@ -25,6 +25,9 @@ namespace Server
 		/// <summary>Every request received: its path and form fields (for the log and the tests).</summary>
 		public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Received = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
+		/// <summary>While set, every connection is dropped unanswered, as when the server can't be reached (set by the host).</summary>
+		public static volatile bool Unreachable;
+
 		public static string Start()
 		{
 			if (listener != null) return Address;
@@ -66,6 +69,7 @@ namespace Server
 			{
 				HttpListenerContext ctx;
 				try { ctx = own.GetContext(); } catch (Exception) { return; }
+				if (Unreachable) { ctx.Response.Abort(); continue; }
 				try { Answer(ctx); } catch (Exception e) { Console.Error.WriteLine("[backend] " + e.Message); }
 			}
 		}
