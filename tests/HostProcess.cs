@@ -21,6 +21,19 @@ namespace Tests
 		/// when given, and more arguments (--seed, --platform).</summary>
 		public static Process Start(string dataFolder, string backendData, params string[] arguments)
 		{
+			return Process.Start(Info(dataFolder, backendData, arguments));
+		}
+
+		/// <summary>As Start, with the tests' start-up hook (StartupHook) run in the host before its Main.</summary>
+		public static Process StartWithHook(string dataFolder, string backendData)
+		{
+			ProcessStartInfo info = Info(dataFolder, backendData, new string[0]);
+			info.Environment["DOTNET_STARTUP_HOOKS"] = typeof(HostProcess).Assembly.Location;
+			return Process.Start(info);
+		}
+
+		static ProcessStartInfo Info(string dataFolder, string backendData, string[] arguments)
+		{
 			var info = new ProcessStartInfo("dotnet")
 			{
 				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
@@ -30,7 +43,7 @@ namespace Tests
 			info.ArgumentList.Add(dataFolder);
 			foreach (string a in arguments) info.ArgumentList.Add(a);
 			if (backendData != null) info.Environment["BACKEND_DATA"] = backendData;
-			return Process.Start(info);
+			return info;
 		}
 
 		/// <summary>Writes the commands to the started host, and reads what it printed until it ended.</summary>

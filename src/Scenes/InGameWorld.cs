@@ -114,9 +114,7 @@ namespace Scenes
 			InGameMissions.Build();
 			LevelUpManager levelUp = new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
 			levelUp.InGame = true;
-			levelUp.achievements = new string[0];
-			levelUp.achievementsAndroid = new string[0];
-			levelUp.achievementLevels = new int[0];
+			LevelAchievements.Set(levelUp);
 			RewardsManager rewards = new GameObject("RewardsManager").AddComponent<RewardsManager>();
 			rewards.LevelUpRewards = LevelUpRewards.List();
 			// What the mystery box at the end of a run may hold.

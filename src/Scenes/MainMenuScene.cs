@@ -28,8 +28,7 @@ namespace Scenes
 			new GameObject("GameModeManager").AddComponent<GameModeManager>();
 			InGameMissions.Build();
 			LevelUpManager levelUp = new GameObject("LevelUpManager").AddComponent<LevelUpManager>();
-			levelUp.achievements = levelUp.achievementsAndroid = new string[0];
-			levelUp.achievementLevels = new int[0];
+			LevelAchievements.Set(levelUp);
 			new GameObject("RewardsManager").AddComponent<RewardsManager>().LevelUpRewards = LevelUpRewards.List();
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.

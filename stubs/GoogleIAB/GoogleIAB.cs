@@ -1,12 +1,14 @@
 // Stand-in for Prime31's Google Play In-App Billing plug-in (GoogleIAB): no store can be reached
 // here, so it answers as a store that is never paid. Billing is supported, the inventory holds
 // nothing, every purchase fails and nothing can be consumed. The answers come at once, on the
-// caller's thread, through the events of GoogleIABManager.
+// caller's thread, through the events of GoogleIABManager. The private paid is never set here
+// (nothing offers to set it): only a test may set it, from code of its own, to see a purchase paid.
 using System.Collections.Generic;
 
 public static class GoogleIAB
 {
 	static bool bound;
+	static bool paid;
 
 	/// <summary>Binds the billing service with the application's public key.</summary>
 	public static void init(string publicKey)
@@ -43,6 +45,16 @@ public static class GoogleIAB
 		if (!bound)
 		{
 			GoogleIABManager.RaisePurchaseFailed("Billing service is not bound");
+			return;
+		}
+		if (paid)
+		{
+			GooglePurchase purchase = new GooglePurchase();
+			purchase.productId = sku;
+			purchase.orderId = "order-" + sku;
+			purchase.originalJson = string.Empty;
+			purchase.developerPayload = developerPayload;
+			GoogleIABManager.RaisePurchaseSucceeded(purchase);
 			return;
 		}
 		GoogleIABManager.RaisePurchaseFailed("The store is not available: nothing can be bought with real money here");
