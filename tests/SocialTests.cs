@@ -4,9 +4,9 @@
 // its reset; the end-of-run score reported, the run HUD's friend to beat, the leaderboard's pages
 // of the player's and friends' scores after a retry; the leaderboards and achievements buttons
 // sign in and open the platform's boards; a level-up reports its achievement; a bought bucks pack
-// recorded on the server; an analytics event reaches the analytics
-// stand-in. Each from the start with typed commands; the stand-ins' log lines are read from the
-// host's error output.
+// recorded on the server; a record made offline sent once the device is back online; an
+// analytics event reaches the analytics stand-in. Each from the start with typed commands; the
+// stand-ins' log lines are read from the host's error output.
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -163,6 +163,19 @@ namespace Tests
 			Assert.Contains("popup: none", s);
 			// the pack's $1.99 counted as 2 dollars in the player's stats, with the first buy's date
 			Assert.Matches("\"stats\":{\"[^\"]+\":{\"playerId\":\"[^\"]+\",\"installDate\":[1-9][0-9]*,\"firstBuyDate\":[1-9][0-9]*,\"totalUSD\":2,", records);
+		}
+
+		[Fact]
+		public void ARecordMadeOfflineWaitsAndReachesTheServerOnceTheDeviceIsBackOnline()
+		{
+			string[] offline = HostProcess.FromMenu("tap Options", "frames 60", "tap CheatConsole", "frames 60",
+				"network off", "gui Session Start", "frames 300");
+			string stays = HostProcess.NewDataFolder(), back = HostProcess.NewDataFolder();
+			HostProcess.RunWithBackend(HostProcess.NewDataFolder(), stays, MissionsTests.Commands(offline, "quit"));
+			HostProcess.RunWithBackend(HostProcess.NewDataFolder(), back, MissionsTests.Commands(offline, "network on", "frames 300", "quit"));
+
+			Assert.False(File.Exists(Path.Combine(stays, "records.json")));
+			Assert.Contains("\"sessions\":[{\"devId\":\"\",\"start\":", File.ReadAllText(Path.Combine(back, "records.json")));
 		}
 	}
 }
