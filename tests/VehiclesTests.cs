@@ -3,7 +3,7 @@
 // each test waits, screen by screen, for what it needs: the first power-up or weather of a seed is
 // drawn at random, so a test tries seeds in turn (one that gave it first) until the run brings the
 // vehicle or the weather the job needs. A power-up equips its vehicle; the jetpack flies on its fuel
-// and drops when it is empty; the snowmobile rides, jumps and is left behind; the snowball rolls,
+// and drops when it is empty; the snowmobile rides, jumps and is left behind, or meets a trap and crashes to pieces; the snowball rolls,
 // jumps and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends,
 // and its start reaches the missions (a saved mission to meet a blizzard is completed).
 using System.Collections.Generic;
@@ -72,9 +72,9 @@ namespace Tests
 
 		/// <summary>
 		/// Rides up to `frames` frames, a screen every 10, steering against the rider's place across the
-		/// road and its drift (unless `steer` is false), until a screen shows `until`; the screens seen.
+		/// road (less `offset`) and its drift (unless `steer` is false), until a screen shows `until`; the screens seen.
 		/// </summary>
-		public List<string> Ride(int frames, System.Func<string, bool> until, bool steer = true)
+		public List<string> Ride(int frames, System.Func<string, bool> until, bool steer = true, float offset = 0f)
 		{
 			var screens = new List<string>();
 			for (int n = 0; n < frames; n += 10)
@@ -85,7 +85,7 @@ namespace Tests
 				if (side.Success && steer)
 				{
 					float now = float.Parse(side.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
-					Send("axis Horizontal " + Mathf.Clamp(-0.15f * now - (now - lastSide), -1f, 1f).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+					Send("axis Horizontal " + Mathf.Clamp(-0.15f * (now - offset) - (now - lastSide), -1f, 1f).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 					lastSide = now;
 				}
 				if (until(screen)) break;
@@ -189,6 +189,32 @@ namespace Tests
 				Assert.Contains("sound: SnowmobileImpact", left);
 				Assert.Contains("sound: Action_SlidingLoop", left);
 			}
+		}
+
+		// Ridden a few metres off the middle, a snowmobile meets a trap within 20 s on some seeds and sides
+		// (tried in turn; seed 18 at 3 m left did when written; its fuel lasts 100 s): its one point of
+		// resistance takes the blow (the hit and the wreck each sound), it crashes to pieces and the rider
+		// slides on with its lives and shields.
+		[Fact]
+		public void TheSnowmobileCrashesToPiecesWhenItsResistanceRunsOut()
+		{
+			foreach (int seed in Seeds.Snowmobile.Take(2))
+			foreach (float offset in new[] { -3f, -5f, 3f, 5f })
+			{
+				List<string> s;
+				using (SteeredRun run = SteeredRun.Meeting("text: Snowmobile!", "WindowsPlayer", new[] { seed }, out s))
+				{
+					s = run.Ride(300, x => x.Contains("rider: SNOWMOBILE_SLIDING"));
+					string lives = Regex.Match(s.Last(), "lives [0-9]+, shields [0-9]+").Value;
+					s = run.Ride(1200, x => !x.Contains("rider: SNOWMOBILE"), true, offset);
+					if (s.Last().Contains("rider: SNOWMOBILE")) continue;
+					Assert.Contains("rider: SLIDING", s.Last());
+					Assert.Equal(2, Regex.Matches(s.Last(), "sound: SnowmobileImpact").Count);
+					Assert.Contains(lives, s.Last());
+					return;
+				}
+			}
+			Assert.Fail("no seed's snowmobile met a trap");
 		}
 
 		[Fact]
