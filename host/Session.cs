@@ -126,8 +126,8 @@ namespace Host
 
 		/// <summary>
 		/// In a run: the track (live chunks, chunk objects made, distance, the items and decorations within
-		/// 40 m of the rider, the NPC riders) and the rider (state, speed, place across the road, counters,
-		/// the reaper's gap).
+		/// 40 m of the rider, the NPC riders) and the rider (state, speed, place across the road, height above it,
+		/// counters, the reaper's gap).
 		/// </summary>
 		static void Run(StringBuilder sb)
 		{
@@ -152,10 +152,10 @@ namespace Host
 			AvatarFlags f = rider.flags;
 			ReaperManager reaper = UnityEngine.Object.FindObjectOfType<ReaperManager>();
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture,
-				"rider: {0}, speed {1:0.0}, side {9:0.0}, travelled {2:0}, lives {3}, shields {4}, skullies {5}, bucks {6}, score {7}, reaper {8:0.0}",
+				"rider: {0}, speed {1:0.0}, side {9:0.0}, height {10:0.0}, travelled {2:0}, lives {3}, shields {4}, skullies {5}, bucks {6}, score {7}, reaper {8:0.0}",
 				rider.avatarStateMachine.GetCurrentState(), rider.physics.velocity.magnitude, f.travelledDistance,
 				rider.inventory.GetLives(), rider.inventory.GetShields(), f.collectedCoins, f.collectedBucks, f.score, reaper != null ? reaper.Distance : -1f,
-				rider.physics.lastChunkBelowHitInfo.pathTangetDistance));
+				rider.physics.lastChunkBelowHitInfo.pathTangetDistance, rider.physics.lastChunkBelowHitInfo.pathPlaneDistance));
 		}
 	}
 }

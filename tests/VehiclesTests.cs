@@ -3,7 +3,7 @@
 // each test waits, screen by screen, for what it needs: the first power-up or weather of a seed is
 // drawn at random, so a test tries seeds in turn (one that gave it first) until the run brings the
 // vehicle or the weather the job needs. A power-up equips its vehicle; the jetpack flies on its fuel
-// and drops when it is empty; the snowmobile rides, jumps and is left behind, or meets a trap and crashes to pieces; the snowball rolls,
+// (held at the height where skullies are spawned in the air, it collects them) and drops when it is empty; the snowmobile rides, jumps and is left behind, or meets a trap and crashes to pieces; the snowball rolls,
 // jumps and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends,
 // and its start reaches the missions (a saved mission to meet a blizzard is completed).
 using System.Collections.Generic;
@@ -139,6 +139,12 @@ namespace Tests
 			return data;
 		}
 
+		// one of the rider's numbers on a screen
+		static float Rider(string screen, string name)
+		{
+			return float.Parse(Regex.Match(screen, "^rider: .*" + name + " (-?[0-9.]+)", RegexOptions.Multiline).Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		static void Tap(SteeredRun run, string key)
 		{
 			run.Send("key " + key + " down", "frames 5", "key " + key + " up");
@@ -163,12 +169,18 @@ namespace Tests
 			List<string> s;
 			using (SteeredRun run = SteeredRun.Meeting("text: Jetpack!", "Android", Seeds.Jetpack, out s))
 			{
-				run.Send("key X down");
-				s = run.Ride(1200, x => x.Contains("sound: JetpackNoFuel"));
+				// jump held below the skullies' 40 m and let go above them: the rider hovers where they are spawned
+				s = run.Ride(1200, x =>
+				{
+					run.Send("key X " + (Rider(x, "height") < 40f ? "down" : "up"));
+					return x.Contains("sound: JetpackNoFuel");
+				});
 				Assert.Contains("sound: JetpackLoop", s[10]);
 				Assert.Contains("sound: JetpackNoFuel", s.Last());
 				Assert.True(s.Count > 30);
 				Assert.DoesNotContain("sound: JetpackLoop", s.Last());
+				List<string> high = s.Where(x => Rider(x, "height") > 30f).ToList();
+				Assert.True(Rider(high.Last(), "skullies") > Rider(high[0], "skullies"));
 			}
 		}
 
