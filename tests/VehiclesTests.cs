@@ -3,7 +3,7 @@
 // each test waits, screen by screen, for what it needs: the first power-up or weather of a seed is
 // drawn at random, so a test tries seeds in turn (one that gave it first) until the run brings the
 // vehicle or the weather the job needs. A power-up equips its vehicle; the jetpack flies on its fuel
-// (held at the height where skullies are spawned in the air, it collects them) and drops when it is empty; the snowmobile rides, jumps and is left behind, or meets a trap and crashes to pieces; the snowball rolls,
+// (held at the height where skullies, and in a jetpack mob run fuel, are spawned in the air, it collects them) and drops when it is empty; the snowmobile rides, jumps and is left behind, or meets a trap and crashes to pieces; the snowball rolls,
 // jumps and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends,
 // and its start reaches the missions (a saved mission to meet a blizzard is completed).
 using System.Collections.Generic;
@@ -46,12 +46,17 @@ namespace Tests
 		readonly Process process;
 		float lastSide;
 
-		public SteeredRun(string platform, string dataFolder, int seed)
+		public SteeredRun(string platform, string dataFolder, int seed) : this(platform, dataFolder, null, seed, HostProcess.FromMenu("tap PlayHills", "frames 400", "tap SkipIntro"))
 		{
-			process = HostProcess.Start(dataFolder, null, "--seed", seed.ToString(), "--platform", platform);
+		}
+
+		/// <summary>The run the start commands open, the backend's files in backendData when given.</summary>
+		public SteeredRun(string platform, string dataFolder, string backendData, int seed, string[] start)
+		{
+			process = HostProcess.Start(dataFolder, backendData, "--seed", seed.ToString(), "--platform", platform);
 			process.ErrorDataReceived += (s, e) => { };
 			process.BeginErrorReadLine();
-			Send(HostProcess.FromMenu("tap PlayHills", "frames 400", "tap SkipIntro"));
+			Send(start);
 		}
 
 		public void Send(params string[] commands)
@@ -145,6 +150,37 @@ namespace Tests
 			return float.Parse(Regex.Match(screen, "^rider: .*" + name + " (-?[0-9.]+)", RegexOptions.Multiline).Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		// jump held below the 40 m where skullies and fuel are spawned in the air and let go above it, until the fuel runs out
+		static List<string> Hover(SteeredRun run, int frames, System.Func<string, bool> until = null)
+		{
+			return run.Ride(frames, x =>
+			{
+				run.Send("key X " + (Rider(x, "height") < 40f ? "down" : "up"));
+				return x.Contains("sound: JetpackNoFuel") || (until != null && until(x));
+			});
+		}
+
+		// a mob run whose rider starts on a jetpack (the shipped first mob, its vehicle changed): fuel is
+		// spawned in the air, and the hovering rider picks it up (the jetpack's pickup sound, first heard at the start)
+		[Fact]
+		public void AJetpackMobRunSpawnsFuelInTheAir()
+		{
+			string shipped = Path.Combine(Path.GetDirectoryName(typeof(Host.Session).Assembly.Location), "Server", "startup.json");
+			System.Text.Json.Nodes.JsonNode file = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(shipped));
+			file["mobs"][0]["requirements"]["vehicle"] = "JETPACK";
+			string backend = HostProcess.NewDataFolder();
+			File.WriteAllText(Path.Combine(backend, "startup.json"), file.ToJsonString());
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), backend, 15,
+				new[] { "frames 300", "tap Login", "frames 300", "tap Mob", "frames 60", "tap TakeChallenge", "frames 400", "tap Go" }))
+			{
+				List<string> s = Hover(run, 1200, x => Rider(x, "height") > 30f && x.Contains("sound: JetpackPickup"));
+				Assert.Contains("sound: JetpackPickup", s[0]);
+				Assert.Contains("sound: JetpackPickup", s.Last());
+				Assert.True(Rider(s.Last(), "height") > 30f);
+				Assert.DoesNotContain(s, x => x.Contains("sound: JetpackNoFuel"));
+			}
+		}
+
 		static void Tap(SteeredRun run, string key)
 		{
 			run.Send("key " + key + " down", "frames 5", "key " + key + " up");
@@ -169,12 +205,7 @@ namespace Tests
 			List<string> s;
 			using (SteeredRun run = SteeredRun.Meeting("text: Jetpack!", "Android", Seeds.Jetpack, out s))
 			{
-				// jump held below the skullies' 40 m and let go above them: the rider hovers where they are spawned
-				s = run.Ride(1200, x =>
-				{
-					run.Send("key X " + (Rider(x, "height") < 40f ? "down" : "up"));
-					return x.Contains("sound: JetpackNoFuel");
-				});
+				s = Hover(run, 1200);
 				Assert.Contains("sound: JetpackLoop", s[10]);
 				Assert.Contains("sound: JetpackNoFuel", s.Last());
 				Assert.True(s.Count > 30);
