@@ -5,7 +5,8 @@
 // vehicle or the weather the job needs. A power-up equips its vehicle; the jetpack flies on its fuel
 // and drops when it is empty; the snowmobile rides, jumps and is left behind, or meets a trap and crashes to pieces; the snowball rolls,
 // jumps and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends,
-// and its start reaches the missions (a saved mission to meet a blizzard is completed).
+// and its start reaches the missions (a saved mission to meet a blizzard is completed); a meteor shower
+// starts, its meteors fall and explode on the track, and it ends.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -271,6 +272,25 @@ namespace Tests
 				}
 			}
 			Assert.Fail("no seed's first weather is a blizzard");
+		}
+
+		// seed 9's first weather, some 50 s into the run, is a meteor shower: meteors are sent at the track
+		// ahead and explode on it (with no pool of meteors in the scene none fell), and it ends
+		[Fact]
+		public void AMeteorShowerStartsMeteorsFallAndItEnds()
+		{
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 9))
+			{
+				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
+				Assert.Contains("sound: WeatherWarning", s.Last());
+				Assert.DoesNotContain("Loop", Regex.Replace(s.Last(), "sound: Action_SlidingLoop", ""));
+				s = run.Ride(600, x => x.Contains("sound: MeteorExplosion"));
+				Assert.Contains("sound: MeteorSpawn", s.Last());
+				Assert.Matches("sound: MeteorExplosion[123]", s.Last());
+				s = run.Ride(2000, x => !x.Contains("sound: Meteor"));
+				Assert.DoesNotContain("sound: Meteor", s.Last());
+				Assert.DoesNotContain("sound: Meteor", run.Screen(300));
+			}
 		}
 
 		// the seeds to try, the first of each one that met that vehicle or weather first

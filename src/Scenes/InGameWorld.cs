@@ -148,6 +148,10 @@ namespace Scenes
 			LightningPool lightning = new GameObject("LightningPool").AddComponent<LightningPool>();
 			lightning.lightningPrefab = LightningPrefab(prefabs);
 			lightning.characterBaseTint = Color.white;
+
+			// one falling meteor for each kind a shower sends: plain, leaving a rock, leaving a rock that explodes near the rider
+			MeteorPool meteors = new GameObject("MeteorPool").AddComponent<MeteorPool>();
+			meteors.meteorPrefabs = new GameObject[] { MeteorPrefab(prefabs), MeteorPrefab(prefabs), MeteorPrefab(prefabs) };
 		}
 
 		/// <summary>The reaper: its animator and mesh.</summary>
@@ -173,6 +177,20 @@ namespace Scenes
 			lightning.modelMesh = model.GetComponent<MeshFilter>();
 			lightning.meshes = new Mesh[] { lightning.modelMesh.sharedMesh };
 			lightning.lightningLight = CharacterPrefabs.Part("Light", go.transform).AddComponent<LightProxy>();
+			return go;
+		}
+
+		/// <summary>A falling meteor: its fireball, two tails, light and the point it looks for the ground from.</summary>
+		static GameObject MeteorPrefab(Transform prefabs)
+		{
+			GameObject go = new GameObject("Meteor");
+			go.transform.parent = prefabs;
+			Meteor meteor = go.AddComponent<Meteor>();
+			meteor.fireball = CharacterPrefabs.MeshPart("Fireball", go.transform).transform;
+			meteor.innerTail = CharacterPrefabs.Part("InnerTail", go.transform).transform;
+			meteor.outsideTail = CharacterPrefabs.Part("OutsideTail", go.transform).transform;
+			meteor.meteorLight = CharacterPrefabs.Part("Light", go.transform).AddComponent<LightProxy>();
+			meteor.collisionReceiver = go.AddComponent<PlayerCollisionReceiver>();
 			return go;
 		}
 
