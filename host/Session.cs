@@ -126,7 +126,7 @@ namespace Host
 
 		/// <summary>
 		/// In a run: the track (live chunks, chunk objects made, distance, the items and decorations within
-		/// 40 m of the rider, the NPC riders) and the rider (state, speed, place across the road, height above it,
+		/// 40 m of the rider, the NPC riders, the walls of the rider's chunk (Cave has a roof), the nearest roof ahead when it has none, and whether it is in the portal) and the rider (state, speed, place across the road, height above it,
 		/// counters, the reaper's gap).
 		/// </summary>
 		static void Run(StringBuilder sb)
@@ -147,8 +147,14 @@ namespace Host
 				"{0}:{1}:{2:+0;-0}", npc.npcType, npc.avatarStateMachine.GetCurrentState(), npc.physics.lastChunkBelowHitInfo.pathDistanceAbsolute - track.PlayerDistance));
 			// every chunk object the pool ever made stays under it, live or waiting to be reused
 			int made = UnityEngine.Object.FindObjectOfType<TrackChunkBehaviorPool>().transform.childCount;
-			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks ({4} made), distance {1:0}, near {2}; npcs {3}", track.CurrentPath.ChunkCount,
-				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs), made));
+			// the nearest roof (a chunk with a ceiling) ahead on the live track, as the rider sees the tunnel coming
+			TrackChunk below = rider.physics.lastChunkBelowHitInfo.chunk;
+			TrackChunk roof = track.CurrentPath.Behaviors.Select(b => b.chunk).Where(c => below != null && !below.sidewallMeshGenerator.hasCeiling && c.absoluteDistance > below.absoluteDistance && c.sidewallMeshGenerator.hasCeiling)
+				.OrderBy(c => c.absoluteDistance).FirstOrDefault();
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks ({4} made), distance {1:0}, near {2}; npcs {3}; walls {5}{7}{6}", track.CurrentPath.ChunkCount,
+				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs), made,
+				below != null ? below.sidewallType.ToString() : "none", track.InsidePortal ? ", in the portal" : "",
+				roof != null ? string.Format(CultureInfo.InvariantCulture, ", roof in {0:0} m", roof.absoluteDistance - rider.physics.lastChunkBelowHitInfo.pathDistanceAbsolute) : ""));
 			AvatarFlags f = rider.flags;
 			ReaperManager reaper = UnityEngine.Object.FindObjectOfType<ReaperManager>();
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture,

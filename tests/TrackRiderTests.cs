@@ -6,7 +6,8 @@
 // riders ride ahead of it and are smashed. Issue 6 further: the life, shield and buck pickups, which
 // lie past 3000-8000 m (the early start's warp takes the rider there), pulled in by the magnet; a
 // spear thrown by an NPC eskimo kills the rider; a rider held against a wall rides on along it (no
-// road of the hills or the caves leaves a side open or a gap, so no fall can kill a rider there).
+// road of the hills or the caves leaves a side open or a gap, so no fall can kill a rider there); a
+// portal on the hills takes the rider through the treasure cave and back.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,10 +30,10 @@ namespace Tests
 			return HostProcess.FromMenu(all);
 		}
 
-		// "track: N chunks (M made), distance D, near TYPE=N ...; npcs TYPE:STATE:AHEAD ..." of a screen
+		// "track: N chunks (M made), distance D, near TYPE=N ...; npcs TYPE:STATE:AHEAD ...; walls W" of a screen
 		static (int chunks, int made, float distance, string near, string npcs) Track(string screen)
 		{
-			Match m = Regex.Match(screen, @"(?m)^track: (\d+) chunks \((\d+) made\), distance ([0-9.-]+), near (.*?); npcs (.*?)\r?$");
+			Match m = Regex.Match(screen, @"(?m)^track: (\d+) chunks \((\d+) made\), distance ([0-9.-]+), near (.*?); npcs (.*?);");
 			Assert.True(m.Success, screen);
 			return (int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture),
 				m.Groups[4].Value, m.Groups[5].Value);
@@ -310,6 +311,23 @@ namespace Tests
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);
+		}
+
+		// seed 3's hills bring a portal some 1150 m down: through it the rider rides the treasure cave,
+		// takes its treasure (10 skullies) and leaves by its exit, back on the hills where it went in
+		[Fact]
+		public void APortalTakesTheRiderThroughTheTreasureCaveAndBack()
+		{
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 3))
+			{
+				List<string> s = run.Ride(2400, x => x.Contains("in the portal"));
+				Assert.Contains("walls Cave, in the portal", s.Last());
+				float entered = Track(s[s.Count - 2]).distance, skullies = Rider(s.Last(), "skullies");
+				s = run.Ride(600, x => !x.Contains("in the portal"));
+				Assert.Contains("walls Hill", s.Last());
+				Assert.True(Rider(s.Last(), "skullies") >= skullies + 10f);
+				Assert.InRange(Track(s.Last()).distance, entered - 10f, entered + 40f);
+			}
 		}
 	}
 }

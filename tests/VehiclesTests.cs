@@ -166,19 +166,50 @@ namespace Tests
 		[Fact]
 		public void AJetpackMobRunSpawnsFuelInTheAir()
 		{
-			string shipped = Path.Combine(Path.GetDirectoryName(typeof(Host.Session).Assembly.Location), "Server", "startup.json");
-			System.Text.Json.Nodes.JsonNode file = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(shipped));
-			file["mobs"][0]["requirements"]["vehicle"] = "JETPACK";
-			string backend = HostProcess.NewDataFolder();
-			File.WriteAllText(Path.Combine(backend, "startup.json"), file.ToJsonString());
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), backend, 15,
-				new[] { "frames 300", "tap Login", "frames 300", "tap Mob", "frames 60", "tap TakeChallenge", "frames 400", "tap Go" }))
+			using (SteeredRun run = MobRun("JETPACK", 15))
 			{
 				List<string> s = Hover(run, 1200, x => Rider(x, "height") > 30f && x.Contains("sound: JetpackPickup"));
 				Assert.Contains("sound: JetpackPickup", s[0]);
 				Assert.Contains("sound: JetpackPickup", s.Last());
 				Assert.True(Rider(s.Last(), "height") > 30f);
 				Assert.DoesNotContain(s, x => x.Contains("sound: JetpackNoFuel"));
+			}
+		}
+
+		// the shipped first mob (2000 m long) with its vehicle changed, played from the menu's Mob panel
+		static SteeredRun MobRun(string vehicle, int seed)
+		{
+			string shipped = Path.Combine(Path.GetDirectoryName(typeof(Host.Session).Assembly.Location), "Server", "startup.json");
+			System.Text.Json.Nodes.JsonNode file = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(shipped));
+			file["mobs"][0]["requirements"]["vehicle"] = vehicle;
+			string backend = HostProcess.NewDataFolder();
+			File.WriteAllText(Path.Combine(backend, "startup.json"), file.ToJsonString());
+			return new SteeredRun("Android", HostProcess.NewDataFolder(), backend, seed,
+				new[] { "frames 300", "tap Login", "frames 300", "tap Mob", "frames 60", "tap TakeChallenge", "frames 400", "tap Go" });
+		}
+
+		// in a mob run that asks for the bird, the bird never tires: it lets go only before a roof or in a
+		// portal, and the mob then blows up the rider left without it. Seed 3's hills bring a tunnel
+		// (tunnels and portals come past 1000 m), seed 4's a portal first, into which the bird flies.
+		[Fact]
+		public void TheBirdLetsGoBeforeATunnelAndInAPortal()
+		{
+			using (SteeredRun run = MobRun("BIRD", 3))
+			{
+				List<string> s = run.Ride(2000, x => !x.Contains("rider: USING_BIRD"));
+				Assert.Contains("sound: BirdPickup", s[0]);
+				Assert.DoesNotContain(s.Take(s.Count - 1), x => !x.Contains("rider: USING_BIRD"));
+				Assert.Matches("walls Hill, roof in 1[0-9]{2} m\\r?\\n", s.Last());
+				Assert.Contains("sound: Explode", run.Ride(30, x => x.Contains("sound: Explode")).Last());
+			}
+			using (SteeredRun run = MobRun("BIRD", 4))
+			{
+				List<string> s = run.Ride(2400, x => x.Contains("in the portal"));
+				Assert.Contains("rider: USING_BIRD", s[s.Count - 2]);
+				Assert.DoesNotContain(s.Take(s.Count - 1), x => x.Contains(", roof in"));
+				s = run.Ride(100, x => !Regex.IsMatch(x, "rider: (USING_BIRD|PORTAL_ENTER|SLIDING_VEHICLE_SWITCH)"));
+				Assert.Contains("in the portal", s.Last());
+				Assert.Contains("sound: Explode", run.Ride(30, x => x.Contains("sound: Explode")).Last());
 			}
 		}
 

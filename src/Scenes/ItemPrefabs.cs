@@ -1,7 +1,7 @@
 /*
  * The track items' prefabs, with blank art, in the lists the ItemFactory indexes by item id:
  * obstacles (trees, rocks, stalagmites), traps (bear, jaw, saw, penguin, eskimo, meteors), platforms,
- * rails, breakables, accelerators, portal exits, the pickups the spawners name (skullies, bucks,
+ * rails, breakables, accelerators, portal entrances and exits, the pickups the spawners name (skullies, bucks,
  * mystery boxes, shields, lives, warps, points, treasure, fuel and the air spawners) and the vehicle
  * power-ups. One builder per kind of item; the list builders call them with each item's id and keep
  * the results inactive under the scene's "Prefabs" object, whence the item pool clones them.
@@ -49,7 +49,8 @@ namespace Scenes
 			{
 				Breakable("breakable", parent),
 				Accelerator("accelerator", parent),
-				PortalExit("portalExit", parent),
+				Portal<ItemPortalIntro>("portalIntro", parent),
+				Portal<ItemPortalExit>("portalExit", parent),
 				Crater("meteorcrater", parent),
 				VersusStages.FinishLine(ItemIds.VERSUS_END, parent)
 			};
@@ -332,11 +333,12 @@ namespace Scenes
 			return item.gameObject;
 		}
 
-		/// <summary>Where a portal puts the rider back on the track; its renderers hide while playing.</summary>
-		static GameObject PortalExit(string id, Transform parent)
+		/// <summary>A portal's entrance (into the treasure cave) or its exit (back to the track): a trigger across the whole track.</summary>
+		static GameObject Portal<T>(string id, Transform parent) where T : Item
 		{
 			MeshRenderer model;
-			ItemPortalExit item = Shape<ItemPortalExit>(id, ItemType.Default, parent, out model);
+			T item = Shape<T>(id, ItemType.Default, parent, out model);
+			item.colliders = new Collider[] { Box(item.gameObject, new Vector3(30f, 30f, 2f), new Vector3(0f, 10f, 0f), LayerConstants.LAYER_PICKUPS, true) };
 			return item.gameObject;
 		}
 
