@@ -270,12 +270,15 @@ namespace Tests
 		[Fact]
 		public void ALifeAShieldAndABuckFarDownTheTrackArePulledInByTheMagnet()
 		{
-			// seed 41: past the early start's warp, an unsteered rider passes a shield, then a life and a
-			// buck; the magnet's last upgrade (8 m) reaches them from the side of the road
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(80, 30).Run(EarlyStartFolder(4), 41)[0];
-			Assert.Equal(1f, Rider(s[0], "lives"));
-			foreach (var (counter, item) in new[] { ("lives", "Life="), ("shields", "Shield="), ("bucks", "Buck=") })
+			// past the early start's warp an unsteered rider passes a shield and a buck (seed 41), or a life
+			// (seed 1); the magnet's last upgrade (8 m) reaches them from the side of the road
+			var runs = new Dictionary<int, string[]>();
+			foreach (var (seed, counter, item) in new[] { (41, "shields", "Shield="), (41, "bucks", "Buck="), (1, "lives", "Life=") })
 			{
+				if (!runs.ContainsKey(seed))
+					runs[seed] = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(160, 30).Run(EarlyStartFolder(4), seed)[0];
+				string[] s = runs[seed];
+				Assert.Equal(1f, Rider(s[0], "lives"));
 				// each adds one to its counter, from beyond the 2.25 m that the plain magnet reaches of a
 				// pickup in the middle of the road, where every pickup lies
 				int i = Enumerable.Range(1, s.Length - 1).FirstOrDefault(n => Rider(s[n], counter) > Rider(s[n - 1], counter));
@@ -305,9 +308,9 @@ namespace Tests
 		[Fact]
 		public void ARiderHeldAgainstAWallRidesOnAlongIt()
 		{
-			// seed 0: past the early start's warp the unsteered rider drifts against the right wall and
-			// stays there for a while (once it fell through the road there, died of a fall and came back)
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 0)[1];
+			// seed 5: past the early start's warp the unsteered rider drifts against the right wall and stays there
+			// for a while (once such a rider fell through the road there, died of a fall and came back)
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 5)[1];
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);
