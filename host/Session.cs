@@ -149,8 +149,8 @@ namespace Host
 			int made = UnityEngine.Object.FindObjectOfType<TrackChunkBehaviorPool>().transform.childCount;
 			// the nearest roof (a chunk with a ceiling) ahead on the live track, as the rider sees the tunnel coming
 			TrackChunk below = rider.physics.lastChunkBelowHitInfo.chunk;
-			TrackChunk roof = track.CurrentPath.Behaviors.Select(b => b.chunk).Where(c => below != null && !below.sidewallMeshGenerator.hasCeiling && c.absoluteDistance > below.absoluteDistance && c.sidewallMeshGenerator.hasCeiling)
-				.OrderBy(c => c.absoluteDistance).FirstOrDefault();
+			TrackChunk roof = below == null || below.sidewallMeshGenerator.hasCeiling ? null : track.CurrentPath.Behaviors.Select(b => b.chunk)
+				.Where(c => c.absoluteDistance > below.absoluteDistance && c.sidewallMeshGenerator.hasCeiling).OrderBy(c => c.absoluteDistance).FirstOrDefault();
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "track: {0} chunks ({4} made), distance {1:0}, near {2}; npcs {3}; walls {5}{7}{6}", track.CurrentPath.ChunkCount,
 				track.PlayerDistance, string.Join(" ", near.Select(kv => kv.Key + "=" + kv.Value)), string.Join(" ", npcs), made,
 				below != null ? below.sidewallType.ToString() : "none", track.InsidePortal ? ", in the portal" : "",

@@ -27,7 +27,7 @@ namespace Tests
 		}
 
 		// A server folder whose data file has the first mob of the shipped one only, changed by edit.
-		static string Backend(Action<JsonObject> edit)
+		internal static string Backend(Action<JsonObject> edit)
 		{
 			string shipped = Path.Combine(Path.GetDirectoryName(typeof(Host.Session).Assembly.Location), "Server", "startup.json");
 			JsonObject file = (JsonObject)JsonNode.Parse(File.ReadAllText(shipped));

@@ -179,11 +179,7 @@ namespace Tests
 		// the shipped first mob (2000 m long) with its vehicle changed, played from the menu's Mob panel
 		static SteeredRun MobRun(string vehicle, int seed)
 		{
-			string shipped = Path.Combine(Path.GetDirectoryName(typeof(Host.Session).Assembly.Location), "Server", "startup.json");
-			System.Text.Json.Nodes.JsonNode file = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(shipped));
-			file["mobs"][0]["requirements"]["vehicle"] = vehicle;
-			string backend = HostProcess.NewDataFolder();
-			File.WriteAllText(Path.Combine(backend, "startup.json"), file.ToJsonString());
+			string backend = MobTests.Backend(mob => mob["requirements"]["vehicle"] = vehicle);
 			return new SteeredRun("Android", HostProcess.NewDataFolder(), backend, seed,
 				new[] { "frames 300", "tap Login", "frames 300", "tap Mob", "frames 60", "tap TakeChallenge", "frames 400", "tap Go" });
 		}
