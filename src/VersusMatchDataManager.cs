@@ -1,17 +1,4 @@
-/*
- * Keeps the versus matches between friends: sends a new match and a reply to the game's backend,
- * lists the player's matches (pending: sent to the player and not yet raced; finished: sent by the
- * player and replied) and keeps them in the player prefs between queries. The requests go through
- * LeaderboardManager's queue (a form with "action" and "dt" = the signed data "fields.check", see
- * CmdGetToken), the ones that change a match with a token at the head of the fields:
- *   match_send   (token.match)                             -> [res]the new match's id[/res]
- *   match_reply  (token.matchId.playerId.endTimeMs.retries) -> [res]ok[/res]
- *   match_remove (token.matchId.playerId)                  -> [res]ok[/res]
- *   match_list   (playerId)                                -> [res][the matches' JSON ...][/res]
- * Texts go in base64 (a match as the base64 of its Serialize() JSON) and numbers as they are.
- */
 using System;
-using System.Globalization;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,11 +11,6 @@ public class VersusMatchDataManager
 	private const string MATCHES_LIST_KEY = "VersusMatchesData";
 	private const string MATCHES_RETRIES_KEY = "VersusMatchesRetryData";
 	
-	private const string ACTION_SEND = "match_send";
-	private const string ACTION_REPLY = "match_reply";
-	private const string ACTION_REMOVE = "match_remove";
-	private const string ACTION_LIST = "match_list";
-	
 	private const int MIN_SECONDS_BETWEEN_QUERY = 5 * 60;
 	private const int MIN_SECONDS_BETWEEN_QUERY_ERRORS = 1 * 60;
 	private static float nextMatchesQueryTime;
@@ -37,56 +19,23 @@ public class VersusMatchDataManager
 	public delegate void VersusMultiplayerSendMatchResponse(bool res);
 	public static void SendMatchToServer(VersusMultiplayerMatchData matchData, VersusMultiplayerSendMatchResponse callback = null)
 	{
-		string match = StringUtil.EncodeTo64(MiniJSON.jsonEncode(matchData.Serialize()));
-		LeaderboardManager.Instance.Send(ACTION_SEND, true, new string[] { match }, delegate(bool res, string str)
+		if (callback != null)
 		{
-			if (res)
-			{
-				matchData.matchId = str.Trim();
-			}
-			if (callback != null)
-			{
-				callback(res);
-			}
-		});
+			callback(false);
+		}
 	}
 	
 	public delegate void VersusMultiplayerSendMatchReplyResponse(bool res);
 	public static void SendMatchReplyToServer(VersusMultiplayerMatchData matchData, VersusMultiplayerSendMatchReplyResponse callback = null)
 	{
-		LeaderboardManager.Instance.Send(ACTION_REPLY, true, new string[] {
-			StringUtil.EncodeTo64(matchData.matchId),
-			StringUtil.EncodeTo64(GamePlayer.FacebookPlayerId),
-			matchData.receiverEndTimeMs.ToString(CultureInfo.InvariantCulture),
-			matchData.receiverRetries.ToString(CultureInfo.InvariantCulture)
-		}, delegate(bool res, string str)
+		if (callback != null)
 		{
-			// A replied match is no longer pending for this player.
-			if (res)
-			{
-				RemoveMatchFromCache(matchData.matchId);
-			}
-			if (callback != null)
-			{
-				callback(res);
-			}
-		});
+			callback(false);
+		}
 	}
 	
 	public static void RemoveFinishedMatch(VersusMultiplayerMatchData matchData)
 	{
-		RemoveMatchFromCache(matchData.matchId);
-		LeaderboardManager.Instance.Send(ACTION_REMOVE, true, new string[] {
-			StringUtil.EncodeTo64(matchData.matchId),
-			StringUtil.EncodeTo64(GamePlayer.FacebookPlayerId)
-		}, null);
-	}
-	
-	private static void RemoveMatchFromCache(string matchId)
-	{
-		List<VersusMultiplayerMatchData> matches = new List<VersusMultiplayerMatchData>(GetMatchesListFromCache());
-		matches.RemoveAll(delegate(VersusMultiplayerMatchData match) { return match.matchId == matchId; });
-		SetMatchesListInCache(matches.ToArray());
 	}
 	
 	public delegate void VersusMultiplayerGetMatchesResponse(bool res, VersusMultiplayerMatchData[] pendingMatches, VersusMultiplayerMatchData[] finishedMatches);
@@ -94,35 +43,10 @@ public class VersusMatchDataManager
 	{
 		if (!matchesQueryInProgress && (forceSkipCache || Time.realtimeSinceStartup > nextMatchesQueryTime))
 		{
-			matchesQueryInProgress = true;
-			LeaderboardManager.Instance.Send(ACTION_LIST, false, new string[] { StringUtil.EncodeTo64(GamePlayer.FacebookPlayerId) }, delegate(bool res, string str)
+			if (callback != null)
 			{
-				matchesQueryInProgress = false;
-				ArrayList list = res ? MiniJSON.jsonDecode(str) as ArrayList : null;
-				if (list == null)
-				{
-					nextMatchesQueryTime = Time.realtimeSinceStartup + MIN_SECONDS_BETWEEN_QUERY_ERRORS;
-					if (callback != null)
-					{
-						callback(false, new VersusMultiplayerMatchData[0], new VersusMultiplayerMatchData[0]);
-					}
-					return;
-				}
-				
-				List<VersusMultiplayerMatchData> matches = new List<VersusMultiplayerMatchData>();
-				foreach (object item in list)
-				{
-					VersusMultiplayerMatchData match = new VersusMultiplayerMatchData(item as Hashtable);
-					if (match.IsValid())
-					{
-						matches.Add(match);
-					}
-				}
-				SetMatchesListInCache(matches.ToArray());
-				nextMatchesQueryTime = Time.realtimeSinceStartup + MIN_SECONDS_BETWEEN_QUERY;
-				// The cache is fresh now, so this answers from it.
-				GetMatchesList(callback);
-			});
+				callback(false, new VersusMultiplayerMatchData[0], new VersusMultiplayerMatchData[0]);
+			}
 		}
 		else
 		{

@@ -53,8 +53,6 @@ public class VersusMultiplayerGUI : MonoBehaviour
         selectedDifficulty = DifficultyType.Easy;
         selectedFriend = null;
         friendName.Text = "Select Friend";
-        ShowControls();
-        VersusMatchDataManager.GetMatchesList(OnGetMatchesResponse);
     }
     private void OnGetMatchesResponse(bool res, VersusMultiplayerMatchData[] pendingMatches, VersusMultiplayerMatchData[] finishedMatches)
     {

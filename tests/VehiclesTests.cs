@@ -17,18 +17,12 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>HostProcess.Run with the engine's random seed (--seed) and, when given, the backend's folder.</summary>
+	/// <summary>HostProcess.Run with the engine's random seed (--seed).</summary>
 	static class SeededHost
 	{
 		public static string Run(string dataFolder, int seed, params string[] commands)
 		{
 			return Start("Android", dataFolder, null, seed, commands);
-		}
-
-		/// <summary>As HostProcess.RunWithBackend, with the engine's random seed.</summary>
-		public static string RunWithBackend(string dataFolder, string backendData, int seed, params string[] commands)
-		{
-			return Start("Android", dataFolder, backendData, seed, commands);
 		}
 
 		static string Start(string platform, string dataFolder, string backendData, int seed, string[] commands)

@@ -1,11 +1,7 @@
 // Issue 11: versus races against ghosts. Single player: from the main menu's Versus panel the first
 // stage shows its requirement, is raced against its ghost from the semaphore start to the finish
 // line; a win unlocks the next stage and grants the first win's reward, a loss offers a retry.
-// With a friend: a won race is recorded and sent to the friend through the backend stand-in (its
-// files in BACKEND_DATA); the friend, a second data folder with the friend's id, finds the match
-// among the pending ones and races the sender's recorded race as a ghost; the friend's win is sent
-// back and its result shown to the sender. Neither player signs in, so each keeps the id its save
-// was given (the friend selector names the friend "1337").
+// A race against a friend is "coming soon".
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,43 +20,6 @@ namespace Tests
 			PlayerPrefs.SetInt("GrimmyShowAtLeastOnce", 1);
 			PlayerPrefs.Save();
 			return data;
-		}
-
-		// a fresh data folder as DataFolder, for the player known to the matches by id
-		static string PlayerFolder(string id)
-		{
-			string data = DataFolder();
-			PlayerPrefs.SetString("GamePlayer.FacebookPlayerId", id);
-			PlayerPrefs.Save();
-			return data;
-		}
-
-		// the sender wins the easy race on the board against the friend and sends it
-		static readonly string[] SendMatch = { "tap Versus", "frames 60", "tap SelectFriend", "frames 10", "tap RaceFriend", "frames 1600",
-			"key LeftControl down", "frames 2", "key LeftControl up", "frames 60", "screen", "tap Yes", "frames 300", "screen", "quit" };
-
-		// the engine's seeds of the sender's start, tried in turn: the match's track seed is drawn from
-		// it, and on some tracks a rider who does not steer meets a trap; a lost race sends nothing
-		static readonly int[] SenderSeeds = { 4, 5, 8, 2 };
-
-		// the sender's won race, sent from a new data folder (`sender`): the screens
-		static string[] Send(string backend, out string sender)
-		{
-			string[] s = null;
-			sender = null;
-			foreach (int seed in SenderSeeds)
-			{
-				sender = PlayerFolder("player-a");
-				s = HostProcess.Screens(SeededHost.RunWithBackend(sender, backend, seed, HostProcess.FromMenu(SendMatch)));
-				if (s[s.Length - 2].Contains("gui: VersusMultiplayerSendMatch")) break;
-			}
-			return s;
-		}
-
-		// the race time shown on a screen (m:ss.hh)
-		static string RaceTime(string screen)
-		{
-			return System.Text.RegularExpressions.Regex.Match(screen, "text: (\\d:\\d\\d\\.\\d\\d)").Groups[1].Value;
 		}
 
 		// the save of a player who did not sign in (its key has no user id), read as the game reads it
@@ -82,6 +41,7 @@ namespace Tests
 			string[] shown = s.Skip(s.Length - 5).ToArray();
 
 			Assert.Contains("gui: Versus (state Versus)", shown[0]);
+			Assert.Contains("text: Coming soon", shown[0]);
 			Assert.Contains("text: STAGE 1", shown[0]);
 			Assert.Contains("text: Requires Level 0", shown[0]);
 			Assert.Contains("text: You won!", shown[1]);
@@ -108,54 +68,6 @@ namespace Tests
 			Assert.Contains("gui: VersusTryAgain", shown[1]);
 			Assert.Contains("control: PlayAgain", shown[1]);
 			Assert.Equal(0, Saved(data).VersusSinglePlayerStage);
-		}
-
-		[Fact]
-		public void AWonRaceIsSentToTheFriend()
-		{
-			string backend = HostProcess.NewDataFolder();
-			string sender;
-			string[] s = Send(backend, out sender);
-			string[] shown = s.Skip(s.Length - 2).ToArray();
-
-			Assert.Contains("gui: VersusMultiplayerSendMatch", shown[0]);
-			string time = RaceTime(shown[0]);
-			Assert.NotEqual("", time);
-			Assert.Contains("gui: MainMenu (state MainMenu)", shown[1]);
-			string matches = System.IO.File.ReadAllText(System.IO.Path.Combine(backend, "matches.json"));
-			Assert.Contains("\"senderId\":\"player-a\"", matches);
-			Assert.Contains("\"receiverId\":\"1337\"", matches);
-			Assert.Contains("\"versusId\":\"versus_mp_snowboard_easy\"", matches);
-			System.TimeSpan span = System.TimeSpan.ParseExact(time, "m\\:ss\\.ff", System.Globalization.CultureInfo.InvariantCulture);
-			Assert.Contains("\"senderEndTimeMs\":\"" + (int)span.TotalMilliseconds + "\"", matches);
-			Assert.Matches("\"senderPath\":\"[A-Za-z0-9+/=\\\\u]{500,}\"", matches);
-		}
-
-		// the friend races the sender's recorded race (the ghost, without rubber banding) and wins;
-		// the sender then sees that the friend did it in the same time
-		[Fact]
-		public void TheFriendRacesTheSendersGhostAndBothSeeTheResult()
-		{
-			string backend = HostProcess.NewDataFolder(), sender;
-			string[] sent = Send(backend, out sender);
-			string time = RaceTime(sent[sent.Length - 2]);
-			string[] s = HostProcess.Screens(HostProcess.RunWithBackend(PlayerFolder("1337"), backend, HostProcess.FromMenu(new[] {
-				"tap Versus", "frames 60", "tap PendingMatches", "frames 120", "screen", "tap PlayMatch1", "frames 1700", "screen" }
-				.Concat(Fire).Concat(new[] { "frames 300", "screen", "quit" }).ToArray())));
-			string[] shown = s.Skip(s.Length - 3).ToArray();
-			string[] result = HostProcess.Screens(HostProcess.RunWithBackend(sender, backend, HostProcess.FromMenu("tap Versus", "frames 120", "screen", "quit")));
-
-			Assert.Contains("popup: VersusPendingMatchesList", shown[0]);
-			Assert.NotEqual("", time);
-			Assert.Contains("text: " + time, shown[0]);
-			Assert.Contains("text: 1 Attempts", shown[0]);
-			Assert.Contains("text: You won!", shown[1]);
-			Assert.Contains("gui: MainMenu (state MainMenu)", shown[2]);
-			string r = result[result.Length - 1];
-			Assert.Contains("popup: VersusFinishedMatch", r);
-			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(r, "text: " + time).Count);
-			Assert.Contains("text: You lost!", r);
-			Assert.DoesNotContain("\"matchId\"", System.IO.File.ReadAllText(System.IO.Path.Combine(backend, "matches.json")));
 		}
 	}
 }

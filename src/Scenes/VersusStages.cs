@@ -63,7 +63,7 @@ namespace Scenes
 					string id = "versus_mp_" + (vehicles[v] == VehicleType.None ? "snowboard" : vehicles[v].ToString().ToLowerInvariant()) + "_" + difficulties[d].ToString().ToLowerInvariant();
 					VersusMultiplayerData race = Add<VersusMultiplayerData>(manager, id, VersusRequirementType.PlayerLevel, 0);
 					race.difficulty = difficulties[d];
-					race.track = Track(1000 + v * 10 + d, 400 + d * 100, vehicles[v], d == 2 ? WeatherType.Blizzard : WeatherType.None, d == 2 ? 1 : 0);
+					race.track = Track(1000 + v * 10 + d, 1500 + d * 500, vehicles[v], d == 2 ? WeatherType.Blizzard : WeatherType.None, d == 2 ? 1 : 0);
 					race.trapsPlacer.averageSeparationMeters = 30 - d * 8;
 					SetReward(race.reward1, RewardsManager.RewardType.Skullies, 0, 100 * (d + 1));
 					SetReward(race.reward2, RewardsManager.RewardType.Skullies, 0, 50 * (d + 1));
