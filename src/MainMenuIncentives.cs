@@ -57,20 +57,6 @@ public class MainMenuIncentives : MonoBehaviour
                                                                          1),
                                                      null));
         
-        IncentivesManager.AddIncentive(new Incentive("EnableCloud",
-                                                     null,
-                                                     3,
-                                                     1,
-                                                     1,
-                                                     0,
-                                                     "EnableCloud",
-                                                     null,
-                                                     null,
-                                                     0,
-                                                     true,
-                                                     new EnableCloudEvaluator(5),
-                                                     null));
-        
         if ((StartupInfoManager.StartupInfo != null) && (StartupInfoManager.StartupInfo.mobCurrent != null))
         {
             IncentivesManager.AddIncentive(new Incentive("NewMob",

@@ -1,6 +1,6 @@
 // Issue 10: the daily reward, the incentive popups, rate us and the offer wall. The daily reward's
 // streak grows day after day and a missed day starts it over; on reaching the menu the incentives
-// show by priority one after the other (daily reward, rate us, cloud save, new mob); after a run a
+// show by priority one after the other (daily reward, rate us, new mob); after a run a
 // shop nudge whose condition holds leads to the shop; "never" on rate us is remembered; the free
 // bucks button opens the offer wall, which adds nothing. Each driven through the start with typed
 // commands, the save and the session counters prepared as the game keeps them.
@@ -75,15 +75,14 @@ namespace Tests
 			// the fifth session, a week after the first start, after a run
 			Counters(data, 4, 1, -1);
 			string output = HostProcess.Run(data, "frames 300", "screen", "tap OK", "frames 60", "screen", "tap Cancel", "frames 60", "screen",
-				"tap No", "frames 60", "screen", "tap Close", "frames 60", "screen", "quit");
+				"tap Close", "frames 60", "screen", "quit");
 			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("popup: DailyReward", s[1]);
 			Assert.Contains("popup: RateUs", s[2]);
-			Assert.Contains("popup: EnableCloud", s[3]);
-			Assert.Contains("popup: NewMobAvailable", s[4]);
-			Assert.Contains("gui: MainMenu (state MainMenu)", s[5]);
-			Assert.Contains("popup: none", s[5]);
+			Assert.Contains("popup: NewMobAvailable", s[3]);
+			Assert.Contains("gui: MainMenu (state MainMenu)", s[4]);
+			Assert.Contains("popup: none", s[4]);
 		}
 
 		[Fact]
@@ -98,7 +97,6 @@ namespace Tests
 			Counters(data, 9, 0, 5);
 			string later = HostProcess.Run(data, "frames 300", "screen", "quit");
 			Assert.DoesNotContain("popup: RateUs", later);
-			Assert.Contains("popup: EnableCloud", later);
 		}
 
 		[Fact]
