@@ -40,7 +40,7 @@ public class ShopBase<T> : MonoBehaviorSingletonCreate<T> where T : ShopBase<T>
 	private const string SELECT_PREFS_KEY = "ShopSelect_";
 
 	/// <summary>
-	/// Market items are given at once, without the store.
+	/// A market item is bought without the connection check (ShopItem).
 	/// </summary>
 	public bool DebugMode = false;
 
@@ -619,18 +619,6 @@ public class ShopBase<T> : MonoBehaviorSingletonCreate<T> where T : ShopBase<T>
 
 	private bool PurchaseFromStore(MarketItemInfo item, OnPurchase cb)
 	{
-		if (DebugMode)
-		{
-			GiveItem(item, 1);
-			PlayerAccount.GameData.Save();
-			OnItemAdded(item, true);
-			if (cb != null)
-			{
-				cb(PurchaseResult.Success, string.Empty);
-			}
-			return true;
-		}
-
 		if (pendingItem != null)
 		{
 			if (cb != null)
