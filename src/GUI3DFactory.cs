@@ -1,6 +1,5 @@
 /*
- * Makes GUI3D objects from code: a plain picture of a skin under a parent, and page slider items
- * from a prefab.
+ * Makes GUI3D objects from code: a plain picture of a skin under a parent.
  */
 using UnityEngine;
 
@@ -29,29 +28,5 @@ public class GUI3DFactory
 		}
 		obj.RefreshMaterial(GUI3DGlobalParameters.Instance.GetSkinType(skinGroup, skinName), true);
 		return obj;
-	}
-
-	/// <summary>
-	/// An instance of prefab made a child of the page slider, returning its T component; null
-	/// when the prefab has no T. The instance is inactive: its scripts wake when the page slider's
-	/// AddItem shows it, after the caller has filled the item in.
-	/// </summary>
-	public static T CreatePageSliderItem<T>(GameObject prefab, GUI3DPageSlider pageSlider) where T : GUI3DObject
-	{
-		if (prefab == null || prefab.GetComponent<T>() == null)
-		{
-			return null;
-		}
-		bool active = prefab.activeSelf;
-		prefab.SetActive(false);
-		GameObject go = (GameObject)Object.Instantiate(prefab);
-		prefab.SetActive(active);
-		go.name = prefab.name;
-		if (pageSlider != null)
-		{
-			go.transform.parent = pageSlider.transform;
-			go.layer = pageSlider.gameObject.layer;
-		}
-		return go.GetComponent<T>();
 	}
 }

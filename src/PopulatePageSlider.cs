@@ -117,9 +117,7 @@ public partial class PopulatePageSlider : MonoBehaviour, IGUI3DInit
 
     protected GUI3DObject CreateShopItem(ItemInfo itemInfo)
     {
-        PageSliderItem item = GUI3DFactory.CreatePageSliderItem<PageSliderItem>(ShopItemPrefab, pageSlider);
-        item.Create(itemInfo, pageSlider);
-        return item;
+        return CreatePageSliderItem<PageSliderItem>(itemInfo, ShopItemPrefab, pageSlider);
     }
 
 	void OnPurchase (ItemInfo item, bool isPurchase)
