@@ -2,12 +2,11 @@
 // the hills load the InGame scene through the loading screen, the intro can be skipped, and the
 // HUD's score and distance grow as the rider slides down the track; pause and resume with the
 // countdown, losing the focus pauses, quit from pause; the end of the run: the resurrect offer with
-// too few bucks (the popup says so) and with enough, the timer running out, the results and the
-// highscore kept; the early-start offer when the item is owned; the first play: the intro, then
-// the tutorial track, skipped or run to its end; the skullies of a run kept and shown by the next
-// start's menu; a mystery box collected in the run (boxes lie past 3000 m, so the early start's warp
-// takes the rider there; with this seed the rider meets one soon after) is opened after the run,
-// before the results, and its reward is kept.
+// too few bucks (the popup says so) and with enough, the timer running out, the results, the
+// highscore and the run's skullies kept; the first play: the intro, then the tutorial track,
+// skipped or run to its end; a mystery box collected in the run (boxes lie past 3000 m, so the
+// early start's warp takes the rider there; with this seed the rider meets one soon after) is
+// opened after the run, before the results, and its reward is kept.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -129,8 +128,8 @@ namespace Tests
 		public void TheEndOfARunOffersResurrectThenShowsTheResultsAndKeepsTheHighscore()
 		{
 			string data = GrimmySeen();
-			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, DieAndTapResurrect(50),
-				"screen", "tap No", "frames 300", "screen", TapScreen, TapScreen, "tap OK", "frames 60", "screen",
+			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 600", DieAndTapResurrect(50),
+				"screen", "tap No", "frames 300", "screen", TapScreen, TapScreen, TapScreen, "tap OK", "frames 60", "screen",
 				"tap MainMenu", "frames 400", "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
 
@@ -140,10 +139,15 @@ namespace Tests
 			Assert.Contains("text: You need more bucks.", s[1]);
 			// the timer runs out: the results count the score and the skullies
 			Assert.Contains("gui: Result (state Result)", s[2]);
+			string collected = Regex.Match(s[2], @"text: Result\r?\ntext: [0-9,]+\r?\ntext: ([0-9,]+)").Groups[1].Value;
+			Assert.NotEqual("0", collected);
 			Assert.Contains("gui: TryAgain (state TryAgain)", s[3]);
 			GameData saved = Saved(data);
 			Assert.True(saved.GetHighscore() > 0);
 			Assert.Equal(saved.GetHighscore().ToString(), Regex.Match(s[4], @"text: Bucks\r?\ntext: [0-9]+\r?\ntext: ([0-9]+)").Groups[1].Value);
+			// the skullies of the run kept for the menu and the next start
+			Assert.Equal(collected, After(s[4], "Skullies"));
+			Assert.Equal(int.Parse(collected), saved.PlayerSoftCash);
 		}
 
 		[Fact]
@@ -162,21 +166,6 @@ namespace Tests
 			Assert.Contains("gui: Hud (state Hud)", s[1]);
 			Assert.Equal("9", After(s[2], "Bucks"));
 			Assert.Equal(9, Saved(data).PlayerHardCash);
-		}
-
-		[Fact]
-		public void AnOwnedEarlyStartIsOfferedAtTheStart()
-		{
-			string data = HostProcess.NewDataFolder();
-			GameData gd = Saved(data);
-			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
-			Save(data, gd);
-			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "screen", "tap EarlyStart", "frames 120", "screen", "quit")));
-			string[] s = HostProcess.Screens(output);
-
-			Assert.Contains("control: EarlyStart", s[1]);
-			Assert.Matches(@"text: EarlyStart\r?\ntext: x1", s[1]);
-			Assert.Equal(0, Saved(data).GetItemCount((int)ConsumableType.LifeBonus));
 		}
 
 		[Fact]
@@ -205,20 +194,6 @@ namespace Tests
 			};
 			Assert.True(held >= count, reward.Value + ": " + held + " kept");
 			Assert.Contains("gui: Result (state Result)", s[3]);
-		}
-
-		[Fact]
-		public void TheSkulliesOfARunAreKeptForTheNextStart()
-		{
-			string data = GrimmySeen();
-			string run = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, "frames 600", "key Z down", "frames 3000",
-				"screen", TapScreen, TapScreen, "tap OK", "frames 60", "tap MainMenu", "frames 400", "quit")));
-			string later = HostProcess.Run(data, HostProcess.FromMenu("screen", "quit"));
-
-			string collected = Regex.Match(HostProcess.Screens(run)[1], @"text: Result\r?\ntext: [0-9,]+\r?\ntext: ([0-9,]+)").Groups[1].Value;
-			Assert.NotEqual("0", collected);
-			Assert.Equal(collected, After(later, "Skullies"));
-			Assert.Equal(int.Parse(collected), Saved(data).PlayerSoftCash);
 		}
 
 		[Fact]

@@ -150,7 +150,7 @@ namespace Tests
 			EntryShows(s[1], "Early start", "x2");
 			HasMoney(s[1], "500", "0");
 			Assert.Contains("control: EarlyStart", s[2]);
-			Assert.Contains("text: x2", s[2]);
+			Assert.Matches(@"text: EarlyStart\r?\ntext: x2", s[2]);
 			Assert.Equal(1, Saved(data).GetItemCount(201));
 		}
 
