@@ -95,7 +95,7 @@ namespace Tests
 
 		/// <summary>
 		/// The run of the first seed whose first vehicle, its text shown within 30 s, is the one `text`
-		/// names (any when null), each seed's run on a new data folder; the screens up to it.
+		/// names, each seed's run on a new data folder; the screens up to it.
 		/// </summary>
 		public static SteeredRun Meeting(string text, string platform, int[] seeds, out List<string> screens)
 		{
@@ -103,7 +103,7 @@ namespace Tests
 			{
 				var run = new SteeredRun(platform, HostProcess.NewDataFolder(), seed);
 				screens = run.Ride(1800, x => VehicleTexts.Any(x.Contains));
-				if (screens.Last().Contains(text ?? "text: ") && VehicleTexts.Any(screens.Last().Contains)) return run;
+				if (screens.Last().Contains(text) && VehicleTexts.Any(screens.Last().Contains)) return run;
 				run.Dispose();
 			}
 			throw new Xunit.Sdk.XunitException("no seed's first vehicle is " + text);
@@ -208,19 +208,6 @@ namespace Tests
 			run.Send("key " + key + " down", "frames 5", "key " + key + " up");
 		}
 
-		// the power-up comes on the chunk made some 8 s into the run; the rider reaches it some 8 s later
-		[Fact]
-		public void APowerUpOnTheTrackEquipsItsVehicle()
-		{
-			List<string> s;
-			using (SteeredRun run = SteeredRun.Meeting(null, "Android", new[] { 0, 1, 2 }, out s))
-			{
-				Assert.True(s.Count > 60);
-				const string equipped = "sound: ((Jetpack|Snowball|Bird)Pickup|SnowmobileStart)";
-				Assert.Matches(equipped, run.Ride(300, x => Regex.IsMatch(x, equipped)).Last());
-			}
-		}
-
 		[Fact]
 		public void TheJetpackFliesOnItsFuelAndDropsWhenEmpty()
 		{
@@ -301,13 +288,15 @@ namespace Tests
 			}
 		}
 
-		// half a second after the pickup the board's sliding is still
+		// the power-up comes on the chunk made some 8 s into the run, the rider reaches it some 8 s later
+		// and it equips its vehicle; half a second after the pickup the board's sliding is still
 		[Fact]
 		public void TheBirdCarriesTheRiderAndLetsGo()
 		{
 			List<string> s;
 			using (SteeredRun run = SteeredRun.Meeting("text: Bird ride!", "Android", Seeds.Bird, out s))
 			{
+				Assert.True(s.Count > 60);
 				Assert.Contains("sound: BirdPickup", s.Last());
 				Assert.DoesNotContain("sound: Action_SlidingLoop", run.Screen(30));
 				s = run.Ride(900, x => x.Contains("sound: Action_SlidingLoop"));
