@@ -27,6 +27,7 @@ namespace Scenes
 
 			GUI3DPopup error = SceneParts.Popup(popups, "Error", "Error", string.Empty);
 			SceneParts.PopupButton(error, "OK", Result.OK, 0f);
+			MainMenuPanels.VersusPopups(popups);
 
 			// The offer wall incentive's note while the reward is being fetched.
 			GUI3DPopup gettingReward = SceneParts.Popup(popups, "GettingReward", "Getting your reward...", string.Empty);
