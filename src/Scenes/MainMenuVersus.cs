@@ -2,8 +2,9 @@
  * The main menu's Versus panel: the single player stages (VersusSinglePlayerGUI: the stage, its
  * requirement, its ghosts, weather and vehicle, the way to the next and previous stage and the
  * race) beside the Back button, and the races against a friend (VersusMultiplayerGUI: the friend,
- * the vehicle and difficulty, the race; the pending matches' list). The stages come from the
- * VersusListManager kept from the start. VersusPopups builds the matches' popups.
+ * the vehicle and difficulty, the race, hidden behind "Coming soon"; the pending matches' list).
+ * The stages come from the VersusListManager kept from the start. VersusPopups builds the matches'
+ * popups.
  */
 using UnityEngine;
 
@@ -42,7 +43,7 @@ namespace Scenes
 			mp.buttonSnowmobile = SceneParts.Button(t, "Snowmobile", null, 300f, 0f);
 			mp.buttonJetpack = SceneParts.Button(t, "Jetpack", null, 450f, 0f);
 			mp.buttonRace = SceneParts.Button(t, "RaceFriend", null, 300f, -100f);
-			mp.comingSoon = InGameHud.Obj(t, "ComingSoon", 300f, 0f, 300f, 100f);
+			mp.comingSoon = SceneParts.Text(t, "ComingSoon", "Coming soon", new Vector3(300f, 0f, 0f));
 			SceneParts.Button(t, "PendingMatches", null, 300f, -200f).gameObject.AddComponent<VersusPendingMatchesButton>().button = t.Find("PendingMatches").GetComponent<GUI3DButton>();
 		}
 
