@@ -107,13 +107,22 @@ namespace Tests
 			// plenty of skullies to spend
 			string data = MissionsTests.SignedInWithAJumpToGo(2000);
 			string output = HostProcess.Run(data, MissionsTests.Commands("frames 300", MissionsTests.RunToTheResult,
-				MissionsTests.Times(5, MissionsTests.TapScreen), "screen", "tap Go", "frames 60", "screen", "quit"));
+				MissionsTests.Times(5, MissionsTests.TapScreen), "screen", "tap Go", "frames 60", "screen",
+				"tap Hats", "frames 30", "tap Beanie", "frames 30", "tap Yes", "frames 60", "tap Back", "frames 60", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 
 			Assert.Contains("gui: Incentives (state Incentives)", s[2]);
 			Assert.Contains("popup: InfoPopup", s[2]);
 			Assert.Contains("text: You have plenty of skullies. Spend them in the shop!", s[2]);
+			// the shop opens on the first tab with something to buy in skullies: the mounts' gear, a hat
 			Assert.Contains("gui: Shop (state Shop)", s[3]);
+			Assert.Contains("control: Hats", s[3]);
+			Assert.DoesNotContain("control: Rider", s[3]);
+			// the hat bought there is kept, and Back goes on to the end of the run
+			Assert.Contains("gui: TryAgain (state TryAgain)", s[4]);
+			GameData gd = MissionsTests.Load(data);
+			Assert.True(gd.IsItemPurchased(4200));
+			Assert.True(gd.PlayerSoftCash < 2000);
 		}
 
 		[Fact]

@@ -151,18 +151,23 @@ namespace Tests
 		[Fact]
 		public void AShopMissionsTagOpensItsPopupAndLeadsToTheShop()
 		{
-			// the third mission: buy an upgrade in the shop
-			string data = SignedInWithAJumpToGo(0, 0, 200);
-			// at the end of the run, the shop mission's tag: its popup, and Yes goes to the shop (only
-			// the tag of a mission that has one shows, and can be tapped)
+			// the third mission: buy an upgrade in the shop, with skullies enough for a magnet
+			string data = SignedInWithAJumpToGo(1600, 0, 200);
+			// at the end of the run, the shop mission's tag: its popup, and Yes goes to the shop's
+			// upgrades (only the tag of a mission that has one shows, and can be tapped); the magnet
+			// bought there is kept, and completes the mission
 			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, Times(5, TapScreen), "tap OK", "frames 60", "screen",
-				TapTheTag, "screen", "tap Yes", "frames 60", "screen", "quit"));
+				TapTheTag, "screen", "tap Yes", "frames 60", "screen", "tap Magnet", "frames 30", "tap Yes", "frames 60", "tap Back", "frames 60", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 			Assert.Contains("gui: TryAgain (state TryAgain)", s[2]);
 			Assert.Matches(@"control: Tag[0-9]", s[2]);
 			Assert.Contains("popup: TaggedMission", s[3]);
 			Assert.Contains("text: Upgrades are in the shop. Go there now?", s[3]);
 			Assert.Contains("gui: Shop (state Shop)", s[4]);
+			Assert.Contains("control: Magnet", s[4]);
+			Assert.Contains("gui: TryAgain (state TryAgain)", s[5]);
+			Assert.Matches(@"text: Buy 1 upgrades\r?\ntext: 1/1", s[5]);
+			Assert.True(Load(data).IsItemPurchased(106));
 
 			// the menu's missions screen (past the new mob's note) shows the same tag and its popup
 			output = HostProcess.Run(data, Commands("frames 300", "tap Close", "frames 60", "tap Missions", "frames 60", TapTheTag, "screen", "quit"));
@@ -188,9 +193,13 @@ namespace Tests
 			HostProcess.Run(data, Commands(toHats, "tap Beanie", "frames 30", "tap Yes", "frames 30", "quit"));
 			Assert.Equal(3000, Load(data).PlayerSoftCash);
 
-			// another, then off to a run; the next start's missions screen has the mission done
-			HostProcess.Run(data, Commands(toHats, "tap Top hat", "frames 30", "tap Yes", "frames 30",
+			// another; a third, with no bucks left for it, leads to the shop's money, and back; then
+			// off to a run; the next start's missions screen has the mission done
+			string shop = HostProcess.Run(data, Commands(toHats, "tap Top hat", "frames 30", "tap Yes", "frames 30",
+				"tap Viking helmet", "frames 30", "tap Yes", "frames 30", "tap Yes", "frames 60", "screen", "tap Back", "frames 60",
 				"tap Back", "frames 60", "tap Back", "frames 60", "tap PlayHills", "frames 30", "quit"));
+			Assert.Contains("gui: Shop (state Shop)", shop);
+			Assert.Contains("control: Pile of skullies", shop);
 			string output = HostProcess.Run(data, "frames 300", "tap Missions", "frames 60", "screen", "quit");
 			Assert.Matches(@"text: Spend 500 skullies in the shop\r?\ntext: 500/500", output);
 		}

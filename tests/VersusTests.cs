@@ -7,6 +7,7 @@
 // back and its result shown to the sender. Neither player signs in, so each keeps the id its save
 // was given (the friend selector names the friend "1337").
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -85,6 +86,11 @@ namespace Tests
 			Assert.Contains("text: STAGE 1", shown[0]);
 			Assert.Contains("text: Requires Level 0", shown[0]);
 			Assert.Contains("text: You won!", shown[1]);
+			// the places: the player's time first, then the ghost's, no sooner
+			Match places = Regex.Match(shown[1], @"text: 1\r?\ntext: (\d:\d\d\.\d\d)\r?\ntext: 2\r?\ntext: (\d:\d\d\.\d\d)\r?\n");
+			Assert.True(places.Success, shown[1]);
+			Assert.True(string.CompareOrdinal(places.Groups[1].Value, places.Groups[2].Value) <= 0);
+			Assert.DoesNotContain("text: 3", shown[1]);
 			Assert.Contains("gui: VersusReward", shown[2]);
 			Assert.Contains("text: 5 Gems!", shown[2]);
 			Assert.Contains("control: PlayAgain", shown[3]);

@@ -3,8 +3,8 @@
  * its bonus multiplier and notifications, consumables, the pause button, the power-up, fuel and
  * nitro indicators, the in-game mission note and the mob's, the button reminder, the highscore note
  * and the score to beat (FriendHighscoreNote),
- * the early start offer, the resume countdown, the mob time and the versus semaphore and
- * positions), TutorialHud (the tutorial's button hints, progress and reaper lesson, the skip
+ * the early start offer, the resume countdown, the mob time, the treasure cave's coins and the
+ * versus semaphore and positions), TutorialHud (the tutorial's button hints, progress and reaper lesson, the skip
  * button), IntroHud (the intro's skip button and the names) and LifeLost (the lives left after a
  * death).
  */
@@ -168,6 +168,13 @@ namespace Scenes
 				sem.greenLights[i] = Obj(semaphore.transform, "Green" + (i + 1), -60f + i * 60f, 0f, 48f, 48f).gameObject;
 				sem.offLights[i] = Obj(semaphore.transform, "Off" + (i + 1), -60f + i * 60f, 0f, 48f, 48f).gameObject;
 			}
+
+			// The coins collected in the treasure cave, shown from its coins on until the portal's exit.
+			GameObject portalCoins = SceneParts.Child(hud, "PortalCoins", new Vector3(0f, 200f, 0f));
+			GUI3DText portalCoinsText = SceneParts.Text(portalCoins.transform, "PortalCoinsCount", string.Empty, Vector3.zero);
+			PortalCollectedCoinsGUI portalCoinsGui = portalCoins.AddComponent<PortalCollectedCoinsGUI>();
+			portalCoinsGui.text = portalCoinsText;
+			portalCoinsGui.transition = Transition<GUI3DPopFrontTransition>(portalCoins);
 
 			VersusPositionsGUI positions = SceneParts.Child(hud, "VersusPositions", new Vector3(0f, -340f, 0f)).AddComponent<VersusPositionsGUI>();
 			Transition<GUI3DSlideTransition>(positions.gameObject);

@@ -2,10 +2,10 @@
  * The menus of the InGame scene, one GUI3D panel per state of InGameTransitions: the pause menu
  * (InGameMenu, and the mob one with the mob's challenge, and the versus one), Resurrect, MysteryBox, Result, MissionComplete
  * (with the level-up screen's missions and stars), LevelUp (and its bonus), LevelUnlock, Incentives
- * (the state where InGameIncentives runs), TryAgain (with the missions' tags), the mob description and result, the versus result,
- * reward and match screens, and the in-game Shop and HardCashShop (only the way back here).
+ * (the state where InGameIncentives runs), TryAgain (with the missions' tags), the mob description and result, the versus result (with its places),
+ * reward and match screens, the Shop (the main menu's, MainMenuPanels.Shop) and the HardCashShop (only the way back here).
  * The popups are in one side panel, Popups: InfoPopup, Processing, OfferWallReward,
- * NotEnoughForResurrect, Error and TaggedMission.
+ * NotEnoughForResurrect, Error, TaggedMission and the shop's (MainMenuPopups.Shop).
  */
 using UnityEngine;
 using Result = GUI3DPopupManager.PopupResult;
@@ -30,7 +30,7 @@ namespace Scenes
 			TryAgain(root, camera, "VersusTryAgain");
 			Mob(root, camera);
 			Versus(root, camera);
-			BackOnly(root, camera, "Shop");
+			MainMenuPanels.Shop(root, camera);
 			BackOnly(root, camera, "HardCashShop");
 			Popups(root, camera);
 		}
@@ -259,6 +259,17 @@ namespace Scenes
 		{
 			Transform result = SceneParts.Panel(root, "VersusResult", camera).transform;
 			result.gameObject.AddComponent<VersusResultScreen>().title = SceneParts.Text(result, "Title", string.Empty, new Vector3(0f, 330f, 0f));
+			// One row per place, the player's and the ghosts' (three at most, as VersusPositionsGUI marks them):
+			// the place, the racer's head and time; a row past the race's places hides its container.
+			for (int i = 0; i < 4; i++)
+			{
+				VersusResultPosition place = SceneParts.Child(result, "Place" + (i + 1), new Vector3(0f, 180f - i * 110f, 0f)).AddComponent<VersusResultPosition>();
+				place.positionIndex = i;
+				place.container = SceneParts.Child(place.transform, "Container", Vector3.zero);
+				SceneParts.Text(place.container.transform, "Place", (i + 1).ToString(), new Vector3(-250f, 0f, 0f));
+				place.headContainer = SceneParts.Child(place.container.transform, "Head", new Vector3(-120f, 0f, -1f)).transform;
+				place.time = SceneParts.Text(place.container.transform, "Time", string.Empty, new Vector3(100f, 0f, 0f));
+			}
 
 			Transform reward = SceneParts.Panel(root, "VersusReward", camera).transform;
 			VersusReward vr = reward.gameObject.AddComponent<VersusReward>();
@@ -316,6 +327,7 @@ namespace Scenes
 			SceneParts.PopupButton(error, "OK", Result.OK, 0f);
 
 			MainMenuPanels.TaggedMissionPopup(popups);
+			MainMenuPopups.Shop(popups);
 			// The reaper's first close call (ReaperManager): the run waits, paused, until OK.
 			GUI3DPopup grimmy = SceneParts.Popup(popups, "GrimmyRush", "Run faster", "Sprint to gain distance on the reaper.");
 			SceneParts.PopupButton(grimmy, "OK", Result.OK, 0f);

@@ -81,6 +81,7 @@ namespace Scenes
 			m.AddTransition("Incentives", "HardCashShop", "GoHardCashShop", true, true, true);
 			m.AddTransition("Shop", "Incentives", "Back", true, true, false);
 			m.AddTransition("Shop", "HardCashShop", "GoHardCashShop", true, true, true);
+			m.AddLoadSceneTransition("Shop", "LoadInGame", true, "InGame", true, true, true);
 			m.AddTransition("TryAgain", "Shop", "GoShop", true, true, false);
 			m.AddLoadSceneTransition("TryAgain", "LoadInGame", true, "InGame", true, true, true);
 			m.AddLoadSceneTransition("TryAgain", "LoadMainMenu", true, "MainMenu", true, true, true);

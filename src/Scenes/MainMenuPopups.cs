@@ -65,9 +65,9 @@ namespace Scenes
 		/// The popups of the shop's purchase flow, named as ShopPrefabs gives them to the items:
 		/// the question before buying, the note that the money isn't enough (Yes leads to the
 		/// shop's money tab), the item's details, the question before opening a page, the item just
-		/// bought, and the daily offer.
+		/// bought, and the daily offer. The InGame scene's popups have them too, for its shop.
 		/// </summary>
-		static void Shop(Transform popups)
+		internal static void Shop(Transform popups)
 		{
 			GUI3DPopup buy = SceneParts.Popup(popups, ShopPrefabs.BuyPopup, "Buy", string.Empty);
 			buy.Icon = SceneParts.Child(buy.transform, "Icon", new Vector3(-200f, 40f, -1f)).AddComponent<GUI3DObject>();

@@ -1,5 +1,5 @@
 /*
- * The shop panels of the main menu. Shop: ShopGUI's tab control, one tab per part of the
+ * The shop panels of the main menu. Shop (which the InGame scene builds too): ShopGUI's tab control, one tab per part of the
  * catalogue (Characters, Mounts, Upgrades, Boosts, Worlds) and the money tabs (Skullies, bought
  * with bucks; Bucks, bought with real money), each tab's content a pooled page slider that
  * PopulatePooledPageSlider fills with ShopItem entries from the "ShopItems" pool, with its page
@@ -18,7 +18,7 @@ namespace Scenes
 		const string ShopItemsPool = "ShopItems";
 		const string GearTypesPool = "GearTypeItems";
 
-		static void Shop(Transform root, Camera camera)
+		internal static void Shop(Transform root, Camera camera)
 		{
 			Transform panel = BackOnly(root, camera, "Shop", "GetBucks", "GoHardCashShop", "Play", "LoadInGame");
 			ShopGUI shop = panel.gameObject.AddComponent<ShopGUI>();
@@ -53,7 +53,7 @@ namespace Scenes
 		/// </summary>
 		static GUI3DTab GearTab(Transform panel, Transform tabs, string name, float x)
 		{
-			GUI3DTab tab = Tab(tabs, name, x);
+			GUI3DTab tab = Tab(tabs, name, x, "Gear");
 			GUI3DObject content = SceneParts.Child(panel, name + "Content", Vector3.zero).AddComponent<GUI3DObject>();
 			tab.Content = content;
 
@@ -112,19 +112,21 @@ namespace Scenes
 		/// </summary>
 		static GUI3DTab ShopTab(Transform panel, Transform tabs, string name, float x, string type, string tags)
 		{
-			GUI3DTab tab = Tab(tabs, name, x);
+			GUI3DTab tab = Tab(tabs, name, x, type);
 			GUI3DObject content = SceneParts.Child(panel, name + "Content", Vector3.zero).AddComponent<GUI3DObject>();
 			tab.Content = content;
 			PooledSlider(content.transform, type, tags);
 			return tab;
 		}
 
-		static GUI3DTab Tab(Transform tabs, string name, float x)
+		/// <summary>A tab, with the badge of how many items of its type the player can afford (ShopGUI opens the first that has some).</summary>
+		static GUI3DTab Tab(Transform tabs, string name, float x, string type)
 		{
 			GameObject go = SceneParts.Child(tabs, name, new Vector3(x, 250f, 0f));
 			GUI3DTab tab = go.AddComponent<GUI3DTab>();
 			tab.ObjectSize = new Vector2(130f, 60f);
 			SceneParts.Text(go.transform, "Label", name, Vector3.back);
+			ShopPrefabs.AvailableBadge(go.transform, new Vector3(55f, 25f, -2f)).Type = type;
 			return tab;
 		}
 
@@ -197,6 +199,9 @@ namespace Scenes
 			Transform panel = BackOnly(root, camera, name, "GetBucks", "GoHardCashShop", null, null);
 			Money(panel);
 			AvatarSlider(panel, "Gear", tag);
+			// The way to the shop that SelectCharacter has (MainMenuTransitions), where the
+			// not-enough-money popup of an item leads.
+			root.GetComponent<GUI3DTransitionManager>().AddTransition(name, "Shop", "GoShop", true, true, true);
 		}
 
 		static GUI3DPageSlider AvatarSlider(Transform panel, string type, string tags)

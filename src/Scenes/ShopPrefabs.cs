@@ -125,22 +125,29 @@ namespace Scenes
 			item.Icon = Part(root.transform, "Icon", 0f, 10f);
 			item.Button = ItemButton(root.transform);
 			// The badge with how many items of the category the player can afford.
-			GameObject badge = SceneParts.Child(root.transform, "Available", new Vector3(110f, 90f, -2f));
-			badge.AddComponent<GUI3DObject>().ObjectSize = new Vector2(40f, 40f);
-			AvailableItems available = badge.AddComponent<AvailableItems>();
-			available.Text = SceneParts.Text(badge.transform, "Count", string.Empty, Vector3.back);
+			AvailableBadge(root.transform, new Vector3(110f, 90f, -2f));
 			root.AddComponent<PoolGameObject>();
 			root.AddComponent<ItemButtonName>();
 			return root;
 		}
 
+		/// <summary>The badge with how many items (of its Type and Tag) the player can afford.</summary>
+		internal static AvailableItems AvailableBadge(Transform parent, Vector3 position)
+		{
+			GameObject badge = SceneParts.Child(parent, "Available", position);
+			badge.AddComponent<GUI3DObject>().ObjectSize = new Vector2(40f, 40f);
+			AvailableItems available = badge.AddComponent<AvailableItems>();
+			available.Text = SceneParts.Text(badge.transform, "Count", string.Empty, Vector3.back);
+			return available;
+		}
+
 		/// <summary>
-		/// A pool of copies of the prefab at path, named poolName, under a PoolManager made here
-		/// when the parent has none.
+		/// A pool of copies of the prefab at path, named poolName, under the scene's PoolManager, or
+		/// one made here under the parent when the scene has none.
 		/// </summary>
 		public static Pool Pool(Transform parent, string poolName, string path, int initialSize)
 		{
-			PoolManager manager = parent.GetComponentInChildren<PoolManager>();
+			PoolManager manager = (PoolManager)Object.FindObjectOfType(typeof(PoolManager));
 			if (manager == null)
 			{
 				manager = SceneParts.Child(parent, "PoolManager", new Vector3(0f, 0f, 0f)).AddComponent<PoolManager>();
