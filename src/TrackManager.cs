@@ -60,6 +60,10 @@ public class TrackManager : MonoBehaviorSingleton<TrackManager>
 	/// Metres of track the rider had run at the last update.
 	/// </summary>
 	public float PlayerDistance { get { return lastPlayerDistance; } }
+	/// <summary>
+	/// The chunk the rider was on at the last update.
+	/// </summary>
+	public TrackChunk PlayerChunk { get { return lastPlayerChunk; } }
 
 	protected override void Initialize()
 	{

@@ -2,7 +2,9 @@
  * The track of the tutorial: the tutorial segments in their stored order, once. The track manager
  * reports the end of the tutorial through OnTutorialFinish when the rider leaves the last
  * tutorial chunk, or at once when the tutorial is skipped; the tutorial plays at the TutorialHud
- * state, and the run goes on at Hud.
+ * state, and the run goes on at Hud. Its steps are the tutorial missions
+ * (MissionsManager.missionsTutorial): once the rider is on a tutorial chunk, the first one still
+ * to do shows, with its picture and the button to press, until the rider does it.
  */
 using UnityEngine;
 
@@ -16,6 +18,9 @@ public class TutorialTrackGenerator : TrackGenerator
 
 	private int nextSegmentIndex;
 	private bool skipped;
+	// The step shown, and its progress when its lesson (picture and button) showed; -1 once gone.
+	private Mission step;
+	private int lessonCount = -1;
 
 	public static TutorialTrackGenerator Instance
 	{
@@ -50,6 +55,82 @@ public class TutorialTrackGenerator : TrackGenerator
 		base.Reset();
 		nextSegmentIndex = 0;
 		skipped = false;
+		step = null;
+	}
+
+	/// <summary>
+	/// Shows the step the rider has reached, follows its progress from what the rider does (the
+	/// lesson goes once the rider has done it), and hides it when it is done.
+	/// </summary>
+	public void Update()
+	{
+		TrackManager track = MonoBehaviorSingleton<TrackManager>.Instance;
+		if (!track.TutorialActive || track.PlayerChunk == null || track.PlayerChunk.generator != this || !MonoBehaviorSingleton<MissionsManager>.IsAvailable())
+		{
+			return;
+		}
+		TutorialProgressGUI progress = MonoBehaviorSingletonGUI3D<TutorialProgressGUI>.Instance;
+		if (step == null)
+		{
+			ShowNextStep(progress);
+			return;
+		}
+		int count = step.GetProgressRealTime();
+		progress.UpdateProgress(count, step.ParameterAmount);
+		if (lessonCount >= 0 && count > lessonCount)
+		{
+			lessonCount = -1;
+			MonoBehaviorSingletonGUI3D<TutorialReaperGUI>.Instance.Hide();
+			MonoBehaviorSingletonGUI3D<TutorialButtonsGUI>.Instance.Hide();
+		}
+		if (count >= step.ParameterAmount)
+		{
+			progress.Hide();
+			step = null;
+		}
+	}
+
+	/// <summary>
+	/// The first tutorial mission that is active and not done yet, with its title, icon, progress,
+	/// picture and button (the right one jumps, the left one brakes, tilting needs none).
+	/// </summary>
+	private void ShowNextStep(TutorialProgressGUI progress)
+	{
+		Mission[] steps = MonoBehaviorSingleton<MissionsManager>.Instance.missionsTutorial;
+		for (int i = 0; i < steps.Length && step == null; i++)
+		{
+			if (steps[i].missionActive && steps[i].GetProgressRealTime() < steps[i].ParameterAmount)
+			{
+				step = steps[i];
+				string description = step.ReplaceWildcardsInName(step.GetName());
+				progress.ShowTitle("Step " + (i + 1));
+				progress.UpdateIcon(step.iconType);
+				progress.ShowProgressInteger(description, step.GetProgressRealTime(), step.ParameterAmount);
+				TutorialButtonsGUI buttons = MonoBehaviorSingletonGUI3D<TutorialButtonsGUI>.Instance;
+				TutorialStepImage image = TutorialStepImage.None;
+				switch (step is MissionInGame ? ((MissionInGame)step).missionType : MissionType.Jump)
+				{
+				case MissionType.Jump:
+					image = TutorialStepImage.Tap;
+					buttons.ShowRight("Tap");
+					break;
+				case MissionType.DoubleJump:
+					image = TutorialStepImage.RepeatTap;
+					buttons.ShowRight("Tap twice");
+					break;
+				case MissionType.Stomp:
+					image = TutorialStepImage.IdleTap;
+					buttons.ShowLeft("Tap in the air");
+					break;
+				default:
+					image = TutorialStepImage.IdleShake;
+					buttons.Hide();
+					break;
+				}
+				MonoBehaviorSingletonGUI3D<TutorialReaperGUI>.Instance.Show(description, image);
+				lessonCount = step.GetProgressRealTime();
+			}
+		}
 	}
 
 	public override bool IsFinished()

@@ -246,11 +246,16 @@ namespace Tests
 		public void TheTutorialTrackEndsOnTheRunsHud()
 		{
 			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu("tap TapToPlay", "frames 400", "tap SkipIntro",
-				"frames 60", "screen", "frames 600", "screen", "quit"));
+				"frames 60", "screen", "key X down", "frames 3", "key X up", "frames 50", "screen", "frames 550", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 
+			// the first step, the first tutorial mission, with the button to press; a jump moves it on
 			Assert.Contains("gui: TutorialHud (state TutorialHud)", s[1]);
-			Assert.Contains("gui: Hud (state Hud)", s[2]);
+			Assert.Matches(@"text: Step 1\r?\ntext: Jump 5 times\r?\ntext: 0 / 5", s[1]);
+			Assert.Contains("control: TutorialRight", s[1]);
+			Assert.Contains("text: 1 / 5", s[2]);
+			Assert.DoesNotContain("control: TutorialRight", s[2]);
+			Assert.Contains("gui: Hud (state Hud)", s[3]);
 		}
 	}
 }
