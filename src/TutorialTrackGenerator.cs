@@ -107,7 +107,7 @@ public class TutorialTrackGenerator : TrackGenerator
 				progress.UpdateIcon(step.iconType);
 				progress.ShowProgressInteger(description, step.GetProgressRealTime(), step.ParameterAmount);
 				TutorialButtonsGUI buttons = MonoBehaviorSingletonGUI3D<TutorialButtonsGUI>.Instance;
-				TutorialStepImage image = TutorialStepImage.None;
+				TutorialStepImage image;
 				switch (step is MissionInGame ? ((MissionInGame)step).missionType : MissionType.Jump)
 				{
 				case MissionType.Jump:
