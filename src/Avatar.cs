@@ -312,6 +312,10 @@ public class Avatar : MonoBehaviour
 		float dt = Time.deltaTime;
 
 		flags.UpdateTimers(dt);
+		if (IsPlayer && Alive)
+		{
+			flags.UpdateMissionTimes(dt);
+		}
 		OnUpdateFlags();
 		avatarStateMachine.Update(dt);
 		OnFixedUpdate();
@@ -429,12 +433,14 @@ public class Avatar : MonoBehaviour
 		{
 			inventory.ConsumeShield();
 			flags.SetDamageInvulnerabilityTime(attributes.ShieldInvulnerabilityTime);
+			MissionEventFactory.DispatchMissionEvent(MissionEvent.SHIELD_USED, 1);
 			return;
 		}
 
 		if (TryLuck())
 		{
 			flags.SetDamageInvulnerabilityTime(attributes.LuckyBreakInvulnerabilityTime);
+			MissionEventFactory.DispatchMissionEvent(MissionEvent.GOT_LUCKY_BREAK, 1);
 			return;
 		}
 

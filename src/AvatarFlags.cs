@@ -22,6 +22,9 @@ public class AvatarFlags : MonoBehaviour
 	public float adrenaline;
 	public float adrenalineTime;
 	public float adrenalineTimePartial;
+	public float aliveTimePartial;
+	public float airTimeTotal;
+	public float airTimePartial;
 
 	public float travelledDistance;
 	public float travelledDistancePartial;
@@ -137,6 +140,8 @@ public class AvatarFlags : MonoBehaviour
 			adrenaline = 0f;
 			adrenalineTime = 0f;
 			adrenalineTimePartial = 0f;
+			airTimeTotal = 0f;
+			airTimePartial = 0f;
 			travelledDistance = 0f;
 			travelledDistancePartial = 0f;
 			sprintingDistance = 0f;
@@ -155,6 +160,7 @@ public class AvatarFlags : MonoBehaviour
 		}
 
 		lifeTime = 0f;
+		aliveTimePartial = 0f;
 		travelledDistanceSinceLastAccident = 0f;
 		travelledDistanceSinceLastAccidentPartial = 0f;
 		vehicleDistance = 0f;
@@ -329,6 +335,30 @@ public class AvatarFlags : MonoBehaviour
 		{
 			versusEndHit = true;
 			versusEndHitRaceTime = GameLogic.RaceTime;
+		}
+	}
+
+	/// <summary>
+	/// Counts the time alive (since the rider was last put on the track) and in the air, and reports
+	/// each second of them to the missions.
+	/// </summary>
+	public void UpdateMissionTimes(float dt)
+	{
+		aliveTimePartial += dt;
+		if (aliveTimePartial > 1f)
+		{
+			MissionEventFactory.DispatchMissionTimeEvent(MissionTimeEvent.ALIVE_TIME, (int)lifeTime, (int)aliveTimePartial);
+			aliveTimePartial -= (int)aliveTimePartial;
+		}
+		if (airTime > 0f)
+		{
+			airTimeTotal += dt;
+			airTimePartial += dt;
+			if (airTimePartial > 1f)
+			{
+				MissionEventFactory.DispatchMissionTimeEvent(MissionTimeEvent.AIR_TIME, (int)airTimeTotal, (int)airTimePartial);
+				airTimePartial -= (int)airTimePartial;
+			}
 		}
 	}
 

@@ -558,6 +558,7 @@ public class AvatarPhysics
 		{
 			KeepInsideWalls();
 		}
+		KeepUnderRoof();
 
 		bool floorBelow = (collision & CollisionFlags.Below) != 0;
 		if (!floorBelow && IsOverRoad())
@@ -696,6 +697,32 @@ public class AvatarPhysics
 			}
 			UpdateLastChunkBelowInfo();
 			SideImpact();
+		}
+	}
+
+	/// <summary>
+	/// A chunk with a roof (a cave, a tunnel) keeps the rider under it: its head stops at the roof
+	/// and its speed upwards is lost.
+	/// </summary>
+	private void KeepUnderRoof()
+	{
+		TrackChunkHitInfo info = lastChunkBelowHitInfo;
+		if (info.chunk == null || info.chunk.sidewallMeshGenerator == null || !info.chunk.sidewallMeshGenerator.hasCeiling)
+		{
+			return;
+		}
+		// the rider's head is as far above its centre as its centre rides above the road
+		float highest = info.waypoint.height + SidewallMeshGenerator.ROOF_ABOVE_WALLS - AvatarAttributes.AVATAR_CENTER_FLOOR_DISTANCE;
+		if (info.pathPlaneDistance > highest)
+		{
+			Vector3 up = FloorNormal();
+			trans.position -= up * (info.pathPlaneDistance - highest);
+			float into = Vector3.Dot(velocity, up);
+			if (into > 0f)
+			{
+				velocity -= up * into;
+			}
+			UpdateLastChunkBelowInfo();
 		}
 	}
 

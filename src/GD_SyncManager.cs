@@ -1,7 +1,8 @@
 /*
  * Keeps the player's GameData in step with the cloud while the game is idle: every syncInterval
  * seconds, when enabled and the cloud is switched on, it syncs PlayerAccount.GameData and raises
- * SyncEvent with the result. The game turns it off (SetEnable(false)) when a run starts. Only one
+ * SyncEvent with the result. The game turns it off (SetEnable(false)) when a run starts; it turns
+ * itself on again once the run is over and a scene other than the run's is loaded. Only one
  * sync is in flight at a time (one unanswered for a whole interval is given up), and it lives
  * across scene loads.
  */
@@ -29,6 +30,14 @@ public class GD_SyncManager : MonoBehaviorSingleton<GD_SyncManager>
 	{
 		isEnabled = enable;
 		timer = 0.0f;
+	}
+
+	void OnLevelWasLoaded(int level)
+	{
+		if (!isEnabled && !SceneUtils.IsCurrentSceneInGame())
+		{
+			SetEnable(true);
+		}
 	}
 
 	void Update()

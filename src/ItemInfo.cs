@@ -196,7 +196,7 @@ public class ItemInfo : IComparable
 	/// for a consumable (it can always be bought again), else bought once.
 	/// </summary>
 	[XmlIgnore]
-	public bool Purchased
+	public virtual bool Purchased
 	{
 		get
 		{

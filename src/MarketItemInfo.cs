@@ -45,4 +45,13 @@ public class MarketItemInfo : ItemInfo
 
 	[XmlAttribute("url")]
 	public string Url { get; set; }
+
+	/// <summary>
+	/// A pack can be bought again and again; only a OneTime entry or a value pack is done once bought.
+	/// </summary>
+	[XmlIgnore]
+	public override bool Purchased
+	{
+		get { return (OneTime || IsValuePack) && base.Purchased; }
+	}
 }

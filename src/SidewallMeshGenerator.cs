@@ -6,6 +6,11 @@ using UnityEngine;
 
 public class SidewallMeshGenerator
 {
+	/// <summary>
+	/// Metres from the walls' tops up to the roof of a cave.
+	/// </summary>
+	public const float ROOF_ABOVE_WALLS = 2f;
+
 	public SidewallMeshGeneratorType type;
 
 	public SidewallMeshGenerator(SidewallMeshGeneratorType type)
@@ -44,8 +49,8 @@ public class SidewallMeshGenerator
 			int[] row;
 			if (hasCeiling)
 			{
-				Vector3 roofLeft = p.left + p.normal * 2f;
-				Vector3 roofRight = p.right + p.normal * 2f;
+				Vector3 roofLeft = p.left + p.normal * ROOF_ABOVE_WALLS;
+				Vector3 roofRight = p.right + p.normal * ROOF_ABOVE_WALLS;
 				row = new int[]
 				{
 					builder.AddVertex(p.leftSegment, side, new Vector2(0f, v)),

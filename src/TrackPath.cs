@@ -1,8 +1,8 @@
 /*
  * The live track of a run: the chunks built so far that have not been recycled, in order, each with
  * its TrackChunkBehavior. AddChunk asks the track manager for the next chunk, places it after the
- * last one, builds it and queues its items: those of its segment item set, those of its item
- * generators and a pickup slot that the pickup spawner may fill. The queries find the chunk below
+ * last one, builds it and queues its items: those of its segment item set (with the pickup slots
+ * that the pickup spawner may fill) and those of its item generators. The queries find the chunk below
  * a position, the point some distance ahead along the track, and the distance run up to a chunk.
  */
 using System.Collections.Generic;
@@ -100,16 +100,6 @@ public class TrackPath
 					references.AddRange(generated);
 				}
 			}
-		}
-
-		// Every chunk with a road offers the pickup spawner one slot in its middle.
-		if (chunk.trackMeshGenerator != null && chunk.trackMeshGenerator.hasFloor && chunk.interpolatedWaypoints.Length > 1)
-		{
-			ItemReference slot = new ItemReference();
-			slot.itemId = ItemIds.PICKUP_PLACEHOLDER;
-			slot.trackDistance = 0.5f;
-			slot.positionOffset = new Vector3(0f, 1f, 0f);
-			references.Add(slot);
 		}
 
 		for (int i = 0; i < references.Count; i++)
