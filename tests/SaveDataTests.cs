@@ -21,6 +21,9 @@ namespace Tests
 		// switching the cloud on in the options and back to the menu
 		static readonly string[] CloudOn = { "tap Options", "frames 60", "tap Cloud", "frames 60", "tap Back", "frames 60" };
 
+		// a run of the hills, left from its pause menu for the main menu
+		static readonly string[] RunAndBack = { "tap PlayHills", "frames 400", "tap SkipIntro", "frames 600", "tap Pause", "frames 60", "tap MainMenu", "frames 600", "tap Close", "frames 60" };
+
 		// GD_SyncManager's interval (300 s) and a little more, at 60 frames a second
 		const string UntilSynced = "frames 18100";
 
@@ -73,8 +76,9 @@ namespace Tests
 			string first = HostProcess.NewDataFolder();
 			HostProcess.RunWithBackend(first, backend, SignIn);
 			ADayGoesBy(first);
-			// the reward, the cloud on, and GD_SyncManager's sync writes the progress to the server
-			string a = HostProcess.RunWithBackend(first, backend, Commands(DailyReward, CloudOn, new[] { UntilSynced, "screen", "quit" }));
+			// the reward, the cloud on, a run left from its pause menu for the menu, and GD_SyncManager's sync
+			// (off during the run) writes the progress to the server
+			string a = HostProcess.RunWithBackend(first, backend, Commands(DailyReward, CloudOn, RunAndBack, new[] { UntilSynced, "screen", "quit" }));
 			Assert.Equal("100", Skullies(a));
 			Assert.True(ServerKeepsSaveOf(backend, "local-player"));
 

@@ -1,5 +1,5 @@
 // Issue: the shop, the character and the daily offer. Buy with skullies or bucks (the price taken,
-// the item kept; without the money the not-enough-money popup and nothing changes), upgrade (each
+// the item kept; a currency pack bought again and again; without the money the not-enough-money popup and nothing changes), upgrade (each
 // level costs more and the run uses it), equip and select (kept for the menu and the next run),
 // consumables (shown in the run and used up), the daily offer (at its sale price, bought and
 // equipped), a real-money pack the store never gets paid for (nothing granted); each driven through
@@ -56,30 +56,35 @@ namespace Tests
 		public void BuyingWithSkulliesOrBucksTakesThePriceAndKeepsTheItem()
 		{
 			string data = HostProcess.NewDataFolder();
-			Give(data, 30000, 50);
-			string output = HostProcess.Run(data, Start(
+			Give(data, 30000, 60);
+			string[] buyPile = { "tap Pile of skullies", "frames 30", "tap Yes", "frames 30" };
+			string output = HostProcess.Run(data, Start(MissionsTests.Commands(
 				"tap Zombie", "frames 30", "screen", "tap Yes", "frames 30", "screen",
 				"tap Samurai", "frames 30", "tap Yes", "frames 30", "screen",
-				"tap Diva", "frames 30", "tap Yes", "frames 30", "screen", "tap No", "frames 30", "screen", "quit"));
+				"tap Diva", "frames 30", "tap Yes", "frames 30", "screen", "tap No", "frames 30", "screen",
+				"tap Skullies", "frames 60", buyPile, buyPile, "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
 
 			// the question with the price in skullies, then the price taken and the rider owned
 			Assert.Contains("popup: BuyItem", s[1]);
 			Assert.Contains("text: 25,000", s[1]);
-			HasMoney(s[2], "5,000", "50");
+			HasMoney(s[2], "5,000", "60");
 			EntryShows(s[2], "Zombie", "Owned");
 			// in bucks
-			HasMoney(s[3], "5,000", "10");
+			HasMoney(s[3], "5,000", "20");
 			EntryShows(s[3], "Samurai", "Owned");
-			// 60 bucks, 10 held: the not-enough-money popup, and nothing changes
+			// 60 bucks, 20 held: the not-enough-money popup, and nothing changes
 			Assert.Contains("popup: NotEnoughMoney", s[4]);
 			Assert.Contains("popup: none", s[5]);
-			HasMoney(s[5], "5,000", "10");
+			HasMoney(s[5], "5,000", "20");
 			EntryShows(s[5], "Diva", "60");
+			// a pack of 5,000 skullies for 10 bucks, bought twice
+			HasMoney(s[6], "15,000", "0");
+			EntryShows(s[6], "Pile of skullies", "10");
 
 			GameData saved = Saved(data);
-			Assert.Equal(5000, saved.PlayerSoftCash);
-			Assert.Equal(10, saved.PlayerHardCash);
+			Assert.Equal(15000, saved.PlayerSoftCash);
+			Assert.Equal(0, saved.PlayerHardCash);
 			Assert.True(saved.IsItemPurchased(3));
 			Assert.True(saved.IsItemPurchased(2));
 			Assert.False(saved.IsItemPurchased(4));
