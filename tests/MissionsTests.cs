@@ -106,7 +106,8 @@ namespace Tests
 		[Fact]
 		public void ACompletedMissionRaisesTheLevelWithItsBonusAndIsReplaced()
 		{
-			string data = SignedInWithAJumpToGo(0);
+			// the third mission: stay alive for 60 seconds
+			string data = SignedInWithAJumpToGo(0, 0, 112);
 			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, TapScreen, "screen",
 				TapScreen, TapScreen, "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
@@ -124,6 +125,8 @@ namespace Tests
 			Assert.Contains(1, gd.GetCompletedMissions());
 			Assert.DoesNotContain(gd.GetActiveMissionProgress(), p => p.id == 1);
 			Assert.Equal(1, gd.GetItemCount(205));
+			// the longest life of the run (the reaper catches the braking rider) counts its seconds
+			Assert.InRange(gd.GetActiveMissionProgress().Single(p => p.id == 112).progress, 5, 59);
 		}
 
 		[Fact]

@@ -135,10 +135,13 @@ namespace Tests
 		{
 			foreach (string play in new[] { "tap PlayHills", "tap PlayCaves" })
 			{
+				// in the caves a double jump at the start, a screen every 5 frames of it
+				string[] jump = play == "tap PlayCaves" ? MissionsTests.Commands("key X down", "frames 3", "key X up", "frames 15", "key X down", "frames 3",
+					"key X up", MissionsTests.Times(16, new[] { "frames 5", "screen" })) : new string[0];
 				string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(),
-					Ride(play, "frames 60", "screen", "frames 1500", "screen", "quit")));
+					Ride(play, MissionsTests.Commands("frames 60", "screen", jump, "frames 1500", "screen", "quit"))));
 				var first = Track(s[1]);
-				var last = Track(s[2]);
+				var last = Track(s[s.Length - 1]);
 				Assert.True(first.chunks >= 3, play + ": " + first.chunks + " chunks");
 				Assert.Contains("Decoration=", first.near);
 				Assert.Matches("(Coin|Obstacle|Trap)=", first.near);
@@ -148,7 +151,13 @@ namespace Tests
 				// more chunks were ridden than the pool ever made: those left behind were reused
 				Assert.True(last.made < 10, play + ": " + last.made + " chunk objects made");
 				// still riding (on the road or in the air off a bump)
-				Assert.DoesNotContain("DEAD", State(s[2]));
+				Assert.DoesNotContain("DEAD", State(s[s.Length - 1]));
+				// the caves' first roof stands 8 m above the road (2 m above its 6 m walls): the rider's centre
+				// goes no higher than 1 m below it
+				if (jump.Length > 0)
+				{
+					Assert.InRange(s.Skip(2).Take(16).Max(x => Rider(x, "height")), 6.5f, 7f);
+				}
 			}
 		}
 
