@@ -243,17 +243,25 @@ namespace Tests
 			}
 		}
 
-		// on the ground its loop plays, in the air it is still; a swipe (the Space key, on a platform with a keyboard) leaves it behind
+		// in a mob run on a snowmobile (seed 15) ridden down the very middle of the road it passes the
+		// platform that stands some 300 m down, its loop playing, and jumps; met on the track, a swipe (the
+		// Space key, on a platform whose code reads it from the keyboard) leaves it behind
 		[Fact]
 		public void TheSnowmobileRidesJumpsAndIsLeftBehind()
 		{
-			List<string> s;
-			using (SteeredRun run = SteeredRun.Meeting("text: Snowmobile!", "WindowsPlayer", Seeds.Snowmobile, out s))
+			using (SteeredRun run = MobRun("SNOWMOBILE", 15))
 			{
-				s = run.Ride(300, x => x.Contains("rider: SNOWMOBILE_SLIDING"));
+				List<string> s = run.Ride(1500, x => x.Contains("rider: ") && Rider(x, "travelled") > 400f);
+				Assert.Contains(s, x => x.Contains("Platform=") && x.Contains("side 0.0,"));
+				Assert.True(Rider(s.Last(), "travelled") > 400f);
+				Assert.Contains("rider: SNOWMOBILE_SLIDING", s.Last());
 				Assert.Contains("sound: SnowmobileLoop", s.Last());
 				Tap(run, "X");
-				Assert.DoesNotContain("sound: SnowmobileLoop", run.Screen(30));
+				Assert.Contains("rider: SNOWMOBILE_JUMPING", run.Screen(10));
+			}
+			List<string> met;
+			using (SteeredRun run = SteeredRun.Meeting("text: Snowmobile!", "WindowsPlayer", Seeds.Snowmobile, out met))
+			{
 				Assert.Contains("sound: SnowmobileLoop", run.Ride(300, x => x.Contains("rider: SNOWMOBILE_SLIDING")).Last());
 				Tap(run, "Space");
 				string left = run.Screen(10);
