@@ -271,7 +271,7 @@ namespace Tests
 		}
 
 		// Ridden a few metres off the middle, a snowmobile meets a trap within 20 s on some seeds and sides
-		// (tried in turn; seed 18 at 3 m left did when written; its fuel lasts 100 s): its one point of
+		// (tried in turn; seed 37 at 3 m right did when written; its fuel lasts 100 s): its one point of
 		// resistance takes the blow (the hit and the wreck each sound), it crashes to pieces and the rider
 		// slides on with its lives and shields.
 		[Fact]
@@ -352,12 +352,12 @@ namespace Tests
 			Assert.Fail("no seed's first weather is a blizzard");
 		}
 
-		// seed 4's first weather is a meteor shower: meteors are sent at the track
+		// seed 9's first weather is a meteor shower: meteors are sent at the track
 		// ahead and explode on it (with no pool of meteors in the scene none fell), and it ends
 		[Fact]
 		public void AMeteorShowerStartsMeteorsFallAndItEnds()
 		{
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 4))
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 9))
 			{
 				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
 				Assert.Contains("sound: WeatherWarning", s.Last());
@@ -375,7 +375,7 @@ namespace Tests
 		static class Seeds
 		{
 			public static readonly int[] Jetpack = { 15, 11, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
-			public static readonly int[] Snowmobile = { 18, 21, 22, 27, 0, 1, 2, 3, 4, 5, 6, 7 };
+			public static readonly int[] Snowmobile = { 37, 21, 14, 16, 43, 45, 18, 22, 27, 0, 1, 2 };
 			public static readonly int[] Snowball = { 9, 2, 0, 1, 3, 4, 5, 6, 7, 8, 10, 11 };
 			public static readonly int[] Bird = { 0, 5, 16, 1, 2, 3, 4, 6, 7, 8, 9, 10 };
 			public static readonly int[] Blizzard = { 7, 2, 0, 1, 3, 4, 5, 6, 8, 9, 10, 11 };
