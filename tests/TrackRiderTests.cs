@@ -251,8 +251,8 @@ namespace Tests
 		[Fact]
 		public void NpcRidersRideAheadAndASprintingRiderSmashesThem()
 		{
-			// seed 8: eskimos ride down the road where the sprinting rider comes
-			string[] s = new Script(Ride("tap PlayHills")).Then(60, 10, "frames 540", "key X down").Run(HostProcess.NewDataFolder(), 8)[0];
+			// seed 0: eskimos ride down the road where the sprinting rider comes
+			string[] s = new Script(Ride("tap PlayHills")).Then(60, 10, "frames 540", "key X down").Run(HostProcess.NewDataFolder(), 0)[0];
 			Assert.Contains(s, x => Regex.IsMatch(Track(x).npcs, @"\w+:(SLIDING|JUMPING):\+\d+"));
 			// one is smashed: it lies dead and its points are in the score
 			Assert.Contains(Enumerable.Range(1, s.Length - 1), i => Regex.IsMatch(Track(s[i]).npcs, @"\w+:DEAD:")
@@ -280,9 +280,9 @@ namespace Tests
 		public void ALifeAShieldAndABuckFarDownTheTrackArePulledInByTheMagnet()
 		{
 			// past the early start's warp an unsteered rider passes a shield and a buck (seed 41), or a life
-			// (seed 1); the magnet's last upgrade (8 m) reaches them from the side of the road
+			// (seed 6); the magnet's last upgrade (8 m) reaches them from the side of the road
 			var runs = new Dictionary<int, string[]>();
-			foreach (var (seed, counter, item) in new[] { (41, "shields", "Shield="), (41, "bucks", "Buck="), (1, "lives", "Life=") })
+			foreach (var (seed, counter, item) in new[] { (41, "shields", "Shield="), (41, "bucks", "Buck="), (6, "lives", "Life=") })
 			{
 				if (!runs.ContainsKey(seed))
 					runs[seed] = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(160, 30).Run(EarlyStartFolder(4), seed)[0];
@@ -317,9 +317,9 @@ namespace Tests
 		[Fact]
 		public void ARiderHeldAgainstAWallRidesOnAlongIt()
 		{
-			// seed 5: past the early start's warp the unsteered rider drifts against the right wall and stays there
+			// seed 3: past the early start's warp the unsteered rider drifts against the right wall and stays there
 			// for a while (once such a rider fell through the road there, died of a fall and came back)
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 5)[1];
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 3)[1];
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);
