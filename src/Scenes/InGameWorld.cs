@@ -166,23 +166,21 @@ namespace Scenes
 			return go;
 		}
 
-		/// <summary>
-		/// A lightning bolt: its model, meshes and light, and the trap that electrocutes a rider it lands on
-		/// (the receiver the rider's collision broadcaster tests by distance, around the bolt's foot).
-		/// </summary>
+		/// <summary>A lightning bolt: its model, meshes and light, and the trap that electrocutes a rider it lands on (a trigger around its foot).</summary>
 		static GameObject LightningPrefab(Transform prefabs)
 		{
 			GameObject go = new GameObject("Lightning");
 			go.transform.parent = prefabs;
+			go.layer = LayerConstants.LAYER_DAMAGE;
 			Item trap = go.AddComponent<Item>();
 			trap.itemId = "lightning";
 			trap.itemType = ItemType.Trap;
 			trap.deathType = AvatarDeathType.Electrocuted;
-			trap.colliders = new Collider[0];
+			SphereCollider foot = go.AddComponent<SphereCollider>();
+			foot.radius = 2f;
+			foot.isTrigger = true;
+			trap.colliders = new Collider[] { foot };
 			trap.particleSystems = new ParticleSystem[0];
-			PlayerCollisionReceiver foot = go.AddComponent<PlayerCollisionReceiver>();
-			foot.collisionLayer = PlayerCollisionLayer.Item;
-			foot.radius = 1.5f;
 			Lightning lightning = go.AddComponent<Lightning>();
 			MeshRenderer model = CharacterPrefabs.MeshPart("Model", go.transform);
 			lightning.modelTransform = model.transform;
