@@ -135,10 +135,13 @@ namespace Tests
 		{
 			foreach (string play in new[] { "tap PlayHills", "tap PlayCaves" })
 			{
+				// in the caves a double jump at the start, a screen every 5 frames of it
+				string[] jump = play == "tap PlayCaves" ? MissionsTests.Commands("key X down", "frames 3", "key X up", "frames 15", "key X down", "frames 3",
+					"key X up", MissionsTests.Times(16, new[] { "frames 5", "screen" })) : new string[0];
 				string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(),
-					Ride(play, "frames 60", "screen", "frames 1500", "screen", "quit")));
+					Ride(play, MissionsTests.Commands("frames 60", "screen", jump, "frames 1500", "screen", "quit"))));
 				var first = Track(s[1]);
-				var last = Track(s[2]);
+				var last = Track(s[s.Length - 1]);
 				Assert.True(first.chunks >= 3, play + ": " + first.chunks + " chunks");
 				Assert.Contains("Decoration=", first.near);
 				Assert.Matches("(Coin|Obstacle|Trap)=", first.near);
@@ -148,7 +151,13 @@ namespace Tests
 				// more chunks were ridden than the pool ever made: those left behind were reused
 				Assert.True(last.made < 10, play + ": " + last.made + " chunk objects made");
 				// still riding (on the road or in the air off a bump)
-				Assert.DoesNotContain("DEAD", State(s[2]));
+				Assert.DoesNotContain("DEAD", State(s[s.Length - 1]));
+				// the caves' first roof stands 8 m above the road (2 m above its 6 m walls): the rider's centre
+				// goes no higher than 1 m below it
+				if (jump.Length > 0)
+				{
+					Assert.InRange(s.Skip(2).Take(16).Max(x => Rider(x, "height")), 6.5f, 7f);
+				}
 			}
 		}
 
@@ -242,8 +251,8 @@ namespace Tests
 		[Fact]
 		public void NpcRidersRideAheadAndASprintingRiderSmashesThem()
 		{
-			// seed 8: eskimos ride down the road where the sprinting rider comes
-			string[] s = new Script(Ride("tap PlayHills")).Then(60, 10, "frames 540", "key X down").Run(HostProcess.NewDataFolder(), 8)[0];
+			// seed 0: eskimos ride down the road where the sprinting rider comes
+			string[] s = new Script(Ride("tap PlayHills")).Then(60, 10, "frames 540", "key X down").Run(HostProcess.NewDataFolder(), 0)[0];
 			Assert.Contains(s, x => Regex.IsMatch(Track(x).npcs, @"\w+:(SLIDING|JUMPING):\+\d+"));
 			// one is smashed: it lies dead and its points are in the score
 			Assert.Contains(Enumerable.Range(1, s.Length - 1), i => Regex.IsMatch(Track(s[i]).npcs, @"\w+:DEAD:")
@@ -271,9 +280,9 @@ namespace Tests
 		public void ALifeAShieldAndABuckFarDownTheTrackArePulledInByTheMagnet()
 		{
 			// past the early start's warp an unsteered rider passes a shield and a buck (seed 41), or a life
-			// (seed 1); the magnet's last upgrade (8 m) reaches them from the side of the road
+			// (seed 6); the magnet's last upgrade (8 m) reaches them from the side of the road
 			var runs = new Dictionary<int, string[]>();
-			foreach (var (seed, counter, item) in new[] { (41, "shields", "Shield="), (41, "bucks", "Buck="), (1, "lives", "Life=") })
+			foreach (var (seed, counter, item) in new[] { (41, "shields", "Shield="), (41, "bucks", "Buck="), (6, "lives", "Life=") })
 			{
 				if (!runs.ContainsKey(seed))
 					runs[seed] = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(160, 30).Run(EarlyStartFolder(4), seed)[0];
@@ -308,9 +317,9 @@ namespace Tests
 		[Fact]
 		public void ARiderHeldAgainstAWallRidesOnAlongIt()
 		{
-			// seed 5: past the early start's warp the unsteered rider drifts against the right wall and stays there
+			// seed 3: past the early start's warp the unsteered rider drifts against the right wall and stays there
 			// for a while (once such a rider fell through the road there, died of a fall and came back)
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 5)[1];
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 3)[1];
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);

@@ -224,17 +224,25 @@ namespace Tests
 			}
 		}
 
-		// on the ground its loop plays, in the air it is still; a swipe (the Space key, on a platform with a keyboard) leaves it behind
+		// in a mob run on a snowmobile (seed 15) ridden down the very middle of the road it passes the
+		// platform that stands some 300 m down, its loop playing, and jumps; met on the track, a swipe (the
+		// Space key, on a platform whose code reads it from the keyboard) leaves it behind
 		[Fact]
 		public void TheSnowmobileRidesJumpsAndIsLeftBehind()
 		{
-			List<string> s;
-			using (SteeredRun run = SteeredRun.Meeting("text: Snowmobile!", "WindowsPlayer", Seeds.Snowmobile, out s))
+			using (SteeredRun run = MobRun("SNOWMOBILE", 15))
 			{
-				s = run.Ride(300, x => x.Contains("rider: SNOWMOBILE_SLIDING"));
+				List<string> s = run.Ride(1500, x => x.Contains("rider: ") && Rider(x, "travelled") > 400f);
+				Assert.Contains(s, x => x.Contains("Platform=") && x.Contains("side 0.0,"));
+				Assert.True(Rider(s.Last(), "travelled") > 400f);
+				Assert.Contains("rider: SNOWMOBILE_SLIDING", s.Last());
 				Assert.Contains("sound: SnowmobileLoop", s.Last());
 				Tap(run, "X");
-				Assert.DoesNotContain("sound: SnowmobileLoop", run.Screen(30));
+				Assert.Contains("rider: SNOWMOBILE_JUMPING", run.Screen(10));
+			}
+			List<string> met;
+			using (SteeredRun run = SteeredRun.Meeting("text: Snowmobile!", "WindowsPlayer", Seeds.Snowmobile, out met))
+			{
 				Assert.Contains("sound: SnowmobileLoop", run.Ride(300, x => x.Contains("rider: SNOWMOBILE_SLIDING")).Last());
 				Tap(run, "Space");
 				string left = run.Screen(10);
@@ -244,7 +252,7 @@ namespace Tests
 		}
 
 		// Ridden a few metres off the middle, a snowmobile meets a trap within 20 s on some seeds and sides
-		// (tried in turn; seed 18 at 3 m left did when written; its fuel lasts 100 s): its one point of
+		// (tried in turn; seed 37 at 3 m right did when written; its fuel lasts 100 s): its one point of
 		// resistance takes the blow (the hit and the wreck each sound), it crashes to pieces and the rider
 		// slides on with its lives and shields.
 		[Fact]
@@ -327,12 +335,12 @@ namespace Tests
 			Assert.Fail("no seed's first weather is a blizzard");
 		}
 
-		// seed 4's first weather is a meteor shower: meteors are sent at the track
+		// seed 9's first weather is a meteor shower: meteors are sent at the track
 		// ahead and explode on it (with no pool of meteors in the scene none fell), and it ends
 		[Fact]
 		public void AMeteorShowerStartsMeteorsFallAndItEnds()
 		{
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 4))
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 9))
 			{
 				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
 				Assert.Contains("sound: WeatherWarning", s.Last());
@@ -350,7 +358,7 @@ namespace Tests
 		static class Seeds
 		{
 			public static readonly int[] Jetpack = { 15, 11, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
-			public static readonly int[] Snowmobile = { 18, 21, 22, 27, 0, 1, 2, 3, 4, 5, 6, 7 };
+			public static readonly int[] Snowmobile = { 37, 21, 14, 16, 43, 45, 18, 22, 27, 0, 1, 2 };
 			public static readonly int[] Snowball = { 9, 2, 0, 1, 3, 4, 5, 6, 7, 8, 10, 11 };
 			public static readonly int[] Bird = { 0, 5, 16, 1, 2, 3, 4, 6, 7, 8, 9, 10 };
 			public static readonly int[] Blizzard = { 7, 2, 0, 1, 3, 4, 5, 6, 8, 9, 10, 11 };
