@@ -21,6 +21,8 @@ namespace Host
 			Application.Configure(dataFolder, platform, NetworkReachability.ReachableViaLocalAreaNetwork);
 			UnityEngine.Random.seed = seed;
 			Server.BackendServer.Start();
+			// no request leaves the machine: outside hosts are the backend stand-in too
+			WWW.OutsideHosts = new Uri(Server.BackendServer.Address).GetLeftPart(UriPartial.Authority);
 			Engine.LoadNow(Engine.SceneNames.First());
 		}
 
@@ -57,7 +59,13 @@ namespace Host
 				case "tilt":
 					UnityEngine.Input.SetAcceleration(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), -1f, 0f));
 					break;
-				case "gui": GUI.Press(rest); Frames(1); break;
+				case "gui":
+					// `gui LABEL N`: the N-th button with that label
+					int nth;
+					if (words.Length > 2 && int.TryParse(words[words.Length - 1], out nth)) GUI.Press(rest.Substring(0, rest.LastIndexOf(' ')).TrimEnd(), nth);
+					else GUI.Press(rest);
+					Frames(1);
+					break;
 				case "type": GUI.Type(int.Parse(words[1]), rest.Substring(words[1].Length).Trim()); Frames(1); break;
 				case "focus":
 					// the app loses or gets back the focus, as when another app comes in front

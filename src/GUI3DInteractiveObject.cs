@@ -92,11 +92,11 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 
 	/// <summary>
 	/// Presses the object as a finger would at its centre; false when it cannot be pressed now
-	/// (hidden, disabled, not checking events or on a panel that takes no input).
+	/// (hidden, disabled, not checking events, on a panel that takes no input or outside the open popup).
 	/// </summary>
 	public bool Press()
 	{
-		if (!CanInteract())
+		if (!CanInteract() || !InOpenPopup())
 		{
 			return false;
 		}
@@ -416,17 +416,20 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 	}
 
 	/// <summary>
+	/// False while a popup is open that the object is not in: then only the popup's objects take a hit.
+	/// </summary>
+	private bool InOpenPopup()
+	{
+		return !MonoBehaviorSingleton<GUI3DPopupManager>.IsAvailable() || GUI3DPopupManager.Instance.CurrentPopup == null
+			|| transform.IsChildOf(GUI3DPopupManager.Instance.CurrentPopup.transform);
+	}
+
+	/// <summary>
 	/// The frontmost object under the point: on the deepest camera, then the nearest to it, then
 	/// the deepest in the hierarchy. While a popup is open only objects in it are considered.
 	/// </summary>
 	private static GUI3DInteractiveObject HitTest(Vector3 pos)
 	{
-		Transform popup = null;
-		if (MonoBehaviorSingleton<GUI3DPopupManager>.IsAvailable() && GUI3DPopupManager.Instance.CurrentPopup != null)
-		{
-			popup = GUI3DPopupManager.Instance.CurrentPopup.transform;
-		}
-
 		GUI3DInteractiveObject best = null;
 		float bestDepth = 0f, bestZ = 0f;
 		int bestLevel = 0;
@@ -436,7 +439,7 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 			{
 				continue;
 			}
-			if (popup != null && !obj.transform.IsChildOf(popup))
+			if (!obj.InOpenPopup())
 			{
 				continue;
 			}

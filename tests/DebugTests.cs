@@ -89,9 +89,9 @@ namespace Tests
 			string output = HostProcess.RunWithBackend(data, backend, Commands(
 				new[] { "frames 300", "tap Login", "frames 200", "tap Options", "frames 60", "tap Cloud", "frames 120", "tap Back", "frames 60" },
 				ToConsole, new[] { "screen",
-				// GameDataTest: both game data, one press each
+				// GameDataTest: both game data initialised; the second one's buttons (the N-th of a label) load, save, write and sync
 				"gui Initialize", "gui Initialize", "frames 2", "screen",
-				"gui Load", "gui Load", "gui Save", "gui Save", "gui Write to Server", "gui Write to Server", "gui Sync", "gui Sync",
+				"gui Load 2", "gui Save 2", "gui Write to Server 2", "gui Sync 2",
 				"frames 60",
 				// LeaderboardTypeTester adds a leaderboard type and lists the types; LeaderboardTester reports a score to it
 				"gui Add Leaderboard", "frames 2", "type 5 hills", "type 6 Hills run", "gui Save", "frames 60", "screen",
@@ -113,7 +113,7 @@ namespace Tests
 			// initialised: both show their Load, Save, Write to Server and Sync
 			Assert.DoesNotContain("button: Initialize", s[2]);
 			Assert.Equal(2, Regex.Matches(s[2], @"button: Write to Server\r?\n").Count);
-			// the save, kept in the player prefs under the signed-in player, and the write to the server
+			// the second game data's save, kept in the player prefs under the signed-in player, and its write to the server
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
 			Assert.NotEqual("", PlayerPrefs.GetString("GameData_local-player"));
 			Assert.Contains(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("local-player")) + "\t",

@@ -1,5 +1,5 @@
-// Issue: the main menu. Navigate it, change the options (they hold after a restart), quit with
-// confirmation, and its music, each driven through the start with typed commands.
+// Issue: the main menu. Navigate it, change the options (they hold when the game quits there and
+// starts again), quit with confirmation, and its music, each driven through the start with typed commands.
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -40,8 +40,7 @@ namespace Tests
 			string data = HostProcess.NewDataFolder();
 			string first = HostProcess.Run(data, HostProcess.FromMenu(
 				"tap Options", "frames 60", "screen",
-				"tap Gore", "frames 10", "tap Low", "frames 10", "drag Music -150", "drag FX -300",
-				"tap Back", "frames 60", "quit"));
+				"tap Gore", "frames 10", "tap Low", "frames 10", "drag Music -150", "drag FX -300", "quit"));
 			Assert.Contains("control: Gore [x]", first);
 			Assert.Contains("control: Music [100]", first);
 

@@ -1,10 +1,10 @@
 // Issue: the run (issue 7), and the run's part of the kept progress (issue 4). Play from the menu:
-// the hills load the InGame scene through the loading screen, the intro can be skipped, and the
+// the hills on Easy load the InGame scene through the loading screen, the intro can be skipped, and the
 // HUD's score and distance grow as the rider slides down the track; pause and resume with the
 // countdown, losing the focus pauses, quit from pause; the end of the run: the resurrect offer with
 // too few bucks (the popup says so) and with enough, the timer running out, the results and the
-// highscore kept; the early-start offer when the item is owned; the first play: the intro, then
-// the tutorial track, skipped or run to its end; the skullies of a run kept and shown by the next
+// highscore kept when the player quits there; the early-start offer when the item is owned; the first
+// play: the intro to its end, then the tutorial track, skipped or run to its end; the skullies of a run kept and shown by the next
 // start's menu; a mystery box collected in the run (boxes lie past 3000 m, so the early start's warp
 // takes the rider there; with this seed the rider meets one soon after) is opened after the run,
 // before the results, and its reward is kept.
@@ -90,8 +90,10 @@ namespace Tests
 		[Fact]
 		public void PlayingFromTheMenuRidesDownTheTrack()
 		{
-			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu(
-				"tap PlayHills", "frames 400", "screen", "tap SkipIntro", "frames 300", "screen", "frames 300", "screen", "quit"));
+			// the first start's menu: Play, past the boosts, the hills on Easy
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu("tap Play", "frames 60", "tap Next", "frames 60",
+				"tap Next", "frames 60", "tap Hills", "frames 60", "tap Easy", "frames 400", "screen", "tap SkipIntro", "frames 300", "screen",
+				"frames 300", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 
 			Assert.StartsWith("scene: InGame", s[1]);
@@ -130,9 +132,10 @@ namespace Tests
 		{
 			string data = GrimmySeen();
 			string output = HostProcess.Run(data, HostProcess.FromMenu(Commands(ToRun, DieAndTapResurrect(50),
-				"screen", "tap No", "frames 300", "screen", TapScreen, TapScreen, "tap OK", "frames 60", "screen",
-				"tap MainMenu", "frames 400", "screen", "quit")));
+				"screen", "tap No", "frames 300", "screen", TapScreen, TapScreen, "tap OK", "frames 60", "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
+			// quit on TryAgain: the next start's menu shows the highscore kept
+			string menu = HostProcess.Run(data, HostProcess.FromMenu("screen", "quit"));
 
 			// too few bucks: the offer stays, with the popup that says so
 			Assert.Contains("gui: Resurrect (state Resurrect)", s[1]);
@@ -143,7 +146,8 @@ namespace Tests
 			Assert.Contains("gui: TryAgain (state TryAgain)", s[3]);
 			GameData saved = Saved(data);
 			Assert.True(saved.GetHighscore() > 0);
-			Assert.Equal(saved.GetHighscore().ToString(), Regex.Match(s[4], @"text: Bucks\r?\ntext: [0-9]+\r?\ntext: ([0-9]+)").Groups[1].Value);
+			Assert.Equal(saved.GetHighscore().ToString(), Regex.Match(s[2], @"text: Result\r?\ntext: ([0-9]+)").Groups[1].Value);
+			Assert.Equal(saved.GetHighscore().ToString(), Regex.Match(menu, @"text: Bucks\r?\ntext: [0-9]+\r?\ntext: ([0-9]+)").Groups[1].Value);
 		}
 
 		[Fact]
@@ -225,15 +229,15 @@ namespace Tests
 		public void TheFirstPlayOpensWithTheIntroThenTheTutorialWhichCanBeSkipped()
 		{
 			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu("tap TapToPlay", "frames 400", "screen",
-				"frames 300", "screen", "tap SkipIntro", "frames 60", "screen", "tap SkipTutorial", "frames 60", "screen",
+				"frames 300", "screen", "frames 300", "screen", "tap SkipTutorial", "frames 60", "screen",
 				"tap Pause", "frames 30", "tap Restart", "frames 400", "tap SkipIntro", "frames 60", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 
-			// the cut-scene plays until it is skipped
+			// the cut-scene plays to its end
 			Assert.Contains("gui: IntroHud (state IntroHud)", s[1]);
 			Assert.Contains("gui: IntroHud (state IntroHud)", s[2]);
 			Assert.Contains("control: SkipIntro", s[2]);
-			// no play yet: the tutorial track, with its own HUD
+			// then no play yet: the tutorial track, with its own HUD
 			Assert.Contains("gui: TutorialHud (state TutorialHud)", s[3]);
 			Assert.Contains("control: SkipTutorial", s[3]);
 			Assert.Contains("gui: Hud (state Hud)", s[4]);

@@ -32,14 +32,22 @@ namespace Scenes
 		}
 
 		/// <summary>
-		/// The intro: the manager's time-scale animation, the intro camera and the containers the
-		/// manager plays its shots on, inside the introduction set it places on the track.
+		/// The intro: the manager's time-scale animation, whose end ends the intro, the intro camera and
+		/// the containers the manager plays its shots on, inside the introduction set it places on the track.
 		/// </summary>
 		static void Introduction()
 		{
 			GameObject go = new GameObject("IntroductionManager");
 			IntroductionManager intro = go.AddComponent<IntroductionManager>();
-			AddClips(go.AddComponent<Animation>(), "Introduction_TimeScale");
+			// the cut-scene's time line; its end ends the intro
+			AnimationClip timeLine = new AnimationClip();
+			timeLine.name = "Introduction_TimeScale";
+			timeLine.length = 12f;
+			AnimationEvent end = new AnimationEvent();
+			end.time = timeLine.length;
+			end.functionName = "FinishIntroduction";
+			timeLine.AddEvent(end);
+			go.AddComponent<Animation>().AddClip(timeLine, timeLine.name);
 
 			GameObject container = new GameObject("Introduction");
 			IntroductionContainer ic = container.AddComponent<IntroductionContainer>();

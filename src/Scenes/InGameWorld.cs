@@ -132,7 +132,7 @@ namespace Scenes
 			new GameObject("HudVisibilityManager").AddComponent<HudVisibilityManager>();
 
 			new GameObject("InGameMusicMgr").AddComponent<InGameMusicMgr>();
-			new GameObject("SoundListInGame").AddComponent<SoundListInGame>();
+			SceneParts.Sounds<SoundListInGame>(typeof(SndIdInGame));
 
 			ScreenSplatManager splats = new GameObject("ScreenSplatManager").AddComponent<ScreenSplatManager>();
 			GameObject splat = new GameObject("ScreenSplat");

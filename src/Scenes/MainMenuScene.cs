@@ -33,7 +33,7 @@ namespace Scenes
 
 			// Music and sounds: the SoundManager plays from the enabled sound list.
 			new GameObject("MainMenuMusicMgr").AddComponent<MainMenuMusicMgr>();
-			new GameObject("SoundListMenu").AddComponent<SoundListMenu>();
+			SceneParts.Sounds<SoundListMenu>(typeof(SndIdMenu));
 
 			GUI3DManager manager = SceneParts.GuiManager("Start");
 			GameObject root = manager.gameObject;

@@ -25,5 +25,23 @@ namespace Scenes
 			go.transform.localPosition = position;
 			return go;
 		}
+
+		/// <summary>
+		/// The scene's sound list, whose placeholder music clips last a second past the end time that the
+		/// list gives each (where the next music starts while the tail rings on); ids: the list's id enum.
+		/// </summary>
+		public static T Sounds<T>(System.Type ids) where T : SoundList
+		{
+			T list = new GameObject(typeof(T).Name).AddComponent<T>();
+			foreach (int id in System.Enum.GetValues(ids))
+			{
+				SoundList.SoundProp prop = list.GetSoundProp(id);
+				if (prop != null && prop.type == SndType.SND_MUSIC && prop.Clip != null && prop.Clip.length < prop.endTime)
+				{
+					prop.Clip.length = prop.endTime + 1f;
+				}
+			}
+			return list;
+		}
 	}
 }

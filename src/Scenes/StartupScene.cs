@@ -3,8 +3,8 @@
  * Play Games on Android, and the objects that live across loads come up here: Loader, GarvaRoInfo
  * (the backend's address, pointed at the backend stand-in while it runs), the SolnoLio object
  * (data store, start-up query and start-up info, player record and stats), the mob requests'
- * runner (FredMobManager) and the kept managers, GD_SyncManager among them. LoadScene then
- * moves on to the main menu.
+ * runner (FredMobManager) and the kept managers, GD_SyncManager among them. LoadMainMenu then
+ * enters the main menu through Loader.
  */
 using UnityEngine;
 
@@ -54,7 +54,16 @@ namespace Scenes
 			versus.gameObject.AddComponent<DontDestroyOnLoad>();
 			VersusStages.Fill(versus);
 
-			new GameObject("LoadMainMenu").AddComponent<LoadScene>().sceneToLoad = "MainMenu";
+			new GameObject("LoadMainMenu").AddComponent<LoadMainMenu>();
+		}
+	}
+
+	/// <summary>Enters the first main menu through Loader, as every later load of it goes, so that Loader.GetLevel() is "MainMenu" there.</summary>
+	public class LoadMainMenu : MonoBehaviour
+	{
+		void Awake()
+		{
+			Loader.LoadLevel("MainMenu");
 		}
 	}
 }

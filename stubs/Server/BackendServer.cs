@@ -1,5 +1,6 @@
 // Stand-in for the game's backend: a small HTTP server on 127.0.0.1 that answers the game's requests
-// by their form fields and keeps what it is sent. Each kind of request is a handler registered by name.
+// by their form fields and keeps what it is sent. Each kind of request is a handler registered by name;
+// the requests that WWW sends here from outside hosts get a blank picture for a profile picture, else not found.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,9 @@ namespace Server
 
 		/// <summary>Every request received: its path and form fields (for the log and the tests).</summary>
 		public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Received = new List<KeyValuePair<string, Dictionary<string, string>>>();
+
+		/// <summary>A transparent picture of 1x1 pixel (PNG).</summary>
+		static readonly byte[] BlankPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
 
 		/// <summary>While set, every connection is dropped unanswered, as when the server can't be reached (set by the host).</summary>
 		public static volatile bool Unreachable;
@@ -82,6 +86,14 @@ namespace Server
 			foreach (string key in ctx.Request.QueryString.AllKeys) if (key != null) fields[key] = ctx.Request.QueryString[key];
 			string path = ctx.Request.Url.AbsolutePath.Trim('/');
 			lock (Received) Received.Add(new KeyValuePair<string, Dictionary<string, string>>(path, fields));
+			if (path.Contains("photos/profile/"))
+			{
+				// a player's profile picture (asked of an outside host, which WWW sends here): a blank one
+				ctx.Response.ContentType = "image/png";
+				ctx.Response.OutputStream.Write(BlankPicture, 0, BlankPicture.Length);
+				ctx.Response.Close();
+				return;
+			}
 			string name = fields.TryGetValue("action", out string a) ? a : fields.TryGetValue("op", out string op) ? op : path;
 			Func<Dictionary<string, string>, string> handler;
 			lock (Handlers) Handlers.TryGetValue(name, out handler);

@@ -1,10 +1,13 @@
-// Stand-in for the Unity engine's legacy animation (Animation, AnimationState, AnimationClip): nothing
-// moves, but each state keeps its settings and its time, which runs with simulated time (Time.time)
-// while the state is enabled; a state that doesn't loop stops when its clip's length has passed.
+// Stand-in for the Unity engine's legacy animation (Animation, AnimationState, AnimationClip,
+// AnimationEvent): nothing moves, but each state keeps its settings and its time, which runs with
+// simulated time (Time.time) while the state is enabled; a state that doesn't loop stops when its
+// clip's length has passed. Each frame after Update, the clip's events whose times a playing state
+// passed call their function on the scripts of the animation's object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -19,6 +22,20 @@ namespace UnityEngine
 		public float length { get; set; } = 1f;
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; } = WrapMode.Default;
+		internal AnimationEvent[] eventList = new AnimationEvent[0];
+		public AnimationEvent[] events { get { return (AnimationEvent[])eventList.Clone(); } set { eventList = value ?? new AnimationEvent[0]; } }
+		public void AddEvent(AnimationEvent evt) { eventList = eventList.Concat(new[] { evt }).ToArray(); }
+	}
+
+	/// <summary>Calls functionName, with the parameter its one argument takes, when the clip plays past time.</summary>
+	public sealed class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public string stringParameter;
+		public float floatParameter;
+		public int intParameter;
+		public Object objectReferenceParameter;
 	}
 
 	public class TrackedReference
@@ -33,6 +50,7 @@ namespace UnityEngine
 		float t;
 		float syncedAt;
 		float rate = 1f;
+		float passed = -1f; // the events at times up to this one were sent
 
 		internal AnimationState(Animation owner, AnimationClip clip, string name)
 		{
@@ -75,8 +93,9 @@ namespace UnityEngine
 			if (on && owner.Running)
 			{
 				float end = EndsAt;
-				if (end <= now) { on = false; t = 0f; weight = 0f; syncedAt = now; owner.Ended(this, end); return; }
+				if (end <= now) { Pass(length); on = false; t = 0f; weight = 0f; syncedAt = now; owner.Ended(this, end); return; }
 				t += (now - syncedAt) * speed;
+				Pass(t);
 			}
 			syncedAt = now;
 		}
@@ -84,10 +103,29 @@ namespace UnityEngine
 		internal void Start(float weightValue)
 		{
 			Sync();
+			if (!on) Begin();
 			on = true; weight = weightValue;
 		}
 		internal void Halt() { Sync(); on = false; t = 0f; weight = 0f; }
-		internal void StartAt(float at) { on = true; t = 0f; weight = 1f; syncedAt = at; Sync(); }
+		internal void StartAt(float at) { Begin(); on = true; t = 0f; weight = 1f; syncedAt = at; Sync(); }
+
+		// from here on the events are sent as the time passes them, those at the start too
+		void Begin()
+		{
+			passed = t > 0f ? t : -1f;
+			if (clip.eventList.Length > 0) owner.Watch();
+		}
+		// the events passed on the way to `to` (each round of a loop) are due
+		void Pass(float to)
+		{
+			bool loops = wrapMode == WrapMode.Loop && length > 0f;
+			foreach (AnimationEvent e in clip.eventList.OrderBy(e => e.time))
+			{
+				int times = loops ? (int)(Math.Floor((to - e.time) / length) - Math.Floor((passed - e.time) / length)) : passed < e.time && e.time <= to ? 1 : 0;
+				for (int i = 0; i < times; i++) owner.due.Add(e);
+			}
+			passed = to;
+		}
 
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recurse) { }
@@ -103,6 +141,8 @@ namespace UnityEngine
 		[NonSerialized] List<AnimationState> order;
 		[NonSerialized] bool seenActive;
 		[NonSerialized] readonly List<KeyValuePair<AnimationState, PlayMode>> queued = new List<KeyValuePair<AnimationState, PlayMode>>();
+		[NonSerialized] internal readonly List<AnimationEvent> due = new List<AnimationEvent>();
+		static readonly List<Animation> watched = new List<Animation>(); // those playing a clip with events
 
 		WrapMode wrap = WrapMode.Default;
 
@@ -172,6 +212,35 @@ namespace UnityEngine
 			var next = queued[0];
 			queued.RemoveAt(0);
 			next.Key.StartAt(at);
+		}
+
+		internal void Watch() { if (!watched.Contains(this)) watched.Add(this); }
+
+		/// <summary>Each frame after Update: the events that the playing states passed call their functions.</summary>
+		internal static void SendEvents()
+		{
+			foreach (Animation a in watched.ToList())
+			{
+				if (a.isDestroyed) { watched.Remove(a); continue; }
+				a.SyncAll();
+				List<AnimationEvent> now = a.due.ToList();
+				a.due.Clear();
+				foreach (AnimationEvent e in now) a.Send(e);
+				if (!a.order.Any(s => s.enabled)) watched.Remove(a);
+			}
+		}
+		void Send(AnimationEvent e)
+		{
+			if (!Running || string.IsNullOrEmpty(e.functionName)) return;
+			foreach (Component c in gameObject.components.ToList())
+			{
+				MethodInfo m = c is MonoBehaviour && !c.isDestroyed ? Engine.FindMethod(c.GetType(), e.functionName, -1) : null;
+				if (m == null || m.GetParameters().Length > 1) continue;
+				Type p = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType;
+				object arg = p == typeof(int) ? e.intParameter : p == typeof(float) ? e.floatParameter : p == typeof(string) ? e.stringParameter
+					: p == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+				Engine.Call(c, m, p == null ? new object[0] : new[] { arg });
+			}
 		}
 
 		public AnimationState this[string name] { get { Observe(); return State(name); } }

@@ -43,6 +43,7 @@ namespace UnityEngine
 		static string pendingScene;
 		static AsyncOperation pendingOperation;
 		static float fixedAccumulator;
+		static bool inFrame;
 
 		/// <summary>Exceptions the scripts threw in engine callbacks (the engine logs them and goes on).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -369,7 +370,9 @@ namespace UnityEngine
 		/// <summary>Runs one frame of 1/60 s of simulated time.</summary>
 		public static void Frame()
 		{
+			if (QuitRequested) return;
 			EnsureRegistries();
+			inFrame = true;
 			Time.BeginFrame();
 			Input.BeginFrame();
 			RunStarts();
@@ -387,6 +390,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.enabledFlag && mb.started && !mb.isDestroyed) CallIfAny(mb, "Update");
 			RunInvokes();
 			RunCoroutines("update");
+			Animation.SendEvents();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.enabledFlag && mb.started && !mb.isDestroyed) CallIfAny(mb, "LateUpdate");
 			Render();
 			GUI.BeginFrame();
@@ -394,7 +398,9 @@ namespace UnityEngine
 			GUI.EndFrame();
 			RunCoroutines("end");
 			ProcessDestroyQueue(true);
-			if (pendingScene != null) DoLoad();
+			inFrame = false;
+			if (QuitRequested) EndApplication();
+			else if (pendingScene != null) DoLoad();
 		}
 
 		/// <summary>The camera whose rendering is under way (Camera.current), while OnRenderObject runs.</summary>
@@ -507,12 +513,7 @@ namespace UnityEngine
 			string name = pendingScene;
 			AsyncOperation op = pendingOperation;
 			pendingScene = null;
-			List<GameObject> unloaded = sceneObjects.Where(g => g.transform.parent == null && !g.keptOnLoad && !g.isDestroyed).ToList();
-			foreach (GameObject root in unloaded)
-				foreach (Transform t in new[] { root.transform }.Concat(root.transform.AllDescendants()))
-					foreach (Component c in t.gameObject.components.ToList()) Sleep(c);
-			foreach (GameObject g in unloaded) DestroyNow(g);
-			destroyQueue.RemoveAll(p => p.Key.isDestroyed);
+			Unload(false);
 			LoadedScene = name;
 			LoadedSceneIndex = sceneIndex[name];
 			Time.LevelLoaded();
@@ -520,6 +521,33 @@ namespace UnityEngine
 			op.done = true;
 			foreach (MonoBehaviour mb in Behaviours())
 				if (FindMethod(mb.GetType(), "OnLevelWasLoaded", 1) != null) Call(mb, "OnLevelWasLoaded", LoadedSceneIndex);
+		}
+
+		// the scene (and, kept: the objects kept across loads) goes: every script is disabled before any is destroyed
+		static void Unload(bool kept)
+		{
+			List<GameObject> unloaded = sceneObjects.Where(g => g.transform.parent == null && (kept || !g.keptOnLoad) && !g.isDestroyed).ToList();
+			foreach (GameObject root in unloaded)
+				foreach (Transform t in new[] { root.transform }.Concat(root.transform.AllDescendants()))
+					foreach (Component c in t.gameObject.components.ToList()) Sleep(c);
+			foreach (GameObject g in unloaded) DestroyNow(g);
+			destroyQueue.RemoveAll(p => p.Key.isDestroyed);
+		}
+
+		/// <summary>
+		/// Application.Quit: at the end of the frame (at once between frames) OnApplicationQuit reaches every
+		/// script, then every object is disabled and destroyed, as the engine ends the scene when the application quits.
+		/// </summary>
+		internal static void Quit()
+		{
+			if (QuitRequested) return;
+			QuitRequested = true;
+			if (!inFrame) EndApplication();
+		}
+		static void EndApplication()
+		{
+			SendToAll("OnApplicationQuit");
+			Unload(true);
 		}
 
 		/// <summary>The prefab at a resource path, built once by its [PrefabBuilder]; null when none builds it.</summary>
@@ -541,7 +569,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in sceneObjects.ToList()) { g.isDestroyed = true; foreach (Component c in g.components) c.isDestroyed = true; }
 			sceneObjects.Clear(); pendingWake.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-			prefabs.Clear(); pendingScene = null; fixedAccumulator = 0; deferDepth = 0; CurrentCamera = null;
+			prefabs.Clear(); pendingScene = null; fixedAccumulator = 0; deferDepth = 0; inFrame = false; CurrentCamera = null;
 			Exceptions.Clear(); QuitRequested = false; LoadedScene = "";
 			Time.Reset(); Input.Reset(); Physics.Reset(); GUI.Reset();
 		}

@@ -64,12 +64,7 @@ namespace UnityEngine
 		/// <summary>Logged, not opened: the stand-in has no browser.</summary>
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); OpenedUrls.Add(url); }
 		public static readonly System.Collections.Generic.List<string> OpenedUrls = new System.Collections.Generic.List<string>();
-		public static void Quit()
-		{
-			if (Engine.QuitRequested) return;
-			Engine.SendToAll("OnApplicationQuit");
-			Engine.QuitRequested = true;
-		}
+		public static void Quit() { Engine.Quit(); }
 		public static void CaptureScreenshot(string filename) { }
 		public static void ExternalCall(string functionName, params object[] args) { }
 	}

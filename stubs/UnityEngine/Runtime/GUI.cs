@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout): nothing is drawn; each
-// frame's controls are recorded as text lines for the host's `screen`, and a button whose label the
-// host pressed (`gui LABEL`) returns true once in the next OnGUI pass.
+// frame's controls are recorded as text lines for the host's `screen`, and the button whose label the
+// host pressed (`gui LABEL N`: the N-th drawn with that label, the first by default) returns true once
+// in the next OnGUI pass.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,8 +42,9 @@ namespace UnityEngine
 	{
 		static List<string> building = new List<string>();
 		static List<string> lastFrame = new List<string>();
-		static readonly HashSet<string> pressed = new HashSet<string>();
-		static readonly HashSet<string> pressedNow = new HashSet<string>();
+		static readonly Dictionary<string, int> pressed = new Dictionary<string, int>();
+		static readonly Dictionary<string, int> pressedNow = new Dictionary<string, int>();
+		static readonly Dictionary<string, int> drawnNow = new Dictionary<string, int>(); // buttons drawn so far this pass, by label
 		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		static readonly Dictionary<int, string> typedNow = new Dictionary<int, string>();
 		static int fields;
@@ -57,23 +59,25 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static string tooltip { get; set; } = "";
 
-		/// <summary>The host presses the button with this label in the next OnGUI pass.</summary>
-		public static void Press(string label) { pressed.Add(label); }
+		/// <summary>The host presses the n-th button (from 1) with this label in the next OnGUI pass.</summary>
+		public static void Press(string label, int n = 1) { pressed[label] = n; }
 		/// <summary>The host types text into the text field drawn n-th (from 1) in the next OnGUI pass.</summary>
 		public static void Type(int n, string text) { typed[n] = text; }
 		/// <summary>The controls drawn in the last frame, one text line each.</summary>
 		public static IList<string> Drawn { get { return lastFrame.ToList(); } }
 
-		internal static void BeginFrame() { building = new List<string>(); pressedNow.Clear(); pressedNow.UnionWith(pressed); pressed.Clear();
+		internal static void BeginFrame() { building = new List<string>(); pressedNow.Clear(); foreach (var p in pressed) pressedNow[p.Key] = p.Value; pressed.Clear(); drawnNow.Clear();
 			typedNow.Clear(); foreach (var t in typed) typedNow[t.Key] = t.Value; typed.Clear(); fields = 0; }
 		internal static void EndFrame() { lastFrame = building; }
-		internal static void Reset() { building.Clear(); lastFrame.Clear(); pressed.Clear(); pressedNow.Clear(); typed.Clear(); typedNow.Clear(); }
+		internal static void Reset() { building.Clear(); lastFrame.Clear(); pressed.Clear(); pressedNow.Clear(); drawnNow.Clear(); typed.Clear(); typedNow.Clear(); }
 
 		internal static void Record(string kind, string text) { building.Add(kind + ": " + text); }
 		internal static bool Clicked(string label)
 		{
 			Record("button", label);
-			if (label != null && enabled && pressedNow.Remove(label)) { changed = true; return true; }
+			if (label == null) return false;
+			drawnNow[label] = drawnNow.TryGetValue(label, out int n) ? n + 1 : 1;
+			if (enabled && pressedNow.TryGetValue(label, out int which) && which == drawnNow[label]) { pressedNow.Remove(label); changed = true; return true; }
 			return false;
 		}
 		internal static string Field(string text)

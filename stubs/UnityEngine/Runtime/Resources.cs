@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Resources and TextAsset: a file of the game's Resources folder
-// (copied beside the program) loads as a TextAsset, a prefab path through its [PrefabBuilder],
-// anything else as a blank placeholder of the asked type.
+// (copied beside the program) loads as a TextAsset, a .png file there as a blank Texture2D, a prefab
+// path through its [PrefabBuilder], anything else as a blank placeholder of the asked type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,17 +52,24 @@ namespace UnityEngine
 				if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) return prefab;
 				if (typeof(Component).IsAssignableFrom(systemTypeInstance)) return prefab.GetComponent(systemTypeInstance);
 			}
+			string file = FindFile(path);
+			// a picture: a blank texture, whatever type is asked that a texture is
+			if (file != null && Path.GetExtension(file) == ".png")
+				return systemTypeInstance.IsAssignableFrom(typeof(Texture2D)) ? Placeholder(path, typeof(Texture2D)) : null;
 			if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset))
 			{
-				string file = FindFile(path);
 				if (file != null) return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
 				if (systemTypeInstance == typeof(TextAsset)) return null;
 			}
 			if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance)) return null;
-			string key = systemTypeInstance.FullName + ":" + path;
+			return Placeholder(path, systemTypeInstance);
+		}
+		static Object Placeholder(string path, Type type)
+		{
+			string key = type.FullName + ":" + path;
 			if (!placeholders.TryGetValue(key, out Object o))
 			{
-				o = (Object)Activator.CreateInstance(systemTypeInstance, true);
+				o = (Object)Activator.CreateInstance(type, true);
 				o.name = Path.GetFileName(path);
 				placeholders[key] = o;
 			}
