@@ -190,7 +190,7 @@ namespace Tests
 			GameData gd = Saved(data);
 			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
 			Save(data, gd);
-			string output = SeededHost.Run(data, 2, HostProcess.FromMenu(Commands(ToRun, "tap EarlyStart", "frames 600", "key Z down",
+			string output = SeededHost.Run(data, 223, HostProcess.FromMenu(Commands(ToRun, "tap EarlyStart", "frames 600", "key Z down",
 				"frames 2700", "screen", TapScreen, "frames 120", "screen", TapScreen, "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
 

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's player loop: it keeps the scene's objects, calls the scripts'
 // lifecycle methods by reflection (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI,
 // OnDisable, OnDestroy; the cameras' culling with OnBecameVisible/OnBecameInvisible, and OnRenderObject),
-// runs coroutines and Invoke, destroys at the end of the frame, loads scenes
-// through the builders marked [SceneBuilder] and prefabs through [PrefabBuilder], with simulated time.
+// runs coroutines, Invoke and the animations' events, destroys at the end of the frame, loads scenes
+// through the builders marked [SceneBuilder] and prefabs through [PrefabBuilder], with simulated time;
+// Application.Quit ends the scene, the kept objects too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
