@@ -140,12 +140,10 @@ namespace Tests
 
 			// the menu's difficulty choice: Hard stays locked, Normal plays
 			output = HostProcess.Run(data, "frames 300", "tap Close", "frames 60", "tap Play", "frames 60", "tap Next", "frames 60",
-				"tap Next", "frames 60", "tap Hills", "frames 60", "tap Hard", "frames 60", "screen", "tap Normal", "frames 60", "screen",
-				"tap Next", "frames 30", "screen", "quit");
+				"tap Next", "frames 60", "tap Hills", "frames 60", "tap Hard", "frames 60", "screen", "tap Normal", "frames 30", "screen", "quit");
 			s = HostProcess.Screens(output);
 			Assert.Contains("popup: SelectDifficulty", s[1]);
-			Assert.Contains("popup: none", s[2]);
-			Assert.StartsWith("scene: LoadingInGame", s[3]);
+			Assert.StartsWith("scene: LoadingInGame", s[2]);
 		}
 
 		[Fact]
