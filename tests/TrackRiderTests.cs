@@ -91,7 +91,7 @@ namespace Tests
 
 		// a data folder whose next run is the second one, so that the first run's free shield is gone, and
 		// whose player has seen the reaper's warning, so that no popup stops the run
-		static string SecondPlayFolder()
+		internal static string SecondPlayFolder()
 		{
 			string data = HostProcess.NewDataFolder();
 			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);

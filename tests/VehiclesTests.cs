@@ -6,7 +6,7 @@
 // (held at the height where skullies, and in a jetpack mob run fuel, are spawned in the air, it collects them) and drops when it is empty; the snowmobile rides, jumps and is left behind, or meets a trap and crashes to pieces; the snowball rolls,
 // jumps and breaks out; the bird carries the rider and lets go; a blizzard starts, blows and ends,
 // and its start reaches the missions (a saved mission to meet a blizzard is completed); a meteor shower
-// starts, its meteors fall and explode on the track, and it ends.
+// starts, its meteors fall and explode on the track, and it ends; a lightning bolt electrocutes the rider.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -368,6 +368,24 @@ namespace Tests
 				s = run.Ride(2000, x => !x.Contains("sound: Meteor"));
 				Assert.DoesNotContain("sound: Meteor", s.Last());
 				Assert.DoesNotContain("sound: Meteor", run.Screen(300));
+			}
+		}
+
+		// seed 44's first weather is a lightning storm: a bolt lands on the rider steered down the middle
+		// (its second play: no free shield) and kills it, with no trap near and none of the sounds of
+		// the other deaths (cut, blunt, impaled, blown up, fallen)
+		[Fact]
+		public void ALightningBoltThatLandsOnTheRiderElectrocutesIt()
+		{
+			using (var run = new SteeredRun("Android", TrackRiderTests.SecondPlayFolder(), 44))
+			{
+				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
+				Assert.Contains("sound: WeatherWarning", s.Last());
+				s = run.Ride(2400, x => x.Contains("rider: DEAD"));
+				Assert.Contains("rider: DEAD", s.Last());
+				Assert.Contains("sound: LightningLoop", s.Last());
+				Assert.DoesNotContain("Trap=", s.Last());
+				Assert.DoesNotMatch("sound: (Dismember|Impact_Blunt|Impale|Explode|FallIntoAbyss) ", s.Last());
 			}
 		}
 
