@@ -154,10 +154,15 @@ namespace Tests
 		{
 			// the third mission: buy an upgrade in the shop, with skullies enough for a magnet
 			string data = SignedInWithAJumpToGo(1600, 0, 200);
+			// the menu's missions screen shows its tag and popup too, while the mission is still to do
+			string output = HostProcess.Run(data, Commands("frames 300", "tap Missions", "frames 60", TapTheTag, "screen", "quit"));
+			Assert.Contains("popup: TaggedMission", output);
+			Assert.Contains("text: Upgrades are in the shop. Go there now?", output);
+
 			// at the end of the run, the shop mission's tag: its popup, and Yes goes to the shop's
 			// upgrades (only the tag of a mission that has one shows, and can be tapped); the magnet
 			// bought there is kept, and completes the mission
-			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, Times(5, TapScreen), "tap OK", "frames 60", "screen",
+			output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, Times(5, TapScreen), "tap OK", "frames 60", "screen",
 				TapTheTag, "screen", "tap Yes", "frames 60", "screen", "tap Magnet", "frames 30", "tap Yes", "frames 60", "tap Back", "frames 60", "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 			Assert.Contains("gui: TryAgain (state TryAgain)", s[2]);
@@ -169,11 +174,6 @@ namespace Tests
 			Assert.Contains("gui: TryAgain (state TryAgain)", s[5]);
 			Assert.Matches(@"text: Buy 1 upgrades\r?\ntext: 1/1", s[5]);
 			Assert.True(Load(data).IsItemPurchased(106));
-
-			// the menu's missions screen (past the new mob's note) shows the same tag and its popup
-			output = HostProcess.Run(data, Commands("frames 300", "tap Close", "frames 60", "tap Missions", "frames 60", TapTheTag, "screen", "quit"));
-			Assert.Contains("popup: TaggedMission", output);
-			Assert.Contains("text: Upgrades are in the shop. Go there now?", output);
 		}
 
 		[Fact]
