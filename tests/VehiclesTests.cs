@@ -180,7 +180,7 @@ namespace Tests
 
 		// in a mob run that asks for the bird, the bird never tires: it lets go only before a roof or in a
 		// portal, and the mob then blows up the rider left without it. Seed 3's hills bring a tunnel
-		// (tunnels and portals come past 1000 m), seed 4's a portal first, into which the bird flies.
+		// (tunnels and portals come past 1000 m), seed 53's a portal first, into which the bird flies.
 		[Fact]
 		public void TheBirdLetsGoBeforeATunnelAndInAPortal()
 		{
@@ -192,7 +192,7 @@ namespace Tests
 				Assert.Matches("walls Hill, roof in 1[0-9]{2} m\\r?\\n", s.Last());
 				Assert.Contains("sound: Explode", run.Ride(30, x => x.Contains("sound: Explode")).Last());
 			}
-			using (SteeredRun run = MobRun("BIRD", 4))
+			using (SteeredRun run = MobRun("BIRD", 53))
 			{
 				List<string> s = run.Ride(2400, x => x.Contains("in the portal"));
 				Assert.Contains("rider: USING_BIRD", s[s.Count - 2]);
@@ -252,7 +252,7 @@ namespace Tests
 		}
 
 		// Ridden a few metres off the middle, a snowmobile meets a trap within 20 s on some seeds and sides
-		// (tried in turn; seed 37 at 3 m right did when written; its fuel lasts 100 s): its one point of
+		// (tried in turn; seed 32 at 3 m left did when written; its fuel lasts 100 s): its one point of
 		// resistance takes the blow (the hit and the wreck each sound), it crashes to pieces and the rider
 		// slides on with its lives and shields.
 		[Fact]
@@ -335,12 +335,12 @@ namespace Tests
 			Assert.Fail("no seed's first weather is a blizzard");
 		}
 
-		// seed 9's first weather is a meteor shower: meteors are sent at the track
+		// seed 1's first weather is a meteor shower: meteors are sent at the track
 		// ahead and explode on it (with no pool of meteors in the scene none fell), and it ends
 		[Fact]
 		public void AMeteorShowerStartsMeteorsFallAndItEnds()
 		{
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 9))
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 1))
 			{
 				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
 				Assert.Contains("sound: WeatherWarning", s.Last());
@@ -354,13 +354,13 @@ namespace Tests
 			}
 		}
 
-		// seed 44's first weather is a lightning storm: a bolt lands on the rider steered down the middle
+		// seed 0's first weather is a lightning storm: a bolt lands on the rider steered down the middle
 		// (its second play: no free shield) and kills it, with no trap near and none of the sounds of
 		// the other deaths (cut, blunt, impaled, blown up, fallen)
 		[Fact]
 		public void ALightningBoltThatLandsOnTheRiderElectrocutesIt()
 		{
-			using (var run = new SteeredRun("Android", TrackRiderTests.SecondPlayFolder(), 44))
+			using (var run = new SteeredRun("Android", TrackRiderTests.SecondPlayFolder(), 0))
 			{
 				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
 				Assert.Contains("sound: WeatherWarning", s.Last());
@@ -375,11 +375,11 @@ namespace Tests
 		// the seeds to try, the first of each one that met that vehicle or weather first
 		static class Seeds
 		{
-			public static readonly int[] Jetpack = { 15, 11, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
-			public static readonly int[] Snowmobile = { 37, 21, 14, 16, 43, 45, 18, 22, 27, 0, 1, 2 };
-			public static readonly int[] Snowball = { 9, 2, 0, 1, 3, 4, 5, 6, 7, 8, 10, 11 };
-			public static readonly int[] Bird = { 0, 5, 16, 1, 2, 3, 4, 6, 7, 8, 9, 10 };
-			public static readonly int[] Blizzard = { 7, 2, 0, 1, 3, 4, 5, 6, 8, 9, 10, 11 };
+			public static readonly int[] Jetpack = { 11, 15, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
+			public static readonly int[] Snowmobile = { 32, 16, 40, 7, 25, 26, 35, 3 };
+			public static readonly int[] Snowball = { 1, 9, 2, 0, 3, 4, 5, 6, 7, 8, 10, 11 };
+			public static readonly int[] Bird = { 2, 0, 5, 16, 1, 3, 4, 6, 7, 8, 9, 10 };
+			public static readonly int[] Blizzard = { 2, 7, 0, 1, 3, 4, 5, 6, 8, 9, 10, 11 };
 		}
 	}
 }
