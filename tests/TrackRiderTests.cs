@@ -164,7 +164,7 @@ namespace Tests
 		[Fact]
 		public void TheRiderSteersJumpsGrindsDoubleJumpsSlalomsBrakesSprintsAndStomps()
 		{
-			// seed 0: the track has a rail beside the road where the jump after the steering comes down
+			// seed 12: the track has a rail beside the road where the jump after the steering comes down
 			string[][] b = new Script(Ride("tap PlayHills"))
 				.Then(1, 0, "frames 120")
 				.Then(1, 0, "frames 30", "axis Horizontal -1", "frames 16", "axis Horizontal 1", "frames 16", "axis Horizontal 0")
@@ -177,7 +177,7 @@ namespace Tests
 				.Then(1, 0, "axis Horizontal 1", "key Z down", "frames 10")
 				.Then(4, 5, "axis Horizontal 0")
 				.Then(24, 5, "key Z up", "key X down")
-				.Run(StompFolder(), 0);
+				.Run(StompFolder(), 12);
 
 			Assert.Equal("SLIDING", State(b[0][0]));
 			// steered to the left of the road
@@ -223,9 +223,9 @@ namespace Tests
 		[Fact]
 		public void AnObstacleKnocksTheRiderBackATrapKillsItAndALifeBringsItBack()
 		{
-			// seed 4 on the hills: a rider left alone on the middle of the road runs into low obstacles, then
+			// seed 2 on the hills: a rider left alone on the middle of the road runs into low obstacles, then
 			// onto a trap
-			string[] s = new Script(Ride("tap PlayHills")).Then(130, 10).Run(SecondPlayFolder(), 4)[0];
+			string[] s = new Script(Ride("tap PlayHills")).Then(130, 10).Run(SecondPlayFolder(), 2)[0];
 			string states = string.Join(" ", s.Select(State));
 			Assert.Equal("SLIDING", State(s[0]));
 			Assert.Equal(0f, Rider(s[0], "shields"));
@@ -262,7 +262,8 @@ namespace Tests
 		[Fact]
 		public void SkulliesAndPointsAddToTheRunsCounters()
 		{
-			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
+			// seed 5: the unsteered rider takes skullies and a point bonus in its first 1400 frames
+			string[] s = HostProcess.Screens(SeededHost.Run(HostProcess.NewDataFolder(), 5, Ride("tap PlayHills",
 				"frames 60", "screen", "frames 1400", "screen", "quit")));
 			// the HUD's plain numbers: the score first, then the distance, and the skullies fourth
 			MatchCollection hud = Regex.Matches(s[2], @"(?m)^text: ([0-9]+)\r?$");
@@ -279,13 +280,13 @@ namespace Tests
 		[Fact]
 		public void ALifeAShieldAndABuckFarDownTheTrackArePulledInByTheMagnet()
 		{
-			// past the early start's warp an unsteered rider passes a shield and a buck (seed 41), or a life
-			// (seed 6); the magnet's last upgrade (8 m) reaches them from the side of the road
+			// past the early start's warp an unsteered rider passes a shield and a life (seed 6), or a buck
+			// past 7000 m (seed 303); the magnet's last upgrade (8 m) reaches them from the side of the road
 			var runs = new Dictionary<int, string[]>();
-			foreach (var (seed, counter, item) in new[] { (41, "shields", "Shield="), (41, "bucks", "Buck="), (6, "lives", "Life=") })
+			foreach (var (seed, counter, item) in new[] { (6, "shields", "Shield="), (303, "bucks", "Buck="), (6, "lives", "Life=") })
 			{
 				if (!runs.ContainsKey(seed))
-					runs[seed] = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(160, 30).Run(EarlyStartFolder(4), seed)[0];
+					runs[seed] = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(320, 30).Run(EarlyStartFolder(4), seed)[0];
 				string[] s = runs[seed];
 				Assert.Equal(1f, Rider(s[0], "lives"));
 				// each adds one to its counter, from beyond the 2.25 m that the plain magnet reaches of a
@@ -302,8 +303,8 @@ namespace Tests
 		[Fact]
 		public void AnEskimosSpearKillsTheSprintingRider()
 		{
-			// seed 12: the sprinting rider closes in on a double eskimo, whose passenger throws his spear
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "key X down")).Then(40, 30).Run(SecondPlayFolder(), 12)[0];
+			// seed 24: the sprinting rider closes in on a double eskimo, whose passenger throws his spear
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "key X down")).Then(40, 30).Run(SecondPlayFolder(), 24)[0];
 			int dead = Array.FindIndex(s, x => State(x).StartsWith("DEAD"));
 			Assert.True(dead > 0, string.Join(" ", s.Select(State)));
 			Assert.Contains("sound: Eskimo_SpearToss", s[dead - 1]);
@@ -317,9 +318,9 @@ namespace Tests
 		[Fact]
 		public void ARiderHeldAgainstAWallRidesOnAlongIt()
 		{
-			// seed 3: past the early start's warp the unsteered rider drifts against the right wall and stays there
+			// seed 18: past the early start's warp the unsteered rider drifts against the right wall and stays there
 			// for a while (once such a rider fell through the road there, died of a fall and came back)
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 3)[1];
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 18)[1];
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);
