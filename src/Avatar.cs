@@ -440,7 +440,6 @@ public class Avatar : MonoBehaviour
 		if (TryLuck())
 		{
 			flags.SetDamageInvulnerabilityTime(attributes.LuckyBreakInvulnerabilityTime);
-			MissionEventFactory.DispatchMissionEvent(MissionEvent.GOT_LUCKY_BREAK, 1);
 			return;
 		}
 
@@ -567,6 +566,7 @@ public class Avatar : MonoBehaviour
 			{
 				inventory.ConsumeLuckyBreakClover();
 			}
+			MissionEventFactory.DispatchMissionEvent(MissionEvent.GOT_LUCKY_BREAK, 1);
 			return true;
 		}
 		return false;

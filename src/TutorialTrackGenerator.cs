@@ -92,7 +92,7 @@ public class TutorialTrackGenerator : TrackGenerator
 
 	/// <summary>
 	/// The first tutorial mission that is active and not done yet, with its title, icon, progress,
-	/// picture and button (the right one jumps, the left one brakes, tilting needs none).
+	/// picture and button (the right one jumps, the left one brakes; the slalom brakes while tilting).
 	/// </summary>
 	private void ShowNextStep(TutorialProgressGUI progress)
 	{
@@ -121,6 +121,10 @@ public class TutorialTrackGenerator : TrackGenerator
 				case MissionType.Stomp:
 					image = TutorialStepImage.IdleTap;
 					buttons.ShowLeft("Tap in the air");
+					break;
+				case MissionType.Slalom:
+					image = TutorialStepImage.IdleShake;
+					buttons.ShowLeft("Hold and tilt");
 					break;
 				default:
 					image = TutorialStepImage.IdleShake;

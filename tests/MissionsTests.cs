@@ -106,9 +106,14 @@ namespace Tests
 		[Fact]
 		public void ACompletedMissionRaisesTheLevelWithItsBonusAndIsReplaced()
 		{
-			// the third mission: stay alive for 60 seconds
+			// the third mission: stay alive for 60 seconds; the second: a lucky break, with three clovers
 			string data = SignedInWithAJumpToGo(0, 0, 112);
-			string output = HostProcess.Run(data, Commands("frames 300", RunToTheResult, TapScreen, "screen",
+			GameData held = Load(data);
+			held.SetActiveMissionProgress(1, 130, 0, 0, 0, 0f);
+			held.AddItemWithoutEvent(205, 0, 3);
+			held.Save();
+			// seed 1: a swing of the reaper misses by luck
+			string output = HostProcess.Output(HostProcess.Start(data, null, "--seed", "1"), Commands("frames 300", RunToTheResult, TapScreen, "screen",
 				TapScreen, TapScreen, "screen", "quit"));
 			string[] s = HostProcess.Screens(output);
 
@@ -116,6 +121,7 @@ namespace Tests
 			// the completed missions, then the level bar fills: level 1 and its bonus, a clover
 			Assert.Contains("gui: MissionComplete (state MissionComplete)", s[2]);
 			Assert.Matches(@"text: Jump 5 times\r?\ntext: 5/5", s[2]);
+			Assert.Matches(@"text: Get 1 lucky breaks\r?\ntext: 1/1", s[2]);
 			Assert.Contains("gui: LevelUp (state LevelUp)", s[3]);
 			Assert.Contains("text: Lucky clover", s[3]);
 			Assert.DoesNotContain("Jump 5 times", s[3]);
@@ -124,7 +130,8 @@ namespace Tests
 			Assert.Equal(1, gd.Level);
 			Assert.Contains(1, gd.GetCompletedMissions());
 			Assert.DoesNotContain(gd.GetActiveMissionProgress(), p => p.id == 1);
-			Assert.Equal(1, gd.GetItemCount(205));
+			// the clover spent on the lucky break, and the level's bonus clover
+			Assert.Equal(3, gd.GetItemCount(205));
 			// the longest life of the run (the reaper catches the braking rider) counts its seconds
 			Assert.InRange(gd.GetActiveMissionProgress().Single(p => p.id == 112).progress, 5, 59);
 		}

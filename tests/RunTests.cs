@@ -224,17 +224,33 @@ namespace Tests
 		[Fact]
 		public void TheTutorialTrackEndsOnTheRunsHud()
 		{
-			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu("tap TapToPlay", "frames 400", "tap SkipIntro",
-				"frames 60", "screen", "key X down", "frames 3", "key X up", "frames 50", "screen", "frames 550", "screen", "quit"));
+			// a jump a second
+			string[] jump = { "key X down", "frames 3", "key X up", "frames 57" };
+			string output = HostProcess.Run(HostProcess.NewDataFolder(), HostProcess.FromMenu(MissionsTests.Commands("tap TapToPlay", "frames 400", "tap SkipIntro",
+				"frames 60", "screen", jump, "screen", MissionsTests.Times(4, jump), "screen", "frames 400", "screen", "quit")));
 			string[] s = HostProcess.Screens(output);
 
-			// the first step, the first tutorial mission, with the button to press; a jump moves it on
+			// the first step, the first tutorial mission, with the button to press; a jump moves it on,
+			// and the tutorial track leaves room for all five
 			Assert.Contains("gui: TutorialHud (state TutorialHud)", s[1]);
 			Assert.Matches(@"text: Step 1\r?\ntext: Jump 5 times\r?\ntext: 0 / 5", s[1]);
 			Assert.Contains("control: TutorialRight", s[1]);
 			Assert.Contains("text: 1 / 5", s[2]);
 			Assert.DoesNotContain("control: TutorialRight", s[2]);
-			Assert.Contains("gui: Hud (state Hud)", s[3]);
+			Assert.Contains("gui: TutorialHud (state TutorialHud)", s[3]);
+			Assert.Contains("text: 5 / 5", s[3]);
+			Assert.Contains("gui: Hud (state Hud)", s[4]);
+
+			// the slalom step, once it is the mission to do, shows the brake button it is held with
+			string data = MissionsTests.SignedInWithAJumpToGo(0);
+			GameData gd = MissionsTests.Load(data);
+			gd.SetActiveMissionProgress(0, 2, 0, 0, 0, 0f);
+			gd.Save();
+			s = HostProcess.Screens(HostProcess.Run(data, "frames 300", "tap Options", "frames 60", "tap Tutorial", "frames 400",
+				"tap SkipIntro", "frames 60", "screen", "quit"));
+			Assert.Matches(@"text: Step 2\r?\ntext: Slalom 3 times", s[1]);
+			Assert.Contains("control: TutorialLeft", s[1]);
+			Assert.DoesNotContain("control: TutorialRight", s[1]);
 		}
 	}
 }
