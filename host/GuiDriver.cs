@@ -61,7 +61,8 @@ namespace Host
 
 		/// <summary>
 		/// One line each: "gui: NAME (state STATE)", "popup: NAME", then "control: NAME" for every
-		/// visible control and "text: TEXT" for every visible, non-empty text, in scene order.
+		/// visible control that is not behind the open popup and "text: TEXT" for every visible,
+		/// non-empty text, in scene order; what a transition scaled to nothing is left out.
 		/// </summary>
 		public static string Describe()
 		{
@@ -86,6 +87,10 @@ namespace Host
 
 			foreach (GUI3DInteractiveObject control in VisibleControls())
 			{
+				if (!control.InOpenPopup() || Shrunk(control))
+				{
+					continue;
+				}
 				GUI3DCheckbox checkbox = control as GUI3DCheckbox;
 				GUI3DSlider slider = control as GUI3DSlider;
 				string state = checkbox != null ? (checkbox.Checked ? " [x]" : " [ ]") : slider != null ? " [" + slider.Progress + "]" : "";
@@ -93,7 +98,7 @@ namespace Host
 			}
 			foreach (GUI3DText text in Object.FindObjectsOfType<GUI3DText>())
 			{
-				if (text.isActiveAndEnabled && text.IsVisible() && !string.IsNullOrEmpty(text.Text))
+				if (text.isActiveAndEnabled && text.IsVisible() && !Shrunk(text) && !string.IsNullOrEmpty(text.Text))
 				{
 					sb.AppendLine("text: " + text.Text.Replace("\n", " / "));
 				}
@@ -112,6 +117,12 @@ namespace Host
 				}
 			}
 			return list;
+		}
+
+		// hidden by a transition that scaled it, or a panel above it, to nothing
+		private static bool Shrunk(Component c)
+		{
+			return c.transform.lossyScale.x == 0f || c.transform.lossyScale.y == 0f;
 		}
 
 		private static string Name(string value)

@@ -418,7 +418,7 @@ public class GUI3DInteractiveObject : GUI3DObject, IGUI3DInteractiveObject
 	/// <summary>
 	/// False while a popup is open that the object is not in: then only the popup's objects take a hit.
 	/// </summary>
-	private bool InOpenPopup()
+	public bool InOpenPopup()
 	{
 		return !MonoBehaviorSingleton<GUI3DPopupManager>.IsAvailable() || GUI3DPopupManager.Instance.CurrentPopup == null
 			|| transform.IsChildOf(GUI3DPopupManager.Instance.CurrentPopup.transform);

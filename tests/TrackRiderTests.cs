@@ -210,6 +210,8 @@ namespace Tests
 			float start = Rider(s[1], "reaper");
 			// the first close call pauses the run with its popup
 			Assert.Contains("popup: GrimmyRush", s[2]);
+			// behind it the HUD's pause button takes no tap, and the highscore note its transition hides is not seen
+			Assert.DoesNotMatch("control: Pause|text: New highscore!", s[2]);
 			Assert.True(Rider(s[2], "reaper") < 6f && start > 80f, "reaper " + start + " -> " + Rider(s[2], "reaper"));
 			// caught: the life is spent and the rider rides again with the reaper far behind
 			Assert.Equal(0f, Rider(s[4], "lives"));
