@@ -339,9 +339,8 @@ namespace Tests
 				s = run.Ride(600, x => !x.Contains("in the portal"));
 				Assert.Contains("walls Hill", s.Last());
 				Assert.True(Rider(s.Last(), "skullies") >= skullies + 10f);
-				// in the cave the HUD counts its coins (its last text): those taken since going in
-				string inCave = s[s.Count - 2];
-				Assert.Equal(Rider(inCave, "skullies") - skullies, float.Parse(Regex.Match(inCave, @"text: ([0-9]+)\r?\ntrack:").Groups[1].Value));
+				// from the cave's start on the HUD shows its counter (its last text): the coins taken since going in
+				Assert.All(s.Take(s.Count - 1), x => Assert.Matches(@"text: " + (Rider(x, "skullies") - skullies) + @"\r?\ntrack:", x));
 				Assert.InRange(Track(s.Last()).distance, entered - 10f, entered + 40f);
 			}
 		}

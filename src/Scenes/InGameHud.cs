@@ -72,7 +72,7 @@ namespace Scenes
 
 			GameObject score = SceneParts.Child(hud, "Score", new Vector3(380f, 340f, 0f));
 			ScoreGUI scoreGui = score.AddComponent<ScoreGUI>();
-			score.AddComponent<GUI3DTransition>();
+			Transition<GUI3DSlideTransition>(score);
 			scoreGui.ScoreText = SceneParts.Text(score.transform, "ScoreText", "0", Vector3.zero);
 			scoreGui.ScoreHint = SceneParts.Text(score.transform, "ScoreHint", string.Empty, new Vector3(0f, -40f, 0f));
 			Transition<GUI3DPopFrontTransition>(scoreGui.ScoreHint.gameObject);

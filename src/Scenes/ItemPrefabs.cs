@@ -51,6 +51,7 @@ namespace Scenes
 				Accelerator("accelerator", parent),
 				Portal<ItemPortalIntro>("portalIntro", parent),
 				Portal<ItemPortalExit>("portalExit", parent),
+				ShowTreasureCaveCoins("showTreasureCaveCoins", parent),
 				Crater("meteorcrater", parent),
 				VersusStages.FinishLine(ItemIds.VERSUS_END, parent)
 			};
@@ -339,6 +340,14 @@ namespace Scenes
 			MeshRenderer model;
 			T item = Shape<T>(id, ItemType.Default, parent, out model);
 			item.colliders = new Collider[] { Box(item.gameObject, new Vector3(30f, 30f, 2f), new Vector3(0f, 10f, 0f), LayerConstants.LAYER_PICKUPS, true) };
+			return item.gameObject;
+		}
+
+		/// <summary>The treasure cave's coin counter shown (the score and mob panels hidden): a portal's trigger that sets it off.</summary>
+		static GameObject ShowTreasureCaveCoins(string id, Transform parent)
+		{
+			ItemShowTreasureCaveCoins item = Portal<ItemShowTreasureCaveCoins>(id, parent).GetComponent<ItemShowTreasureCaveCoins>();
+			item.activatingColliders = item.colliders;
 			return item.gameObject;
 		}
 
