@@ -90,10 +90,10 @@ public class PowerUpManager : MonoBehaviorSingleton<PowerUpManager>
 	    {
 			// Picks a random power-up prefab and uses its itemId as the factory key.
 			string key =  ItemFactory.Instance.powerups[Random.Range(0, ItemFactory.Instance.powerups.Length)].GetComponent<PowerUp>().itemId;
-			if(DefaultTrackGenerator.Instance.ActiveLocation == LocationType.IcyCaves && key == "powerupBird")
+			if((DefaultTrackGenerator.Instance.ActiveLocation == LocationType.IcyCaves || chunkBehavior.chunk.sidewallMeshGenerator.hasCeiling) && key == "powerupBird")
 			{
-				// Bird power-ups are not spawned in Icy Caves; returning false leaves the timer,
-				// baseline and last chunk untouched.
+				// Bird power-ups are not spawned in Icy Caves nor in a roofed chunk; returning false
+				// leaves the timer, baseline and last chunk untouched.
 				return false;
 			}	
 			

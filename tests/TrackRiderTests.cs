@@ -318,9 +318,9 @@ namespace Tests
 		[Fact]
 		public void ARiderHeldAgainstAWallRidesOnAlongIt()
 		{
-			// seed 18: past the early start's warp the unsteered rider drifts against the right wall and stays there
+			// seed 29: past the early start's warp the unsteered rider drifts against the right wall and stays there
 			// for a while (once such a rider fell through the road there, died of a fall and came back)
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 18)[1];
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 29)[1];
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);

@@ -181,6 +181,8 @@ namespace Tests
 		// in a mob run that asks for the bird, the bird never tires: it lets go only before a roof or in a
 		// portal, and the mob then blows up the rider left without it. Seed 3's hills bring a tunnel
 		// (tunnels and portals come past 1000 m), seed 53's a portal first, into which the bird flies.
+		// Nor does a plain run's bird power-up come under a roof: seed 20's sprinting rider (the jump
+		// held, pressed again every 40 screens) rides the hills' tunnel past 1800 m without a bird.
 		[Fact]
 		public void TheBirdLetsGoBeforeATunnelAndInAPortal()
 		{
@@ -200,6 +202,17 @@ namespace Tests
 				s = run.Ride(100, x => !Regex.IsMatch(x, "rider: (USING_BIRD|PORTAL_ENTER|SLIDING_VEHICLE_SWITCH)"));
 				Assert.Contains("in the portal", s.Last());
 				Assert.Contains("sound: Explode", run.Ride(30, x => x.Contains("sound: Explode")).Last());
+			}
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 20))
+			{
+				var s = new List<string>();
+				for (int i = 0; i < 7; i++)
+				{
+					run.Send("key X up", "key X down");
+					s.AddRange(run.Ride(400, x => false, false));
+				}
+				Assert.Contains(s, x => Regex.IsMatch(x, "walls Cave\\r?\\n"));
+				Assert.DoesNotContain(s, x => x.Contains("rider: USING_BIRD") && x.Contains("walls Cave"));
 			}
 		}
 
