@@ -320,9 +320,9 @@ namespace Tests
 		[Fact]
 		public void ARiderHeldAgainstAWallRidesOnAlongIt()
 		{
-			// seed 18: past the early start's warp the unsteered rider drifts against the right wall and stays there
+			// seed 29: past the early start's warp the unsteered rider drifts against the right wall and stays there
 			// for a while (once such a rider fell through the road there, died of a fall and came back)
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 18)[1];
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 29)[1];
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);
@@ -341,9 +341,8 @@ namespace Tests
 				s = run.Ride(600, x => !x.Contains("in the portal"));
 				Assert.Contains("walls Hill", s.Last());
 				Assert.True(Rider(s.Last(), "skullies") >= skullies + 10f);
-				// in the cave the HUD counts its coins (its last text): those taken since going in
-				string inCave = s[s.Count - 2];
-				Assert.Equal(Rider(inCave, "skullies") - skullies, float.Parse(Regex.Match(inCave, @"text: ([0-9]+)\r?\ntrack:").Groups[1].Value));
+				// from the cave's start on the HUD shows its counter (its last text): the coins taken since going in
+				Assert.All(s.Take(s.Count - 1), x => Assert.Matches(@"text: " + (Rider(x, "skullies") - skullies) + @"\r?\ntrack:", x));
 				Assert.InRange(Track(s.Last()).distance, entered - 10f, entered + 40f);
 			}
 		}
