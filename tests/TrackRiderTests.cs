@@ -5,9 +5,9 @@
 // obstacles knock it back and traps kill it; skullies and point bonuses add to its counters; NPC
 // riders ride ahead of it and are smashed. Issue 6 further: the life, shield and buck pickups, which
 // lie past 3000-8000 m (the early start's warp takes the rider there), pulled in by the magnet; a
-// spear thrown by an NPC eskimo kills the rider; a rider held against a wall rides on along it (no
-// road of the hills or the caves leaves a side open or a gap, so no fall can kill a rider there); a
-// portal on the hills takes the rider through the treasure cave and back.
+// spear thrown by an NPC eskimo kills the rider; a rider held against a wall rides on along it; a
+// portal on the hills takes the rider through the treasure cave and back. Issue 27: a gap in the road,
+// which a rider who doesn't jump falls into: a safety spring throws it back, without one it dies of the fall.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -109,6 +109,22 @@ namespace Tests
 			gd.DecodeFromBase64(PlayerPrefsWrapper.GetString("GameData", string.Empty));
 			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
 			if (magnetLevel > 0) gd.AddItemsWithoutCounting(106, magnetLevel, 1);
+			PlayerPrefsWrapper.SetString("GameData", gd.EncodeToBase64());
+			PlayerPrefs.Save();
+			return data;
+		}
+
+		// a second-play folder whose player owns a safety spring and has the mission to be saved by one
+		static string SpringFolder()
+		{
+			string data = SecondPlayFolder();
+			GameData gd = new FF_GameData();
+			gd.DecodeFromBase64(PlayerPrefsWrapper.GetString("GameData", string.Empty));
+			gd.PurchaseItem(Shop.SAFETY_SPRING_ID, 0, 1);
+			gd.SetActiveMissionsCount(3);
+			gd.SetActiveMissionProgress(0, 128, 0, 0, 0, 0f);
+			gd.SetActiveMissionProgress(1, 133, 0, 0, 0, 0f);
+			gd.SetActiveMissionProgress(2, 135, 0, 0, 0, 0f);
 			PlayerPrefsWrapper.SetString("GameData", gd.EncodeToBase64());
 			PlayerPrefs.Save();
 			return data;
@@ -224,8 +240,10 @@ namespace Tests
 		public void AnObstacleKnocksTheRiderBackATrapKillsItAndALifeBringsItBack()
 		{
 			// seed 2 on the hills: a rider left alone on the middle of the road runs into low obstacles, then
-			// onto a trap
-			string[] s = new Script(Ride("tap PlayHills")).Then(130, 10).Run(SecondPlayFolder(), 2)[0];
+			// onto a trap, and past 1000 m into a gap in the road, twice
+			string data = SpringFolder();
+			string[][] b = new Script(Ride("tap PlayHills")).Then(130, 10).Then(300, 10).Run(data, 2);
+			string[] s = b[0];
 			string states = string.Join(" ", s.Select(State));
 			Assert.Equal("SLIDING", State(s[0]));
 			Assert.Equal(0f, Rider(s[0], "shields"));
@@ -246,6 +264,22 @@ namespace Tests
 			string back = s.Skip(dead).First(x => State(x) == "SLIDING" && x.Contains("gui: Hud"));
 			Assert.Equal(0f, Rider(back, "lives"));
 			Assert.True(Rider(back, "travelled") > Rider(s[dead], "travelled"));
+
+			// fallen into the gap, its safety spring throws it back onto the road: spent, with "Spring save!"
+			// and the mission to be saved by springs advanced; at the next gap, with none left, it dies of the fall
+			string[] g = b[1];
+			states = string.Join(" ", g.Select(State));
+			int saved = Array.FindIndex(g, x => State(x) == "SAFETY_SPRING");
+			Assert.True(saved > 0 && State(g[saved - 1]) == "ON_AIR" && Rider(g[saved], "travelled") > 1000f, states);
+			Assert.Contains("text: Spring save!", g[saved]);
+			int fell = Array.FindIndex(g, saved, x => State(x) == "DEAD_BY_FALL");
+			Assert.True(fell > 0 && g.Skip(saved).Take(fell - saved).Any(x => State(x) == "SLIDING"), states);
+			Assert.Contains(g.Skip(fell), x => Regex.IsMatch(x, "gui: (Resurrect|Result)"));
+			Application.Configure(data, RuntimePlatform.Android, NetworkReachability.ReachableViaLocalAreaNetwork);
+			GameData gd = new FF_GameData();
+			gd.DecodeFromBase64(PlayerPrefsWrapper.GetString("GameData", string.Empty));
+			Assert.Equal(0, gd.GetItemCount(Shop.SAFETY_SPRING_ID));
+			Assert.Equal(1, gd.GetActiveMissionProgress().Single(p => p.id == 128).progress);
 		}
 
 		[Fact]
@@ -280,10 +314,10 @@ namespace Tests
 		[Fact]
 		public void ALifeAShieldAndABuckFarDownTheTrackArePulledInByTheMagnet()
 		{
-			// past the early start's warp an unsteered rider passes a shield and a life (seed 6), or a buck
+			// past the early start's warp an unsteered rider passes a shield and a life (seed 4), or a buck
 			// past 7000 m (seed 303); the magnet's last upgrade (8 m) reaches them from the side of the road
 			var runs = new Dictionary<int, string[]>();
-			foreach (var (seed, counter, item) in new[] { (6, "shields", "Shield="), (303, "bucks", "Buck="), (6, "lives", "Life=") })
+			foreach (var (seed, counter, item) in new[] { (4, "shields", "Shield="), (303, "bucks", "Buck="), (4, "lives", "Life=") })
 			{
 				if (!runs.ContainsKey(seed))
 					runs[seed] = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(320, 30).Run(EarlyStartFolder(4), seed)[0];
@@ -318,20 +352,20 @@ namespace Tests
 		[Fact]
 		public void ARiderHeldAgainstAWallRidesOnAlongIt()
 		{
-			// seed 18: past the early start's warp the unsteered rider drifts against the right wall and stays there
+			// seed 3: past the early start's warp the unsteered rider drifts against the right wall and stays there
 			// for a while (once such a rider fell through the road there, died of a fall and came back)
-			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 18)[1];
+			string[] s = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(1, 0, "frames 780").Then(40, 10).Run(EarlyStartFolder(0), 3)[1];
 			Assert.Contains(s, x => State(x) == "SLIDING" && Rider(x, "side") > 7.9f);
 			Assert.All(s, x => Assert.Matches("SLIDING|HIT_WALL", State(x)));
 			Assert.True(Rider(s.Last(), "travelled") > Rider(s[0], "travelled") + 250f);
 		}
 
-		// seed 3's hills bring a portal some 1150 m down: through it the rider rides the treasure cave,
+		// seed 1's hills bring a portal past 1000 m: through it the rider rides the treasure cave,
 		// takes its treasure (10 skullies) and leaves by its exit, back on the hills where it went in
 		[Fact]
 		public void APortalTakesTheRiderThroughTheTreasureCaveAndBack()
 		{
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 3))
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 1))
 			{
 				List<string> s = run.Ride(2400, x => x.Contains("in the portal"));
 				Assert.Contains("walls Cave, in the portal", s.Last());

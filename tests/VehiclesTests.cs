@@ -179,12 +179,12 @@ namespace Tests
 		}
 
 		// in a mob run that asks for the bird, the bird never tires: it lets go only before a roof or in a
-		// portal, and the mob then blows up the rider left without it. Seed 3's hills bring a tunnel
-		// (tunnels and portals come past 1000 m), seed 53's a portal first, into which the bird flies.
+		// portal, and the mob then blows up the rider left without it. Seed 8's hills bring a tunnel
+		// (tunnels and portals come past 1000 m), seed 5's a portal first, into which the bird flies.
 		[Fact]
 		public void TheBirdLetsGoBeforeATunnelAndInAPortal()
 		{
-			using (SteeredRun run = MobRun("BIRD", 3))
+			using (SteeredRun run = MobRun("BIRD", 8))
 			{
 				List<string> s = run.Ride(2000, x => !x.Contains("rider: USING_BIRD"));
 				Assert.Contains("sound: BirdPickup", s[0]);
@@ -192,7 +192,7 @@ namespace Tests
 				Assert.Matches("walls Hill, roof in 1[0-9]{2} m\\r?\\n", s.Last());
 				Assert.Contains("sound: Explode", run.Ride(30, x => x.Contains("sound: Explode")).Last());
 			}
-			using (SteeredRun run = MobRun("BIRD", 53))
+			using (SteeredRun run = MobRun("BIRD", 5))
 			{
 				List<string> s = run.Ride(2400, x => x.Contains("in the portal"));
 				Assert.Contains("rider: USING_BIRD", s[s.Count - 2]);
@@ -335,12 +335,12 @@ namespace Tests
 			Assert.Fail("no seed's first weather is a blizzard");
 		}
 
-		// seed 1's first weather is a meteor shower: meteors are sent at the track
+		// seed 9's first weather is a meteor shower: meteors are sent at the track
 		// ahead and explode on it (with no pool of meteors in the scene none fell), and it ends
 		[Fact]
 		public void AMeteorShowerStartsMeteorsFallAndItEnds()
 		{
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 1))
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 9))
 			{
 				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
 				Assert.Contains("sound: WeatherWarning", s.Last());
@@ -354,13 +354,13 @@ namespace Tests
 			}
 		}
 
-		// seed 0's first weather is a lightning storm: a bolt lands on the rider steered down the middle
+		// seed 5's first weather is a lightning storm: a bolt lands on the rider steered down the middle
 		// (its second play: no free shield) and kills it, with no trap near and none of the sounds of
 		// the other deaths (cut, blunt, impaled, blown up, fallen)
 		[Fact]
 		public void ALightningBoltThatLandsOnTheRiderElectrocutesIt()
 		{
-			using (var run = new SteeredRun("Android", TrackRiderTests.SecondPlayFolder(), 0))
+			using (var run = new SteeredRun("Android", TrackRiderTests.SecondPlayFolder(), 5))
 			{
 				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
 				Assert.Contains("sound: WeatherWarning", s.Last());
@@ -379,7 +379,7 @@ namespace Tests
 			public static readonly int[] Snowmobile = { 32, 16, 40, 7, 25, 26, 35, 3 };
 			public static readonly int[] Snowball = { 1, 9, 2, 0, 3, 4, 5, 6, 7, 8, 10, 11 };
 			public static readonly int[] Bird = { 2, 0, 5, 16, 1, 3, 4, 6, 7, 8, 9, 10 };
-			public static readonly int[] Blizzard = { 2, 7, 0, 1, 3, 4, 5, 6, 8, 9, 10, 11 };
+			public static readonly int[] Blizzard = { 7, 9, 0, 1, 2, 3, 4, 5, 6, 8, 10, 11 };
 		}
 	}
 }
