@@ -181,8 +181,8 @@ namespace Tests
 		// in a mob run that asks for the bird, the bird never tires: it lets go only before a roof or in a
 		// portal, and the mob then blows up the rider left without it. Seed 8's hills bring a tunnel
 		// (tunnels and portals come past 1000 m), seed 5's a portal first, into which the bird flies.
-		// Nor does a plain run's bird power-up come under a roof: seed 20's sprinting rider (the jump
-		// held, pressed again every 40 screens) rides the hills' tunnel past 1800 m without a bird.
+		// Nor does a plain run's bird power-up come under a roof: seed 178's sprinting rider (the jump
+		// held, pressed again every 40 screens) rides the hills' tunnel without a bird.
 		[Fact]
 		public void TheBirdLetsGoBeforeATunnelAndInAPortal()
 		{
@@ -203,7 +203,7 @@ namespace Tests
 				Assert.Contains("in the portal", s.Last());
 				Assert.Contains("sound: Explode", run.Ride(30, x => x.Contains("sound: Explode")).Last());
 			}
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 20))
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 178))
 			{
 				var s = new List<string>();
 				for (int i = 0; i < 7; i++)
