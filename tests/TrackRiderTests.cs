@@ -101,33 +101,39 @@ namespace Tests
 			return data;
 		}
 
-		// a second-play folder whose player owns an early start, and the magnet's upgrades
-		static string EarlyStartFolder(int magnetLevel)
+		// a second-play folder whose save holds what change adds to it
+		static string SecondPlayFolder(Action<GameData> change)
 		{
 			string data = SecondPlayFolder();
 			GameData gd = new FF_GameData();
 			gd.DecodeFromBase64(PlayerPrefsWrapper.GetString("GameData", string.Empty));
-			gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
-			if (magnetLevel > 0) gd.AddItemsWithoutCounting(106, magnetLevel, 1);
+			change(gd);
 			PlayerPrefsWrapper.SetString("GameData", gd.EncodeToBase64());
 			PlayerPrefs.Save();
 			return data;
 		}
 
+		// a second-play folder whose player owns an early start, and the magnet's upgrades
+		static string EarlyStartFolder(int magnetLevel)
+		{
+			return SecondPlayFolder(gd =>
+			{
+				gd.PurchaseItem((int)ConsumableType.LifeBonus, 0, 1);
+				if (magnetLevel > 0) gd.AddItemsWithoutCounting(106, magnetLevel, 1);
+			});
+		}
+
 		// a second-play folder whose player owns a safety spring and has the mission to be saved by one
 		static string SpringFolder()
 		{
-			string data = SecondPlayFolder();
-			GameData gd = new FF_GameData();
-			gd.DecodeFromBase64(PlayerPrefsWrapper.GetString("GameData", string.Empty));
-			gd.PurchaseItem(Shop.SAFETY_SPRING_ID, 0, 1);
-			gd.SetActiveMissionsCount(3);
-			gd.SetActiveMissionProgress(0, 128, 0, 0, 0, 0f);
-			gd.SetActiveMissionProgress(1, 133, 0, 0, 0, 0f);
-			gd.SetActiveMissionProgress(2, 135, 0, 0, 0, 0f);
-			PlayerPrefsWrapper.SetString("GameData", gd.EncodeToBase64());
-			PlayerPrefs.Save();
-			return data;
+			return SecondPlayFolder(gd =>
+			{
+				gd.PurchaseItem(Shop.SAFETY_SPRING_ID, 0, 1);
+				gd.SetActiveMissionsCount(3);
+				gd.SetActiveMissionProgress(0, 128, 0, 0, 0, 0f);
+				gd.SetActiveMissionProgress(1, 133, 0, 0, 0, 0f);
+				gd.SetActiveMissionProgress(2, 135, 0, 0, 0, 0f);
+			});
 		}
 
 		// a data folder whose player has bought the stomp
