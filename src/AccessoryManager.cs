@@ -108,7 +108,7 @@ public class AccessoryManager : MonoBehaviorSingleton<AccessoryManager>
 				string skinTexturePath = avInfo.Skin == null ? string.Empty : avInfo.Skin;
 				
 				// Load Body Texture
-				string bodySkin = body;
+				string bodySkin = UnskinString(body);
 				bodyTexturePath = "Character/Texture/Avatar/" + bodySkin;
 				
 				Object bodyObject = Resources.Load(bodyPath);
@@ -126,7 +126,7 @@ public class AccessoryManager : MonoBehaviorSingleton<AccessoryManager>
 				
 				Object skinObject = null;
 				// With a skin the texture is Character/Skin/<Skin>; without one it is
-				// Character/Texture/Avatar/<Prefab>, with Prefab used as stored.
+				// Character/Texture/Avatar/<Prefab>, with the skin suffix removed from Prefab.
 				if(skinTexturePath != string.Empty)
 				{
 					skinObject = Resources.Load("Character/Skin/" + skinTexturePath);
@@ -185,9 +185,9 @@ public class AccessoryManager : MonoBehaviorSingleton<AccessoryManager>
 					case "Jetpack" : resourceTagPath += "Jetpack/"; break;
 					case "AirMount" : resourceTagPath += "Bird/"; break;
 					case "Snowboard" : resourceTagPath += "Snowboard/"; break;
-                    // An unknown Tag returns from the whole method, so any later gear is not
-                    // checked and the UnloadUnusedAssets call below does not run.
-                    default: return;
+                    // An unknown Tag skips only this gear item; later gear is still checked and
+                    // the UnloadUnusedAssets call below still runs.
+                    default: continue;
 				}
 					
 				string skinnedPrefab = gearInfo.Prefab;
