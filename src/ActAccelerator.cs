@@ -41,6 +41,9 @@ public class ActAccelerator : IAction
 	public override void GetOut()
 	{
 		flags.acceleratorTime = 0f;
+		this.acceleratorAccelerationMultiplierT = 0f;
+		this.acceleratorMaxSpeedMultiplierT = 0f;
+		this.acceleratorGravityMultiplierT = 0f;
 		flags.accelerationMultiplier = 1;
 		flags.maxSpeedMultiplier = 1;
 		flags.gravityMultiplier = 1;
@@ -84,6 +87,9 @@ public class ActAccelerator : IAction
 			else if(flags.acceleratorTime <= 0f)
 			{
 				flags.acceleratorTime = 0f;
+				this.acceleratorAccelerationMultiplierT = 0f;
+				this.acceleratorMaxSpeedMultiplierT = 0f;
+				this.acceleratorGravityMultiplierT = 0f;
 				flags.accelerationMultiplier = 1f;
 				flags.maxSpeedMultiplier = 1f;
 				flags.gravityMultiplier = 1f;
