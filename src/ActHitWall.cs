@@ -115,7 +115,7 @@ public class ActHitWall : IAction
 				MonoBehaviorSingleton<ScreenSplatManager>.Instance.BurstScreenSplat(0.7f, 0.15f);
 			}
 		}
-		if (flag2 && hitWallSecondBounce)
+		else if (flag2 && hitWallSecondBounce)
 		{
 			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayMediumSnowSplash(((Component)avatar).transform.position + avatar.trans.up, avatar is PlayerAvatar);
 			hitWallSecondBounce = false;

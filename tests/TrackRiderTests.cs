@@ -293,8 +293,8 @@ namespace Tests
 		[Fact]
 		public void NpcRidersRideAheadAndASprintingRiderSmashesThem()
 		{
-			// seed 0: eskimos ride down the road where the sprinting rider comes
-			string[] s = new Script(Ride("tap PlayHills")).Then(60, 10, "frames 540", "key X down").Run(HostProcess.NewDataFolder(), 0)[0];
+			// seed 2: eskimos ride down the road where the sprinting rider comes
+			string[] s = new Script(Ride("tap PlayHills")).Then(60, 10, "frames 540", "key X down").Run(HostProcess.NewDataFolder(), 2)[0];
 			Assert.Contains(s, x => Regex.IsMatch(Track(x).npcs, @"\w+:(SLIDING|JUMPING):\+\d+"));
 			// one is smashed: it lies dead and its points are in the score
 			Assert.Contains(Enumerable.Range(1, s.Length - 1), i => Regex.IsMatch(Track(s[i]).npcs, @"\w+:DEAD:")
@@ -323,9 +323,9 @@ namespace Tests
 		public void ALifeAShieldAndABuckFarDownTheTrackArePulledInByTheMagnet()
 		{
 			// past the early start's warp an unsteered rider passes a shield and a life (seed 4), or a buck
-			// past 7000 m (seed 303); the magnet's last upgrade (8 m) reaches them from the side of the road
+			// past 5900 m (seed 507); the magnet's last upgrade (8 m) reaches them from the side of the road
 			var runs = new Dictionary<int, string[]>();
-			foreach (var (seed, counter, item) in new[] { (4, "shields", "Shield="), (303, "bucks", "Buck="), (4, "lives", "Life=") })
+			foreach (var (seed, counter, item) in new[] { (4, "shields", "Shield="), (507, "bucks", "Buck="), (4, "lives", "Life=") })
 			{
 				if (!runs.ContainsKey(seed))
 					runs[seed] = new Script(Ride("tap PlayHills", "frames 60", "tap EarlyStart")).Then(320, 30).Run(EarlyStartFolder(4), seed)[0];
