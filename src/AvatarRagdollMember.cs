@@ -210,7 +210,7 @@ public class AvatarRagdollMember : MonoBehaviour {
 
 	private void EnableOwnBlood(bool enable) {
 		if (ConfigParams.Instance.UseGore()) {
-			if (gameObject.name == "Character1_Spine") {
+			if (enable && gameObject.name == "Character1_Spine") {
 				MonoBehaviorSingleton<SoundManager>.Instance.PlayFx<SndIdInGame>(SndIdInGame.SND_GORE_BLOOD_SPURR, transform);
 			}
 			for (int i = 0; i < localBlood.Count; i++) {
