@@ -6,10 +6,11 @@ public class BlizzardParticles : MonoBehaviour
 	
 	void Update()
 	{
-		if (Mathf.Abs(transform.eulerAngles.x) > 10f)
+		if (Mathf.Abs(Mathf.DeltaAngle(0f, transform.eulerAngles.x)) > 10f)
 		{
 			particles.Stop();
 			particles.Clear();
+			return;
 		}
 		else
 		{
