@@ -35,8 +35,8 @@ public class Bolt : MonoBehaviour
 	
 	public void Update()
 	{
-		outerBolt.localRotation = Quaternion.AngleAxis(innerBoltRotationSpeed * Time.deltaTime, Vector3.forward) * outerBolt.localRotation;
-		innerBolt.localRotation = Quaternion.AngleAxis(outerBoltRotationSpeed * Time.deltaTime, Vector3.forward) * innerBolt.localRotation;
+		outerBolt.localRotation = Quaternion.AngleAxis(outerBoltRotationSpeed * Time.deltaTime, Vector3.forward) * outerBolt.localRotation;
+		innerBolt.localRotation = Quaternion.AngleAxis(innerBoltRotationSpeed * Time.deltaTime, Vector3.forward) * innerBolt.localRotation;
 		timeCounter += Time.deltaTime;
 		float perc = timeCounter / duration;
 		innerMaterial.SetColor("_TintColor", new Color(1, 1, 1, alphaCurve.Evaluate(perc)));
