@@ -97,6 +97,8 @@ public class ButtonUsageReminderGUI : MonoBehaviorSingletonGUI3D<ButtonUsageRemi
 		rightBlink = true;
 		rightBlinkTime = 0;	
 		this.hideTime = hideTime;
+		
+		rightText.Text = text;
 	}
 
 	public void ShowSprintReminder()

@@ -227,7 +227,7 @@ namespace Tests
 		{
 			string[] s = HostProcess.Screens(HostProcess.Run(HostProcess.NewDataFolder(), Ride("tap PlayHills",
 				"frames 60", "screen", "key Z down", "frames 500", "screen", "tap OK",
-				"frames 600", "screen", "frames 100", "screen", "frames 600", "screen", "frames 400", "screen", "quit")));
+				"frames 200", "screen", "frames 400", "screen", "frames 100", "screen", "frames 600", "screen", "frames 400", "screen", "quit")));
 
 			float start = Rider(s[1], "reaper");
 			// the first close call pauses the run with its popup
@@ -235,13 +235,15 @@ namespace Tests
 			// behind it the HUD's pause button takes no tap, and the highscore note its transition hides is not seen
 			Assert.DoesNotMatch("control: Pause|text: New highscore!", s[2]);
 			Assert.True(Rider(s[2], "reaper") < 6f && start > 80f, "reaper " + start + " -> " + Rider(s[2], "reaper"));
+			// back in the run, the reminder beside the sprint button tells to hold it
+			Assert.Contains("text: Hold", s[3]);
 			// caught: the life is spent and the rider rides again with the reaper far behind
-			Assert.Equal(0f, Rider(s[4], "lives"));
-			Assert.True(Rider(s[4], "reaper") > 50f, "reaper after the respawn " + Rider(s[4], "reaper"));
-			Assert.NotEqual("DEAD", State(s[4]));
+			Assert.Equal(0f, Rider(s[5], "lives"));
+			Assert.True(Rider(s[5], "reaper") > 50f, "reaper after the respawn " + Rider(s[5], "reaper"));
+			Assert.NotEqual("DEAD", State(s[5]));
 			// caught again without a life: the run ends
-			Assert.Equal("DEAD", State(s[6]));
-			Assert.Matches(@"gui: (Resurrect|Result)", s[6]);
+			Assert.Equal("DEAD", State(s[7]));
+			Assert.Matches(@"gui: (Resurrect|Result)", s[7]);
 		}
 
 		[Fact]
