@@ -57,7 +57,7 @@ public class CharBuilder : MonoBehaviorSingleton<CharBuilder>
 	/// <summary>
 	/// This is only used for media purpose, do not set in code
 	/// </summary>
-	public static bool SHOW_ONLY_FRED = true;
+	public static bool SHOW_ONLY_FRED = false;
 
 #endregion
 
@@ -102,7 +102,7 @@ protected override void Initialize()
 			
 			for (int i = 0; i < shaderParameters.Length; i++)
 			{
-				if (shaderParameters[i].quality <= myQuality && shaderParameters[i].quality >= shaderParameters[shaderToUse].quality)
+				if (shaderParameters[i].quality <= myQuality && (shaderParameters[shaderToUse].quality > myQuality || shaderParameters[i].quality >= shaderParameters[shaderToUse].quality))
 				{
 					shaderToUse = i;
 				}
@@ -606,6 +606,12 @@ protected override void Initialize()
 		GameObject dummyPlayerPrefab = Resources.Load("Character/Ghost_Base") as GameObject;
 		
 		CharacterCustomization customization = GetGhostCharacterCustomization(description);
+		
+		if (customization == null)
+		{
+			Destroy(dummyCharacterMaterial);
+			return null;
+		}
 		
 		GameObject bodyPrefab = customization.bodyPrefab;
 		GameObject snowboardPrefab = customization.snowboardPrefab;

@@ -86,6 +86,7 @@ public class GhostManager : MonoBehaviorSingleton<GhostManager>
 	void AddGhost(GhostAvatarDescription ghostDescription, GhostRecordedPosition[] pathToFollow, Vector3 startPosition)
 	{
 		GhostAvatar avatar = MonoBehaviorSingleton<CharBuilder>.Instance.BuildGhost(ghostDescription);
+		if (avatar == null) return;
 		avatar.gameObject.name = "Ghost" + (ghosts.Count+1);
 		ghosts.Add(avatar);
 		avatar.InitGhostAvatar(ghostDescription, ghostArrowPrefab);
