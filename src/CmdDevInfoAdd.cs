@@ -164,7 +164,8 @@ public class CmdDevInfoAdd
                         Debug.Log("CmdPlayerInfoAdd. Command timeout");
                     
                     waiting = false;
-                    beRes(false, www.error);
+                    www.Dispose();
+                    beRes(false, "Command timeout");
                 }
             }
         }
