@@ -183,7 +183,8 @@ public class CmdPlayerInfoAdd
                         Debug.Log("CmdPlayerInfoAdd. Command timeout");
                     
                     waiting = false;
-                    beRes(false, www.error);
+                    www.Dispose();
+                    beRes(false, "Command timeout");
                 }
             }
         }
