@@ -150,6 +150,8 @@ public class CmdPlayerInsertVar
             form.AddField("op", "puvar");
         
         form.AddField("dt", datas);
+        if (www != null)
+            www.Dispose();
         www = new WWW(GarvaRoInfo.Instance.GetURL(), form);
         // From here until Update sees completion or timeout, further InsertVar or UpdateVar calls
         // are refused.
@@ -243,7 +245,9 @@ public class CmdPlayerInsertVar
                         Debug.Log("CmdPlayerInsertVar. Command timeout");
                     
                     waiting = false;
-                    beRes(false, www.error);
+                    www.Dispose();
+                    www = null;
+                    beRes(false, "Command timeout");
                 }
             }
         }
