@@ -139,7 +139,8 @@ public class CmdPlayerItemBuy
                         Debug.Log("CmdPlayerItemBuy. Command timeout");
                     
                     waiting = false;
-                    beRes(false, www.error);
+                    www.Dispose();
+                    beRes(false, "Command timeout");
                 }
             }
         }
