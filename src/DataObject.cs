@@ -521,7 +521,7 @@ public class DataObject
 			else if(dataObject.data[i].type == DataType.StringArray)
 			{
 				string[] values = (string[])dataObject.data[i].oValue;
-				for (int j = 0; j < values.Length; j++)
+				for (int j = 0; values != null && j < values.Length; j++)
 				{
 					DataObject.AddKey(values[j]);
 				}
@@ -533,7 +533,7 @@ public class DataObject
 			else if(dataObject.data[i].type == DataType.ObjectArray)
 			{
 				var values = (DataObject[])dataObject.data[i].oValue;
-				for (int j = 0; j < values.Length; j++)
+				for (int j = 0; values != null && j < values.Length; j++)
 				{
 					DataObject.UpdateKeys(values[j]);
 				}
