@@ -82,7 +82,7 @@ public class DataSerializer {
 		dataSerializer.writeMode = false;
 		dataSerializer.dataObject = DataObject.FromBytes(bytes);
 		
-		data.Serialize( dataSerializer);
+		if(dataSerializer.dataObject != null) data.Serialize( dataSerializer);
 		
 		DataSerializerPool.ReturnAllAllocatedObjects();
 		
@@ -217,6 +217,7 @@ public class DataSerializer {
 					// Each element gets its own pooled object, tagged with its factory type, and
 					// becomes the current target while it writes itself.
 					dataObjectArray[i] = DataSerializerPool.GetDataObject();
+					if(data[i] == null) continue;
 					dataObjectArray[i].type = factory.GetSerializableType(data[i]);
 					dataObject = dataObjectArray[i];
 					data[i].Serialize(this);
