@@ -130,11 +130,12 @@ public class FilterTypeSelectItem : ShopPageSliderItem
             // HD is used only when requested and both the HD group and name are non-empty;
             // otherwise the normal picture is used.
             GUI3DSkinType skinType;
+            bool hd = false;
             
             // Check if hires is availble
             if(hiRes && info.HdPictureGroup != null && info.HdPictureGroup != string.Empty && info.HdPictureName != null && info.HdPictureName != string.Empty)
             {
-                showHd = true;
+                hd = true;
                 skinType = GUI3DGlobalParameters.Instance.GetSkinType(info.HdPictureGroup, info.HdPictureName);
             }
             else
@@ -150,9 +151,9 @@ public class FilterTypeSelectItem : ShopPageSliderItem
             {
                 if(Icon.Skin != GUI3DSkinType.None)
                 {
-                    // showHd is true both when an HD skin was shown and when one is about to be,
+                    // showHd is true when an HD skin was shown and hd when one is about to be,
                     // so in either case the old skin is released if it is volatile.
-                    if(showHd)
+                    if(showHd || hd)
                     {
                         GUI3DSkin unload = GUI3DGlobalParameters.Instance.GetSkin(Icon.Skin);
                         if(unload.IsVolatile)
@@ -176,6 +177,7 @@ public class FilterTypeSelectItem : ShopPageSliderItem
                 }
                 Icon.ObjectSize = Vector2.zero;
                 Icon.RefreshMaterial(skinType);
+                showHd = hd;
             }
         }
     }
