@@ -46,6 +46,7 @@ public class FlashFX : MonoBehaviorSingleton<FlashFX>
 	
 	public void Reset()
 	{
+		if(activeTransition) cam.fov = originalFov;
 		this.renderer.enabled = false;
 		activeTransition = false;
 	}
