@@ -82,7 +82,10 @@ public class GD_MergeCommand : GD_Command<GameData>
 	
 	private void MergePercent(ref Hashtable final, Hashtable local, Hashtable server, GameData gd)
 	{
-        final["Percent"] = Convert.ToSingle(local["Percent"]);
+        if (local.ContainsKey("Percent"))
+        {
+            final["Percent"] = Convert.ToSingle(local["Percent"]);
+        }
 	}
 	
 	private void MergeSoftCash(ref Hashtable final, Hashtable local, Hashtable server, GameData gd)
@@ -365,7 +368,7 @@ public class GD_MergeCommand : GD_Command<GameData>
 		}
 		else
 		{
-			final["Highscore"] = 0;
+			final["Highscore"] = server.ContainsKey("Highscore") ? Convert.ToInt32(server["Highscore"]) : 0;
 		}
 		
 		if(local.ContainsKey("HighscoreSent"))
@@ -375,7 +378,7 @@ public class GD_MergeCommand : GD_Command<GameData>
 		}
 		else
 		{
-			final["HighscoreSent"] = 0;
+			final["HighscoreSent"] = false;
 		}
 	}
 	
@@ -504,6 +507,10 @@ public class GD_MergeCommand : GD_Command<GameData>
 		if (local.ContainsKey("ConsecutiveDays"))
 		{
 			consecutiveDays = Convert.ToInt32(local["ConsecutiveDays"]);
+		}
+		else if (server.ContainsKey("ConsecutiveDays"))
+		{
+			consecutiveDays = Convert.ToInt32(server["ConsecutiveDays"]);
 		}
 		
 		final["ConsecutiveDays"] = consecutiveDays;
