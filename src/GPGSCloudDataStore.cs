@@ -70,6 +70,7 @@ public class GPGSCloudDataStore : iDataStore
 
             if (Social.localUser == null || !Social.localUser.authenticated)
             {
+                state = States.None;
                 if (ber != null)
                     ber(false, "Google Play Game Services not logged in...");
                 Debug.Log("[GPGSCloudDataStore] User not authenticated!");
@@ -113,6 +114,7 @@ public class GPGSCloudDataStore : iDataStore
 
             if (Social.localUser == null || !Social.localUser.authenticated)
             {
+                state = States.None;
                 if (ber != null)
                     ber(false, "Google Play Game Services not logged in...");
                 Debug.Log("[GPGSCloudDataStore] User not authenticated!");
@@ -163,6 +165,7 @@ public class GPGSCloudDataStore : iDataStore
 
             if (Social.localUser == null || !Social.localUser.authenticated)
             {
+                state = States.None;
                 if (ber != null)
                     ber(false, "Google Play Game Services not logged in...");
 
