@@ -273,6 +273,11 @@ public class GUI3DPooledPage<T, PageType> : GUI3DObject
 
 				if(objects[i].poolObject != null) {
 
+					if(objects[i].guiObject != null && GetPanel() != null) {
+						if(objects[i].guiObject is IGUI3DInteractiveObject || objects[i].guiObject is IGUI3DObject) {
+							GetPanel().RemoveGUI3DObject((IGUI3DObject)objects[i].guiObject);
+						}
+					}
 					objects[i].poolObject.Recycle();
 
 					objects[i].poolObject = null;
