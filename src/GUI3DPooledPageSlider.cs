@@ -709,7 +709,7 @@ public class GUI3DPooledPageSlider<T, PageType> : GUI3DInteractiveObject, IGUI3D
 			// means not in the list.
 			if (items[i].Data.Equals(item))
 			{
-				return items[i].Page.GetItemIndex(item);
+				return items[i].Page != null ? items[i].Page.GetItemIndex(item) : -1;
 			}
 		}
 		
@@ -723,7 +723,7 @@ public class GUI3DPooledPageSlider<T, PageType> : GUI3DInteractiveObject, IGUI3D
 			if (items[i].Data.Equals(item))
 			{
 				// After sorting, the Id is also the page's index and number.
-				return items[i].Page.Id;
+				return items[i].Page != null ? items[i].Page.Id : -1;
 			}
 		}
 		
@@ -736,7 +736,7 @@ public class GUI3DPooledPageSlider<T, PageType> : GUI3DInteractiveObject, IGUI3D
 		{
 			if (items[i].Data.Equals(item))
 			{
-				return items[i].Page.GetItemGuiObject(item);
+				return items[i].Page != null ? items[i].Page.GetItemGuiObject(item) : null;
 			}
 		}
 		
@@ -930,14 +930,18 @@ public class GUI3DPooledPageSlider<T, PageType> : GUI3DInteractiveObject, IGUI3D
 		if (it != null)
 		{
 			GUI3DPooledPage<T, PageType> found = it.Page;
-			found.RemoveItem(oldItem);
-			found.AddItem(newItem, it.Params);
+			if (found != null)
+			{
+				found.RemoveItem(oldItem);
+				found.AddItem(newItem, optionalParams);
+			}
 			
 			items.Remove(it);
 			it = new Item();
 			it.Data = newItem;
 			it.Params = optionalParams;
 			it.Tag = tag;
+			it.Page = found;
 			
 			items.Add(it);
 			
@@ -982,7 +986,10 @@ public class GUI3DPooledPageSlider<T, PageType> : GUI3DInteractiveObject, IGUI3D
 		
 		foreach (Item i in items)
 		{
-			addItem(i);
+			if (i.Page != null)
+			{
+				addItem(i);
+			}
 		}
 	}
 	
@@ -1006,7 +1013,7 @@ public class GUI3DPooledPageSlider<T, PageType> : GUI3DInteractiveObject, IGUI3D
 		currentAddPage = 0;
 		
 		resetVisibility = true;
-		Refresh();
+		Refresh(true);
 	}
 	
 	private Item FindItem(T item)
