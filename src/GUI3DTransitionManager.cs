@@ -399,7 +399,7 @@ public class GUI3DTransitionManager : MonoBehaviour
                             // start outro transitions
                             foreach (GUI3DTransition outTrans in transitions[currentState])
                             {
-                                if (outTrans.Enabled && outTrans.ExecOutro && outTrans.gameObject.activeSelf)
+                                if (outTrans.Enabled && outTrans.ExecOutro && outTrans.gameObject.activeInHierarchy)
                                 {
                                     outTrans.TransitionEndEvent += OnTransitionEnd;
                                     transCount++;
@@ -407,7 +407,7 @@ public class GUI3DTransitionManager : MonoBehaviour
                             }
                             foreach (GUI3DTransition outTrans in transitions[currentState])
                             {
-                                if (outTrans.Enabled && outTrans.ExecOutro && outTrans.gameObject.activeSelf)
+                                if (outTrans.Enabled && outTrans.ExecOutro && outTrans.gameObject.activeInHierarchy)
                                 {
                                     outTrans.StartOutroTransition();
                                 }
