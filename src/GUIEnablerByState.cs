@@ -20,8 +20,7 @@ public class GUIEnablerByState : MonoBehaviour, IGUI3DInit
     private GUI3DTransition[] transitions;
     public void GUI3DInit()
     {
-        // Popup handlers are registered only when ShowOnPopup is set, and GUI3DDestroy removes
-        // only this one.
+        // Popup handlers are registered only when ShowOnPopup is set.
         if(ShowOnPopup)
         {
             GUI3DPopupManager.Instance.OnShowPopup += OnShowPopup;
@@ -45,6 +44,11 @@ public class GUIEnablerByState : MonoBehaviour, IGUI3DInit
         if(ShowOnPopup && GUI3DPopupManager.Instance != null)
         {
             GUI3DPopupManager.Instance.OnShowPopup -= OnShowPopup;
+        }
+        if(manager != null)
+        {
+            manager.OnChangeState -= OnChangeState;
+            manager.OnStartTransition -= OnStartTransition;
         }
     }
     private void OnChangeState(string state)
@@ -123,6 +127,11 @@ public class GUIEnablerByState : MonoBehaviour, IGUI3DInit
                     {
                         t.StartOutroTransition();
                     }
+                }
+                if(transitionsCount == 0)
+                {
+                    transitioning = false;
+                    MonoBehaviorSingleton<GUI3DManager>.Instance.Deactivate(name);
                 }
             }
             else
