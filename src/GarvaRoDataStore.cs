@@ -26,7 +26,7 @@ public class GarvaRoDataStore : iDataStore
         }
 
         cb = ber;
-        WebDataStore.Instance.ReadData(username, onReadDataDone);
+        WebDataStore.Instance.ReadData(username, (res, str) => { if (ber != null) ber(res, str); });
 	}
 
     public void WriteData(string username, string data, BackendRes ber)
@@ -40,13 +40,13 @@ public class GarvaRoDataStore : iDataStore
         }
 
         cb = ber;
-        WebDataStore.Instance.WriteData(username, data, onWriteDataDone);
+        WebDataStore.Instance.WriteData(username, data, (res, str) => { if (ber != null) ber(res, str); });
     }
 
 	public void RemoveData(string username, BackendRes ber)
     {
         Debug.LogError("RemoveData is NOT yet supported");
-        WebDataStore.Instance.RemoveData(username, onRemoveData);
+        WebDataStore.Instance.RemoveData(username, (res, str) => { });
         if (ber != null)
             ber(false, string.Empty);
 	}
