@@ -155,6 +155,10 @@ public class GarvaRoInfo : MonoBehaviour
 		}
 		else
 		{
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				return useSandboxEnv ? backendAddressSandbox : backendAddressiOS;
+			}
 			return useSandboxEnv ? backendAddressSandbox : backendAddressAndroid;
 		}
 	}
