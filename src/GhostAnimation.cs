@@ -119,7 +119,7 @@ public class GhostAnimation : AvatarAnimation
 	
 	void UpdateTrackRotation()
 	{
-		lastTrackRotation = Mathf.MoveTowards(rec.animationTrackRotation, 0, 180 * Time.deltaTime);
+		lastTrackRotation = Mathf.MoveTowards(lastTrackRotation, rec.animationTrackRotation, 180 * Time.deltaTime);
 		avatarAnimator.SetFloat("trackRotation", lastTrackRotation);
 	}
 	
