@@ -194,7 +194,7 @@ public class GhostRecordingPlayer : MonoBehaviour
 			// Speed is the recorded segment length divided by its recorded time gap, so it does
 			// not scale with playingSpeedMultiplier.
 			this.currentSpeed = len / ( this.toRec.time - this.fromRec.time );
-			this.physics.velocity = dir / len * this.currentSpeed;
+			this.physics.velocity = dir / ( this.toRec.time - this.fromRec.time );
 		}
 		
 	}
