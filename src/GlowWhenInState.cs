@@ -46,7 +46,10 @@ public class GlowWhenInState : MonoBehaviour
         this.destColor = this.GlowColor;
         this.currentTimer = 0f;       
         
-        CheckForGlow(manager.CurrentState);
+        if (manager != null)
+        {
+            CheckForGlow(manager.CurrentState);
+        }
     }
 
     void OnDisable()
