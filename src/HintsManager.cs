@@ -82,9 +82,9 @@ public class HintsManager
     public HintInfo GetHintByLevel(int level, int id = -1)
     {
         HintInfo hintInfo = null;
-        // Smallest group level found so far that is at or above the asked level; 0 means none
+        // Smallest group level found so far that is at or above the asked level; -1 means none
         // found yet.
-        int hintLG = 0; // levelGab
+        int hintLG = -1; // levelGab
 
         foreach (int hintLevel in hintsPerLevel.Keys)
         {
@@ -92,7 +92,7 @@ public class HintsManager
             // wins. Asking for level 3 with keys 5, 2, 4 picks 5, skips 2, then switches to 4.
             if(level <= hintLevel)
             {
-                if(hintLevel < hintLG || hintLG == 0)
+                if(hintLevel < hintLG || hintLG == -1)
                 {
                     // A forced id indexes within the chosen group, not within the global list.
                     int rand = (id == -1) ? Random.Range(0, hintsPerLevel[hintLevel].Count) : id;
@@ -111,7 +111,7 @@ public class HintsManager
     public HintInfo GetHintById(int id)
     {
         // Ids at or past the end give null, and Refresh relies on that to stop.
-        if(id < hints.Length)
+        if(hints != null && id < hints.Length)
             return hints[id];
         else
             return null;
