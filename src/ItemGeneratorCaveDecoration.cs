@@ -24,7 +24,7 @@ public class ItemGeneratorCaveDecoration : ItemGenerator {
         protected override ItemReference[] GenerateItems(TrackChunk trackChunk) {
                 items.Clear();
 
-                if(lightsDistance > 1f) {
+                if(addLights && lightsDistance > 1f) {
 
                         if(addLightsAtWaypointsOnly) {
                                 TrackWaypoint[] waypoints = trackChunk.interpolatedWaypoints;
