@@ -50,8 +50,8 @@ public class ItemGeneratorSimple : ItemGenerator {
 
                 TrackWaypoint[] waypoints = trackChunk.interpolatedWaypoints;
 
-                int minWaypointIndex = (int)(rangeLength * waypoints.Length);
-                int maxWaypointIndex = (waypoints.Length - (int)(rangeLength * waypoints.Length));
+                int minWaypointIndex = (int)((1f - rangeLength) * 0.5f * waypoints.Length);
+                int maxWaypointIndex = (waypoints.Length - (int)((1f - rangeLength) * 0.5f * waypoints.Length));
                 for(int i = 0; i < amount; i++) {
 
                         float sideFactor = rnd.Range(minRangeWidth, rangeWidth);
