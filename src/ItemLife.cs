@@ -3,7 +3,6 @@ public class ItemLife : ItemPickup
 	protected override void OnPickedUp(Avatar avatar)
 	{
 		avatar.flags.collectedLifes++;
-        avatar.flags.collectedLifes++;
 		avatar.inventory.AddLife();
 		if (avatar.IsPlayer)
 		{
