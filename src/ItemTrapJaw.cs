@@ -47,6 +47,12 @@ public class ItemTrapJaw : ItemActivable {
 	
 	protected override void OnItemActivableReset ()
 	{
+		accumTime = 0;
+		for ( int i = 0; i < borderColliders.Length; ++i )
+		{
+			borderColliders[i].gameObject.layer = 0;
+		}
+		
 		if ( initialStateIsOpened )
 		{
 			state = State.OPENED;
