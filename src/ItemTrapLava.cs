@@ -102,16 +102,16 @@ public class ItemTrapLava : Item
 		if(nearestLava)
 		{
 			Color tintColor = Color.white;
-			if(deathType == AvatarDeathType.Lava)
+			if(nearestLava.deathType == AvatarDeathType.Lava)
 			{
 				tintColor = new Color(1.25f, .7f, .5f);
 			}
-			else if(deathType == AvatarDeathType.Acid)
+			else if(nearestLava.deathType == AvatarDeathType.Acid)
 			{
 				tintColor = new Color(.7f, 1.25f, .5f);
 			}
 			
-			Color tintAmount = Color.Lerp(Color.white, tintColor, 1 - (minDistance/(size * .5f)));
+			Color tintAmount = Color.Lerp(Color.white, tintColor, 1 - (minDistance/(nearestLava.size * .5f)));
 			MonoBehaviorSingleton<LightingManager>.Instance.TintCharacter(tintAmount, 0);
 		}
     }
