@@ -109,6 +109,7 @@ public class LeaderboardGUI : MonoBehaviorSingletonGUI3D<LeaderboardGUI>
 		// Remove todas as requisições finalizadas...
 		if (reset) {
 			foreach (TextureRequest req in removeList) {
+				req.request.Dispose ();
 				pendingRequests.Remove(req);
 			}
 			
@@ -195,6 +196,24 @@ public class LeaderboardGUI : MonoBehaviorSingletonGUI3D<LeaderboardGUI>
 		if (MonoBehaviorSingletonCreate<SocialFriendsManager>.IsAvailable ()) {
 			SocialFriendsManager.Instance.OnFacebookFriendsLoaded -= this.LoadFacebookFriendsData;
 		}
+		
+		GUI3DPopFrontTransition transition = gameObject.GetComponent<GUI3DPopFrontTransition>();
+		if (transition) {
+			transition.TransitionEndEvent -= SlideToPlayerPage;
+		}
+		
+		if (MonoBehaviorSingleton<GUI3DManager>.IsAvailable ()) {
+			MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.OnChangeState -= this.OnLeaderboardGUILoad;
+		}
+		
+		foreach (Texture2D tex in textureQueue) {
+			UnityEngine.Object.Destroy (tex);
+		}
+		textureQueue.Clear ();
+		foreach (Texture2D tex in textureCache.Values) {
+			UnityEngine.Object.Destroy (tex);
+		}
+		textureCache.Clear ();
 	}
 	
 	public void UpdatePlayerPageIndex (LeaderboardScoreData data)
