@@ -86,7 +86,7 @@ public class LeaderboardScoreItem : GUI3DPooledPageSliderItem<LeaderboardScoreDa
 	
 	public void Update ()
 	{
-		if (MonoBehaviorSingletonGUI3D<LeaderboardGUI>.Instance.textureCache.ContainsKey (Item.url)) {
+		if (!string.IsNullOrEmpty (Item.url) && MonoBehaviorSingletonGUI3D<LeaderboardGUI>.Instance.textureCache.ContainsKey (Item.url)) {
 			LoadTexture (MonoBehaviorSingletonGUI3D<LeaderboardGUI>.Instance.textureCache [Item.url]);	
 		}
 	}
