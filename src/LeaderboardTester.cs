@@ -95,12 +95,15 @@ public class LeaderboardTester : MonoBehaviour
             addingLeadboard = true;
             int sv;
             
-            // An empty field sends a score of 0. Text that is not an integer makes Convert.ToInt32
-            // throw a FormatException, so ReportScore is not called.
+            // An empty field sends a score of 0. Text that is not an integer is rejected, the
+            // waiting flag is cleared, and ReportScore is not called.
             if (score == string.Empty)
                 sv = 0;
-            else
-                sv = Convert.ToInt32(score);
+            else if (!int.TryParse(score, out sv))
+            {
+                waitingData = false;
+                return;
+            }
 
             LeaderboardManager.Instance.ReportScore(userId, playerAlias, lbId, sv, ScoreOverride.BIGGEST_SCORE,
                                                     new GarvaRoRes(onLeadboardAddScoreRes));
