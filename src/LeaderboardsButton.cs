@@ -74,6 +74,10 @@ public class LeaderboardsButton : MonoBehaviour
 			{
 				Social.Active = new SocialAndroid();
 			}
+            // timeCounter is reset only here, so the ten seconds count from the latest release.
+            popup = true;
+            timeCounter = 0f;
+
 			if (!Social.localUser.authenticated)
 			{
 	            GUI3DPopupManager.Instance.ShowPopup("Processing");
@@ -83,10 +87,6 @@ public class LeaderboardsButton : MonoBehaviour
 			{
 				OnAuth(true);
 			}
-
-            // timeCounter is reset only here, so the ten seconds count from the latest release.
-            popup = true;
-            timeCounter = 0f;
         }
 	}
 
@@ -132,6 +132,7 @@ public class LeaderboardsButton : MonoBehaviour
         {
             GUI3DPopupManager.Instance.CloseCurrentPopup(GUI3DPopupManager.PopupResult.Yes);
             popup = false;
+            tryAuth = false;
         }
 	}
 }
