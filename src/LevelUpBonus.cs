@@ -181,8 +181,8 @@ public class LevelUpBonus : MonoBehaviorSingletonGUI3D<LevelUpBonus>
 					for (int k = 0; k < array2.Length; k++)
 					{
 						Renderer renderer2 = array2[k];
-						renderer2.material = new Material(renderer2.sharedMaterial);
-						renderer2.material.SetColor("_TintColor", Color.white);
+						Material material = renderer2.material;
+						material.SetColor("_TintColor", Color.white);
 					}
 				}
 				break;
