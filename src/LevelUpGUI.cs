@@ -354,7 +354,7 @@ public class LevelUpGUI : MonoBehaviour
 		(evt.Target as GUI3DTransition).StopTransition();
 		(evt.Target as GUI3DTransition).Reset();
 
-		for (int i = 0; i < LevelUpManager.GetXPCountForLevel(lastLevel); i++)
+		for (int i = 0; i < MonoBehaviorSingleton<MissionsManager>.Instance.GetActiveMissionsSlotsCount(); i++)
 		{
 			if ((evt.Target as GUI3DTransition) == MissionTransition[i])
 			{
