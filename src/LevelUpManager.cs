@@ -41,8 +41,7 @@ public class LevelUpManager : MonoBehaviorSingleton<LevelUpManager>
 	private int currentLevel = 0;
 	private int currentXP = 0;
 	/// <summary>
-	/// Level and experience as they were at the last Reset; XP_Count reads its threshold from this
-	/// level.
+	/// Level and experience as they were at the last Reset.
 	/// </summary>
 	private int lastLevel = 0;
 	private int lastXP = 0;
@@ -119,15 +118,14 @@ public class LevelUpManager : MonoBehaviorSingleton<LevelUpManager>
 	{
 		get 
 		{ 
-			// The threshold comes from LastLevel rather than currentLevel, so it stays fixed until
-			// the next Reset. With LastLevel 5, five stars from 0 XP give a level up at the third
-			// and 2 XP left.
-			if(LastLevel < 0 || LastLevel >= XPCountPerLevel.Length)
+			// The threshold comes from currentLevel, so it follows each level up without waiting
+			// for the next Reset.
+			if(currentLevel < 0 || currentLevel >= XPCountPerLevel.Length)
 			{
 				return XPCountPerLevel[XPCountPerLevel.Length -1]; // last element
 			}
 			
-			return XPCountPerLevel[LastLevel];		
+			return XPCountPerLevel[currentLevel];		
 		}
 	}
 	
