@@ -105,9 +105,9 @@ public class LifeLostManager : MonoBehaviorSingletonGUI3D<LifeLostManager> {
 	}
 
 	private void UpdateLives(int lives) {
-		// Only counts from 1 to Lives.Length - 1 animate an icon. For example, lives = 3 plays the
+		// Only counts from 1 to Lives.Length animate an icon. For example, lives = 3 plays the
 		// outro of Lives[2]. lastLives is updated in every case.
-		if(lives > 0 && lives < Lives.Length) {
+		if(lives > 0 && lives <= Lives.Length) {
 			var 	ic = Lives[lives - 1];
 
 			GUI3DTransition	trans = ic.GetComponent<GUI3DTransition>();
