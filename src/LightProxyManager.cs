@@ -67,8 +67,7 @@ public class LightProxyManager : MonoBehaviorSingleton<LightProxyManager>
     {
         // The absolute value makes proxies behind the player, whose distance is negative infinity,
         // sort last after the nearer ones.
-        float diff = Mathf.Abs(p1.distanceToPlayer) - Mathf.Abs(p2.distanceToPlayer);
-        return (int)Mathf.Sign(diff);
+        return Mathf.Abs(p1.distanceToPlayer).CompareTo(Mathf.Abs(p2.distanceToPlayer));
     }
 
     public void Update()
@@ -87,7 +86,7 @@ public class LightProxyManager : MonoBehaviorSingleton<LightProxyManager>
     protected void AssignAvailableLights()
     {
         int pi = 0; // proxy index
-        for (int li = 0; li < lights.Count;)
+        for (int li = 0, freeCount = lights.Count; li < freeCount;)
         {
             // Proxies are walked in sorted order. An unassigned one takes the first light in the
             // pool, which is enabled and leaves the pool; proxies that already hold a light keep
