@@ -136,9 +136,8 @@ public void Start()
 	{
 		
 		DefaultColor = DefaultCavesColor;
-		// Gray is subtracted from the cave skybox colour, so a cave colour of gray gives a black
-		// skybox tint.
-		DefaultSkyboxColor = DefaultCavesSkyboxColor - Color.gray;
+		// The cave skybox colour is used as the default skybox tint.
+		DefaultSkyboxColor = DefaultCavesSkyboxColor;
 		DefaultTerrainColor = DefaultCavesTerrainColor;
 	}
 }
@@ -269,9 +268,9 @@ public void Start()
     /// </param>
 	public void TintSkyboxTowards(Color skybox, float transitionLength)
 	{
-		// Sets the scene and terrain targets to their current from colours, so only the skybox,
-		// and the character through its own blend, visibly change.
-		TintSceneTowards(colorFromTint, skybox, terrainFromTint, transitionLength);
+		// Keeps the current scene and terrain targets, so only the skybox, and the character
+		// through its own blend, visibly change.
+		TintSceneTowards(colorTowardsTint, skybox, terrainTowardsTint, transitionLength);
 	}
 
 	public void TintSceneTowardsDefaultColors(float transitionLength)
@@ -406,11 +405,11 @@ public void Start()
 			terrainColor = terrainColor*(1.0f-invFlashProgress) + flashColor*(invFlashProgress);
 			tintedColor = tintedColor*(1.0f-invFlashProgress) + flashColor*(invFlashProgress);
 			// With onlyCharacter set, the other groups keep their last colours, and only the
-			// skybox receives the flash blend.
+			// character receives the flash colour.
 			if(!flashOnlyCharacter)
 				SetColors(tintedColor, terrainColor, trapColor, characterColor, skyboxColor);
 			else
-				SetColors(lastTintedColor, lastTerrainColor, lastTrapColor, lastCharColor, skyboxColor);			
+				SetColors(lastTintedColor, lastTerrainColor, lastTrapColor, characterColor, lastSkyboxColor);			
 		} 
 		else if(activeTransition || brightnessMode)
 		{
@@ -437,9 +436,9 @@ public void Start()
 			Color skyboxColor = (skyboxFromTint + (skyboxDiff*transitionProgress)) * brightness;
 			Color characterColor = (characterFromTint + (characterDiff*transitionProgress)) * brightness;
 			Color trapColor = (tintedColor * (1f - trapsAttenuation)) + (Color.white * trapsAttenuation);
-			// Dividing by brightness removes it from the tinted colour, so brightness affects the
+			// Using the scene colour before brightness is applied, so brightness affects the
 			// character only once, through characterColor.
-			characterColor = ((tintedColor / brightness * (1f - characterAttenuation)) + (Color.white * characterAttenuation)) * characterColor;
+			characterColor = (((colorFromTint + (colorDiff*transitionProgress)) * (1f - characterAttenuation)) + (Color.white * characterAttenuation)) * characterColor;
 			SetColors(tintedColor, terrainColor, trapColor, characterColor, skyboxColor);
 		}
 		lastTime = Time.realtimeSinceStartup;
