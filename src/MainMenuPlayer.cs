@@ -106,6 +106,7 @@ public class MainMenuPlayer : MonoBehaviorSingleton<MainMenuPlayer>
 			backParticles.transform.localPosition = Vector3.zero;
 			frontParticles.transform.localPosition = Vector3.zero;
 
+			RemoveMaterialsToTint(body.transform);
 			Destroy(body);
 		}
 		
@@ -215,6 +216,29 @@ public class MainMenuPlayer : MonoBehaviorSingleton<MainMenuPlayer>
 		for (int i = 0; i < t.childCount; i++)
 		{
 			AddMaterialsToTint(t.GetChild(i));
+		}
+	}
+	
+	private void RemoveMaterialsToTint(Transform t)
+	{
+		if (!t)
+			return;
+		
+		Renderer r = t.gameObject.renderer;
+		if (r && r.sharedMaterial)
+		{
+			Material material = r.sharedMaterial;
+			bool listed = terrain.sceneMaterialsToTint.Remove(material);
+			listed |= terrain.creditsFGMaterials.Remove(material);
+			if (listed)
+			{
+				Destroy(material);
+			}
+		}
+		
+		for (int i = 0; i < t.childCount; i++)
+		{
+			RemoveMaterialsToTint(t.GetChild(i));
 		}
 	}
 	
