@@ -41,6 +41,7 @@ public class MarkerMoveTransition : GUI3DTransition
 
 	protected override void OnResetTransition()
 	{
+		this.AdjustPositions();
 		this.transform.localPosition = this.Origin;
 		this.pos = this.Origin;
 		this.diff = this.Dest - this.pos;
