@@ -61,6 +61,10 @@ public class MissionGUI : MonoBehaviour
         progressText.SetVisible(false);
         progressBar.SetVisible(false);
         Icon.SetVisible(false);
+        if (IconBackground)
+        {
+          IconBackground.SetVisible(false);
+        }
 
         if (taggedMissionIcon != null)
         {
