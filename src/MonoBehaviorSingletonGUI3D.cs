@@ -63,6 +63,10 @@ public class MonoBehaviorSingletonGUI3D<T> : MonoBehaviour, IGUI3DInit where T :
 	}
 	public void OnDestroy()
 	{
+		if (instance != null && instance != this)
+		{
+			return;
+		}
 		Destroy();
 		destroyed = true;
 		needInitialization = true;
