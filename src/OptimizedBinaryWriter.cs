@@ -38,7 +38,7 @@ public class OptimizedBinaryWriter {
 	
 	public void WriteHalfFloatArray(float value) {
 		WriteHalfFloat(value-lastFloat);
-		lastFloat = value;
+		lastFloat += (float)(Half)(value-lastFloat);
 	}
 	
 	
