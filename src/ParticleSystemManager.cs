@@ -351,7 +351,7 @@ public class ParticleSystemManager : MonoBehaviorSingleton<ParticleSystemManager
 		// not claimed.
 		if (PlayGenericParticleSystem(hitWallParticleSystem, position, isPlayer))
 		{
-			hitWallParticleSystem.transform.LookAt(direction);
+			hitWallParticleSystem.transform.LookAt(position+direction);
 		}
 	}
 
