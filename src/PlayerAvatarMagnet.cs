@@ -76,7 +76,7 @@ public class PlayerAvatarMagnet : MonoBehaviour
         {
             lastPickupFxTime = Time.time;
 
-            if (magnetFx && shopItem.Upgrades > 0)
+            if (magnetFx && shopItem != null && shopItem.Upgrades > 0)
             {
                 magnetFx.PlayEffect(MagentRadius);
                 magnetFx.gameObject.SetActive(true);
