@@ -67,9 +67,11 @@ public class PlayerAvatarScore : MonoBehaviour
 
     public void OnDestroy()
     {
-        adrenaline.GetLevel();
         if (adrenaline)
+        {
+            adrenaline.GetLevel();
             adrenaline.NearMissEvent -= OnNearMiss;
+        }
 
         GameEventDispatcher.RemoveListener("npckilled", OnNpcKilled);
         GameEventDispatcher.RemoveListener("traptriggered", OnTrapTriggered);
@@ -198,7 +200,7 @@ public class PlayerAvatarScore : MonoBehaviour
 
                 int level = PlayerAccount.GameData != null ? PlayerAccount.GameData.Level : 1;
 				
-				SolnoLioLeaderboards.Instance.ReportScore("score", flags.score, level);
+				SolnoLioLeaderboards.Instance.ReportScore("score", Highscore, level);
 	        }
 		}
 		
