@@ -87,11 +87,13 @@ public class PlayerBloodTexture : MonoBehaviour
 	private Dictionary<string, List<BloodSection>> coordinateMap;
 	
     private static Texture2D blittedBlood = null;
+    private static Texture2D emptyBloodTexture = null;
     static Color32[] dstPixels;
     static Color32[] sourcePixels;
     private bool dirty;
 	
 	private bool canBleed;
+	private bool sectionsScaled;
 	
 	public void Initialize( PlayerAvatar player )
     {
@@ -141,9 +143,12 @@ public class PlayerBloodTexture : MonoBehaviour
 			
 			canBleed = false;
 
-			Texture2D emptyBloodTexture = new Texture2D(1, 1);
-			emptyBloodTexture.SetPixel(0, 0, new Color32(0, 255, 0, 0) );
-			emptyBloodTexture.Apply();
+			if (!emptyBloodTexture)
+			{
+				emptyBloodTexture = new Texture2D(1, 1);
+				emptyBloodTexture.SetPixel(0, 0, new Color32(0, 255, 0, 0) );
+				emptyBloodTexture.Apply();
+			}
 			
 	        if (playerMaterial.HasProperty("_BloodTex"))
 			{
@@ -197,12 +202,16 @@ public class PlayerBloodTexture : MonoBehaviour
             if (!coordinateMap.ContainsKey(section.name))
                 coordinateMap[section.name] = new List<BloodSection>();
 
-            section.x = (section.x * texW) / baseW;
-            section.y = (section.y * texH) / baseH;
-            section.w = (section.w * texW) / baseW;
-            section.h = (section.h * texH) / baseH;
+            if (!sectionsScaled)
+            {
+                section.x = (section.x * texW) / baseW;
+                section.y = (section.y * texH) / baseH;
+                section.w = (section.w * texW) / baseW;
+                section.h = (section.h * texH) / baseH;
+            }
             coordinateMap[section.name].Add(section);
         }
+        sectionsScaled = true;
     }
 
     protected void ActivateSection( BloodSection s )
