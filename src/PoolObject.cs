@@ -54,6 +54,7 @@ public class PoolObject<T> : MonoBehaviour where T : PoolObject<T>
 		
 		foreach (Component comp in componentsInChild)
 		{
+			if (comp.gameObject == gameObject) continue;
 			if (comp is Renderer)
 			{
 				renderersList.Add(comp as Renderer);
@@ -76,6 +77,7 @@ public class PoolObject<T> : MonoBehaviour where T : PoolObject<T>
 		
 		foreach (MonoBehaviour comp in monoBehavioursInChild)
 		{
+			if (comp.gameObject == gameObject) continue;
 			monoBehavioursList.Add(comp);
 		}
 		
