@@ -65,7 +65,7 @@ public class PowerUpManager : MonoBehaviorSingleton<PowerUpManager>
 			// Example for the max-distance case: lastPowerUpDistance 1000 and
 			// maxDistanceBetweenPowerups 500 give a spawn once the newest chunk starts past 1500,
 			// whatever the timer says.
-			if(	(nextPowerUpTime < 0.0f && distance < lastPowerUpDistance + minDistanceBetweenPowerups) ||
+			if(	(nextPowerUpTime < 0.0f && distance > lastPowerUpDistance + minDistanceBetweenPowerups) ||
 				distance > lastPowerUpDistance + maxDistanceBetweenPowerups)
 			{
 				// State only advances on true, so a rejected pick is retried on the next frame

@@ -348,12 +348,12 @@ namespace Tests
 			Assert.Fail("no seed's first weather is a blizzard");
 		}
 
-		// seed 9's first weather is a meteor shower: meteors are sent at the track
+		// seed 27's first weather is a meteor shower: meteors are sent at the track
 		// ahead and explode on it (with no pool of meteors in the scene none fell), and it ends
 		[Fact]
 		public void AMeteorShowerStartsMeteorsFallAndItEnds()
 		{
-			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 9))
+			using (var run = new SteeredRun("Android", HostProcess.NewDataFolder(), 27))
 			{
 				List<string> s = run.Ride(4200, x => x.Contains("sound: WeatherWarning"));
 				Assert.Contains("sound: WeatherWarning", s.Last());
