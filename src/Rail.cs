@@ -193,14 +193,11 @@ public class Rail : Item
 	public void RegenerateMesh()
 	{
 		UpdatePath ();
-
-		if(!Application.isEditor)
-		{
-			renderer.material.color=railColor;
-		}
 		
 		// Get final mesh
 		Mesh mesh=getMesh (splineStepCount,meshSize);
+		DestroySafely(this.mesh);
+		this.mesh=mesh;
 		
 		// Check if mesh renderer exist
 		MeshRenderer mr=GetComponent<MeshRenderer>();
@@ -211,6 +208,10 @@ public class Rail : Item
 			mr=gameObject.AddComponent<MeshRenderer>();
 		}
 		mr.sharedMaterial=railMaterial;
+		if(!Application.isEditor)
+		{
+			mr.material.color=railColor;
+		}
 		
 		// Get mesh filter
 		MeshFilter mf=GetComponent<MeshFilter>();
@@ -232,6 +233,8 @@ public class Rail : Item
 			
 			// Both factors at 1 reuse the visual mesh; otherwise, e.g. 100 steps × 0.75 and
 			// meshSize 1 × 1.2, give a collider of 75 rings that is 1.2 wide.
+			DestroySafely(lastColliderMesh);
+			lastColliderMesh=null;
 			if(qualityLodForCollider==1 && colliderScale==1)
 			{
 				mc.sharedMesh=mesh;
@@ -240,6 +243,7 @@ public class Rail : Item
 			{
 				Mesh colliderMesh=getMesh ((int)(splineStepCount*qualityLodForCollider),meshSize*colliderScale);
 				mc.sharedMesh=colliderMesh;
+				lastColliderMesh=colliderMesh;
 			}
 			mc.isTrigger=false;
 		}
@@ -249,13 +253,19 @@ public class Rail : Item
 			MeshCollider mc=gameObject.GetComponent<MeshCollider>();
 			if(mc!=null)
 			{
-				Destroy(mc);	
+				DestroySafely(mc);	
 			}
 		}
 		
 	}
 	
 	
+	
+	private void DestroySafely(Object o)
+	{
+		if(o==null) return;
+		if(Application.isPlaying) Destroy(o); else DestroyImmediate(o);
+	}
 	
 	private Mesh getMesh(int spSegmentCount, float meshSize)
 	{
@@ -440,7 +450,7 @@ public class Rail : Item
 		
 		
 		// Create the mesh
-		mesh = new Mesh();
+		Mesh mesh = new Mesh();
 		// Each ring adds 4 vertices, so 100 rings give 400 vertices and 6 + 99 × 24 + 6 triangle
 		// indices.
 		Vector3[] meshVertices = new Vector3[pointsList.Count];
@@ -481,6 +491,7 @@ public class Rail : Item
 	}
 	
 	private Mesh mesh;
+	private Mesh lastColliderMesh;
 	private Vector3[] nodesPos;
 	private Transform transf;
 	
