@@ -20,6 +20,8 @@ public class RailNew : Item
 
 	private Vector3[] path;
 
+	private Mesh editorMesh;
+
 	private const float MESH_SIZE = 1f;
 	private const float COLLIDER_SCALE = 1.5f;
 	private const float QUALITY_LOD_FOR_COLLIDER = .5f;
@@ -63,6 +65,10 @@ public class RailNew : Item
 	// RESET, call when pool
 	protected override void OnReset()      
 	{
+		if (meshCollider.sharedMesh != null)
+			Destroy(meshCollider.sharedMesh);
+		if (meshFilter.sharedMesh != null)
+			Destroy(meshFilter.sharedMesh);
 		meshCollider.sharedMesh = null;
 		meshFilter.sharedMesh = null;
 	}
@@ -277,7 +283,10 @@ public class RailNew : Item
 		transf = transform;
 		spline.Update(points);
 
+		if (editorMesh != null)
+			DestroyImmediate(editorMesh);
 		Mesh mesh = GetMesh(itemReference.splineStepCount, MESH_SIZE);
+		editorMesh = mesh;
 		Graphics.DrawMesh(mesh, transform.position, transform.rotation, railMaterial, 0);
 	}
 }
