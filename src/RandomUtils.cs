@@ -31,6 +31,11 @@ public class RandomGenerator
 
     ulong NextRandom()
     {
+        // A seed of zero (or a multiple of M) would stay at zero forever, so start from 1 instead.
+        if (seed % M == 0)
+        {
+            seed = 1;
+        }
         // After one step the value is below M, so it always fits a non-negative int.
         seed = (A * seed) % M;
         return seed;
