@@ -155,6 +155,7 @@ public class ReaperManager : MonoBehaviorSingleton<ReaperManager>
       {
         player.DispatchReaperCloseDistanceEvent();
         player.flags.reaperCloseDistance = 0;
+        player.flags.reaperCloseDistancePartial = 0;
       }
 
       return;
