@@ -63,9 +63,9 @@ public class Reflection : MonoBehaviour
 			// The bounds of the mesh are entirely above water level
 			// The chunk bwlow is WATER
 			// The filter and the mesh rendered should not be null
-			renderReflection = (firstMeshRenderer.bounds.center.y - firstMeshRenderer.bounds.extents.y > waterHeight) 
-								&& lastChunkBelow.trackMeshGenerator.type == TrackMeshGeneratorType.Water 
-								&& firstMeshFilter != null && firstMeshRenderer != null;
+			renderReflection = firstMeshFilter != null && firstMeshRenderer != null
+								&& (firstMeshRenderer.bounds.center.y - firstMeshRenderer.bounds.extents.y > waterHeight) 
+								&& lastChunkBelow.trackMeshGenerator.type == TrackMeshGeneratorType.Water;
 			
 			if (renderReflection)
 			{
