@@ -35,7 +35,10 @@ public class ReflectionMaterialsManager : MonoBehaviour
 			if (instance == null)
 			{
 				instance = FindObjectOfType( typeof(ReflectionMaterialsManager) ) as ReflectionMaterialsManager;
-				instance.Initialize();
+				if (instance != null)
+				{
+					instance.Initialize();
+				}
 			}
 			return instance;
 		}
