@@ -6,6 +6,7 @@
  * behaviours, reskinned and placed under ModelContainer; any other shop item appears as a 2D icon.
  * The model is kept in a field and destroyed when the component is disabled.
  */
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -44,6 +45,14 @@ public class RewardGUI : MonoBehaviour
     /// Gear model instantiated by ShowReward. This component owns it, and OnDisable destroys it.
     /// </summary>
     private GameObject model;
+    /// <summary>
+    /// Materials copied for the current gear model, destroyed together with it.
+    /// </summary>
+    private List<Material> modelMaterials = new List<Material>();
+    /// <summary>
+    /// Materials copied onto ScarfMesh by the last scarf reward.
+    /// </summary>
+    private List<Material> scarfMaterials = new List<Material>();
 
     /// <summary>
     /// Closing the popup disables this component, so the instantiated model is never left behind in
@@ -51,11 +60,19 @@ public class RewardGUI : MonoBehaviour
     /// </summary>
     public void OnDisable()
     {
+        DestroyModel();
+    }
+
+    private void DestroyModel()
+    {
         if (model)
         {
             Destroy(model);
             model = null;
         }
+        foreach (Material m in modelMaterials)
+            Destroy(m);
+        modelMaterials.Clear();
     }
 
     /// <summary>
@@ -150,6 +167,7 @@ public class RewardGUI : MonoBehaviour
                         // set to the item name.
                         if(loadedObj != null)
                         {
+                            DestroyModel();
                             model = Instantiate(loadedObj) as GameObject;
                             if(model != null)
                             {
@@ -192,6 +210,7 @@ public class RewardGUI : MonoBehaviour
                                         // the tint is set, so the white tint does not change the
                                         // shared material asset.
                                         r.sharedMaterial = new Material(r.sharedMaterial);
+                                        modelMaterials.Add(r.sharedMaterial);
                                         r.sharedMaterial.SetColor("_TintColor", Color.white);
                                     }
                                 }
@@ -293,7 +312,11 @@ public class RewardGUI : MonoBehaviour
                     Renderer[] renderers = ScarfMesh.GetComponentsInChildren<Renderer>();
                     foreach (Renderer r in renderers)
                     {
-                        r.sharedMaterial = new Material(r.sharedMaterial);
+                        Material oldMaterial = r.sharedMaterial;
+                        r.sharedMaterial = new Material(oldMaterial);
+                        if (scarfMaterials.Remove(oldMaterial))
+                            Destroy(oldMaterial);
+                        scarfMaterials.Add(r.sharedMaterial);
                         r.sharedMaterial.SetColor("_TintColor", Color.white);
                     }
 
