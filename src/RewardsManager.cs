@@ -178,7 +178,7 @@ public class RewardsManager : MonoBehaviorSingleton<RewardsManager>
                 randomReward = new RewardsManager.Reward(RewardType.Shield, null, null, 200, 1);
                 break;
             case 2:
-                randomReward = new RewardsManager.Reward(RewardType.ShopItem, null, null, 201, 1);
+                randomReward = new RewardsManager.Reward(RewardType.EarlyStart, null, null, 201, 1);
                 break;
             default:
                 randomReward = new RewardsManager.Reward(RewardType.SafetySpring, null, null, 203, 1);
