@@ -14,6 +14,12 @@ public class ScreenDarkenManager : MonoBehaviour {
 		}
 	}
 
+	void OnDisable() {
+		if (transMgr != null) {
+			transMgr.OnChangeState -= OnChangeState;
+		}
+	}
+
 	void OnChangeState (string state) {
         bool dynamicLighting = MonoBehaviorSingleton<WeatherManager>.Instance.ActiveWeather != null;
         if (MonoBehaviorSingleton<TrackManager>.Instance != null && MonoBehaviorSingleton<TrackManager>.Instance.TutorialActive) { 
