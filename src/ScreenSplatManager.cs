@@ -63,8 +63,8 @@ public class ScreenSplatManager : MonoBehaviorSingleton<ScreenSplatManager>
 			return;
 		}
 
-		float deviceOrthoScaleX = hudCamera.pixelWidth/screenWidth;
-		float deviceOrthoScaleY = hudCamera.pixelHeight/screenHeight;
+		float deviceOrthoScaleX = (float)hudCamera.pixelWidth/screenWidth;
+		float deviceOrthoScaleY = (float)hudCamera.pixelHeight/screenHeight;
 
 		float deviceOrthoScale = Mathf.Min(deviceOrthoScaleX, deviceOrthoScaleY);
 
