@@ -705,9 +705,9 @@ public class ShopItem : ShopPageSliderItem
 			{
 				UseBackground.SetVisible(false);
 			}
-			if (SelectedBackground != null)
+			if (SelectBackground != null)
 			{
-				SelectedBackground.SetVisible(false);
+				SelectBackground.SetVisible(false);
 			}
 			GUI3DObject priceBackGround = null;
 			GUI3DText priceText = null;
@@ -836,11 +836,11 @@ public class ShopItem : ShopPageSliderItem
                 }
 				if (HardCashIcon != null)
 				{
-					HardCashIcon.SetVisible(true);
+					HardCashIcon.SetVisible(false);
 				}
 				if (CoinIcon != null)
 				{
-					CoinIcon.SetVisible(true);
+					CoinIcon.SetVisible(false);
 				}
 			}
 		}
