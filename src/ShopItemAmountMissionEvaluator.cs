@@ -30,7 +30,7 @@ public class ShopItemAmountMissionEvaluator : PriorityEvaluator
 
 		ItemInfo item = Shop.Instance.GetItem (shopItemId);
 		
-		if (item != null && item.Count >= minAmount && item.Count <= maxAmount)
+		if (item != null && item.Count >= minAmount && item.Count <= maxAmount && MissionsManager.IsAvailable())
 		{
 			List<Mission> activeMissions = MissionsManager.Instance.GetActiveMissions();
 

@@ -6,6 +6,8 @@ public class TagMissionEvaluator : PriorityEvaluator
 	
 	public override int Evaluate(Incentive incentive)
 	{
+        if (!MissionsManager.IsAvailable())
+            return -1;
         List<Mission> activeMissions = MissionsManager.Instance.GetActiveMissions();
 
         foreach (var mission in activeMissions)
