@@ -29,7 +29,7 @@ public class ShopItemUpgradeLevelMissionEvaluator : PriorityEvaluator
 
         ItemInfo item = Shop.Instance.GetItem(shopItemId);
 
-        if (item != null && item.Upgrades >= minLevel && item.Upgrades <= maxLevel)
+        if (item != null && item.Upgrades >= minLevel && item.Upgrades <= maxLevel && MissionsManager.IsAvailable())
         {
             List<Mission> activeMissions = MissionsManager.Instance.GetActiveMissions();
 
