@@ -14,6 +14,7 @@ public class SocialFriendDataLoader : MonoBehaviour {
 		if (friend == null)
 			return;
 		this.friend = friend;
+		loaded = false;
 		if (username) username.Text = friend.Name;
 		if (nopicTexture == null) nopicTexture = (Texture2D)friendImage.ImageMaterial.mainTexture;
 		username.Color = Color.white;
