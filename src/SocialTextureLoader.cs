@@ -80,6 +80,8 @@ public class SocialTextureLoader : MonoBehaviour {
 		if (anyRequestFinished) {
 			foreach (TextureRequest r in finished) {
 				pendingRequests.Remove(r);
+				r.request.Dispose();
+				r.request = null;
 			}
 			if (OnRequestsFinishedEvent != null && pendingRequests.Count == 0) {
 				OnRequestsFinishedEvent();
