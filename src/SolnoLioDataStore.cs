@@ -73,6 +73,8 @@ public class SolnoLioDataStore : MonoBehaviour
 
     private static void RefreshUsername()
     {
+        if (Application.isEditor)
+            return;
         username = AndroidMarketAccount.GetUserName();
     }
 
@@ -106,7 +108,7 @@ public class SolnoLioDataStore : MonoBehaviour
             return;
         }
 
-		if(Application.internetReachability != NetworkReachability.NotReachable && dataStore.IsAvailable())
+		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
             if (dataStore.IsAvailable())
             {
