@@ -253,6 +253,7 @@ public class SolnoLioPlayerInfoManager : MonoBehaviour
 				if (curCmd.attempt > MAX_ATTEMPS)
 				{
 					Debug.Log(String.Format("[SolnoLio] Cmd: {0} exceeds the number of attemps. It will be removed from queue. Last error: {1}", curCmd.cmd, str));
+					curCmd = null;
 					UnqueueCommand();
 				}
 				else
