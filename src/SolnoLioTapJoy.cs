@@ -51,6 +51,11 @@ public class SolnoLioTapJoy : MonoBehaviour
 
     void Awake()
     {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         if (Application.platform == RuntimePlatform.Android)
         {
             AppId = AppIdAndroid;
