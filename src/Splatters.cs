@@ -74,7 +74,7 @@ public class Splatters : MonoBehaviour
 			{
 				goP.Recycle();
 				splatters.RemoveAt(i);
-				if(i > 0) i--;
+				i--;
 			}
 		}		
 	}
