@@ -58,6 +58,7 @@ public class SpringChain : MonoBehaviour
 	// Update is called once per frame
 	public void Update()
 	{
+		if (!target || !targetTransform) return ;
 		ClampDistanceAndReorient();
 	}
 	
