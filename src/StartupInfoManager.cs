@@ -58,6 +58,10 @@ public class StartupInfoManager : MonoBehaviour
 			
 			startupInfoAvailable = true;
 		}
+		else
+		{
+			startupInfoAvailable = startupInfo != null;
+		}
 
         if (callback != null)
         {
@@ -95,7 +99,8 @@ public class StartupInfoManager : MonoBehaviour
 		
 		if( playerUpdateDate != string.Empty )
 		{
-			lastUpdateDate = DateTime.Parse(playerUpdateDate);
+			if(!DateTime.TryParse(playerUpdateDate, out lastUpdateDate))
+				lastUpdateDate = DateTime.MinValue;
 		}
 		else
 		{
