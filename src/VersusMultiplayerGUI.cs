@@ -49,8 +49,8 @@ public class VersusMultiplayerGUI : MonoBehaviour
     }
     public void OnEnable()
     {
-        selectedVehicle = VehicleType.None;
-        selectedDifficulty = DifficultyType.Easy;
+        SetVehicle(VehicleType.None);
+        SetDifficulty(DifficultyType.Easy);
         selectedFriend = null;
         friendName.Text = "Select Friend";
     }
