@@ -19,7 +19,7 @@ public class VersusFriendData : IComparable
     public int CompareTo(object obj)
     {
         VersusFriendData data = (VersusFriendData)obj;
-        return data.playerName.CompareTo(playerName);
+        return playerName.CompareTo(data.playerName);
     }
 }
 
@@ -76,6 +76,10 @@ public class VersusFriendItem : GUI3DPooledPageSliderItem<VersusFriendData, Vers
                 {
                     LoadTexture(nopicTexture);
                 }
+            }
+            else
+            {
+                LoadTexture(nopicTexture);
             }
         }
     }
@@ -187,9 +191,9 @@ public class VersusMultiplayerSelectFriendGUI : MonoBehaviorSingletonGUI3D<Versu
         {
             if (tr.request != null && string.IsNullOrEmpty(tr.request.error) && tr.request.isDone)
             {
-                if (textureQueue.Count > 0)
+                if (textureCache.ContainsKey(tr.url) || textureQueue.Count > 0)
                 {
-                    Texture2D tex = textureQueue.Dequeue();
+                    Texture2D tex = textureCache.ContainsKey(tr.url) ? textureCache[tr.url] : textureQueue.Dequeue();
 
                     if (tex)
                     {
@@ -311,6 +315,17 @@ public class VersusMultiplayerSelectFriendGUI : MonoBehaviorSingletonGUI3D<Versu
         {
             MonoBehaviorSingletonCreate<SocialFriendsManager>.Instance.OnFacebookFriendsLoaded -= LoadFacebookFriendsData;
         }
+
+        GUI3DPopFrontTransition transition = gameObject.GetComponent<GUI3DPopFrontTransition>();
+        if (transition)
+        {
+            transition.TransitionEndEvent -= SlideToPlayerPage;
+        }
+
+        if (GUI3DManager.Instance != null && GUI3DManager.Instance.TransitionManager != null)
+        {
+            GUI3DManager.Instance.TransitionManager.OnChangeState -= OnLeaderboardGUILoad;
+        }
     }
 
     public void UpdatePlayerPageIndex(VersusFriendData data)
@@ -393,9 +408,10 @@ public class VersusMultiplayerSelectFriendGUI : MonoBehaviorSingletonGUI3D<Versu
                     SocialUserFriend friend = friends[leaderBoard.playerId];
                     string url = string.Empty;
 
-                    url = friend.Picture;
+                    url = friend.Picture ?? string.Empty;
 
-                    url += "?sz=128";
+                    if (!string.IsNullOrEmpty(url))
+                        url += "?sz=128";
                     lData.Add(new VersusFriendData(friend.Name, url, false));
                 }
             }
