@@ -121,6 +121,8 @@ public class VersusPendingMatchesListGUI : MonoBehaviour
             }
         }
 
+        prevPageButton.SetEnable(page > 0);
+        nextPageButton.SetEnable(page + 1 < totalPages);
         prevPageButton.SetVisible(page > 0);
         nextPageButton.SetVisible(page + 1 < totalPages);
     }
