@@ -168,6 +168,11 @@ public class WeatherManager : MonoBehaviorSingleton<WeatherManager>
 
     private void StartWeather(Weather weather, int level)
     {
+        if (!weather.CanBeStarted())
+        {
+            return;
+        }
+
         if (activeWeather != null)
         {
             activeWeather.StopWeather();
