@@ -1,4 +1,4 @@
-// Issue: the developer panels and cheat buttons. The CheatConsole (from Settings) wipes the cash and
+// The developer panels and cheat buttons. The CheatConsole (from Settings) wipes the cash and
 // steps through the hints, and while it shows, the OnGUI test panels drive the game data, the
 // leaderboards (typed into their fields), the player records and the receipt validation against the backend stand-in, the game
 // pad tester lists a key and the preloader's button starts the game again; each

@@ -1,4 +1,4 @@
-// Issue 10: the daily reward, the incentive popups, rate us and the offer wall. The daily reward's
+// The daily reward, the incentive popups, rate us and the offer wall. The daily reward's
 // streak grows day after day and a missed day starts it over; on reaching the menu the incentives
 // show by priority one after the other (daily reward, rate us, new mob); after a run a
 // shop nudge whose condition holds leads to the shop; "never" on rate us is remembered; the free

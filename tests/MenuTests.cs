@@ -1,4 +1,4 @@
-// Issue: the main menu. Navigate it, change the options (they hold when the game quits there and
+// The main menu. Navigate it, change the options (they hold when the game quits there and
 // starts again), quit with confirmation, and its music, each driven through the start with typed commands.
 using System.Text.RegularExpressions;
 using Xunit;

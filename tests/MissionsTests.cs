@@ -1,4 +1,4 @@
-// Issue 8: missions, level-up and rewards. The three active missions show the same in the menu's
+// Missions, level-up and rewards. The three active missions show the same in the menu's
 // missions screen, the loading screen and the pause menu, and jumps advance one to completion in
 // the HUD; after a run the completed mission's star fills the level bar, the level rises with its
 // bonus or a difficulty unlocks, and the mission is replaced, all saved; a shop mission's tag

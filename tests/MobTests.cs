@@ -1,4 +1,4 @@
-// Issue 12: mob events. See the current mob (or when the next comes), take the challenge and
+// Mob events. See the current mob (or when the next comes), take the challenge and
 // qualify or fail, and collect a finished mob's prize once; each from the start with typed
 // commands, the server's data file and state in a folder of the test's own (BACKEND_DATA).
 using System;

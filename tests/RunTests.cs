@@ -1,4 +1,4 @@
-// Issue: the run (issue 7), and the run's part of the kept progress (issue 4). Play from the menu:
+// The run, and the run's part of the kept progress. Play from the menu:
 // the hills on Easy load the InGame scene through the loading screen, the intro can be skipped, and the
 // HUD's score and distance grow as the rider slides down the track; pause and resume with the
 // countdown, losing the focus pauses, quit from pause; the end of the run: the resurrect offer with

@@ -1,4 +1,4 @@
-// Issue: save data. The progress syncs with the cloud and reaches a second device, a reset wipes
+// Save data. The progress syncs with the cloud and reaches a second device, a reset wipes
 // it here and on the server, and what the menu changes is kept across starts; each driven through
 // the start with typed commands, the server's side kept in its own folder (BACKEND_DATA).
 using System;

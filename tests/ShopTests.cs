@@ -1,4 +1,4 @@
-// Issue: the shop, the character and the daily offer. Buy with skullies or bucks (the price taken,
+// The shop, the character and the daily offer. Buy with skullies or bucks (the price taken,
 // the item kept; a currency pack bought again and again; without the money the not-enough-money popup and nothing changes), upgrade (each
 // level costs more and the run uses it), equip and select (kept for the menu and the next run),
 // consumables (shown in the run and used up), the daily offer (at its sale price, bought and

@@ -1,4 +1,4 @@
-// Issue 13: sign-in, leaderboards, friends, the player record on the server, analytics. Sign in
+// Sign-in, leaderboards, friends, the player record on the server, analytics. Sign in
 // from the options and sign out; sign in from the login popup, the save synced and the menu
 // reloaded, after a cancel that left things as they were; the leaderboard screen with the time to
 // its reset; the end-of-run score reported, the run HUD's friend to beat, the leaderboard's pages

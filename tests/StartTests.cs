@@ -1,4 +1,4 @@
-// Issue: start the game. The splash moves on to Startup, which loads the settings, and then to the
+// Start the game. The splash moves on to Startup, which loads the settings, and then to the
 // main menu; a second start finds the settings that the first one saved.
 using UnityEngine;
 using Xunit;

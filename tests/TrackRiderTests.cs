@@ -1,12 +1,12 @@
-// Issues 5 and 6: the track and the rider. The track of the hills and of the caves is built ahead of
+// The track and the rider. The track of the hills and of the caves is built ahead of
 // the rider and recycled behind it, with items and decorations near the rider; the rider slides,
 // steers, jumps, grinds a rail, double jumps, slaloms, brakes, sprints and stomps; the reaper
 // closes in on a braking rider and kills it, a life brings it back, and without one the run ends;
 // obstacles knock it back and traps kill it; skullies and point bonuses add to its counters; NPC
-// riders ride ahead of it and are smashed. Issue 6 further: the life, shield and buck pickups, which
+// riders ride ahead of it and are smashed. The life, shield and buck pickups, which
 // lie past 3000-8000 m (the early start's warp takes the rider there), pulled in by the magnet; a
 // spear thrown by an NPC eskimo kills the rider; a rider held against a wall rides on along it; a
-// portal on the hills takes the rider through the treasure cave and back. Issue 27: a gap in the road,
+// portal on the hills takes the rider through the treasure cave and back. A gap in the road,
 // which a rider who doesn't jump falls into: a safety spring throws it back, without one it dies of the fall.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 15: vehicles, power-ups and weather in a run. Each job is played from the start on the hills
+// Vehicles, power-ups and weather in a run. Each job is played from the start on the hills
 // as a player would: the rider is steered to the middle of the road, where power-ups stand, and
 // each test waits, screen by screen, for what it needs: the first power-up or weather of a seed is
 // drawn at random, so a test tries seeds in turn (one that gave it first) until the run brings the

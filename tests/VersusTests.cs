@@ -1,4 +1,4 @@
-// Issue 11: versus races against ghosts. Single player: from the main menu's Versus panel the first
+// Versus races against ghosts. Single player: from the main menu's Versus panel the first
 // stage shows its requirement, is raced against its ghost from the semaphore start to the finish
 // line; a win unlocks the next stage and grants the first win's reward, a loss offers a retry.
 // A race against a friend is "coming soon".
