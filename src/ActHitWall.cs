@@ -39,11 +39,11 @@ public class ActHitWall : IAction
 			((PlayerAvatar)avatar).DispatchTravelledDistanceWithoutAccidentEvent();
 			if (UnityEngine.Random.value < 0.1f)
 			{
-				((Component)(PlayerAvatar)avatar).GetComponent<PlayerBloodTexture>().BleedMember("Head_Back");
+				avatar.GetComponent<PlayerBloodTexture>().BleedMember("Head_Back");
 			}
 			else
 			{
-				((Component)(PlayerAvatar)avatar).GetComponent<PlayerBloodTexture>().BleedMember("Head");
+				avatar.GetComponent<PlayerBloodTexture>().BleedMember("Head");
 			}
 		}
 		flags.travelledDistanceSinceLastAccident = 0f;
@@ -60,10 +60,10 @@ public class ActHitWall : IAction
 			flags.hitWallBounceDirection = -1f;
 			tripping = false;
 			physics.velocity = normalized * avatar.attributes.AvatarHitWallBounceSpeed;
-			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayHitWall(((Component)avatar).transform.position, -((Component)avatar).transform.forward, false);
+			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayHitWall(avatar.transform.position, -avatar.transform.forward, false);
 			if (avatar.IsPlayer)
 			{
-				((Component)MonoBehaviorSingleton<CameraFollowPlayer>.Instance).GetComponent<CameraShakeEffects>().MediumCameraShake(0.5f);
+				MonoBehaviorSingleton<CameraFollowPlayer>.Instance.GetComponent<CameraShakeEffects>().MediumCameraShake(0.5f);
 				MonoBehaviorSingleton<SoundManager>.Instance.PlayFx(SndIdInGame.SND_HIT_WALL);
 			}
 		}
@@ -117,7 +117,7 @@ public class ActHitWall : IAction
 		}
 		else if (flag2 && hitWallSecondBounce)
 		{
-			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayMediumSnowSplash(((Component)avatar).transform.position + avatar.trans.up, avatar is PlayerAvatar);
+			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayMediumSnowSplash(avatar.transform.position + avatar.trans.up, avatar is PlayerAvatar);
 			hitWallSecondBounce = false;
 			secondBounceTripTimer = flags.hitWallStateTime;
 		}
@@ -126,7 +126,7 @@ public class ActHitWall : IAction
 			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlaySmallSnowPuff(avatar.trans.position - avatar.trans.forward * 0.2f - avatar.trans.up * 0.25f, avatar is PlayerAvatar);
 			if (avatar.IsPlayer)
 			{
-				((Component)MonoBehaviorSingleton<CameraFollowPlayer>.Instance).GetComponent<CameraShakeEffects>().MediumCameraShake(0.5f);
+				MonoBehaviorSingleton<CameraFollowPlayer>.Instance.GetComponent<CameraShakeEffects>().MediumCameraShake(0.5f);
 			}
 			tripLastBounce = true;
 		}

@@ -576,7 +576,7 @@ protected override void Initialize()
 			
 			playerGameObject.canBleed = bodyInstance.canBleed;
 			
-			((Component)playerGameObject).tag = "Player";
+			playerGameObject.tag = "Player";
 			playerGameObject.gameObject.layer = LayerMask.NameToLayer("Player");
 			
 			playerGameObject.Initialize();
