@@ -101,13 +101,13 @@ public class ActHitWall : IAction
 	public override void Update(float dt)
 	{
 		flags.hitWallStateTime += dt;
-		bool flag = physics.IsOnFloor();
-		bool flag2 = physics.HitSomething();
-		if (flag2 && hitWallFirstBounce)
+		bool onFloor = physics.IsOnFloor();
+		bool hitSomething = physics.HitSomething();
+		if (hitSomething && hitWallFirstBounce)
 		{
 			hitWallFirstBounce = false;
 			hitWallSecondBounce = true;
-			flag = false;
+			onFloor = false;
 			physics.velocity.y = avatar.attributes.AvatarHitWallSecondBounceVerticalSpeed;
 			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayBigSnowSplash(avatar.trans.position, avatar is PlayerAvatar);
 			if (avatar.IsPlayer)
@@ -115,13 +115,13 @@ public class ActHitWall : IAction
 				MonoBehaviorSingleton<ScreenSplatManager>.Instance.BurstScreenSplat(0.7f, 0.15f);
 			}
 		}
-		else if (flag2 && hitWallSecondBounce)
+		else if (hitSomething && hitWallSecondBounce)
 		{
 			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayMediumSnowSplash(avatar.transform.position + avatar.trans.up, avatar is PlayerAvatar);
 			hitWallSecondBounce = false;
 			secondBounceTripTimer = flags.hitWallStateTime;
 		}
-		else if (flag2 && flags.hitWallStateTime - secondBounceTripTimer > 0.4f && !tripLastBounce && tripping)
+		else if (hitSomething && flags.hitWallStateTime - secondBounceTripTimer > 0.4f && !tripLastBounce && tripping)
 		{
 			MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlaySmallSnowPuff(avatar.trans.position - avatar.trans.forward * 0.2f - avatar.trans.up * 0.25f, avatar is PlayerAvatar);
 			if (avatar.IsPlayer)
@@ -133,7 +133,7 @@ public class ActHitWall : IAction
 		Vector3 forward = avatar.trans.forward;
 		float y = physics.velocity.y;
 		float gravity = physics.GetGravity() * dt;
-		if (!flag)
+		if (!onFloor)
 		{
 			physics.velocity.y += gravity;
 			if (flags.hitWallStateTime > avatar.attributes.MaxBounceDurationTime)
@@ -147,7 +147,7 @@ public class ActHitWall : IAction
 			physics.velocity.x = 0f;
 			physics.velocity.z = 0f;
 		}
-		if (flag && !landingSoundPlayed)
+		if (onFloor && !landingSoundPlayed)
 		{
 			landingSoundPlayed = true;
 			if (avatar.IsPlayer)
@@ -156,14 +156,14 @@ public class ActHitWall : IAction
 			}
 		}
 		lastStuckTimer -= dt;
-		if (!flag && Mathf.Abs(y) < Mathf.Abs(gravity) && lastStuckTimer < 0f && flags.hitWallStateTime > 0.5f)
+		if (!onFloor && Mathf.Abs(y) < Mathf.Abs(gravity) && lastStuckTimer < 0f && flags.hitWallStateTime > 0.5f)
 		{
 			lastStuckTimer = 0.2f;
 			flags.hitWallBounceDirection *= -1f;
 			physics.velocity = forward * (0f - flags.hitWallBounceDirection) * avatar.attributes.AvatarHitWallBounceSpeed * 0.25f;
 		}
-		physics.AlignAvatarWithFloor(forward, flag, dt);
+		physics.AlignAvatarWithFloor(forward, onFloor, dt);
 		avatar.trans.rotation = physics.ClampRotation(avatar.trans.rotation, avatar.trans.up, forward);
-		physics.MoveAvatar(avatar.trans.position + physics.velocity * dt, avatar.trans.rotation, flag);
+		physics.MoveAvatar(avatar.trans.position + physics.velocity * dt, avatar.trans.rotation, onFloor);
 	}
 }

@@ -156,11 +156,11 @@ public class ActPlayerRespawning : IAction
 			TrackChunkHitInfo trackChunkHitInfo = physics.lastChunkBelowHitInfo;
 			if (trackChunkHitInfo.chunk != null)
 			{
-				float num = Mathf.Min(trackChunkHitInfo.pathTangetDistance, trackChunkHitInfo.waypoint.halfWidth);
-				float num2 = (!(Mathf.Abs(targetTangentDistance - num) < 2f)) ? (Mathf.Sign(targetTangentDistance - num) * -1f) : 0f;
-				Vector3 vector = Vector3.Cross(trackChunkHitInfo.hitForward, trackChunkHitInfo.hitNormal).normalized;
+				float tangentDistance = Mathf.Min(trackChunkHitInfo.pathTangetDistance, trackChunkHitInfo.waypoint.halfWidth);
+				float sideStep = (!(Mathf.Abs(targetTangentDistance - tangentDistance) < 2f)) ? (Mathf.Sign(targetTangentDistance - tangentDistance) * -1f) : 0f;
+				Vector3 side = Vector3.Cross(trackChunkHitInfo.hitForward, trackChunkHitInfo.hitNormal).normalized;
 				Vector3 a = Vector3.Exclude(Vector3.up, trackChunkHitInfo.hitForward) * splineSpeed * Time.deltaTime;
-				Vector3 b = a + vector * num2;
+				Vector3 b = a + side * sideStep;
 				Vector3 position2 = trackChunkHitInfo.hitPoint;
 				position2 += b;
 				position2.y += trackChunkHitInfo.hitNormal.y;
@@ -186,12 +186,12 @@ public class ActPlayerRespawning : IAction
 			{
 				time = 0f;
 				startPosition = avatar.trans.position;
-				Vector3 vector2 = targetPosition - startPosition;
-				Vector2 vector3 = new Vector2(vector2.x, vector2.z);
-				parabolicTargetTime = vector3.magnitude / 100f;
+				Vector3 toTarget = targetPosition - startPosition;
+				Vector2 toTargetFlat = new Vector2(toTarget.x, toTarget.z);
+				parabolicTargetTime = toTargetFlat.magnitude / 100f;
 				startSpeedY = (targetPosition.y - startPosition.y - -40f * parabolicTargetTime * parabolicTargetTime) / parabolicTargetTime;
-				float num3 = parabolicTargetTime / 2f;
-				maxHeight = (startSpeedY * num3 + -40f * num3 * num3) * 3f;
+				float halfTime = parabolicTargetTime / 2f;
+				maxHeight = (startSpeedY * halfTime + -40f * halfTime * halfTime) * 3f;
 				state = ActRespawningState.PARABOLIC;
 			}
 			break;
@@ -199,13 +199,13 @@ public class ActPlayerRespawning : IAction
 		case ActRespawningState.PARABOLIC:
 			if (time < parabolicTargetTime)
 			{
-				Vector3 vector4 = targetPosition - startPosition;
-				Vector2 vector5 = new Vector2(vector4.x, vector4.z);
-				Vector2 normalized = vector5.normalized;
+				Vector3 toTarget = targetPosition - startPosition;
+				Vector2 toTargetFlat = new Vector2(toTarget.x, toTarget.z);
+				Vector2 normalized = toTargetFlat.normalized;
 				normalized *= time * 100f;
-				float num4 = Mathf.Clamp01(time / parabolicTargetTime);
-				float num5 = MonoBehaviorSingleton<CameraFollowPlayer>.Instance.parabolicRespawnCurve.Evaluate(num4) * maxHeight;
-				avatar.trans.position = new Vector3(startPosition.x + normalized.x, startPosition.y + num5, startPosition.z + normalized.y);
+				float progress = Mathf.Clamp01(time / parabolicTargetTime);
+				float height = MonoBehaviorSingleton<CameraFollowPlayer>.Instance.parabolicRespawnCurve.Evaluate(progress) * maxHeight;
+				avatar.trans.position = new Vector3(startPosition.x + normalized.x, startPosition.y + height, startPosition.z + normalized.y);
 				avatar.trans.rotation = Quaternion.Slerp(startRotation, targetRotation, time / parabolicTargetTime);
 				physics.UpdateLastChunkBelowInfo();
 			}

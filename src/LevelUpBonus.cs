@@ -117,13 +117,12 @@ public class LevelUpBonus : MonoBehaviorSingletonGUI3D<LevelUpBonus>
 									CharBuilder.RecursiveReskin(this.model.transform, texture2D, false);
 								}
 								this.model.layer = LayerMask.NameToLayer("GUISpecial");
-								Renderer[] componentsInChildren = this.model.GetComponentsInChildren<Renderer>();
-								if (componentsInChildren != null)
+								Renderer[] modelRenderers = this.model.GetComponentsInChildren<Renderer>();
+								if (modelRenderers != null)
 								{
-									Renderer[] array = componentsInChildren;
-									for (int j = 0; j < array.Length; j++)
+									for (int j = 0; j < modelRenderers.Length; j++)
 									{
-										Renderer renderer = array[j];
+										Renderer renderer = modelRenderers[j];
 										renderer.gameObject.layer = this.model.layer;
 										renderer.gameObject.transform.localPosition = reward.IconPos;
 										renderer.sharedMaterial = new Material(renderer.sharedMaterial);
@@ -176,12 +175,11 @@ public class LevelUpBonus : MonoBehaviorSingletonGUI3D<LevelUpBonus>
 					{
 						CharBuilder.RecursiveReskin(this.Items[num].ItemMesh.transform, accessoryPrefabSkinTexture, false);
 					}
-					Renderer[] componentsInChildren2 = this.Items[num].ItemMesh.GetComponentsInChildren<Renderer>(true);
-					Renderer[] array2 = componentsInChildren2;
-					for (int k = 0; k < array2.Length; k++)
+					Renderer[] scarfRenderers = this.Items[num].ItemMesh.GetComponentsInChildren<Renderer>(true);
+					for (int k = 0; k < scarfRenderers.Length; k++)
 					{
-						Renderer renderer2 = array2[k];
-						Material material = renderer2.material;
+						Renderer scarfRenderer = scarfRenderers[k];
+						Material material = scarfRenderer.material;
 						material.SetColor("_TintColor", Color.white);
 					}
 				}

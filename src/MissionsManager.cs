@@ -262,27 +262,27 @@ public class MissionsManager : MonoBehaviorSingleton<MissionsManager>, IMissionP
 			{
 				newMissionIteration = currentIteration;
 			}
-			bool flag = false;
+			bool canBeActivated = false;
 			for (newMissionDifficulty = difficulty; newMissionDifficulty >= 0; newMissionDifficulty--)
 			{
 				if (mission.CanBeActivated(newMissionIteration, newMissionDifficulty))
 				{
-					flag = true;
+					canBeActivated = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!canBeActivated)
 			{
 				for (newMissionDifficulty = difficulty + 1; newMissionDifficulty < 4; newMissionDifficulty++)
 				{
 					if (mission.CanBeActivated(newMissionIteration, newMissionDifficulty))
 					{
-						flag = true;
+						canBeActivated = true;
 						break;
 					}
 				}
 			}
-			if (!flag)
+			if (!canBeActivated)
 			{
 				availableMissions.Remove(mission);
 				mission = null;
