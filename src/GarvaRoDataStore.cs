@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class GarvaRoDataStore : iDataStore 
 {
-    private BackendRes cb;
-
 	public GarvaRoDataStore () { }
 
     public void OnEnable() { }
@@ -25,7 +23,6 @@ public class GarvaRoDataStore : iDataStore
             return;
         }
 
-        cb = ber;
         WebDataStore.Instance.ReadData(username, (res, str) => { if (ber != null) ber(res, str); });
 	}
 
@@ -39,7 +36,6 @@ public class GarvaRoDataStore : iDataStore
             return;
         }
 
-        cb = ber;
         WebDataStore.Instance.WriteData(username, data, (res, str) => { if (ber != null) ber(res, str); });
     }
 
@@ -62,22 +58,4 @@ public class GarvaRoDataStore : iDataStore
     }
 
     public void SetTestUserName(string un) { }
-
-    private void onReadDataDone(bool res, string str)
-    {
-        if (cb != null)
-            cb(res, str);
-    }
-
-    private void onWriteDataDone(bool res, string str)
-    {
-        if (cb != null)
-            cb(res, str);
-    }
-
-    private void onRemoveData(bool res, string str)
-    {
-        if (cb != null)
-            cb(res, str);
-    }
 }

@@ -179,8 +179,7 @@ public class LevelUpBonus : MonoBehaviorSingletonGUI3D<LevelUpBonus>
 					for (int k = 0; k < scarfRenderers.Length; k++)
 					{
 						Renderer scarfRenderer = scarfRenderers[k];
-						Material material = scarfRenderer.material;
-						material.SetColor("_TintColor", Color.white);
+						scarfRenderer.material.SetColor("_TintColor", Color.white);
 					}
 				}
 				break;
