@@ -157,15 +157,12 @@ public class LeaderboardTypeTester : MonoBehaviour
             // same width at x 305, leaving a 10 pixel gap.
             if (GUI.Button(new Rect(10, boxY, 580 / 2 - 5, 40), "Save"))
             {
-                waitingData = true;
-                startOperationTime = DateTime.Now;
-                addingLeadboard = true;
                 int minScoreInc;
                 int maxScoreInc;
 
                 // Empty bounds become int.MinValue and int.MaxValue. Any other text, including -1,
                 // goes through Convert.ToInt32 unchanged, and non-integer text throws
-                // FormatException before Add is called.
+                // FormatException before the form starts waiting, so it keeps its buttons.
                 if (minScore != string.Empty)                    
                     minScoreInc = Convert.ToInt32(minScore);
                 else                    
@@ -176,6 +173,9 @@ public class LeaderboardTypeTester : MonoBehaviour
                 else                    
                     maxScoreInc = int.MaxValue;
 
+                waitingData = true;
+                startOperationTime = DateTime.Now;
+                addingLeadboard = true;
                 LeaderboardTypeManager.Instance.Add(id, name, lowToHigh, minScoreInc, maxScoreInc,
                     new GarvaRoRes(onLeadboardTypeAddRes));
             }

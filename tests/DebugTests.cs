@@ -94,7 +94,9 @@ namespace Tests
 				"gui Load 2", "gui Save 2", "gui Write to Server 2", "gui Sync 2",
 				"frames 60",
 				// LeaderboardTypeTester adds a leaderboard type and lists the types; LeaderboardTester reports a score to it
-				"gui Add Leaderboard", "frames 2", "type 5 hills", "type 6 Hills run", "gui Save", "frames 60", "screen",
+				"gui Add Leaderboard", "frames 2", "type 5 hills", "type 6 Hills run",
+				// a minimum score that is not a number is refused and the form keeps its buttons; emptied, the type is added
+				"type 7 ten", "gui Save", "frames 60", "screen", "type 7", "gui Save", "frames 60", "screen",
 				"gui Close", "frames 2", "gui List Leaderboards", "frames 60",
 				"type 1 local-player", "type 2 Rider", "type 3 hills", "type 4 1234", "gui Add Score", "frames 60",
 				// the player records, the session, the item buys and device of SolnoLio, the receipt
@@ -119,18 +121,20 @@ namespace Tests
 			Assert.Contains(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("local-player")) + "\t",
 				File.ReadAllText(Path.Combine(backend, "saves.txt")));
 
-			Assert.Contains("label: Result: Ok", s[3]);
+			Assert.Contains("button: Cancel", s[3]);
+			Assert.DoesNotContain("box: Waiting...", s[3]);
+			Assert.Contains("label: Result: Ok", s[4]);
 
 			// the list: the backend's leaderboard and the one added, their ranges open both ways; the score reported to it
-			Assert.Contains("label: score\n", s[4].Replace("\r", ""));
-			Assert.Contains("label: hills\n", s[4].Replace("\r", ""));
-			Assert.Contains("label: -2147483648", s[4]);
-			Assert.Contains("label: 2147483647", s[4]);
+			Assert.Contains("label: score\n", s[5].Replace("\r", ""));
+			Assert.Contains("label: hills\n", s[5].Replace("\r", ""));
+			Assert.Contains("label: -2147483648", s[5]);
+			Assert.Contains("label: 2147483647", s[5]);
 			Assert.Contains("\"hills\":[{\"playerId\":\"local-player\",\"alias\":\"Rider\",\"score\":1234", File.ReadAllText(Path.Combine(backend, "leaderboards.json")));
-			Assert.Contains("label: Validate Result: INVALID", s[4]);
+			Assert.Contains("label: Validate Result: INVALID", s[5]);
 
-			Assert.Contains("field: X\n", s[4].Replace("\r", ""));
-			Assert.Contains("gui: MainMenu (state MainMenu)", s[5]);
+			Assert.Contains("field: X\n", s[5].Replace("\r", ""));
+			Assert.Contains("gui: MainMenu (state MainMenu)", s[6]);
 
 			string records = File.ReadAllText(Path.Combine(backend, "records.json"));
 			Assert.Contains("\"receiptsRefused\":1", records);
