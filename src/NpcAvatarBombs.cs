@@ -55,11 +55,11 @@ public class NpcAvatarBombs : NpcAvatar {
 
     private bool ThrowBomb(PlayerAvatar player) {
         if(carryingBomb) {
-            carryingBomb.trans.localScale = Vector3.one;
-            carryingBomb.trans.parent = null;
-
             Vector3 throwTarget;
             if (MathUtils.CalculateIntersection(trans.position, player.trans.position, player.physics.velocity, bombSpeed, out throwTarget)) {
+                carryingBomb.trans.localScale = Vector3.one;
+                carryingBomb.trans.parent = null;
+
                 DifficultyByDistance difficultyByDistance = MonoBehaviorSingleton<DifficultyParameters>.Instance.GetDifficultyByDistance();
                 float precision = 1;
                 if (difficultyByDistance != null) {
